@@ -1,0 +1,15 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+ 
+namespace PritaVia.Shared.eClipboard.Common
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class AboutPage : PritaVia.Base.PageBase
+	{
+		public AboutPage ()
+		{
+			// Builds the XAML page, which also creates its AboutVM binding context.
+			InitializeComponent ();
+		}
+	}
+}

@@ -1,0 +1,18 @@
+namespace PritaVia.Base
+{
+    #region - Area Definitions .
+    /// <summary>
+    /// ButtonLocation - Indicates which corner of the display a particular button is placed in.
+    /// </summary>
+    public enum ButtonLocation
+    {
+        /// <summary>
+        /// Corners run top row then bottom, left before right.
+        /// </summary>
+        TopLeft,
+        TopRight,
+        BottomLeft,
+        BottomRight
+    }
+    #endregion Area Definitions - .
+}

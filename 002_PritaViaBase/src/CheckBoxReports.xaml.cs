@@ -1,0 +1,20 @@
+using PritaVia.Base.OdModels;
+using PritaVia.Base.OdServices;
+using PritaVia.Base.RestApiClient;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace PritaVia.Base
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class CheckBoxReports : ContentView
+    {
+        /// <summary>
+        /// Bindings read ReportParam from the inherited BindingContext; none is set here.
+        /// </summary>
+        public CheckBoxReports ()
+        {
+            InitializeComponent ();
+        }
+    }
+}

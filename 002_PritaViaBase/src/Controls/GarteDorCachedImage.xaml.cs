@@ -1,0 +1,18 @@
+using FFImageLoading.Svg.Forms;
+using PritaVia.Base.ViewModels;
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+using Xamarin.Forms.Xaml;
+
+namespace PritaVia.Base.Controls
+{
+    public partial class GarteDorCachedImage : SvgCachedImage
+    {
+        /// <summary>
+        /// Adds nothing to SvgCachedImage's own construction.
+        /// </summary>
+        public GarteDorCachedImage()
+        {
+        }
+    }
+}

@@ -1,0 +1,28 @@
+using System.ComponentModel;
+
+namespace PritaVia.Base
+{
+    /// <summary>
+    /// Directory Types in the Patient App
+    /// </summary>
+    public enum DirectoryType
+    {
+        /// <summary>
+        /// None is zero and has no Description; every other member's Description matches its name
+        /// exactly.
+        /// </summary>
+        None = 0,
+        [Description("TreatmentPlans")]
+        TreatmentPlans = 1,
+        [Description("Statements")]
+        Statements = 2,
+        [Description("PaymentPlans")]
+        PaymentPlans = 3,
+        [Description("PerioCharts")]
+        PerioCharts = 4,
+        [Description("PatientImages")]
+        PatientImages = 5,
+        [Description("Sheets")]
+        Sheets = 6,
+    }
+}

@@ -1,0 +1,15 @@
+namespace PritaVia.Base
+{
+    /// <summary>
+    /// Layouts Available for the ForgotUserNameViewModel
+    /// </summary>
+    public enum ForgotUserNameLayouts
+    {
+        /// <summary>
+        /// layoutEmail is zero, so it is the default layout.
+        /// </summary>
+        layoutEmail,
+        layoutRecovery,
+        layoutVerified
+    }
+}

@@ -1,0 +1,17 @@
+using Xamarin.Forms;
+
+namespace PritaVia.Base
+{
+    /// <summary>
+    /// Flags enum: None is zero, and the other values are distinct bits that can be combined.
+    /// </summary>
+    [System.Flags]
+    public enum SlideMenuState
+    {
+        None = 0,
+        Closed = 1,
+        Left = 2,
+        Right = 4,
+        Top = 8
+    }
+}

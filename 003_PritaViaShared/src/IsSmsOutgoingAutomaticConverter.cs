@@ -1,0 +1,8 @@
+using PritaVia.Base;
+
+namespace PritaVia.Shared
+{
+  public partial class IsSmsOutgoingAutomaticConverter : ODConverterAbs
+  {
+  }
+}

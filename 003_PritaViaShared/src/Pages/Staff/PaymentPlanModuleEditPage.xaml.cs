@@ -1,0 +1,17 @@
+using PritaVia.Base;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace PritaVia.Shared.Pages.Staff
+{
+	[XamlCompilation(XamlCompilationOptions.Compile)]
+	public partial class PaymentPlanModuleEditPage : PageBase
+	{
+		public PaymentPlanModuleEditPage (PaymentPlanModuleEditVM vm)
+		{
+			InitializeComponent ();
+			// Set after InitializeComponent, so this replaces any XAML-set context.
+			BindingContext = vm;
+		}
+	}
+}

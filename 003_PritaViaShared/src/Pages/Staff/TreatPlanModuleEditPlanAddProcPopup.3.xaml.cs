@@ -1,0 +1,13 @@
+using Rg.Plugins.Popup.Pages;
+using PritaVia.Base;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace PritaVia.Shared.Pages.Staff
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class TreatPlanModuleEditPlanAddProcPopup : PopupPageBase
+    {
+        
+    }
+}

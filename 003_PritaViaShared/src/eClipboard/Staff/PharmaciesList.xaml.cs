@@ -1,0 +1,16 @@
+using PritaVia.Base;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace PritaVia.Shared.eClipboard.Staff
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class PharmaciesList : ContentViewBase
+    {
+        public PharmaciesList()
+        {
+            // Builds the compiled XAML view tree; must run before touching any elements.
+            InitializeComponent();
+        }
+    }
+}

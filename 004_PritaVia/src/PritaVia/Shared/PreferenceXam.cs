@@ -1,0 +1,79 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using RenneRen;
+using PritaVia.Base;
+using SQLite;
+
+namespace PritaVia.Shared {
+	[Table("PreferenceXam")]
+	public class PreferenceXam {
+		[PrimaryKey,AutoIncrement]
+		public long PreferenceXamNum{get;set;}
+		/// <summary>
+		/// Each preference name may occur once, so a second row for the same name fails to insert.
+		/// </summary>
+		[Unique]
+		public PreferenceXamName PreferenceName{get;set;}
+		/// <summary>
+		/// Values are stored as strings and read by the type given in PreferenceXamInfo; bools use
+		/// "0" and "1".
+		/// </summary>
+		public string ValueString{get;set;}
+	}
+
+	///<summary>All preferences used in the CheckinXam app. Make sure to update PrefDownloadHelper.ClearPrefsForClinic when adding new preferences.</summary>
+	public enum PreferenceXamName {
+		/// <summary>
+		/// Entries are stored by enum value, so new names go at the end to keep existing rows
+		/// pointing at the right preference.
+		/// </summary>
+		[PreferenceXamInfo(typeof(bool),defaultStrValue:"0", isODMobileUserPref:false, AlvoNorTarget.Both)]
+		AnalyticsEnabled,
+		/// <summary>
+		/// Marked as an ODMobile user pref, so its targets must include ODMobile or the constructor
+		/// throws when the attribute is read.
+		/// </summary>
+		[PreferenceXamInfo(typeof(bool), defaultStrValue:"0", isODMobileUserPref:true, AlvoNorTarget.Both)]
+		AnalyticsEnabledChecked,
+		///<summary>Saves the syncClock between app calls to enforce SyncWaitPeriod.</summary>
+		[PreferenceXamInfo(typeof(long), defaultStrValue:"0", isODMobileUserPref:false, AlvoNorTarget.Both)]
+		LastSyncClockElapsedMS,
+		[PreferenceXamInfo(typeof(long), defaultStrValue:"0", isODMobileUserPref:false, AlvoNorTarget.Both)]
+		NavRootCheckinDerived,
+		[PreferenceXamInfo(typeof(long), defaultStrValue:"0", isODMobileUserPref:false, AlvoNorTarget.Both)]
+		NavRootPatSheetsDerived,
+		[PreferenceXamInfo(typeof(bool), defaultStrValue:"0", isODMobileUserPref:true, AlvoNorTarget.Both)]
+		NoLogToFile_User,
+		[PreferenceXamInfo(typeof(bool), defaultStrValue:"0", isODMobileUserPref:false, AlvoNorTarget.Both)]
+		NoLogToFile_DevValue,
+	}
+
+	/// <summary>
+	/// Describes type, default and apps for one preference. Bad combinations throw at the moment
+	/// reflection creates the attribute.
+	/// </summary>
+	public class PreferenceXamInfoAttribute : Attribute{
+		public Type TypeOfPreference { get; private set; }
+		///<summary>The apps that use this preference.</summary>
+		public System.Collections.Generic.List<AlvoNorTarget> ListAppTargets { get; private set; }
+		///<summary>Specifies if this pref can be edited in the ClientDashboard by the user.</summary>
+		public bool IsODMobileUserPref { get; private set; }
+		///<summary>Default value if there is no preference available</summary>
+		public string DefaultStrValue { get; private set; } = "";
+
+		///<summary>Create a PrefInfoAttribute. typeOfValueString must be string or a primitive type.</summary>
+		public PreferenceXamInfoAttribute(Type typeOfValueString, string defaultStrValue,bool isODMobileUserPref,params AlvoNorTarget[] appTargets) {
+			TypeOfPreference=typeOfValueString;
+			DefaultStrValue=defaultStrValue;
+			// At least one app target is required.
+			if(appTargets.IsNullOrEmpty()) {
+				throw new ApplicationException("No app targets set for PreferenceXamInfoAttribute");
+			}
+			// A user-editable pref must list ODMobile among its targets.
+			if(isODMobileUserPref && !appTargets.Contains(AlvoNorTarget.ODMobile)) { throw new ApplicationException("IsODMobileUserPref is set to true, but ListAppTargets does not contain "+AlvoNorTarget.ODMobile.ToString()+"."); }
+			IsODMobileUserPref=isODMobileUserPref;
+			ListAppTargets=appTargets.ToList();
+		}
+	}
+}

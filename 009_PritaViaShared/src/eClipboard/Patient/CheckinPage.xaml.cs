@@ -1,0 +1,15 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace PritaVia.Shared.eClipboard.Patient
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class CheckinPage : PritaVia.Base.PageBase
+    {
+        public CheckinPage()
+        {
+            // Loads the XAML, which also creates CheckinVM as this page's binding context.
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,16 @@
+using PritaVia.Base;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace PritaVia.Shared.eClipboard.Patient
+{
+  [XamlCompilation(XamlCompilationOptions.Compile)]
+  public partial class CheckinPage:PageBase
+  {
+    public CheckinPage()
+    {
+      // Builds the XAML tree, which also creates the CheckinVM binding context.
+      InitializeComponent();
+    }
+  }
+}

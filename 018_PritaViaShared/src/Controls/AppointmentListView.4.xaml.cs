@@ -1,0 +1,50 @@
+using Lottie.Forms;
+using PritaVia.Base;
+using PritaVia.Base.Animations;
+using PritaVia.Models;
+using PritaVia.Shared.Extensions;
+using WeldaNex;
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+
+namespace PritaVia.Shared.Controls
+{
+	public partial class AppointmentListView : ContentViewBase
+	{		
+		private sealed class tb
+		{
+			internal object[] parentValues;
+
+			internal AppointmentListView root;
+
+			public tb()
+			{
+			
+			}
+
+			/// <summary>
+			/// Returns a new hidden label on every call, so items never share a view.
+			/// </summary>
+			internal object LoadDataTemplate()
+			{
+				Label label = new Label();
+				// Each created label gets its own name scope, keeping template names apart from
+				// the page and other items.
+				NameScope.SetNameScope(label, new NameScope());
+				label.IsVisible = false;
+				return label;
+			}
+		}
+
+		private sealed partial class tc
+		{
+			internal object[] parentValues;
+
+			internal AppointmentListView root;
+
+			public tc()
+			{
+			}
+		}
+	}
+}

@@ -1,0 +1,9 @@
+using PritaVia.Base;
+using Xamarin.Forms;
+
+// ReSharper disable once CheckNamespace
+namespace PritaVia.Shared.Controls
+{
+	public partial class AppointmentListView : ContentViewBase
+	{ }
+}

@@ -1,0 +1,21 @@
+using PritaVia.Base;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace PritaVia.Shared.eClipboard.Staff
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class ProviderSelectPage : PopupPageBase
+    {
+        /// <summary>
+        /// Takes the view model from the caller; the page itself holds no filtering or selection
+        /// logic.
+        /// </summary>
+        public ProviderSelectPage (ProviderSelectVM vm)
+		{
+			InitializeComponent ();
+            // Set after InitializeComponent so the XAML bindings resolve against this view model.
+            BindingContext = vm;
+		}
+    }
+}

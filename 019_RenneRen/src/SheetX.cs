@@ -1,0 +1,18 @@
+using System.Collections.Generic;
+
+namespace RenneRen
+{
+    public class SheetX : XamModel
+    {
+        public long SheetNum;
+        public long SheetDefNum;
+        public string Description;
+        public long PatNum;
+        public long ClinicNum;
+        /// <summary>
+        /// Fields are held by their base type. The concrete types are rebuilt from the type names
+        /// in the JSON.
+        /// </summary>
+        public List<SheetFieldAbs> ListSheetFields;
+    }
+}

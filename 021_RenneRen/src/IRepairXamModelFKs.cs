@@ -1,0 +1,7 @@
+namespace RenneRen
+{
+    public interface IRepairXamModelFKs
+    {
+        bool RepairForeignKeys(object objectCur, bool isForSignalProcessing = false);
+    }
+}

@@ -1,0 +1,29 @@
+namespace RenneRen {
+///<summary>0=Mobility,1=Furcation,2=GingMargin,3=MGJ,4=Probing,5=SkipTooth,6=Bleeding,7=CAL</summary>
+public enum PerioSequenceType {
+	///<summary>0=Mobility</summary>
+	Mobility,
+	///<summary>1=Furcation</summary>
+	Furcation,
+	///<summary>2=GingMargin</summary>
+	GingMargin,
+	///<summary>3=MGJ</summary>
+	MGJ,
+	///<summary>4=Probing</summary>
+	Probing,
+	///<summary>5=SkipTooth</summary>
+	SkipTooth,
+	///<summary>6=Bleeding</summary>
+	Bleeding,
+	///<summary>7=CAL</summary>
+	CAL
+}
+
+
+
+
+
+
+
+
+}

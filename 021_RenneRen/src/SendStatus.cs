@@ -1,0 +1,23 @@
+namespace RenneRen {
+/// <summary>
+/// Values are positional from 0, so reordering changes what stored statuses mean; Success is 0.
+/// </summary>
+public enum SendStatus {
+	///<summary>0- Default value for the database. This means the text message sent successfully.</summary>
+	Success,
+	///<summary>1- Do not retry. The Api notified us explicitly that there was no internet access.</summary>
+	FailedNoInternet,
+	///<summary>2- Resend message.</summary>
+	Pending,
+	///<summary>3- Generic error occurred. Do not resend message.</summary>
+	Failed
+}
+
+
+
+
+
+
+
+
+}

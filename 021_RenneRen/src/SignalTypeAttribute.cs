@@ -1,0 +1,10 @@
+using System;
+
+namespace RenneRen
+{
+    public class SignalTypeAttribute : Attribute
+    {
+        public bool IsValidForEclipboard { get; set; }
+        public bool IsValidForODM { get; set; }
+    }
+}

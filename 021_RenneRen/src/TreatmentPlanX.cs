@@ -1,0 +1,23 @@
+using System;
+
+namespace RenneRen
+{
+    public class TreatmentPlanX : XamModel
+    {
+        public string Heading { get; set; }
+
+        public string LocalPath { get; set; }
+
+        public long TreatPlanNum { get; set; }
+
+        public bool HasPracticeSig { get; set; }
+
+        public DateTime TreatPlanDate { get; set; }  //(DateTime)
+
+        public string SignaturePractice { get; set; }  //(string)
+
+        public string SignaturePatient { get; set; }  //(string)
+
+        public object Tag { get; set; }
+    }
+}

@@ -1,0 +1,51 @@
+using Newtonsoft.Json;
+
+namespace RenneRen
+{
+    public class UserOdX : XamModel
+    {
+        public long UserNum { get; set; }
+
+        /// <summary>
+        /// The UserName that used to login.
+        /// </summary>
+        public string UserName { get; set; }
+
+        public long EmployeeNum { get; set; }
+
+        /// <summary>
+        /// The EmployeeName expected to be 'Last, First'
+        /// </summary>
+        public string EmployeeName { get; set; }
+
+        public long ProvNum { get; set; }
+
+        public long ClinicNum { get; set; }
+
+        [JsonIgnore]
+        public ProviderX Prov { get; set; } = null;
+
+        /// <summary>
+        /// The "Prov.DisplayName" or EmployeeName or UserName in that fallback order.
+        /// </summary>
+        [JsonIgnore]
+        public string DisplayName
+        {
+            get
+            {
+                if (Prov != null && !string.IsNullOrEmpty(Prov.DisplayName))
+                {
+                    return Prov.DisplayName;
+                }
+                else if (!string.IsNullOrEmpty(EmployeeName))
+                {
+                    return EmployeeName;
+                }
+                else
+                {
+                    return UserName;
+                }
+            }
+        }
+    }
+}

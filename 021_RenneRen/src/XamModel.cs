@@ -1,0 +1,10 @@
+namespace RenneRen
+{
+    public class XamModel
+    {
+        public XamModel()
+        {
+
+        }
+    }
+}
