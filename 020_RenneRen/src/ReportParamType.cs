@@ -181,6 +181,7 @@ namespace RenneRen
         IsMedicalOrClinic = 49,
         FinanceChargeAdjustmentType = 50,
         UseInternationalToothNumbers = 51,
+        StringEndYear = 52,
     }
 
     /// <summary>

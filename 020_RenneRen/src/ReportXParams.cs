@@ -28,6 +28,20 @@ namespace RenneRen {
 			return value!=null;
 		}
 
+		///<summary>Gets the value of the param of this type: the selected options of a SelectableReportParam, else the Value of a ReportParam&lt;T&gt;. False when it is absent or holds another type.</summary>
+		public bool TryGetParamValue<T>(ReportParamType key,out T value) {
+			value=default;
+			if(DictParams.TryGetValue(key,out IReportParam param) && param is SelectableReportParam selectableParam && selectableParam.ListSelectedOptions is T listSelected) {
+				value=listSelected;
+				return true;
+			}
+			if(param is ReportParam<T> valueParam) {
+				value=valueParam.Value;
+				return true;
+			}
+			return false;
+		}
+
 		public bool TryGetSelectableListKeys(ReportParamType key,out List<long> listKeys,bool doRemoveAllSelection=true) {
 			return TryGetSelectableListKeys(key,out listKeys,out bool _,doRemoveAllSelection);
 		}
