@@ -8,6 +8,7 @@ namespace RenneRen
         public string Username;
         public string Password;
         public string Token;
+        public string ByodToken;
         /// <summary>
         /// Skipped by the serializer. AppVersionStr below carries it under the AppVersion name.
         /// </summary>
@@ -56,6 +57,14 @@ namespace RenneRen
         public string PushHubUrl;
         public string PushHubKey;
         public string PushHubName;
+        public string RequestKey;
+        public string ByodToken;
+
+        /// <summary>
+        /// Returns true if this HqLoginResultX is for a BYOD session.
+        /// </summary>
+        [JsonIgnore]
+        public bool IsByodSession => !String.IsNullOrEmpty(ByodToken);
 
         [JsonIgnore]
         public Version ODMajorVersion

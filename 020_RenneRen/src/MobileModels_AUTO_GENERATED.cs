@@ -288,6 +288,19 @@ namespace RenneRen {
 			get;
 			set;
 		}
+		public List<ProcedureX> ListProceduresOnThisAppointment { get; set; }
+		[Newtonsoft.Json.JsonIgnore]
+		public System.Drawing.Color HygienistColor {
+			get {
+				if(Hygienist==null) {
+					return System.Drawing.Color.FromArgb(0,173,238);
+				}
+				// ProvColor is read as packed 32-bit ARGB, so its top byte is the alpha.
+				return System.Drawing.Color.FromArgb(Hygienist.ProvColor);
+			}
+		}
+		[Newtonsoft.Json.JsonIgnore]
+		public object Tag { get; set; }
 		
 		///<summary>Returns a shallow copy of the current Appointment.</summary>
 		public AppointmentX Copy(){
@@ -945,7 +958,7 @@ namespace RenneRen {
 	#endregion
 	#region PerioExamX
 	///<summary>The exam header for a series of perio measures, based on date an time and provider.</summary>
-	public class PerioExamX:XamModel {		
+	public partial class PerioExamX:XamModel {		
 		///<summary>Primary key.</summary>
 		public long PerioExamNum {
 			get;
@@ -964,6 +977,7 @@ namespace RenneRen {
 			set;
 		}
 		///<summary>Not in DB.</summary>
+		// Left out of JSON, so Provider is null after deserialization. ProvNum and ProvDesc still travel.
 		[JsonIgnore]
 		public ProviderX Provider {
 			get;
@@ -1127,6 +1141,10 @@ namespace RenneRen {
 			get;
 			set;
 		}
+		///<summary>Is this provider an erx clinician</summary>
+		public bool IsErxClinician { get; set; }
+		///<summary>Not stored in database.</summary>
+		public ProviderDashboardDataX DashboardData { get; set; }
 		///<summary>Not in db, filled server side on load, or when required.</summary>
 		[JsonIgnore]
 		public string DisplayName {

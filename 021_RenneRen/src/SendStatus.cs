@@ -10,7 +10,9 @@ public enum SendStatus {
 	///<summary>2- Resend message.</summary>
 	Pending,
 	///<summary>3- Generic error occurred. Do not resend message.</summary>
-	Failed
+	Failed,
+	///<summary>4- The server or the app itself failed while sending, as opposed to a failed connection.</summary>
+	SystemFailure
 }
 
 

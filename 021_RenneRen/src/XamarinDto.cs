@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Serialization;
 
 namespace RenneRen
 {
@@ -59,6 +61,23 @@ namespace RenneRen
 
     public class XamConvert
     {
+        private static readonly XamTypeBinder _xamTypeBinder = new XamTypeBinder();
+
+        private class XamTypeBinder : DefaultSerializationBinder
+        {
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                Type type = base.BindToType(assemblyName, typeName);
+                // Incoming JSON may name only types from this assembly. A name that does not
+                // resolve, or that resolves elsewhere, throws.
+                if (type == null || type.GetTypeInfo().Assembly != typeof(XamConvert).GetTypeInfo().Assembly)
+                {
+                    throw new JsonSerializationException("Type is not permitted: " + typeName);
+                }
+                return type;
+            }
+        }
+
         /// <summary>
         /// Null values are left out of the output.
         /// </summary>
@@ -86,7 +105,8 @@ namespace RenneRen
             return JsonConvert.DeserializeObject<T>(serializedJsonString, new JsonSerializerSettings
             {
                 NullValueHandling = NullValueHandling.Ignore,
-                TypeNameHandling = TypeNameHandling.Auto
+                TypeNameHandling = TypeNameHandling.Auto,
+                Binder = _xamTypeBinder
             });
         }
 
@@ -95,7 +115,8 @@ namespace RenneRen
             return JsonConvert.DeserializeObject(serializedJsonString, objType, new JsonSerializerSettings
             {
                 NullValueHandling = NullValueHandling.Ignore,
-                TypeNameHandling = TypeNameHandling.Auto
+                TypeNameHandling = TypeNameHandling.Auto,
+                Binder = _xamTypeBinder
             });
         }
 

@@ -3,19 +3,10 @@ using System.Collections.Generic;
 using Newtonsoft.Json;
 
 namespace RenneRen {
-	public class PerioExamX : XamModel {
-		public long PerioExamNum { get; set; }
-		public long PatNum { get; set; }
-		public DateTime ExamDate { get; set; }
-		public long ProvNum { get; set; }
+	///<summary>The members that this copy adds to PerioExamX of MobileModels_AUTO_GENERATED.cs, which holds the rest.</summary>
+	public partial class PerioExamX : XamModel {
 		public string ProvDesc { get; set; }
 		public string Note { get; set; }
-		/// <summary>
-		/// Left out of JSON, so Provider is null after deserialization. ProvNum and ProvDesc still
-		/// travel.
-		/// </summary>
-		[JsonIgnore]
-		public ProviderX Provider { get; set; }
 	}
 
 	/// <summary>
