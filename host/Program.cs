@@ -1,4 +1,5 @@
 using System;
+using Platform;
 
 namespace Host {
 	///<summary>The program's start on this machine: does the Android head's part (sets up the stand-in platform, creates the App) and shows the
@@ -6,7 +7,35 @@ namespace Host {
 	public static class Program {
 		public static int Main(string[] args) {
 			string target=args.Length>0 ? args[0] : "eClipboard";
-			Console.WriteLine($"Start ({target}): the App is not in the build yet.");
+			var screen=new Screen();
+			Head.Start(target);
+			MainLoop.Pump();
+			Console.Write(screen.Render());
+			string line;
+			while((line=Console.ReadLine())!=null) {
+				string[] words=line.Trim().Split(' ',3,StringSplitOptions.RemoveEmptyEntries);
+				string command=words.Length>0 ? words[0] : "";
+				int.TryParse(words.Length>1 ? words[1] : "",out int n);
+				if(command=="quit") {
+					return 0;
+				}
+				Console.WriteLine($"> {line.Trim()}");
+				bool done=true;
+				// Run as a touch on the device: on the main thread, where an error goes to the app's crash handler.
+				MainLoop.Post(() => {
+					switch(command) {
+						case "type": done=screen.Type(n,words.Length>2 ? words[2] : ""); break;
+						case "tap": done=screen.Tap(n); break;
+						case "back": screen.Back(); break;
+						default: done=false; break;
+					}
+				});
+				MainLoop.Pump();
+				if(!done) {
+					Console.WriteLine("(commands: type N TEXT, tap N, back, quit; N is a line that takes it)");
+				}
+				Console.Write(screen.Render());
+			}
 			return 0;
 		}
 	}

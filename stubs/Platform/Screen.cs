@@ -1,0 +1,231 @@
+// Stand-in for the device's screen and touch: shows the current page (or popup, or alert) as numbered text lines and lets
+// a person or a test type into, tap and go back, as on the device. Used by the host and by the tests.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+
+namespace Platform {
+	///<summary>The current page as text: its title and each visible label, entry, editor, picker, switch, button, toolbar item and list row, numbered.</summary>
+	public class Screen {
+		///<summary>One numbered line: its text and what a tap or typing does to it (null when it takes neither).</summary>
+		private class Item {
+			public string Text;
+			public Action Tap;
+			public Action<string> Type;
+		}
+
+		private readonly List<Item> _items=new List<Item>();
+		private readonly StringBuilder _text=new StringBuilder();
+		///<summary>An alert, action sheet or prompt that a page is waiting on (Xamarin.Forms sends them through MessagingCenter).</summary>
+		private object _dialog;
+
+		public Screen() {
+			MessagingCenter.Subscribe<Page,AlertArguments>(this,Page.AlertSignalName,(page,args) => _dialog=args);
+			MessagingCenter.Subscribe<Page,ActionSheetArguments>(this,Page.ActionSheetSignalName,(page,args) => _dialog=args);
+			MessagingCenter.Subscribe<Page,PromptArguments>(this,Page.PromptSignalName,(page,args) => _dialog=args);
+		}
+
+		///<summary>Shows the current page again as text and numbers its lines.</summary>
+		public string Render() {
+			_items.Clear();
+			_text.Clear();
+			switch(_dialog) {
+				case AlertArguments alert:
+					Line($"ALERT {alert.Title}: {alert.Message}");
+					if(alert.Accept!=null) {
+						Add($"[{alert.Accept}]",() => Answer(() => alert.SetResult(true)));
+					}
+					Add($"[{alert.Cancel}]",() => Answer(() => alert.SetResult(false)));
+					return _text.ToString();
+				case ActionSheetArguments sheet:
+					Line($"ACTIONS {sheet.Title}");
+					foreach(string button in new[] { sheet.Destruction }.Concat(sheet.Buttons??new string[0]).Append(sheet.Cancel).Where(x => x!=null)) {
+						Add($"[{button}]",() => Answer(() => sheet.SetResult(button)));
+					}
+					return _text.ToString();
+				case PromptArguments prompt:
+					Line($"PROMPT {prompt.Title}: {prompt.Message}");
+					string answer=prompt.InitialValue;
+					Add($"[entry] {prompt.Placeholder}",null,text => answer=text);
+					Add($"[{prompt.Accept}]",() => Answer(() => prompt.SetResult(answer)));
+					Add($"[{prompt.Cancel}]",() => Answer(() => prompt.SetResult(null)));
+					return _text.ToString();
+			}
+			Page page=Presenter.CurrentPage;
+			if(page==null) {
+				return "(no page)\n";
+			}
+			Line($"== {page.Title??page.GetType().Name} ==");
+			foreach(ToolbarItem toolbarItem in page.ToolbarItems.Where(x => x.IsEnabled)) {
+				Add($"[toolbar] {toolbarItem.Text}",() => ((IMenuItemController)toolbarItem).Activate());
+			}
+			Walk(page,false);
+			return _text.ToString();
+		}
+
+		private void Answer(Action answer) {
+			_dialog=null;
+			answer();
+		}
+
+		private void Line(string text) {
+			_text.AppendLine(text);
+		}
+
+		private void Add(string text,Action tap,Action<string> type=null) {
+			_items.Add(new Item { Text=text,Tap=tap,Type=type });
+			_text.AppendLine($"{_items.Count,3}. {text}");
+		}
+
+		///<summary>Lists the element and what it holds, skipping what is not visible. In a list row the labels are on the row's own line.</summary>
+		private void Walk(Element element,bool inRow) {
+			if(element is VisualElement visual && !visual.IsVisible) {
+				return;
+			}
+			switch(element) {
+				case Label label:
+					string text=label.FormattedText?.ToString()??label.Text;
+					if(!inRow && !string.IsNullOrWhiteSpace(text)) {
+						var tapGesture=label.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault();
+						Add(text,tapGesture==null ? (Action)null : () => tapGesture.SendTapped(label));
+					}
+					return;
+				case Entry entry:
+					Add($"[entry{(entry.IsPassword ? " password" : "")}] {entry.Placeholder}: {(entry.IsPassword ? new string('*',entry.Text?.Length??0) : entry.Text)}",
+						() => entry.SendCompleted(),text => entry.Text=text);
+					return;
+				case SearchBar searchBar:
+					Add($"[search] {searchBar.Placeholder}: {searchBar.Text}",() => searchBar.OnSearchButtonPressed(),text => searchBar.Text=text);
+					return;
+				case Editor editor:
+					Add($"[editor] {editor.Placeholder}: {editor.Text}",null,text => editor.Text=text);
+					return;
+				case Picker picker:
+					IList<string> names=picker.ItemsSource?.Cast<object>().Select(x => picker.ItemDisplayBinding==null ? x?.ToString() : Display(picker,x)).ToList()??picker.Items;
+					Add($"[picker] {picker.Title}: {(picker.SelectedIndex>=0 && picker.SelectedIndex<names.Count ? names[picker.SelectedIndex] : "")} ({string.Join(" | ",names)})",
+						null,text => picker.SelectedIndex=names.IndexOf(text));
+					return;
+				case DatePicker datePicker:
+					Add($"[date] {datePicker.Date:d}",null,text => datePicker.Date=DateTime.Parse(text));
+					return;
+				case TimePicker timePicker:
+					Add($"[time] {timePicker.Time}",null,text => timePicker.Time=TimeSpan.Parse(text));
+					return;
+				case Switch toggle:
+					Add($"[switch] {(toggle.IsToggled ? "on" : "off")}",() => toggle.IsToggled=!toggle.IsToggled);
+					return;
+				case CheckBox checkBox:
+					Add($"[checkbox] {(checkBox.IsChecked ? "x" : " ")}",() => checkBox.IsChecked=!checkBox.IsChecked);
+					return;
+				case RadioButton radioButton:
+					Add($"[radio {(radioButton.IsChecked ? "x" : " ")}] {radioButton.Content}",() => radioButton.IsChecked=true);
+					return;
+				case Button button:
+					Add($"[button{(button.IsEnabled ? "" : " disabled")}] {button.Text}",() => ((IButtonController)button).SendClicked());
+					return;
+				case ImageButton imageButton:
+					Add($"[image button] {imageButton.Source}",() => ((IButtonController)imageButton).SendClicked());
+					return;
+				case ListView listView:
+					var templatedItems=((ITemplatedItemsView<Cell>)listView).TemplatedItems;
+					var rows=listView.IsGroupingEnabled
+						? templatedItems.Cast<object>().SelectMany((group,g) => templatedItems.GetGroup(g).Select((cell,i) => (g,i,cell)))
+						: templatedItems.Select((cell,i) => (g:0,i,cell));
+					foreach(var (g,i,cell) in rows.ToList()) {
+						Row(cell,() => listView.NotifyRowTapped(g,i,cell));
+					}
+					return;
+				case ItemsView itemsView:
+					foreach(object item in itemsView.ItemsSource?.Cast<object>().ToList()??new List<object>()) {
+						DataTemplate template=itemsView.ItemTemplate is DataTemplateSelector selector ? selector.SelectTemplate(item,itemsView) : itemsView.ItemTemplate;
+						var view=template?.CreateContent() as View??new Label { Text=item?.ToString() };
+						view.BindingContext=item;
+						view.Parent=itemsView;
+						Row(view,itemsView is SelectableItemsView selectable && selectable.SelectionMode!=SelectionMode.None ? () => selectable.SelectedItem=item : (Action)null);
+					}
+					return;
+				case View view when !inRow && view.GestureRecognizers.OfType<TapGestureRecognizer>().Any() && !(view is Layout):
+					var viewTap=view.GestureRecognizers.OfType<TapGestureRecognizer>().First();
+					Add($"[{view.GetType().Name}]",() => viewTap.SendTapped(view));
+					break;
+			}
+			foreach(Element child in ((IElementController)element).LogicalChildren.ToList()) {
+				Walk(child,inRow);
+			}
+		}
+
+		private static string Display(Picker picker,object item) {
+			var label=new Label { BindingContext=item };
+			label.SetBinding(Label.TextProperty,picker.ItemDisplayBinding);
+			return label.Text;
+		}
+
+		///<summary>A list row: the texts of its labels on one line (a tap selects it), then what else it holds.</summary>
+		private void Row(Element row,Action tap) {
+			var texts=new List<string>();
+			void collect(Element element) {
+				if(element is VisualElement visual && !visual.IsVisible) {
+					return;
+				}
+				switch(element) {
+					case Label label: texts.Add(label.FormattedText?.ToString()??label.Text); break;
+					case TextCell textCell: texts.Add(textCell.Text); texts.Add(textCell.Detail); break;
+					case ViewCell viewCell: collect(viewCell.View); break;
+				}
+				foreach(Element child in ((IElementController)element).LogicalChildren) {
+					collect(child);
+				}
+			}
+			collect(row);
+			Add($"[row] {string.Join(" | ",texts.Where(x => !string.IsNullOrWhiteSpace(x)))}",tap);
+			Walk(row is ViewCell cell ? cell.View : row,true);
+		}
+
+		///<summary>Taps line n (1-based). False when it takes no tap.</summary>
+		public bool Tap(int n) {
+			Action tap=n>=1 && n<=_items.Count ? _items[n-1].Tap : null;
+			tap?.Invoke();
+			return tap!=null;
+		}
+
+		///<summary>Types the text into line n. False when it takes no typing.</summary>
+		public bool Type(int n,string text) {
+			Action<string> type=n>=1 && n<=_items.Count ? _items[n-1].Type : null;
+			type?.Invoke(text);
+			return type!=null;
+		}
+
+		///<summary>The number of the first line that holds the text, or 0.</summary>
+		public int Find(string text) {
+			return _items.FindIndex(x => x.Text.Contains(text))+1;
+		}
+
+		///<summary>The device's back button: answers a dialog with cancel, else goes to the top popup, modal page or MainPage.</summary>
+		public void Back() {
+			switch(_dialog) {
+				case AlertArguments alert: Answer(() => alert.SetResult(false)); return;
+				case ActionSheetArguments sheet: Answer(() => sheet.SetResult(sheet.Cancel)); return;
+				case PromptArguments prompt: Answer(() => prompt.SetResult(null)); return;
+			}
+			Page main=Application.Current?.MainPage;
+			Page top=Presenter.Popups().LastOrDefault()??main?.Navigation.ModalStack.LastOrDefault();
+			if(top!=null) {
+				if(!top.SendBackButtonPressed()) {
+					if(Presenter.Popups().Contains(top)) {
+						var popAsync=Presenter.PopupNavigation().GetType().GetMethod("PopAsync");
+						popAsync.Invoke(Presenter.PopupNavigation(),popAsync.GetParameters().Select(x => x.DefaultValue).ToArray());
+					}
+					else {
+						main.Navigation.PopModalAsync();
+					}
+				}
+				return;
+			}
+			main?.SendBackButtonPressed();
+		}
+	}
+}
