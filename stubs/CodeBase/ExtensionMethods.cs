@@ -1,0 +1,48 @@
+// Stands in for the maker's CodeBase library (not available): its extension methods on collections, values and
+// exceptions. The callers reach them through the namespace PritaVia.Base.
+using Newtonsoft.Json;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+
+namespace PritaVia.Base {
+	public static class ExtensionMethods {
+		///<summary>True when the sequence is null or has no item; for a string, when it is null or "".</summary>
+		public static bool IsNullOrEmpty<T>(this IEnumerable<T> source) {
+			return source == null || !source.Any();
+		}
+
+		///<summary>True when value equals one of values.</summary>
+		public static bool In<T>(this T value, params T[] values) {
+			return values != null && values.Contains(value);
+		}
+
+		public static bool In<T>(this T value, IEnumerable<T> values) {
+			return values != null && values.Contains(value);
+		}
+
+		///<summary>The type, message and stack trace of the exception and of each inner exception, outermost first.</summary>
+		public static string GetExceptionText(this Exception ex) {
+			StringBuilder text = new StringBuilder();
+			for(Exception exCur = ex; exCur != null; exCur = exCur.InnerException) {
+				if(exCur != ex) {
+					text.AppendLine("Inner exception:");
+				}
+				text.AppendLine(exCur.GetType().FullName + ": " + exCur.Message);
+				if(exCur.StackTrace != null) {
+					text.AppendLine(exCur.StackTrace);
+				}
+			}
+			return text.ToString();
+		}
+
+		///<summary>A copy of the object and of all it holds, made through its JSON form; null stays null.</summary>
+		public static T GetDeepCopy<T>(this T obj) {
+			if(obj == null) {
+				return default(T);
+			}
+			return (T)JsonConvert.DeserializeObject(JsonConvert.SerializeObject(obj), obj.GetType());
+		}
+	}
+}
