@@ -182,6 +182,32 @@ namespace RenneRen
         FinanceChargeAdjustmentType = 50,
         UseInternationalToothNumbers = 51,
         StringEndYear = 52,
+        //The params that the demo reports read.
+        AdjTypeList = 53,
+        AgingType = 54,
+        BalanceType = 55,
+        BillingTypeSelect = 56,
+        CapComplProvType = 57,
+        ClaimsByCarrier = 58,
+        ClinicNums = 59,
+        CommStatus = 60,
+        CreatedDate = 61,
+        DateType = 62,
+        DoIncludePatPhone = 63,
+        DoesShowPatAndDate = 64,
+        EnumDrugReport = 65,
+        GroupByType = 66,
+        HasGroupByProv = 67,
+        InsPlanSelect = 68,
+        InternalReportType = 69,
+        IsRollup = 70,
+        PatientProcedureStatus = 71,
+        ProdType = 72,
+        ProvList = 73,
+        ReceivedOrder = 74,
+        TreatPresenter = 75,
+        ViewProcedures = 76,
+        ViewType = 77,
     }
 
     /// <summary>
@@ -198,6 +224,11 @@ namespace RenneRen
         Checkbox = 2,
         String = 3,
         MultiSelection = 4,
-        SingleSelection = 5
+        SingleSelection = 5,
+        //The same kinds under the names that the report page uses.
+        DatePicker = DateTime,
+        StringEntry = String,
+        SelectableList = MultiSelection,
+        SelectableListPicker = SingleSelection
     }
 }

@@ -16,7 +16,12 @@ public enum PerioSequenceType {
 	///<summary>6=Bleeding</summary>
 	Bleeding,
 	///<summary>7=CAL</summary>
-	CAL
+	CAL,
+	//The same sequences under the names that the perio pages use. CAL is the sum of probing and gingival margin.
+	GingalMargin=GingMargin,
+	GingMarg=GingMargin,
+	Probe=Probing,
+	SumAll=CAL
 }
 
 

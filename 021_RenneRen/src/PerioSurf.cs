@@ -14,7 +14,15 @@ public enum PerioSurf {
 	///<summary>5=L</summary>
 	L,
 	///<summary>6=DL</summary>
-	DL
+	DL,
+	//The same surfaces under the names that the perio pages use.
+	Facial_global=None,
+	MesialFacial=MB,
+	Facial=B,
+	DistalFacial=DB,
+	MesialLingual=ML,
+	Lingual=L,
+	DistalLingual=DL
 }
 
 

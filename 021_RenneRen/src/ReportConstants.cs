@@ -6,14 +6,18 @@ namespace RenneRen
     {
         Android,
         iOS,
-        UWP
+        UWP,
+        Unknown
     }
 
     public enum ApplicationTarget
     {
         None,
         Checkin,
-        MobileWeb
+        MobileWeb,
+        ODhq,
+        ODFullPatient,
+        ODMobile
     }
 
     [Flags]
@@ -23,7 +27,8 @@ namespace RenneRen
         Blood = 1,
         Suppuration = 2,
         Plaque = 4,
-        Calculus = 8
+        Calculus = 8,
+        Bleeding = Blood
     }
 
     public enum DefCat
@@ -32,7 +37,16 @@ namespace RenneRen
         ApptConfirmed,
         AppointmentColors,
         MiscColors,
-        BlockoutTypes
+        BlockoutTypes,
+        AccountColors,
+        HolidaysAndBackgroundColors,
+        ImageCats,
+        LetterMergeCats,
+        PayPlanCategories,
+        PerioColors,
+        PerioSequenceType,
+        ScheduleColor,
+        TxPriorities
     }
 
     public enum AptStatus
@@ -41,7 +55,9 @@ namespace RenneRen
         Complete,
         Unscheduled,
         Planned,
-        Broken
+        Broken,
+        UnschedList,
+        PtNote
     }
 
     //Summary:

@@ -15,7 +15,8 @@ namespace RenneRen
     public enum ColumnLogicType
     {
         None,
-        AgeCalculation
+        AgeCalculation,
+        DateDiffYears = AgeCalculation
     }
 
     /// <summary>
@@ -72,6 +73,9 @@ namespace RenneRen
         /// ReportTableId.PublicHealth_*
         /// </summary>
         PublicHealth,
+        //The same lists under the names that the report list page uses.
+        ProductionIncome = ProdInc,
+        Other = List,
     }
 
     /// <summary>
@@ -83,5 +87,8 @@ namespace RenneRen
         None,
         Live,
         DebugOnly,
+        //The same states under the names that the report list page uses.
+        Active = Live,
+        Hidden = DebugOnly,
     }
 }

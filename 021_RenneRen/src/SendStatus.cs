@@ -12,7 +12,13 @@ public enum SendStatus {
 	///<summary>3- Generic error occurred. Do not resend message.</summary>
 	Failed,
 	///<summary>4- The server or the app itself failed while sending, as opposed to a failed connection.</summary>
-	SystemFailure
+	SystemFailure,
+	NotSent,
+	Error,
+	Blue,
+	//The same statuses under the names that the older pages use.
+	Sending=Pending,
+	WithError=SystemFailure
 }
 
 

@@ -6,7 +6,9 @@ public enum YNU {
 	///<summary>1</summary>
 	Yes,
 	///<summary>2</summary>
-	No
+	No,
+	Y=Yes,
+	N=No
 }
 
 
