@@ -183,6 +183,15 @@ namespace PritaVia.Shared
          await NavigationManager.Inst.PushPopupAsync(popup, true);
          return vm.Result == MessageBoxResult.OK;
       }
+      public async Task<bool> SetDeviceNameForDevice(string deviceName, string uniqueIdCur, string uniqueIdOld, long clinicNum) {
+         if (deviceName == PersistentProperties.DeviceName)
+            return true;
+         bool isDeviceSet = await MobileAppDeviceXsDto.UpdateDeviceName_22_2_52(deviceName, uniqueIdCur, uniqueIdOld, clinicNum);
+         if (isDeviceSet) {
+            PersistentProperties.DeviceName = deviceName;
+         }
+         return isDeviceSet;
+      }
    }
    public class DeviceValidationDemo : PritaVia.Base.DemoAbs,IDeviceValidation
    {
@@ -216,6 +225,11 @@ namespace PritaVia.Shared
       /// Demo mode skips the login prompt and always accepts.
       /// </summary>
       public async Task<bool> ValidateOdLogin() {
+         return true;
+      }
+      public async Task<bool> SetDeviceNameForDevice(string deviceName, string uniqueIdCur, string uniqueIdOld, long clinicNum) {
+         // Stores the name with no server check, so it always succeeds.
+         PersistentProperties.DeviceName = deviceName;
          return true;
       }
    }

@@ -1,11 +1,12 @@
 using System;
+using PritaVia.Base;
 
 namespace PritaVia.Shared
 {
    /// <summary>
    /// Wraps network state access so demo mode can report a constant connection.
    /// </summary>
-   public interface IConnectivity
+   public interface IConnectivity:IInjectionWeb
    {
       Xamarin.Essentials.NetworkAccess GetNetworkAccess();
       /// <summary>

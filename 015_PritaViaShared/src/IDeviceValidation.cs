@@ -1,9 +1,10 @@
+using PritaVia.Base;
 using RenneRen;
 using System.Threading.Tasks;
 
 namespace PritaVia.Shared
 {
-   public interface IDeviceValidation
+   public interface IDeviceValidation:IInjectionWeb
    {
       /// <summary>
       /// Checks with the server whether this device may be used for the given clinic, passing both
@@ -18,5 +19,6 @@ namespace PritaVia.Shared
       /// Asks a user to log in and returns whether it was accepted.
       /// </summary>
       Task<bool> ValidateOdLogin();
+      Task<bool> SetDeviceNameForDevice(string deviceName, string uniqueIdCur, string uniqueIdOld, long clinicNum);
    }
 }

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Xml.Serialization;
-using CodeBase;
 using Newtonsoft.Json;
 
 namespace WeldaNex.WebTypes {
