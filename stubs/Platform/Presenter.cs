@@ -1,9 +1,9 @@
 // Stand-in for the device's presenting of pages: shows the pages that the app sets (MainPage, modal pages, navigation, the
 // popups of the Rg.Plugins.Popup stand-in) and tells them when they appear and disappear, as the Android platform does.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 
 namespace Platform {
@@ -53,18 +53,9 @@ namespace Platform {
 			}
 		}
 
-		///<summary>The popup navigation of the Rg.Plugins.Popup stand-in.</summary>
-		public static object PopupNavigation() {
-			Type type=AppDomain.CurrentDomain.GetAssemblies().Select(x => x.GetType("Rg.Plugins.Popup.Services.PopupNavigation")).FirstOrDefault(x => x!=null);
-			return type?.GetProperty("Instance")?.GetValue(null);
-		}
-
-		///<summary>Its popup stack, bottom first.</summary>
+		///<summary>The popup stack of the Rg.Plugins.Popup stand-in, bottom first.</summary>
 		public static IEnumerable<Page> Popups() {
-			object instance=PopupNavigation();
-			var stack=instance?.GetType().GetProperty("PopupStack")?.GetValue(instance) as IEnumerable;
-			return stack?.OfType<Page>()??Enumerable.Empty<Page>();
+			return PopupNavigation.Instance.PopupStack;
 		}
-
 	}
 }

@@ -216,8 +216,7 @@ namespace Platform {
 			if(top!=null) {
 				if(!top.SendBackButtonPressed()) {
 					if(Presenter.Popups().Contains(top)) {
-						var popAsync=Presenter.PopupNavigation().GetType().GetMethod("PopAsync");
-						popAsync.Invoke(Presenter.PopupNavigation(),popAsync.GetParameters().Select(x => x.DefaultValue).ToArray());
+						Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopAsync();
 					}
 					else {
 						main.Navigation.PopModalAsync();
