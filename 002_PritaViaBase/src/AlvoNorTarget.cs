@@ -7,6 +7,9 @@ namespace PritaVia.Base
         /// </summary>
         eClipboard,
         ODMobile,
-        eClipboardClinical
+        eClipboardClinical,
+        //The same targets under the names that the sign-in page maps to the login server's targets.
+        ODhq = eClipboard,
+        ODFullPatient = eClipboardClinical
     }
 }
