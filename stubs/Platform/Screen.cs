@@ -33,6 +33,10 @@ namespace Platform {
 		public string Render() {
 			_items.Clear();
 			_text.Clear();
+			foreach(string toast in DeviceServices.Toasts) {
+				Line($"(toast: {toast})");
+			}
+			DeviceServices.Toasts.Clear();
 			switch(_dialog) {
 				case AlertArguments alert:
 					Line($"ALERT {alert.Title}: {alert.Message}");

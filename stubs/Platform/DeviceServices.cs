@@ -1,0 +1,51 @@
+// Stand-in for the device services that the Android head registers on a device for Base's interfaces: each in its plainest
+// working form on this machine (no fingerprint reader, no push service, no document viewer).
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using PritaVia.Base;
+using TinyIoC;
+
+namespace Platform {
+	///<summary>Registers the device's services (the same ones in demo mode).</summary>
+	public class DeviceServices : Injection.IInjectionRegistration {
+		///<summary>The toasts shown since the screen last showed them.</summary>
+		public static readonly List<string> Toasts=new List<string>();
+
+		public void Register(bool useDemoServices,TinyIoCContainer container) {
+			var device=new Device();
+			container.Register<IDeviceInfo>(device);
+			container.Register<IToast>(device);
+			container.Register<IPushNotifications>(device);
+			container.Register<IDeviceActions>(device);
+			container.Register<IStringMeasure>(device);
+			container.Register<IDocumentViewer>(device);
+			container.Register<IBioAuthentication>(device);
+		}
+
+		private class Device : IDeviceInfo,IToast,IPushNotifications,IDeviceActions,IStringMeasure,IDocumentViewer,IBioAuthentication {
+			///<summary>The machine stands for one device: its id is the machine's name.</summary>
+			public string GetUniqueIdentifier() => Environment.MachineName;
+			///<summary>The app's version is the main assembly's.</summary>
+			public Version GetVersion() => typeof(Injection).Assembly.GetName().Version;
+			public int GetBuildNumber() => GetVersion().Build;
+			public string GetDeviceName() => Environment.MachineName;
+			public void ShowToastMessage(string message,ToastLength toastLength=ToastLength.Short) => Toasts.Add(message);
+			public void ShowToastError(string message,ToastLength toastLength=ToastLength.Short) => Toasts.Add("error: "+message);
+			public void ShowToastWarning(string message,ToastLength toastLength=ToastLength.Short) => Toasts.Add("warning: "+message);
+			public void ShowToastSuccess(string message,ToastLength toastLength=ToastLength.Short) => Toasts.Add(message);
+			public Task RegisterDeviceForPush() => Task.CompletedTask;
+			public Task UnregisterDeviceForPush() => Task.CompletedTask;
+			public void CloseApplication() => Environment.Exit(0);
+			///<summary>About half the font size per character, one line high.</summary>
+			public float GetStringWidth(string str,float fontSize) => (str?.Length??0)*fontSize*0.5f;
+			public float GetStringHeight(string str,float fontSize) => fontSize*1.2f;
+			///<summary>No viewer here: the file is not opened.</summary>
+			public bool OpenPreviewFile(string filePath) => false;
+			public BioAuthType GetBioAuthType() => BioAuthType.None;
+			public string GetBioAuthDescription() => "";
+			public Task<Tuple<bool,string>> TryValidateWithBioAuth(bool isLoginAuthentication=true) => Task.FromResult(Tuple.Create(false,"No biometric reader."));
+			public Task<bool> IsBioAuthSupported() => Task.FromResult(false);
+		}
+	}
+}
