@@ -4,6 +4,7 @@ using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 
 namespace PritaVia.Base {
@@ -20,6 +21,17 @@ namespace PritaVia.Base {
 
 		public static bool In<T>(this T value, IEnumerable<T> values) {
 			return values != null && values.Contains(value);
+		}
+
+		///<summary>A list holding only the item.</summary>
+		public static List<T> SingleItemToList<T>(this T item) {
+			return new List<T> { item };
+		}
+
+		///<summary>The attribute of type T on the enum value's member; null when it has none.</summary>
+		public static T GetAttributeOfType<T>(this Enum value) where T : Attribute {
+			FieldInfo field = value.GetType().GetField(value.ToString());
+			return field?.GetCustomAttributes(typeof(T), false).OfType<T>().FirstOrDefault();
 		}
 
 		///<summary>The type, message and stack trace of the exception and of each inner exception, outermost first.</summary>

@@ -1,6 +1,5 @@
-// Stands in for the maker's CodeBase library (not available): ODBuild, the build the program runs as. The callers reach
-// it through the namespace PritaVia.Base.
-namespace PritaVia.Base {
+// Stands in for the maker's CodeBase library (not available): ODBuild, the build the program runs as.
+namespace CodeBase {
 	public static class ODBuild {
 		///<summary>True in a debug build.</summary>
 		public static bool IsDebug() {
