@@ -1,7 +1,6 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using PritaVia.Base;
-using WeldaNex.PritaVia;
 
 namespace PritaVia.Shared.Controls
 {

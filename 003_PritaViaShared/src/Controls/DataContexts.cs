@@ -1,5 +1,4 @@
 using PritaVia.Base;
-using PritaVia.Controls;
 using RenneRen;
 using Plugin.Media.Abstractions;
 using System;
@@ -37,6 +36,12 @@ namespace PritaVia.Shared.Controls
          // Each element of Pattern stands for five minutes, so the end time is the pattern length
          // times five; for example, a 12-character pattern starting at 9:00 ends at 10:00.
          get => ApptCur.AptDateTime.AddMinutes(ApptCur.Pattern.Length * 5);
+      }
+
+      public Color ApptColor
+      {
+         get => GetBindableProperty(() => ApptColor, Color.Default);
+         set => SetBindableProperty(() => ApptColor, value);
       }
 
       public Color ApptColorWithSelection
