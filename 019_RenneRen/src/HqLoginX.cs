@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Newtonsoft.Json;
 
 namespace RenneRen
@@ -59,6 +60,9 @@ namespace RenneRen
         public string PushHubName;
         public string RequestKey;
         public string ByodToken;
+        public string ConnectionString;
+        public bool EClipboardClinicalEnabled;
+        public List<long> ListClinicsSignedUp;
 
         /// <summary>
         /// Returns true if this HqLoginResultX is for a BYOD session.

@@ -14,5 +14,8 @@ namespace RenneRen
         /// in the JSON.
         /// </summary>
         public List<SheetFieldAbs> ListSheetFields;
+        public bool HasMobileLayout;
+        ///<summary>Where the sheet's file is saved on the device.</summary>
+        public string LocalPath;
     }
 }

@@ -53,6 +53,7 @@ namespace RenneRen {
 			get;
 			set;
 		}
+		public bool IsPayConnectDisabled { get; set; }
 	}
 	#endregion
 	#region AllergyX
@@ -375,6 +376,7 @@ namespace RenneRen {
 			get;
 			set;
 		}
+		public bool IsHidden { get; set; }
 	}
 	#endregion
 	#region MobileAppDeviceX
@@ -514,6 +516,12 @@ namespace RenneRen {
 		public List <TreatmentPlanX> ListTreatmentPlans=new List<TreatmentPlanX >();
 		///<summary>True if the action in question should take a picture after performing it.</summary>
 		public bool DoTakePicture;
+		///<summary>The pictures the office asks the patient for at check-in; the taken bytes go back on each.</summary>
+		public List<ImageCaptureX> ListImageCaptures;
+		///<summary>True if check-in offers to make a payment and view statements.</summary>
+		public bool MakePayment;
+		public bool DoTwoFactorAuth;
+		public AvailableTwoFactorMethods TwoFactorAuthOptions;
 		[JsonIgnore]
 		public bool IsValidAppointment {
 			get {
@@ -625,6 +633,7 @@ namespace RenneRen {
 			get;
 			set;
 		}
+		public bool AllowDoubleBooking { get; set; }
 		///<summary>Remote read only cache of the preference for perio implants preference.</summary>
 		public bool PerioImplantsNotMissing {
 			get;
@@ -735,6 +744,7 @@ namespace RenneRen {
 		/// Identifies the device record that the validation checked.
 		/// </summary>
 		public long MobileAppDeviceNum;
+		public bool HasMultiPageCheckin;
 	}
 	#endregion
 	#region OperatoryX
@@ -760,6 +770,7 @@ namespace RenneRen {
 			get;
 			set;
 		}
+		public string Abbrev { get; set; }
 		///<summary>The order that the Operatories will show up when they are in one data set.</summary>
 		public int ItemOrder {
 			get;
@@ -949,6 +960,9 @@ namespace RenneRen {
 			get;
 			set;
 		}
+		///<summary>FK to the procedure or the adjustment that this split pays, 0 if none.</summary>
+		public long ProcNum { get; set; }
+		public long AdjNum { get; set; }
 		///<summary>People can potentially pay off another patient's account balance. This column allows viewing the balance as part of the same family as the account being paid.</summary>
 		public bool IsInFamily {
 			get;

@@ -21,7 +21,8 @@ public enum PerioSequenceType {
 	GingalMargin=GingMargin,
 	GingMarg=GingMargin,
 	Probe=Probing,
-	SumAll=CAL
+	SumAll=CAL,
+	BleedingPoints=Bleeding
 }
 
 

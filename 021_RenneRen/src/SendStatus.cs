@@ -16,6 +16,8 @@ public enum SendStatus {
 	NotSent,
 	Error,
 	Blue,
+	///<summary>A failure that can be neither retried nor deleted.</summary>
+	IpFailNoBsod,
 	//The same statuses under the names that the older pages use.
 	Sending=Pending,
 	WithError=SystemFailure

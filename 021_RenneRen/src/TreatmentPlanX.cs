@@ -10,6 +10,18 @@ namespace RenneRen
 
         public long TreatPlanNum { get; set; }
 
+        public long PatNum { get; set; }
+
+        public DateTime DateTP { get; set; }
+
+        public string Note { get; set; }
+
+        public TreatPlanStatusX TPStatus { get; set; }
+
+        public TreatPlanTypeX TPType { get; set; }
+
+        public long SecUserNumEntry { get; set; }
+
         public bool HasPracticeSig { get; set; }
 
         public DateTime TreatPlanDate { get; set; }  //(DateTime)

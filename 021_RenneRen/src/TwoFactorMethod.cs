@@ -5,7 +5,8 @@ namespace RenneRen {
 public enum TwoFactorMethod {
 	None,
 	Sms,
-	Email
+	Email,
+	SMS=Sms
 }
 
 

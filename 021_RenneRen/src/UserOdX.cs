@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Newtonsoft.Json;
 
 namespace RenneRen
@@ -24,6 +25,18 @@ namespace RenneRen
 
         [JsonIgnore]
         public ProviderX Prov { get; set; } = null;
+
+        public string Pin { get; set; }
+
+        ///<summary>Minutes that a PIN sign-in lasts.</summary>
+        public int ExpirationFreq { get; set; }
+
+        ///<summary>True if the user may only use the clinics in ListAvailableClinics.</summary>
+        public bool ClinicIsRestricted { get; set; }
+
+        public List<long> ListAvailableClinics { get; set; }
+
+        public ProviderDashboardDataX ProviderDashboardData { get; set; }
 
         /// <summary>
         /// The "Prov.DisplayName" or EmployeeName or UserName in that fallback order.

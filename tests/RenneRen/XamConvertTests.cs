@@ -32,6 +32,15 @@ namespace Tests.RenneRen {
 		}
 
 		[Fact]
+		public void ServerError_ReadsBackAsXamException() {
+			//As the server's xamError node carries it (ProcessXamarin reads it back this way).
+			string json="{\"Message\":\"No patient selected.\",\"EServiceActionUsed\":"+(int)EServiceLogEnumX.eServiceAction.DemoModeUnsupported+",\"ClinicNum\":2,\"PatNum\":9}";
+			XamException ex=XamConvert.DeserializeObject<XamException>(json);
+			Assert.Equal("No patient selected.",ex.Message);
+			Assert.Equal((EServiceLogEnumX.eServiceAction.DemoModeUnsupported,2L,9L),(ex.EServiceActionUsed,ex.ClinicNum,ex.PatNum));
+		}
+
+		[Fact]
 		public async Task Compression_WithoutIndicator_RoundTrips() {
 			string zipped=Compression.Compress("ÅBC {\"a\":1}",false);
 			Assert.False(Compression.HasIndicator(zipped));
