@@ -1,9 +1,7 @@
 using PritaVia.Base;
 using RenneRen;
 using System;
-using ODDotNetCompatDLL;
 using WeldaNex;
-using xCodeBaseDLL;
 using Xamarin.Forms;
 
 namespace Start.Shared

@@ -2,7 +2,6 @@ using PritaVia.Base;
 using RenneRen;
 using System;
 using System.Collections.Generic;
-using ODDotNetCompatDLL;
 using WeldaNex;
 using System.Threading.Tasks;
 using System.Linq;

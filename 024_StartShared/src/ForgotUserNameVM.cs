@@ -1,7 +1,6 @@
 using PritaVia.Base;
 using RenneRen;
 using System;
-using ODDotNetCompatDLL;
 using WeldaNex;
 using System.Threading.Tasks;
 using System.Linq;

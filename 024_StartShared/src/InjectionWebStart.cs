@@ -1,8 +1,7 @@
 using System;
 using PritaVia.Base;
-using PritaVia.Base.Injection;
+using static PritaVia.Base.Injection;
 using TinyIoC;
-using xCodeBaseStandard;
 
 namespace Start.Shared {
 	///<summary>Web Service binding.  Used to register app specific services for this assembly.</summary>

@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using PritaVia.Base;
-using PritaVia.Base.Injection;
 
 namespace Start.Shared {
 	/// <summary>The Xamarin portion of the SetFCMId function.</summary>

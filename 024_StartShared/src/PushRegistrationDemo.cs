@@ -2,7 +2,6 @@ using System;
 using System.Threading.Tasks;
 using CodeBase;
 using PritaVia.Base;
-using PritaVia.Base.Injection;
 
 namespace Start.Shared {
 	/// <summary>The Xamarin portion of the SetFCMId function in Demo Mode.  Also demo handles.</summary>
@@ -10,7 +9,7 @@ namespace Start.Shared {
 		///<summary>Generically log out of push, so that static data saved within the class is not erase.  Use this method when the person is intentionally logging out.</summary>
 		public async Task UnregisterDeviceForPush() {
 			//No demo mode in place.
-			if(RalvoRio.IsDebug()) {
+			if(ODBuild.IsDebug()) {
 				// Only debug builds reach the real push service; otherwise demo sign-out does
 				// nothing and leaves the queue untouched.
 				await Injection.Resolve<IPushNotifications>().UnregisterDeviceForPush();

@@ -1,9 +1,7 @@
 using System;
 using System.Threading.Tasks;
 using PritaVia.Base;
-using PritaVia.Base.Injection;
 using RenneRen;
-using xCodeBaseStandard;
 
 namespace Start.Shared {
 	///<summary>Address for web mobile and MobileAppDevice functions in the HQ server.  Mitigates the need for multiple assemblies (dlls/libraries).</summary>

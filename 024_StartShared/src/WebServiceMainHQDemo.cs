@@ -1,9 +1,7 @@
 using System;
 using System.Threading.Tasks;
 using PritaVia.Base;
-using PritaVia.Base.Injection;
 using RenneRen;
-using xCodeBaseStandard;
 
 namespace Start.Shared {
 	///<summary>Mocking the server calls of the WebServiceMainHQ Web Service for Unit Tests and Demo Mode.</summary>
