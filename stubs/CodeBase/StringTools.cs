@@ -26,6 +26,11 @@ namespace CodeBase {
 			return new string(phone.Select(x => char.IsDigit(x) && indexDigit++ < countDigits - 4 ? '*' : x).ToArray());
 		}
 
+		///<summary>True when the text is null or "".</summary>
+		public static bool IsNullOrEmpty(this string text) {
+			return string.IsNullOrEmpty(text);
+		}
+
 		///<summary>The digits of the text only, e.g. "5035551234" for "(503) 555-1234"; "" for null.</summary>
 		public static string StripNonDigits(this string text) {
 			return new string((text ?? "").Where(char.IsDigit).ToArray());
