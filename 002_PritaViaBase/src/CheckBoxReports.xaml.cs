@@ -1,6 +1,3 @@
-using PritaVia.Base.OdModels;
-using PritaVia.Base.OdServices;
-using PritaVia.Base.RestApiClient;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -1,9 +1,6 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Rg.Plugins.Popup.Services;
-using PritaVia.Base.Resources;
-using PritaVia.Base.OdModels;
-using PritaVia.Base.OdServices;
 
 namespace PritaVia.Base
 {

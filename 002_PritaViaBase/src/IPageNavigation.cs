@@ -1,4 +1,3 @@
-using PritaVia.Base.ViewModels;
 using Rg.Plugins.Popup.Pages;
 using System.Threading.Tasks;
 using Xamarin.Forms;

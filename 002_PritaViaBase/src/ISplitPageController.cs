@@ -19,5 +19,9 @@ namespace PritaVia.Base
             T1 selectedItem
             , bool forceSinglePage = false
         );
+
+        Task<string> DisplayActionSheet(string title, string cancel, string destruction, string[] extraButtons);
+        Task DisplayAlert(string title, string message, string cancel);
+        Task<bool> DisplayAlert(string title, string message, string accept, string cancel);
     }
 }

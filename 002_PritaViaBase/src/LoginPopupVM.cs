@@ -2,17 +2,6 @@ using System;
 using System.Linq.Expressions;
 using System.Threading.Tasks;
 
-using xCodeBaseStandard;
-using xCodeBaseStandard.Localization;
-using xCodeBaseStandard.Extensions;
-using xCodeBaseStandard.Extensions.Models.Accounts;
-using xCodeBaseStandard.Models;
-using xCodeBaseStandard.Models.CloseOut;
-using xCodeBaseStandard.Models.Inventory;
-using xCodeBaseStandard.Models.Settings;
-using xCodeBaseStandard.Repository;
-using xCodeBaseStandard.View.Controls;
-using xCodeBaseStandard.ViewModel;
 
 using Xamarin.Forms;
 

@@ -1,5 +1,3 @@
-using PritaVia.Base.Helper;
-using PritaVia.Base.ODControls;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

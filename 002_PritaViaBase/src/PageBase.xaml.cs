@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Xamarin.Essentials;
+using RenneRen.Extensions;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -1,4 +1,3 @@
-using CodeBase;
 
 namespace PritaVia.Base
 {

@@ -49,7 +49,7 @@ namespace PritaVia.Base {
 
 				var vm2 = this.CreateVM2();
 
-				this._splitPage = new SplitPage(primaryPage: new VB1(), secondaryPage: new VB2()) {
+				this._splitPage = new SplitPage(viewPrimary: new VB1(), viewSecondary: new VB2()) {
 					BindingContext = new SplitPageVM<VM1, VM2>(vmPrimaryPage, vm2),
 					Title = this.PagePrimaryTitle,
 				};

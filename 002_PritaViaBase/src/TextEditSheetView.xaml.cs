@@ -1,4 +1,3 @@
-using PritaVia.Helper;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -1,7 +1,6 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-using xBase;
 
 namespace PritaVia.Base
 {

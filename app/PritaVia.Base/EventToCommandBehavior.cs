@@ -4,11 +4,12 @@ using System.Windows.Input;
 using Xamarin.Forms;
 
 namespace PritaVia.Base {
-	///<summary>Runs Command when the element raises the event named EventName (Appearing, Toggled, DateSelected ...), with the event's
-	///arguments as the command's parameter.</summary>
+	///<summary>Runs Command when the element raises the event named EventName (Appearing, Toggled, DateSelected ...), with CommandParameter
+	///(or else the event's arguments) as the command's parameter.</summary>
 	public class EventToCommandBehavior : BindableBehavior<VisualElement> {
 		public static readonly BindableProperty EventNameProperty=BindableProperty.Create(nameof(EventName),typeof(string),typeof(EventToCommandBehavior),null);
 		public static readonly BindableProperty CommandProperty=BindableProperty.Create(nameof(Command),typeof(ICommand),typeof(EventToCommandBehavior),null);
+		public static readonly BindableProperty CommandParameterProperty=BindableProperty.Create(nameof(CommandParameter),typeof(object),typeof(EventToCommandBehavior),null);
 
 		private EventInfo _eventInfo;
 		private Delegate _handler;
@@ -21,6 +22,12 @@ namespace PritaVia.Base {
 		public ICommand Command {
 			get { return (ICommand)GetValue(CommandProperty); }
 			set { SetValue(CommandProperty,value); }
+		}
+
+		///<summary>The command's parameter; when not set, the event's arguments.</summary>
+		public object CommandParameter {
+			get { return GetValue(CommandParameterProperty); }
+			set { SetValue(CommandParameterProperty,value); }
 		}
 
 		protected override void OnAttachedTo(VisualElement bindable) {
@@ -42,8 +49,9 @@ namespace PritaVia.Base {
 
 		private void OnEvent(object sender,object eventArgs) {
 			ICommand command=Command;
-			if(command!=null && command.CanExecute(eventArgs)) {
-				command.Execute(eventArgs);
+			object parameter=CommandParameter ?? eventArgs;
+			if(command!=null && command.CanExecute(parameter)) {
+				command.Execute(parameter);
 			}
 		}
 	}

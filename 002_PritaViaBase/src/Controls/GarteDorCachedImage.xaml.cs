@@ -1,5 +1,4 @@
 using FFImageLoading.Svg.Forms;
-using PritaVia.Base.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;

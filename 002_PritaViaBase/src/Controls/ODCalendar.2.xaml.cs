@@ -1,4 +1,3 @@
-using PritaVia.Base.ViewModels;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -2,7 +2,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;
 
-namespace PritaVia.Base.Controls
+namespace PritaVia.Base
 {
     public partial class ODWebView : WebView
     {
