@@ -8,6 +8,7 @@ using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using System.Linq.Expressions;
+using CodeBase;
 using Newtonsoft.Json;
 
 namespace PritaVia.Base {

@@ -1,3 +1,4 @@
+using CodeBase;
 
 namespace PritaVia.Base
 {
