@@ -6,5 +6,6 @@ namespace RenneRen
     {
         public bool IsValidForEclipboard { get; set; }
         public bool IsValidForODM { get; set; }
+        public bool IsValidForELVOVEL { get; set; }
     }
 }

@@ -1,0 +1,51 @@
+namespace RenneRen {
+	///<summary>A document of a patient (image or file): its category (FK to definition.DefNum) and file name, and where the app keeps it.</summary>
+	public class DocumentX : XamModel {
+		public long DocNum { get; set; }
+		public long DocCategory { get; set; }
+		public string Description { get; set; }
+		public string FileName { get; set; }
+		///<summary>Where the file is saved on the device.</summary>
+		public string AppFilePath { get; set; }
+	}
+
+	///<summary>A sheet definition; exam sheets can be filled on the device only when it has a mobile layout.</summary>
+	public class SheetDefX : XamModel {
+		public long SheetDefNum { get; set; }
+		public bool HasMobileLayout { get; set; }
+	}
+
+	///<summary>An appointment view: a named set of operatories and providers for a clinic.</summary>
+	public class ApptViewX : XamModel {
+		public long ApptViewNum { get; set; }
+		public long ClinicNum { get; set; }
+		public string Description { get; set; }
+		public int ItemOrder { get; set; }
+	}
+
+	///<summary>An operatory or provider shown by an appointment view.</summary>
+	public class ApptViewItemX : XamModel {
+		public long ApptViewItemNum { get; set; }
+		public long ApptViewNum { get; set; }
+		public long OpNum { get; set; }
+		public long ProvNum { get; set; }
+	}
+
+	///<summary>The page of the device that an action is offered on; None filters nothing.</summary>
+	public enum MADPageX {
+		None,
+		Overview,
+		CloseDialog,
+	}
+
+	public class SecurityLogX : XamModel {
+		///<summary>The permission that a security log entry is made under.</summary>
+		public enum PermissionXs {
+			LogOff,
+		}
+	}
+
+	///<summary>What the server returns to open eRx for a patient.</summary>
+	public class NewCropNavigationX : XamModel {
+	}
+}
