@@ -49,6 +49,15 @@ namespace PritaVia.Base {
 			return text.ToString();
 		}
 
+		///<summary>True when the two objects hold the same values, all they hold compared through their JSON forms; two nulls
+		///are equal.</summary>
+		public static bool IsEqual<T>(this T obj, T other) {
+			if(obj == null || other == null) {
+				return obj == null && other == null;
+			}
+			return JsonConvert.SerializeObject(obj) == JsonConvert.SerializeObject(other);
+		}
+
 		///<summary>A copy of the object and of all it holds, made through its JSON form; null stays null.</summary>
 		public static T GetDeepCopy<T>(this T obj) {
 			if(obj == null) {
