@@ -28,6 +28,13 @@ namespace RenneRen
         {
         }
 
+        public XamException(string message, Exception innerException, EServiceLogEnumX.eServiceAction eServiceAction, long clinicNum = 0, long patNum = 0) : base(message, innerException)
+        {
+            EServiceActionUsed = eServiceAction;
+            ClinicNum = clinicNum;
+            PatNum = patNum;
+        }
+
         public EServiceLogEnumX.eServiceAction EServiceActionUsed { get; set; }
         public long ClinicNum { get; set; }
         public long PatNum { get; set; }

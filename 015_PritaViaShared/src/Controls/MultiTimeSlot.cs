@@ -1,6 +1,5 @@
 using PritaVia.Base;
 using RenneRen;
-using RenneRen.Displayables;
 using System;
 using System.Collections.Generic;
 using System.Linq;
