@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using PritaVia.Base;
 using PritaVia.Shared.Checkin;
 using PritaVia.Shared.MobileWeb;
-using WeldaNex.HL7;
 using WeldaNex.WebTypes;
 using Xamarin.Forms;
 

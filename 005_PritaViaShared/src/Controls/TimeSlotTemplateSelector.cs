@@ -1,4 +1,3 @@
-using WeldaNex.Mobile;
 using Xamarin.Forms;
 
 namespace PritaVia.Shared.Controls

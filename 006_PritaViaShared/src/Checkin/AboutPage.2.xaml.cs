@@ -1,6 +1,5 @@
 using WeldaNex;
 using Xamarin.Forms;
-using xCoreStandard;
 
 namespace PritaVia.Shared.Checkin
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using RenneRen;
-using WeldaNex.MobileWeb.Enums;
 using System.Collections.Generic;
 using PritaVia.Base;
 

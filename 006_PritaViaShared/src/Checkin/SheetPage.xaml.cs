@@ -2,7 +2,6 @@ using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using PritaVia.Base;
-using PritaVia.Shared.Config;
 using WeldaNex;
 using System;
 using PritaVia.Shared.Controls;

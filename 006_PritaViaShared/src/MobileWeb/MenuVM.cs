@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using WeldaNex;
 using PritaVia.Base;
-using WeldaNex.UI;
 using RenneRen;
 
 namespace PritaVia.Shared.MobileWeb
