@@ -11,6 +11,11 @@ namespace PritaVia.Base
         layoutUserName,
         layoutChooseComm,
         layoutRecovery,
-        layoutPassword
+        layoutPassword,
+        //The same layouts under the names that the sign-in pages use.
+        UserName = layoutUserName,
+        RecoveryMethod = layoutChooseComm,
+        RecoveryCode = layoutRecovery,
+        NewPassword = layoutPassword
     }
 }

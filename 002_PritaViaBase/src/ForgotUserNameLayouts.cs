@@ -10,6 +10,10 @@ namespace PritaVia.Base
         /// </summary>
         layoutEmail,
         layoutRecovery,
-        layoutVerified
+        layoutVerified,
+        //The same layouts under the names that the sign-in pages use.
+        EnterEmail = layoutEmail,
+        EnterRecoveryCode = layoutRecovery,
+        ShowUserName = layoutVerified
     }
 }

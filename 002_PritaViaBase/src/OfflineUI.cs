@@ -9,7 +9,14 @@ namespace PritaVia.Base
         selectComm,
         enterRecovery,
         enterPassword,
-        verifiedPassword
+        verifiedPassword,
+        //The same steps under the names that the sign-in pages use.
+        UserName = enterUser,
+        NotificationType = selectComm,
+        RecoveryCode = enterRecovery,
+        NewPassword = enterPassword,
+        Complete = verifiedPassword,
+        Reset = verifiedPassword
     }
 
     /// <summary>
@@ -19,7 +26,12 @@ namespace PritaVia.Base
     {
         enterEmail,
         enterRecovery,
-        verifiedRecovery
+        verifiedRecovery,
+        //The same steps under the names that the sign-in pages use.
+        Email = enterEmail,
+        RecoveryCode = enterRecovery,
+        Complete = verifiedRecovery,
+        Recovered = verifiedRecovery
     }
 
     public enum ListViewInfiniScrollOption

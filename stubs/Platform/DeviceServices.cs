@@ -21,6 +21,7 @@ namespace Platform {
 			container.Register<IStringMeasure>(device);
 			container.Register<IDocumentViewer>(device);
 			container.Register<IBioAuthentication>(device);
+			container.Register<IWebServiceMainHqSoap,HqSoapClient>();
 		}
 
 		private class Device : IDeviceInfo,IToast,IPushNotifications,IDeviceActions,IStringMeasure,IDocumentViewer,IBioAuthentication {

@@ -1,0 +1,105 @@
+// Stand-in for the HQ login server (sign-in, the two-step recovery of a user name or password, bug reports) and for the device's
+// client of it (IWebServiceMainHqSoap). The client posts a request's JSON to the setting's URL followed by the method's name and reads
+// the result's JSON; the server answers on this machine, for one office with one user.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Http;
+using System.Text;
+using System.Threading.Tasks;
+using PritaVia.Base;
+using RenneRen;
+
+namespace Platform {
+	///<summary>The device's client of the HQ login server.</summary>
+	public class HqSoapClient : IWebServiceMainHqSoap {
+		private static readonly HttpClient _http=new HttpClient { Timeout=TimeSpan.FromSeconds(10) };
+
+		public Task<string> PritaViaValidateLogin(string requestJSON,string serviceURL) => Post(serviceURL,nameof(PritaViaValidateLogin),requestJSON);
+		public Task<string> PritaViaTwoFactorAuth(string requestJSON,string serviceURL) => Post(serviceURL,nameof(PritaViaTwoFactorAuth),requestJSON);
+		public Task<string> PritaViaSubmitUnhandledException(string requestJSON,string serviceURL) => Post(serviceURL,nameof(PritaViaSubmitUnhandledException),requestJSON);
+
+		private static async Task<string> Post(string serviceURL,string method,string requestJSON) {
+			HttpResponseMessage response=await _http.PostAsync(serviceURL.TrimEnd('/')+"/"+method,new StringContent(requestJSON,Encoding.UTF8,"application/json"));
+			response.EnsureSuccessStatusCode();
+			return await response.Content.ReadAsStringAsync();
+		}
+	}
+
+	///<summary>The HQ login server on this machine, at the URL it is given (a localhost one). The office signed up has one user, whose user name,
+	///password, email and recovery code are below; a BYOD token from a link signs in without them.</summary>
+	public class HqServer : IDisposable {
+		public string UserName="office";
+		public string Password="office1";
+		public string Email="office@example.com";
+		public string RecoveryCode="123456";
+		///<summary>The office's version.</summary>
+		public Version EConnectorVersion=new Version(22,4,0);
+		///<summary>The bug reports received.</summary>
+		public readonly List<BugSubmissionRequestX> ListBugs=new List<BugSubmissionRequestX>();
+		private readonly HttpListener _listener=new HttpListener();
+
+		public HqServer(string url) {
+			_listener.Prefixes.Add(url.TrimEnd('/')+"/");
+			_listener.Start();
+			Task.Run(Listen);
+		}
+
+		private async Task Listen() {
+			while(_listener.IsListening) {
+				HttpListenerContext context;
+				try {
+					context=await _listener.GetContextAsync();
+				}
+				catch(Exception) {
+					return;
+				}
+				string requestJSON=new StreamReader(context.Request.InputStream).ReadToEnd();
+				byte[] bytes=Encoding.UTF8.GetBytes(Answer(context.Request.Url.Segments[^1],requestJSON));
+				context.Response.ContentType="application/json";
+				context.Response.OutputStream.Write(bytes,0,bytes.Length);
+				context.Response.Close();
+			}
+		}
+
+		private string Answer(string method,string requestJSON) {
+			switch(method) {
+				case nameof(IWebServiceMainHqSoap.PritaViaValidateLogin):
+					var login=XamConvert.DeserializeObject<HqLoginRequestX>(requestJSON);
+					bool isValid=!string.IsNullOrEmpty(login.ByodToken) || !string.IsNullOrEmpty(login.Token) || (login.Username==UserName && login.Password==Password);
+					return XamConvert.SerializeObject(new HqLoginResultX { IsValid=isValid,ErrorText=isValid ? "" : "Invalid user name or password.",
+						EConnectorVersion=EConnectorVersion,RegKey="HOSTREGKEY",RegKeyNum=1,EndpointURL="",AppTarget=login.AppTarget,ByodToken=login.ByodToken,
+						TokenExpirationDate=DateTime.Today.AddDays(1),ListClinicsSignedUp=new List<long>() });
+				case nameof(IWebServiceMainHqSoap.PritaViaTwoFactorAuth):
+					var request=XamConvert.DeserializeObject<Hq2FactorRequestX>(requestJSON);
+					var result=new Hq2FactorResultX { IsValid=true };
+					if(request.Email!=null) {
+						//Recovery of the user name: the code goes to the email, and the app compares it.
+						result.IsValid=request.Email==Email;
+						result.AuthCode=RecoveryCode;
+						result.UserName=UserName;
+					}
+					else if(request.UserName!=UserName) {
+						result.IsValid=false;
+					}
+					else if(request.TwoFactorAuthCode!=null) {
+						result.IsValid=request.TwoFactorAuthCode==RecoveryCode;
+						Password=request.NewPassword??Password;
+					}
+					else {
+						result.EmailMasked="o*****@example.com";
+					}
+					result.ErrorText=result.IsValid ? "" : "Not found.";
+					return XamConvert.SerializeObject(result);
+				default:
+					ListBugs.Add(XamConvert.DeserializeObject<BugSubmissionRequestX>(requestJSON));
+					return XamConvert.SerializeObject(new BugSubmissionResultX { IsValid=true,IsSuccessful=true });
+			}
+		}
+
+		public void Dispose() {
+			_listener.Close();
+		}
+	}
+}
