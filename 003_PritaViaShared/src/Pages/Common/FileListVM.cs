@@ -10,7 +10,7 @@ using System.Net;
 
 namespace PritaVia.Shared.Pages.Common
 {
-    [XamPage(PageID.Files, IsClinical = true)]
+    [XamPage((int)MADPageX.Files, IsClinical = true)]
     public class FileListVM : ViewModelListBase<DocumentX>
     {
         public List<DocumentX> ListDocuments { get; set; }

@@ -9,7 +9,7 @@ using RenneRen;
 using Xamarin.Forms;
 
 namespace PritaVia.Shared.Pages.Common {
-	[XamPageAttribute(XamEnums.ePageType.PatientPayment, false)]
+	[XamPageAttribute((int)MADPageX.PatientPayment, false)]
 	public class PatientPaymentVM : ViewModelBase {
 		/// <summary>
 		/// Replacing AccountData raises change notices for every list and flag derived from it, so

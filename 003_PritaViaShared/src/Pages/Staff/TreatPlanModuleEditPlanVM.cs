@@ -10,7 +10,7 @@ using System.Linq.Expressions;
 
 namespace PritaVia.Shared.Pages.Staff
 {
-    [XamPage((int)PageX.TreatPlanModuleEditPlan)]
+    [XamPage((int)MADPageX.TreatPlanModuleEditPlan)]
     public class TreatPlanModuleEditPlanVM : ViewModelBase
     {
         public TreatmentPlanModuleDataX ModuleData 
