@@ -31,11 +31,17 @@ namespace RenneRen {
 		public long ProvNum { get; set; }
 	}
 
-	///<summary>The page of the device that an action is offered on; None filters nothing.</summary>
+	///<summary>The page of the device that an action is offered on; None filters nothing. A page's XamPage index is its MADPageX value
+	///(MobileAppDevice casts the index to this enum, the actions flyout parses it back): the pages give 9 for the patient overview and 42 for
+	///the patient's actions popup (which another copy marks CloseDialog). No file gives the indexes of the payment, file list and plan editing
+	///pages: they take 18, before the payment entry (19) and manage (20) pages, and 43 and 44, after the last index given.</summary>
 	public enum MADPageX {
-		None,
-		Overview,
-		CloseDialog,
+		None=0,
+		Overview=9,
+		PatientPayment=18,
+		CloseDialog=42,
+		Files=43,
+		TreatPlanModuleEditPlan=44,
 	}
 
 	public class SecurityLogX : XamModel {

@@ -13,7 +13,6 @@ using PritaVia.Shared.eClipboard;
 using PritaVia.Shared.eClipboard.Patient;
 using RenneRen;
 using Rg.Plugins.Popup.Pages;
-using static RenneRen.ClassConvertJSON;
 
 namespace PritaVia.Shared.Pages.Common
 {

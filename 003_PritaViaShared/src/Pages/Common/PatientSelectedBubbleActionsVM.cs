@@ -7,7 +7,6 @@ using PritaVia.Shared.eClipboard.Patient;
 using PritaVia.Shared.eClipboard.Staff;
 using PritaVia.Shared.Pages.Staff;
 using RenneRen;
-using RenneRen.Enums;
 using System;
 using System.Collections.Generic;
 using System.Net;

@@ -1,8 +1,6 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using PritaVia.Base;
-using WeldaNex.PritaVia.ViewModels.Staff.Reports;
-using WeldaNex.PritaVia.ViewModels;
 
 namespace PritaVia.Shared.Pages.Common
 {

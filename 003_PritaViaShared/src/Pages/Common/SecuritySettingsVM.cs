@@ -1,8 +1,6 @@
 using PritaVia.Base;
 using PritaVia.Shared.eClipboard.Common;
 using PritaVia.Shared.eClipboard.Staff;
-using PritaVia.Shared.Managers.Common;
-using PritaVia.Shared.Models.Common;
 using System;
 using System.Collections.Generic;
 using System.Linq;

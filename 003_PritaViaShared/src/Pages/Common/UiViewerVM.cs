@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using PritaVia.Shared;
 using PritaVia.Shared.Pages.Common;
-using PritaVia.Shared.Popups;
 using Rg.Plugins.Popup.Extensions;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

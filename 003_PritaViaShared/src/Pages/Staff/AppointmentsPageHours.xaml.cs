@@ -1,7 +1,6 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-using PritaVia.Shared.ViewModels.Staff;
 
 namespace PritaVia.Shared.Pages.Staff {
 	[XamlCompilation(XamlCompilationOptions.Compile)]

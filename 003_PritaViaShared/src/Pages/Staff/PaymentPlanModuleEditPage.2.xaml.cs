@@ -2,14 +2,11 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using WeldaNex;
 using PritaVia.Base;
-using PritaVia.Essentials.Helpers;
 using RenneRen;
 using Plugin.Media.Abstractions;
-using PritaVia.Essentials.Services;
 
 namespace PritaVia.Shared.Pages.Staff
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PaymentPlanModuleEditPage : PageBase
     {
         /// <summary>

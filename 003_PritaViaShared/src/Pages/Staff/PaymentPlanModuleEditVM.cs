@@ -4,7 +4,7 @@ using PritaVia.Shared;
 using PritaVia.Shared.eClipboard;
 using PritaVia.Shared.eClipboard.Patient;
 using PritaVia.Shared.eClipboard.Staff;
-using PritaVia.Shared.eClipboard.ViewManager;
+using static PritaVia.Shared.eClipboard.ViewManager;
 using RenneRen;
 using System;
 using System.Collections.Generic;

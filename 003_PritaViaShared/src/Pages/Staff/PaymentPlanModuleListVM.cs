@@ -1,7 +1,7 @@
 using PritaVia.Base;
 using RenneRen;
 using PritaVia.Shared.eClipboard.Common;
-using PritaVia.Shared.eClipboard.ViewManager;
+using static PritaVia.Shared.eClipboard.ViewManager;
 using PritaVia.Shared.eClipboard.Staff;
 using System.Linq;
 using System.Threading.Tasks;

@@ -1,7 +1,6 @@
 using PritaVia.Base;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using WeldaNex.PritaVia;
 using Newtonsoft.Json;
 
 namespace PritaVia.Shared.Pages.Staff

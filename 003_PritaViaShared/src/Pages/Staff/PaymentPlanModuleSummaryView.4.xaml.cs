@@ -9,7 +9,7 @@ using Xamarin.Essentials;
 using PritaVia.Base;
 using WeldaNex;
 using RenneRen;
-using PritaVia.Shared.eClipboard.ViewManager;
+using static PritaVia.Shared.eClipboard.ViewManager;
 using PritaVia.Shared.eClipboard.Common;
 using PritaVia.Shared.eClipboard.Staff;
 

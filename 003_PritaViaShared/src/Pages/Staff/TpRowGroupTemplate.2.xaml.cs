@@ -6,7 +6,6 @@ using Xamarin.Forms.Xaml;
 
 namespace PritaVia.Shared.Pages.Staff
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class TpRowGroupTemplate : ContentViewBase
     {
         /// <summary>

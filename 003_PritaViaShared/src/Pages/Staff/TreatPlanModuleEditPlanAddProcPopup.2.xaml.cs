@@ -2,11 +2,9 @@ using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;
 using PritaVia.Base;
-using PritaVia.Base.Helpers;
 
 namespace PritaVia.Shared.Pages.Staff
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class TreatPlanModuleEditPlanAddProcPopup : PopupPageBase
     {
         /// <summary>

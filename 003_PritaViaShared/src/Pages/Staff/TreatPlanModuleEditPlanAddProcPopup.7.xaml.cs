@@ -12,7 +12,6 @@ namespace PritaVia.Shared.Pages.Staff {
 	using xData = RenneRen;
 	using Shared;
 
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class TreatPlanModuleEditPlanAddProcPopup: PopupPageBase
 	{
 		public TreatPlanModuleEditPlanAddProcPopup()

@@ -1,5 +1,4 @@
 using PritaVia.Base;
-using WeldaNex.PritaVia;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;

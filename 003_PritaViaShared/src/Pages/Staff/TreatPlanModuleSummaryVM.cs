@@ -3,11 +3,10 @@ using System.Collections.Generic;
 using System.Linq;
 using Xamarin.Forms;
 using PritaVia.Base;
-using PritaVia.Shared.eClipboard.ViewManager;
+using static PritaVia.Shared.eClipboard.ViewManager;
 using PritaVia.Shared.eClipboard.Patient;
 using PritaVia.Shared.eClipboard.Staff;
 using PritaVia.Shared.eClipboard.Common;
-using WeldaNex.PritaVia;
 using RenneRen;
 using PritaVia.Base.Pages;
 

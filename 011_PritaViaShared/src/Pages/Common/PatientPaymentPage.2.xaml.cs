@@ -1,7 +1,6 @@
 using FFImageLoading.Forms;
 using FFImageLoading.Transformations;
 using PritaVia.Base;
-using PritaVia.Shared.ViewModels;
 using WeldaNex;
 using WeldaNex.CloudServer;
 using Xamarin.Forms;

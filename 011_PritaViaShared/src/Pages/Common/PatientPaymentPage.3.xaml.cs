@@ -1,5 +1,4 @@
 using PritaVia.Base;
-using PritaVia.Mobile;
 using WeldaNex;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
