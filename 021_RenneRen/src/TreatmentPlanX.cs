@@ -18,6 +18,8 @@ namespace RenneRen
 
         public TreatPlanStatusX TPStatus { get; set; }
 
+        public string StatusDescription => TPStatus.ToString();
+
         public TreatPlanTypeX TPType { get; set; }
 
         public long SecUserNumEntry { get; set; }

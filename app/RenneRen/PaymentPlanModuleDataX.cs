@@ -57,6 +57,8 @@ namespace RenneRen {
 		public string ChargeDateDisplayString => ChargeDate.ToShortDateString();
 		///<summary>What the charge asks for: principal plus interest.</summary>
 		public string DueDisplayString => (Principal+Interest).ToString("C");
+		///<summary>What is still owed on the charge: what it asks for less what was paid.</summary>
+		public double AmtRemaining => Principal+Interest-Payment;
 	}
 
 	///<summary>What a production entry points to.</summary>
