@@ -1,4 +1,3 @@
-using PritaVia.Shared.eClipboard.Controls;
 using PritaVia.Base;
 using Newtonsoft.Json;
 using WeldaNex;
@@ -8,7 +7,6 @@ using System.Collections.Generic;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using xCodeBase;
 using static PritaVia.Base.ContentViewBase;
 using Rg.Plugins.Popup.Services;
 using Rg.Plugins.Popup.Extensions;

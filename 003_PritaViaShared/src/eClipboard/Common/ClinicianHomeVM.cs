@@ -6,7 +6,6 @@ using PritaVia.Shared.eClipboard.Staff;
 using PritaVia.Shared.Pages.Common;
 using PritaVia.Shared.Pages.Staff;
 using RenneRen;
-using RenneRen.Enums;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -15,7 +14,7 @@ using Xamarin.Forms;
 
 namespace PritaVia.Shared.eClipboard.Common
 {
-	[XamPage(XamPageType.ClinicianMain, false, IsClinical = true)]
+	[XamPage(11, false, IsClinical = true)]
 	public class ClinicianHomeVM : ViewModelBase
 	{
 		/// <summary>

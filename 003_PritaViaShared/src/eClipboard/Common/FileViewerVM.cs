@@ -9,7 +9,7 @@ using Xamarin.Forms;
 
 namespace PritaVia.Shared.eClipboard.Common
 {
-    [XamPage(XamControls.Xaml, false, IsClinical = true)]
+    [XamPage(10, false, IsClinical = true)]
     [SplitPage(CanFullScreen = true, FullScreenButtonLocation = ButtonLocation.Secondary)]
     public class FileViewerVM : ViewModelBase, ISingleSelectionView<DocumentX>
     {

@@ -4,7 +4,6 @@ using PritaVia.Base;
 using Newtonsoft.Json;
 using System.Threading.Tasks;
 using RenneRen;
-using PritaVia.Shared.XamAdaptors;
 using PritaVia.Shared.eClipboard.Staff;
 using Xamarin.Forms.Internals;
 

@@ -2,8 +2,6 @@ using PritaVia.Base;
 using PritaVia.Shared.eClipboard.Common;
 using RenneRen;
 using WeldaNex.WebTypes;
-using WeldaNex.WebTypes.EClipboard;
-using WeldaNex.WebTypes.WebSched;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

@@ -6,7 +6,6 @@ using PritaVia.Base;
 using RenneRen;
 using Xamarin.Essentials;
 using Xamarin.Forms;
-using xCodeBase;
 using Boolean = System.Boolean;
 using DateTime = System.DateTime;
 

@@ -3,7 +3,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using PritaVia.Shared.eClipboard.Patient;
 using PritaVia.Base;
-using static WeldaNex.WebTypes;
 
 namespace PritaVia.Shared.eClipboard.Patient
 {

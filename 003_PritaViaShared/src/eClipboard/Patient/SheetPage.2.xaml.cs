@@ -1,11 +1,9 @@
 using PritaVia.Base;
 using PritaVia.Shared.Controls;
-using PritaVia.Shared.eClipboard.Patient.Sheet;
 using System.ComponentModel.Design;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using FFImageLoading.Forms;
-using WeldaNex.PritaVia.WebTypes.Containers;
 using Xamarin.Essentials;
 
 namespace PritaVia.Shared.eClipboard.Patient

@@ -1,7 +1,6 @@
 using PritaVia.Base;
 using PritaVia.Shared.eClipboard.Common;
 using PritaVia.Shared.eClipboard.Staff;
-using PritaVia.Shared.Images;
 using RenneRen;
 using System;
 using System.Collections.Generic;

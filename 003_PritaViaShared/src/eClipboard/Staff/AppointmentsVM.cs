@@ -12,7 +12,7 @@ using PritaVia.Shared.eClipboard;
 
 namespace PritaVia.Shared.eClipboard.Staff
 {
-    [XamPage(NavigationKeys.StaffAppointments, false)]
+    [XamPage(5, false)]
     public class AppointmentsVM : ViewModelBase
     {
 

@@ -5,7 +5,7 @@ using RenneRen;
 
 namespace PritaVia.Shared.eClipboard.Staff
 {
-    [XamPage(XamPage.ExamSheet)]
+    [XamPage(11)]
     public class ExamSheetVM : ViewModelBase, ISingleSelectionView<SheetX>
     {
         #region Properties

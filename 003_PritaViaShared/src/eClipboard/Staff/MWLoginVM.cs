@@ -16,7 +16,7 @@ namespace PritaVia.Shared.eClipboard.Staff
 	/// <summary>
 	/// Allows user to login to OD and gain access to the OD Mobile suite of products. 
 	/// </summary>
-	[XamPage(XamPages.MWLogin)]
+	[XamPage(14)]
 	public class MWLoginVM : ViewModelBase
 	{
 		/// <inheritdoc/>

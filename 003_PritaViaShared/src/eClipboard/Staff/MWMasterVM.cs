@@ -4,7 +4,7 @@ using System.Linq;
 
 namespace PritaVia.Shared.eClipboard.Staff
 {
-	[XamPage(XamPages.MWMaster)]
+	[XamPage(15)]
 	public class MWMasterVM : ViewModelBase
 	{
 		public override async System.Threading.Tasks.Task OnPagePushed()

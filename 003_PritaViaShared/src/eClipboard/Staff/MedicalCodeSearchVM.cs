@@ -4,7 +4,6 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using PritaVia.Base;
-using PritaVia.DataConnection;
 using RenneRen;
 
 namespace PritaVia.Shared.eClipboard.Staff

@@ -2,7 +2,6 @@ namespace PritaVia.Shared.eClipboard.Staff
 {
 	using PritaVia.Base;
 	using RenneRen;
-	using PritaViaStaff.Base;
 	using System;
 	using System.Collections.Generic;
 	using System.Net;
@@ -15,7 +14,7 @@ namespace PritaVia.Shared.eClipboard.Staff
 	{
 	}
 
-	[XamPage(PageIdsStaff.MedicalInfoPage)]
+	[XamPage(11)]
 	public class MedicalInfoVM : ViewModelBase
 	{        
 		#region Fields

@@ -1,6 +1,5 @@
 using PritaVia.Base;
 using CodeBase;
-using WeldaNex.PritaVia;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -5,7 +5,6 @@ using Newtonsoft.Json;
 using PritaVia.Base;
 using PritaVia.Shared.eClipboard.Common;
 using RenneRen;
-using RenneRen.BasicTypes;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -13,7 +12,6 @@ using System.Resources;
 using System.Security.Cryptography;
 using Xamarin.Forms;
 using PritaVia.Shared.Pages.Common;
-using xCodeBaseStandard;
 using static RenneRen.BasicTypesX;
 using static PritaVia.Base.ODControls.ODRatingView;
 using static PritaVia.Base.UIAdapters.ODSpinner;
@@ -21,7 +19,7 @@ using static PritaVia.Base.UIAdapters.ODSpinner;
 
 namespace PritaVia.Shared.eClipboard.Staff
 {
-	[XamPage(eSpecialCircumstances.NeedsWork)]
+	[XamPage(11)]
 	public class MoreOptionsVM : ViewModelBase
 	{
 		#region Properties

@@ -11,7 +11,6 @@ using RenneRen;
 
 using Xamarin.Essentials;
 using Xamarin.Forms;
-using PritaVia.Shared.Common;
 using PritaVia.Shared.eClipboard.Common;
 using PritaVia.Shared.eClipboard.Patient;
 

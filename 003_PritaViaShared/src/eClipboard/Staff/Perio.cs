@@ -6,7 +6,6 @@ using PritaVia.Base;
 using PritaVia.Shared;
 using PritaVia.Shared.eClipboard.Common;
 using RenneRen;
-using WeldaNex.PritaVia;
 using Type = System.Type;
 
 namespace PritaVia.Shared.eClipboard.Staff {

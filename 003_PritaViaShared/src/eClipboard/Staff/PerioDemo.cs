@@ -6,7 +6,6 @@ using PritaVia.Base;
 using PritaVia.Shared;
 using PritaVia.Shared.eClipboard.Common;
 using RenneRen;
-using WeldaNex.PritaVia;
 
 namespace PritaVia.Shared.eClipboard.Staff {
 	/// <summary>

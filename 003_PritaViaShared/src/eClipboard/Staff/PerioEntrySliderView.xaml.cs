@@ -1,11 +1,8 @@
 using PritaVia.Base;
 using PritaVia.Shared;
 using WeldaNex;
-using WeldaNex.Shared;
-using WeldaNex.Shared.Models;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
-using PritaVia.Shared.Helpers;
 
 namespace PritaVia.Shared.eClipboard.Staff {
 	public partial class PerioEntrySliderView:ContentViewBase {

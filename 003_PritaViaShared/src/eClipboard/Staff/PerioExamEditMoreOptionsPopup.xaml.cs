@@ -1,6 +1,5 @@
 using PritaVia.Base;
 
-using PritaVia.Base.Resources;
 
 using Rg.Plugins.Popup.Extensions;
 
@@ -20,7 +19,6 @@ using WeldaNex;
 
 using System.Xml.Serialization;
 
-using xCodeBaseStandard;
 
 
 

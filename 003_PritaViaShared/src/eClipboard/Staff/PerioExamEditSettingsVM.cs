@@ -1,13 +1,9 @@
 using PritaVia.Base;
 using PritaVia.Shared;
 using WeldaNex;
-using WeldaNex.eClipboard;
-using WeldaNex.UI;
 using System;
 using Xamarin.Forms;
-using xServerData.Structs;
 using Rg.Plugins.Popup.Pages;
-using xCodeBaseStandard;
 
 namespace PritaVia.Shared.eClipboard.Staff {
 	public class PerioExamEditSettingsVM:ViewModelBase{

@@ -1,14 +1,9 @@
 using Xamarin.Forms;
 using PritaVia.Base;
-using PritaVia.Shared.eClipboard.Staff.Platforms;
 using Xamarin.Forms.Xaml;
 using System;
 using Xamarin.Essentials;
 using WeldaNex;
-using xCodeBase;
-using PritaVia.Shared.eClipboard.Staff.Extensions;
-using PritaVia.Shared.eClipboard.Staff.CustomLayout;
-using PritaVia.Shared.eClipboard.Staff.Data.ClientModels;
 
 namespace PritaVia.Shared.eClipboard.Staff
 {

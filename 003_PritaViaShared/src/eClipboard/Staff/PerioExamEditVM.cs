@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Xamarin.Forms;
-using ODClasses;
 using System.Threading.Tasks;
 using System.Collections.Concurrent;
 using PritaVia.Base;
@@ -15,7 +14,7 @@ using PritaVia.Shared.eClipboard.Common;
 using Color = System.Drawing.Color;
 
 namespace PritaVia.Shared.eClipboard.Staff {
-    [XamPage(XP.StaffPerioChartSelection, false, IsClinical = true)]
+    [XamPage(22, false, IsClinical = true)]
     public class PerioExamEditVM : ViewModelBase {
 
         public string Title {

@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 
 using PritaVia.Base;
 using PritaVia.Shared.eClipboard.Staff;
-using xCodeBaseStandard;
 using RenneRen;
 
 namespace PritaVia.Shared.eClipboard.Staff {

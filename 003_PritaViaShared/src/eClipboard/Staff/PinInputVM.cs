@@ -4,7 +4,7 @@ using Rg.Plugins.Popup.Pages;
 
 namespace PritaVia.Shared.eClipboard.Staff
 {
-	[XamPage(XamPageAttribute.ePage.InfoPage)]
+	[XamPage(11)]
 	public class PinInputVM : ViewModelBase
 	{
 		public bool IsPinValid = false;

@@ -2,7 +2,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 using PritaVia.Base;
-using PritaVia.Base.Models;
 
 namespace PritaVia.Shared.eClipboard.Staff {
     [XamlCompilation(XamlCompilationOptions.Compile)]

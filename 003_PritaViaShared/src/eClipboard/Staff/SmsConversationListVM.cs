@@ -3,7 +3,7 @@ using System;
 using System.Threading.Tasks;
 
 namespace PritaVia.Shared.eClipboard.Staff {
-	[XamPage(PageSequence.SmsConversationListPage)]
+	[XamPage(31)]
 	public class SmsConversationListVM:ViewModelSearchBase<ConversationItem> {
 
 		/// <summary>

@@ -2,7 +2,6 @@ using System;
 using PritaVia.Base;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using PritaVia.Shared.Pages.Patient.ByodValidation;
 using RenneRen;
 using System.Net;
 using static RenneRen.Lib;

@@ -1,14 +1,8 @@
-using Core.Models.PatientAppts.Commands;
-using CoreLib.Models.Providers.Queries;
 using PritaVia.Base;
-using PritaVia.Shared.Config;
 using PritaVia.Shared.Controls;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using xCode.Appointments.Shared.Services;
-using xCode.Core.Services.Appointments;
-using xCode.Core.Services.Providers;
 
 namespace PritaVia.Shared.eClipboard.Staff
 {

@@ -1,17 +1,4 @@
-using PritaVia.Api.Message;
-using PritaVia.Api.Patients;
-using PritaVia.Base.Context;
-using PritaVia.Popups;
-using PritaVia.Popups.Appointments;
-using PritaVia.Shared.eClipboard.Staff.Appointments;
-using PritaVia.Shared.eClipboard.Staff.Message;
-using PritaVia.Shared.eClipboard.Staff.Payment;
-using PritaVia.ShowText;
-using PritaVia.ViewModels.Appointments;
 using WeldaNex;
-using WeldaNex.WebTypes.Appointment;
-using WeldaNex.WebTypes.Shared.Appointment;
-using WeldaNex.WebTypes.Shared.Patient;
 using System;
 using System.Linq;
 using System.Threading.Tasks;
@@ -19,10 +6,8 @@ using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using PritaVia.Base;
-using xCodeBaseStandard.Helpers;
 using PritaVia.Shared;
 using Rg.Plugins.Popup.Extensions;
-using xCodeBaseStandard;
 using PritaVia.Shared.Controls;
 
 namespace PritaVia.Shared.eClipboard.Staff

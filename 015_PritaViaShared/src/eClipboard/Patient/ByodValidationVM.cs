@@ -6,7 +6,7 @@ using Xamarin.Forms;
 
 namespace PritaVia.Shared.eClipboard.Patient
 {
-    [XamPage(XamPageTransition.SlideLeft, hideNavBar: false)]
+    [XamPage(11, false)]
     public class ByodValidationVM : ViewModelBase
     {
         /// <summary>

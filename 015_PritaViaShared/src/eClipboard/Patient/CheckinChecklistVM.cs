@@ -11,7 +11,6 @@ using System.Collections.ObjectModel;
 using System.IO;
 using System.ComponentModel;
 using PritaVia.Shared.Pages.Common;
-using PritaVia.Shared.Pages.Dialogs;
 
 namespace PritaVia.Shared.eClipboard.Patient {
 	[XamPage(8, false)]

@@ -7,7 +7,7 @@ using PritaVia.Base;
 using RenneRen;
 namespace PritaVia.Shared.eClipboard.Patient
 {
-	[XamPage(XamPageId.TreatmentPlan, false)]
+	[XamPage(36, false)]
 	[SplitPage(true)]
 	public class TreatmentPlanVM : ViewModelBase, ISingleSelectionView<TreatmentPlanX>
 	{

@@ -5,7 +5,7 @@ using RenneRen;
 
 namespace PritaVia.Shared.eClipboard.Patient
 {
-	[XamPage(PageXamMap.ValidateUser,false)]
+	[XamPage(11,false)]
 	public class ValidateUserVM : ViewModelBase
 	{
 		public String Username

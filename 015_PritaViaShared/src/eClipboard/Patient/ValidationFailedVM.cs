@@ -5,7 +5,7 @@ using RenneRen;
 
 namespace PritaVia.Shared.eClipboard.Patient
 {
-	[XamPage(PageXamMap.ValidationFailed,false)]
+	[XamPage(11,false)]
 	public class ValidationFailedVM : ViewModelBase,IPushHandler
 	{
 		public override String Header { get { return "Validation Failed"; } }

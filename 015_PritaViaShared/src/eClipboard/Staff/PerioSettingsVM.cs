@@ -1,8 +1,5 @@
-using xCodeBaseStandard;
 using PritaVia.Base;
 using WeldaNex;
-using WeldaNex.Mobile;
-using WeldaNex.UI;
 using System.Linq.Expressions;
 using PritaVia.Shared.eClipboard.Common;
 namespace PritaVia.Shared.eClipboard.Staff{

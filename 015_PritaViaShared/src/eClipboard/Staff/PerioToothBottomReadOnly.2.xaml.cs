@@ -2,7 +2,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using PritaVia.Base;
 using static PritaVia.Base.DataConnectionBase;
-using PritaVia.Shared.eClipboard.Staff.Methods.Staff.Perio;
 
 namespace PritaVia.Shared.eClipboard.Staff {
   public partial class PerioToothBottomReadOnly : ContentViewBase {

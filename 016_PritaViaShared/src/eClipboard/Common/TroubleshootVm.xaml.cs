@@ -21,7 +21,7 @@ namespace PritaVia.Shared.eClipboard.Common
         }
     }
 
-    [XamPage(PageIcon.PageIcon.MagnifyingGlass, false)]
+    [XamPage(41, false)]
     public class TroubleshootVm : ViewModelBase
     {
         public List<PushNetworkHostResult> ListPushNetworkResults

@@ -8,7 +8,7 @@ using Xamarin.Forms;
 
 namespace PritaVia.Shared.eClipboard.Staff
 {
-    [XamPage(PageActivationTitle.NoMenu_AccessPage)]
+    [XamPage(6)]
     public class AppointmentViewVM : ViewModelBase
     {
         #region CONSTANTS

@@ -9,7 +9,7 @@ using ZXing.Net.Mobile.Forms;
 using PritaVia.Shared.eClipboard.Common;
 
 namespace PritaVia.Shared.eClipboard.Patient {
-	[XamPage(PageXF.PaymentPlan, false)][SplitPage(true)]
+	[XamPage(11, false)][SplitPage(true)]
 	public class PaymentPlanVM:ViewModelBase, ISingleSelectionView<PaymentPlanX> {
 		[ODBindableProperty("SelectedItemPP")]
 		public PaymentPlanX SelectedItem {

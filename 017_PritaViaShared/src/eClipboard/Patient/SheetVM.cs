@@ -22,7 +22,7 @@ namespace PritaVia.Shared.eClipboard.Patient
     /// This page can also edit a single saved exam sheet, using the two-argument constructor,
     /// without a checklist.
     /// </summary>
-    [XamPage(XamPage.SheetAction, false)]
+    [XamPage(11, false)]
     public class SheetVM : ViewModelBase
     {
         private readonly CheckinChecklistVM _parentVM;

@@ -14,7 +14,7 @@ namespace PritaVia.Shared.eClipboard.Staff
 	/// <summary>
 	/// VM for ExamSheetListPage
 	/// </summary>
-	[XamPage(eClipboardType.Staff,false)]
+	[XamPage(11,false)]
 	public class ExamSheetListVM : ViewModelListBase<SheetX>
 	{
 		public CustomObservableCollection<SheetX> ListSheets
