@@ -1,0 +1,54 @@
+using System.Threading.Tasks;
+using PritaVia.Base;
+using Rg.Plugins.Popup.Services;
+using TinyIoC;
+using Xamarin.Forms;
+using Xunit;
+
+namespace Tests.Base {
+	public class NavigationTests {
+		private class Registration : Injection.IInjectionRegistration {
+			public void Register(bool useDemoServices,TinyIoCContainer container) {
+				container.Register<IPageNavigation,PageNavigation>();
+			}
+		}
+
+		private static void Start() {
+			TestPlatform.Init();
+			Injection.IsUnitTesting=true;
+			new Application();
+			Injection.Init(new Registration(),false);
+		}
+
+		[Fact]
+		public void PushAndPop_TrackTheViewModelShown_AndABlockingPushWaitsForThePop() {
+			Start();
+			LoadingVM vmRoot=new LoadingVM();
+			NavigationManager.Inst.SetRootNavgation(new ContentPage { BindingContext=vmRoot });
+			NavigationManager.Inst.MainPage=NavigationManager.Inst.GetNavigationPage();
+			Assert.Same(vmRoot,Injection.ResolveVM<LoadingVM>());
+			LoadingVM vmPushed=new LoadingVM();
+			Task taskPush=NavigationManager.Inst.PushAsync(new ContentPage { BindingContext=vmPushed },isBlocking:true);
+			Platform.MainLoop.Pump();
+			Assert.False(taskPush.IsCompleted);
+			Assert.Same(vmPushed,Injection.ResolveVM<LoadingVM>());
+			Platform.MainLoop.Run(NavigationManager.Inst.PopAsync());
+			Platform.MainLoop.Run(taskPush);
+			Assert.True(taskPush.IsCompletedSuccessfully);
+			Assert.Same(vmRoot,Injection.ResolveVM<LoadingVM>());
+		}
+
+		[Fact]
+		public void LoadingPage_ShowsOnceForTwoShows_AndHideClosesIt() {
+			Start();
+			ViewModelBase.TimeMinimumLengthLoadingMS=0;
+			LoadingVM vm=new LoadingVM();
+			Platform.MainLoop.Run(vm.ShowLoadingPage("Searching..."));
+			Platform.MainLoop.Run(vm.ShowLoadingPage("Still searching..."));
+			Assert.Single(PopupNavigation.Instance.PopupStack);
+			Assert.Equal("Still searching...",PopupNavigation.Instance.PopupStack[0].GetViewModel<LoadingVM>().Prompt);
+			Platform.MainLoop.Run(vm.HideLoadingPage());
+			Assert.Empty(PopupNavigation.Instance.PopupStack);
+		}
+	}
+}
