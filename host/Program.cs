@@ -7,6 +7,12 @@ namespace Host {
 	public static class Program {
 		public static int Main(string[] args) {
 			string target=args.Length>0 ? args[0] : "eClipboard";
+			//The HQ login server's stand-in answers where the setting points, when that is this machine.
+			string hqURL=PritaVia.Base.PersistentProperties.WebServiceMainHqURL;
+			using HqServer hqServer=new Uri(hqURL).IsLoopback ? new HqServer(hqURL) : null;
+			if(hqServer!=null) {
+				Console.WriteLine($"(HQ login server stand-in at {hqURL}: user {hqServer.UserName}, password {hqServer.Password}, email {hqServer.Email}, code {hqServer.RecoveryCode})");
+			}
 			var screen=new Screen();
 			Head.Start(target);
 			MainLoop.Pump();

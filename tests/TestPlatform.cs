@@ -9,5 +9,14 @@ namespace Tests {
 		public static void Init() {
 			Platform.PlatformServices.Init();
 		}
+
+		///<summary>A port on this machine that nothing listens on, for a server stand-in.</summary>
+		public static int FreePort() {
+			var listener=new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback,0);
+			listener.Start();
+			int port=((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
+			listener.Stop();
+			return port;
+		}
 	}
 }

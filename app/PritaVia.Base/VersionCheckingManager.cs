@@ -1,6 +1,6 @@
 using System;
-using System.Threading;
 using System.Threading.Tasks;
+using Xamarin.Forms;
 
 namespace PritaVia.Base {
 	///<summary>Checks now and then that the office's version is still the one the app signed in to. The login page sets OnTimerExpired (the
@@ -9,7 +9,8 @@ namespace PritaVia.Base {
 		public static VersionCheckingManager Inst { get; }=new VersionCheckingManager();
 
 		private readonly object _lock=new object();
-		private Timer _timer;
+		///<summary>Counts the timers started; a timer runs the check only if no other was started or stopped since.</summary>
+		private int _timerNum;
 
 		///<summary>How long the timer runs before the check.</summary>
 		public TimeSpan TimerInterval { get; set; }=TimeSpan.FromMinutes(10);
@@ -17,18 +18,26 @@ namespace PritaVia.Base {
 		///<summary>The check, run when the timer runs out.</summary>
 		public Action OnTimerExpired { get; set; }
 
-		///<summary>Starts the timer (again, from the full interval).</summary>
+		///<summary>Starts the timer (again, from the full interval). It runs on the device's main thread, where the check shows its pages.</summary>
 		public void StartTimer() {
+			int timerNum;
 			lock(_lock) {
-				_timer?.Dispose();
-				_timer=new Timer(_ => RunOnTimerExpired(),null,TimerInterval,Timeout.InfiniteTimeSpan);
+				timerNum=++_timerNum;
 			}
+			Device.StartTimer(TimerInterval,() => {
+				lock(_lock) {
+					if(timerNum!=_timerNum) {
+						return false;
+					}
+				}
+				RunOnTimerExpired();
+				return false;
+			});
 		}
 
 		public void StopTimer() {
 			lock(_lock) {
-				_timer?.Dispose();
-				_timer=null;
+				_timerNum++;
 			}
 		}
 
