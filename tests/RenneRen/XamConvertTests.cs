@@ -5,6 +5,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
 using RenneRen;
+using RenneRen.Extensions;
 using Xunit;
 
 namespace Tests.RenneRen {
@@ -63,6 +64,8 @@ namespace Tests.RenneRen {
 			//Selectable params that got no options stay out of the UI; the rest keep the report's declared order.
 			List<ReportParamType> listUi=read.ReportParams.GetOrderedBindableUI(read.InternalType,x => (ReportParamType?)x.Key).Select(x => x.Value).ToList();
 			Assert.Equal(new[] { ReportParamType.DateTimeFrom,ReportParamType.DateTimeTo,ReportParamType.ListProvNums },listUi);
+			//The page labels each param by its description, else by its name.
+			Assert.Equal(("Date From:","IsClinicsEnabled"),(ReportParamType.DateTimeFrom.GetDescription(),ReportParamType.IsClinicsEnabled.GetDescription()));
 		}
 	}
 }
