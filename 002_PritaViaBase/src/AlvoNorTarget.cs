@@ -10,6 +10,14 @@ namespace PritaVia.Base
         eClipboardClinical,
         //The same targets under the names that the sign-in page maps to the login server's targets.
         ODhq = eClipboard,
-        ODFullPatient = eClipboardClinical
+        ODFullPatient = eClipboardClinical,
+        //The same targets under the names that the preferences and databases of the older and newer shared parts use.
+        Checkin = eClipboard,
+        MobileWeb = ODMobile,
+        AppEClipboard = eClipboard,
+        AppMobile = ODMobile,
+        AppProvider = eClipboardClinical,
+        ///<summary>The preferences of the older check-in generation that both apps keep.</summary>
+        Both
     }
 }

@@ -197,7 +197,7 @@ namespace PritaVia.Shared
                     .GetField(prefCur.ToString())
                     .GetCustomAttribute(typeof(PreferenceXamInfoAttribute));
 
-                if (pref != null && pref.IsTelbeTixUserPref)
+                if (pref != null && pref.IsODMobileUserPref)
                 {
                     listPrefsToRemove.Add(prefCur);
                 }
