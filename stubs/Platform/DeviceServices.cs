@@ -22,6 +22,8 @@ namespace Platform {
 			container.Register<IDocumentViewer>(device);
 			container.Register<IBioAuthentication>(device);
 			container.Register<IWebServiceMainHqSoap,HqSoapClient>();
+			//How the shared code shows pages here: Xamarin.Forms' MainPage and the popups of Rg.Plugins.Popup.
+			container.Register<IPageNavigation,PageNavigation>();
 		}
 
 		private class Device : IDeviceInfo,IToast,IPushNotifications,IDeviceActions,IStringMeasure,IDocumentViewer,IBioAuthentication {
