@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Threading;
 using System.Threading.Tasks;
 using PritaVia.Base;
 using Xunit;
@@ -9,14 +8,19 @@ namespace Tests.Base {
 	public class SessionTests {
 		[Fact]
 		public void VersionCheck_RunsOnceWhenTheTimerRunsOut_AndNotAfterStop() {
+			TestPlatform.Init();
 			int countChecks=0;
-			VersionCheckingManager manager=new VersionCheckingManager { TimerInterval=TimeSpan.FromMilliseconds(50),OnTimerExpired=() => Interlocked.Increment(ref countChecks) };
+			VersionCheckingManager manager=new VersionCheckingManager { TimerInterval=TimeSpan.FromMinutes(10),OnTimerExpired=() => countChecks++ };
 			manager.StartTimer();
-			Thread.Sleep(300);
+			Platform.MainLoop.Advance(TimeSpan.FromMinutes(9));
+			Assert.Equal(0,countChecks);
+			Platform.MainLoop.Advance(TimeSpan.FromMinutes(2));
+			Assert.Equal(1,countChecks);
+			Platform.MainLoop.Advance(TimeSpan.FromMinutes(20));//a one-time timer: no second check
 			Assert.Equal(1,countChecks);
 			manager.StartTimer();
 			manager.StopTimer();
-			Thread.Sleep(150);
+			Platform.MainLoop.Advance(TimeSpan.FromMinutes(20));
 			Assert.Equal(1,countChecks);
 			manager.ForceOnExpired().Wait();
 			Assert.Equal(2,countChecks);
