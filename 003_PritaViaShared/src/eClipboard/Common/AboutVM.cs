@@ -25,7 +25,7 @@ namespace PritaVia.Shared.eClipboard.Common {
 
 		public string DeviceId {
 			get {
-				if(PersistentProperties.AppCur == AlvoNorTarget.ECLIPBOARD_APP) {
+				if(PersistentProperties.AppCur == AlvoNorTarget.eClipboard) {
 					return Injection.Resolve<IDeviceInfo>().GetUniqueIdentifier();
 				}
 				else {

@@ -10,7 +10,7 @@ using Xamarin.Forms;
 namespace PritaVia.Shared.eClipboard.Common
 {
     [XamPage(10, false, IsClinical = true)]
-    [SplitPage(CanFullScreen = true, FullScreenButtonLocation = ButtonLocation.Secondary)]
+    [SplitPage(CanFullScreen = true, FullScreenButtonLocation = ButtonLocation.BottomLeft)]
     public class FileViewerVM : ViewModelBase, ISingleSelectionView<DocumentX>
     {
         public DirectoryType LocalFileDirectory { get; set; }

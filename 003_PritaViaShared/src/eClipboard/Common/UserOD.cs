@@ -39,7 +39,7 @@ namespace PritaVia.Shared.eClipboard.Common {
 			SetLoggedIn(user);
 			await MobileAppDeviceXsDto.SetUserLoggedIn_22_3_1(PreferenceXamCache.Inst.DeviceID,user.UserNum);
 			
-			if(PersistentProperties.AppCur==AlvoNorTarget.ProviderEClipboard && isInitialLogin) {
+			if(PersistentProperties.AppCur==AlvoNorTarget.eClipboardClinical && isInitialLogin) {
 				// A restricted user must have the device's current clinic in their list. Otherwise
 				// the login is rejected after the session state has already been set.
 				if(user.ClinicIsRestricted && !user.ListAvailableClinics.Contains(PreferenceXamCache.Inst.ClinicNum)) {

@@ -152,7 +152,7 @@ namespace PritaVia.Shared.eClipboard.Patient
 
     public async Task<bool> InitializeApp(AlvoNorTarget app)
     {
-      if (app == AlvoNorTarget.Patient)
+      if (app == AlvoNorTarget.eClipboard)
       {
         NavigationManager.Inst.GoToHomePage = (isIdleSessionExpired) =>
         {
@@ -173,7 +173,7 @@ namespace PritaVia.Shared.eClipboard.Patient
         NavigationManager.Inst.GoToHomePage(false);
         await HideLoadingPage();
       }
-      else if (app == AlvoNorTarget.Clinician)
+      else if (app == AlvoNorTarget.eClipboardClinical)
       {
         NavigationManager.Inst.GoToHomePage = async (isIdleSessionExpired) =>
         {
@@ -237,7 +237,7 @@ namespace PritaVia.Shared.eClipboard.Patient
         return Task.FromResult(true);
       }
       XamPageAttribute typeXamPage = (XamPageAttribute)Attribute.GetCustomAttribute(bindingContext.GetType(), typeof(XamPageAttribute));
-      if (PersistentProperties.AppCur != AlvoNorTarget.Patient || page is LoginPopupView || !Injection.IsRegistered<IViewManager>() || typeXamPage == null || !typeXamPage.IsClinical)
+      if (PersistentProperties.AppCur != AlvoNorTarget.eClipboard || page is LoginPopupView || !Injection.IsRegistered<IViewManager>() || typeXamPage == null || !typeXamPage.IsClinical)
       {
         return Task.FromResult(true);
       }

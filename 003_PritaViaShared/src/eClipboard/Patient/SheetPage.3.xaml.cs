@@ -5,7 +5,6 @@ using PritaVia.Shared.Controls;
 
 namespace PritaVia.Shared.eClipboard.Patient {
 	/// <summary>Sheet page is able to open a sheet and enable the user to fill in questions from the sheet.</summary>
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class SheetPage : PageBase {
 		///<summary>Template for a medical input group of the sheet.</summary>
 		private DataTemplate CreateMedInputGroupSheetTemplate() {

@@ -29,7 +29,7 @@ namespace PritaVia.Shared.eClipboard.Patient {
 			};
 			BindingContext = vm;
 			// Swipe navigation stays on in WebHostSynch mode.
-			if (AlvoNorTarget.WebHostSynch != PersistentProperties.AppCur) {
+			if (AlvoNorTarget.MobileWeb != PersistentProperties.AppCur) {
 				NavigationManager.Inst.SetIsGestureEnabled(false);
 			}
 		}

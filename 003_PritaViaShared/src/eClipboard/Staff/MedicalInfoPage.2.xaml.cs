@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 using PritaVia.Base;
 
 namespace PritaVia.Shared.eClipboard.Staff {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class MedicalInfoPage : PageBase {
 
 		///<summary>Row template for the patient's problems: name, note and status side by side.</summary>

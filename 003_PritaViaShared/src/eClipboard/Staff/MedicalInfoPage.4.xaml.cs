@@ -5,7 +5,6 @@ using PritaVia.Base;
 
 namespace PritaVia.Shared.eClipboard.Staff
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class MedicalInfoPage : PritaVia.Base.PageBase
 	{
 		///<summary>Builds the row template for the allergy list: description, reaction and active status.</summary>
@@ -62,17 +61,6 @@ namespace PritaVia.Shared.eClipboard.Staff
 				viewCell.View=grid;
 				return viewCell;
 			});
-		}
-
-		///<summary>Looks up a color resource on the page first, then in the application's resources.</summary>
-		private Color GetColorResource(string key) {
-			// Page resources take precedence over application resources for the same key. The cast
-			// throws if the stored value is not a Color.
-			if(Resources!=null && Resources.TryGetValue(key,out object value)) {
-				return (Color)value;
-			}
-			// The indexer throws if the key is missing from the application resources too.
-			return (Color)Application.Current.Resources[key];
 		}
 	}
 }

@@ -9,7 +9,6 @@ namespace PritaVia.Shared.eClipboard.Staff
 	using Xamarin.Forms;
 	using Xamarin.Forms.Xaml;
 
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class MedicalInfoPage : PageBase
 	{
 	}

@@ -12,9 +12,6 @@ using System.Resources;
 using System.Security.Cryptography;
 using Xamarin.Forms;
 using PritaVia.Shared.Pages.Common;
-using static RenneRen.BasicTypesX;
-using static PritaVia.Base.ODControls.ODRatingView;
-using static PritaVia.Base.UIAdapters.ODSpinner;
 #endregion
 
 namespace PritaVia.Shared.eClipboard.Staff

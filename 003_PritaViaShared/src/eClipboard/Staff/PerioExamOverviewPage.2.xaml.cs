@@ -5,7 +5,7 @@ using Xamarin.Forms;
 using System.Drawing;
 using System.Timers;
 using System.Collections.Generic;
-using Settings = PritaVia.Base.OSettings;
+using Xamarin.Forms.Xaml;
 using Color = System.Drawing.Color;
 using WeldaNex;
 using RenneRen;

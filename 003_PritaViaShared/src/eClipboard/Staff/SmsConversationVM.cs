@@ -10,7 +10,7 @@ namespace PritaVia.Shared.eClipboard.Staff
 	/// <summary>
 	/// The second attribute argument is passed as false for this page.
 	/// </summary>
-	[XamPageAttribute(XamPages.SMS_CONVERSATION, false)]
+	[XamPageAttribute(30, false)]
 	public class SmsConversationVM : ViewModelBase, ISingleSelectionView<ConversationItem>
 	{
 		public bool IsConversationFullyVisible

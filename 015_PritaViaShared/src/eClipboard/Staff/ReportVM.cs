@@ -12,7 +12,7 @@ using Xamarin.Forms.DataGrid;
 
 namespace PritaVia.Shared.eClipboard.Staff
 {
-    [SplitPage(CanFullScreen = true, PrimaryGridWidthOverride = 1, FullScreenButtonLocation = ButtonLocation.HeaderRight)]
+    [SplitPage(CanFullScreen = true, PrimaryGridWidthOverride = 1, FullScreenButtonLocation = ButtonLocation.TopRight)]
     public class ReportVM : ViewModelBase, ISingleSelectionView<ReportRequestX>
     {
 		private async Task<bool> ValidateReportRequest()

@@ -57,7 +57,7 @@ namespace PritaVia.Shared.eClipboard.Patient
             var xamPage = (XamPageAttribute) Attribute.GetCustomAttribute(context.GetType(), typeof(XamPageAttribute));
             // Only clinical pages in the patient-only app need the check, and the login popup is
             // let through so validation can show it.
-            if (PersistentProperties.AppCur != AlvoNorTarget.PatientAppOnly
+            if (PersistentProperties.AppCur != AlvoNorTarget.eClipboard
                 ||  page is PritaVia.Base.LoginPopupView
                 || Injection.IsRegistered<IViewManager>() == false
                 || xamPage == null
