@@ -20,6 +20,8 @@ namespace Platform {
 		public static Action<Exception> UnhandledException;
 		///<summary>Runs whenever the queue is empty (the screen shows what changed), and may post more work.</summary>
 		public static Action Idle;
+		///<summary>True while the app shows that it is working (a loading page): the pump waits for it as a person would.</summary>
+		public static Func<bool> IsBusy;
 
 		///<summary>The clock of the timers: real time plus what Advance added.</summary>
 		public static TimeSpan Now => _watch.Elapsed+_offset;
@@ -95,7 +97,7 @@ namespace Platform {
 					if(_queue.Count>0) {
 						continue;
 					}
-					if(!Monitor.Wait(_lock,quietMs) && _queue.Count==0) {
+					if(!Monitor.Wait(_lock,quietMs) && _queue.Count==0 && IsBusy?.Invoke()!=true) {
 						return;
 					}
 				}

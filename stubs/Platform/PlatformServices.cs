@@ -2,6 +2,7 @@
 // the system styles and the animation ticker, for running the app's pages and view models off-device.
 using System;
 using System.IO;
+using System.Linq;
 using System.Net.Http;
 using System.Reflection;
 using System.Security.Cryptography;
@@ -25,6 +26,7 @@ namespace Platform {
 			DependencyService.Register<ISystemResourcesProvider,SystemResources>();
 			Essentials.Hook();
 			MainLoop.Idle=Presenter.Update;
+			MainLoop.IsBusy=() => Presenter.Popups().Any(x => x is PritaVia.Base.LoadingPage);
 		}
 
 		public bool IsInvokeRequired => !MainLoop.IsMainThread;
