@@ -54,6 +54,9 @@ namespace RenneRen {
 		///<summary>For display purporses only. Not stored in the database.</summary>
 		public string Heading { get; set; }
 
+		///<summary>For display purposes only: the name of the plan's provider, which the plan list shows.</summary>
+		public string ProvName { get; set; }
+
 		public Object Tag { get; set; }
 
 		///<summary>The client signature</summary>

@@ -25,6 +25,13 @@ namespace PritaVia.Base {
 		public int ItemsPerPage { get => (int)GetValue(ItemsPerPageProperty); set => SetValue(ItemsPerPageProperty,value); }
 		public bool DoStartListAtBottom { get => (bool)GetValue(DoStartListAtBottomProperty); set => SetValue(DoStartListAtBottomProperty,value); }
 
+		///<summary>The pages set the caching strategy as an attribute, which the XAML compiler takes as a constructor argument only for
+		///ListView itself; here it is set as the list's own strategy, which the list's renderer reads when it is made.</summary>
+		public new ListViewCachingStrategy CachingStrategy {
+			get => base.CachingStrategy;
+			set => typeof(ListView).GetProperty(nameof(ListView.CachingStrategy)).SetValue(this,value);
+		}
+
 		public ODListView() : this(ListViewCachingStrategy.RecycleElement) {
 		}
 

@@ -19,7 +19,7 @@ namespace PritaVia.Shared.Pages.Staff
             ToolbarItem toolbarItemSave = new ToolbarItem { Text = "Save" };
             // The toolbar item takes the page's BindingContext, so the command resolves on the
             // same view model as the fields.
-            toolbarItemSave.SetBinding(MenuItem.CommandProperty, nameof(PaymentPlanModuleEditVM.SavePayPlan_Command));
+            toolbarItemSave.SetBinding(Xamarin.Forms.MenuItem.CommandProperty, nameof(PaymentPlanModuleEditVM.SavePayPlan_Command));
             ToolbarItems.Add(toolbarItemSave);
 
             Button buttonManageProduction = new Button { Text = "Manage Production" };

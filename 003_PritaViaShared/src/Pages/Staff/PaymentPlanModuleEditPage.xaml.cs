@@ -9,8 +9,8 @@ namespace PritaVia.Shared.Pages.Staff
 	{
 		public PaymentPlanModuleEditPage (PaymentPlanModuleEditVM vm)
 		{
-			InitializeComponent ();
-			// Set after InitializeComponent, so this replaces any XAML-set context.
+			BuildContent ();
+			// Set after BuildContent, so this replaces any XAML-set context.
 			BindingContext = vm;
 		}
 	}

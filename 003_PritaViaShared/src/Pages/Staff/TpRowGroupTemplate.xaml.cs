@@ -30,7 +30,7 @@ namespace PritaVia.Shared.Pages.Staff {
             localResources.Add("GridHeaderLabel", gridHeaderLabel);
             Style gridFrame = new Style(typeof(Frame));
             gridFrame.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(0, 1, 1, 1) });
-            gridFrame.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new Thickness(5) });
+            gridFrame.Setters.Add(new Setter { Property = Xamarin.Forms.Layout.PaddingProperty, Value = new Thickness(5) });
             gridFrame.Setters.Add(new Setter { Property = VisualElement.HeightRequestProperty, Value = 60d });
             gridFrame.Setters.Add(new Setter { Property = Frame.CornerRadiusProperty, Value = 5f });
             localResources.Add("GridFrame", gridFrame);

@@ -21,17 +21,17 @@ namespace PritaVia.Shared.Pages.Staff
             Resources.Add("GridHeaderLabel",styleGridHeaderLabel);
             Style styleGridFrame=new Style(typeof(Frame));
             styleGridFrame.Setters.Add(new Setter { Property=View.MarginProperty,Value=new Thickness(1) });
-            styleGridFrame.Setters.Add(new Setter { Property=Layout.PaddingProperty,Value=new Thickness(5) });
+            styleGridFrame.Setters.Add(new Setter { Property=Xamarin.Forms.Layout.PaddingProperty,Value=new Thickness(5) });
             styleGridFrame.Setters.Add(new Setter { Property=Frame.CornerRadiusProperty,Value=5f });
             Resources.Add("GridFrame",styleGridFrame);
             Style styleGridStylized=new Style(typeof(Grid));
             styleGridStylized.Setters.Add(new Setter { Property=View.MarginProperty,Value=new Thickness(5) });
-            styleGridStylized.Setters.Add(new Setter { Property=Layout.PaddingProperty,Value=new Thickness(5) });
+            styleGridStylized.Setters.Add(new Setter { Property=Xamarin.Forms.Layout.PaddingProperty,Value=new Thickness(5) });
             styleGridStylized.Setters.Add(new Setter { Property=Grid.RowSpacingProperty,Value=10d });
             styleGridStylized.Setters.Add(new Setter { Property=Grid.ColumnSpacingProperty,Value=10d });
             Resources.Add("GridStylized",styleGridStylized);
-            Resources.Add("ProcToggleHorizontal",new DataTemplate(LoadProcToggleHorizontal));
-            Resources.Add("ProcToggleVertical",new DataTemplate(LoadProcToggleVertical));
+            Resources.Add("ProcToggleHorizontal",new DataTemplate(CreateAddProcViewCell));
+            Resources.Add("ProcToggleVertical",new DataTemplate(CreateAddProcTemplateCell));
             TapGestureRecognizer tapClose=new TapGestureRecognizer();
             tapClose.SetBinding(TapGestureRecognizer.CommandProperty,"CloseCommand");
             Frame frame=new Frame {

@@ -8,13 +8,8 @@ using RenneRen;
 
 namespace PritaVia.Shared.Pages.Staff
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class TreatPlanModuleEditPlanAddProcPopup : PopupPageBase
     {
-        public TreatPlanModuleEditPlanAddProcPopup()
-        {
-        }
-
         ///<summary>Builds the cell that shows one procedure that can be added to the treatment plan.</summary>
         private ViewCell CreateAddProcViewCell()
         {
