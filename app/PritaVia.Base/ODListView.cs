@@ -5,7 +5,7 @@ using Xamarin.Forms;
 
 namespace PritaVia.Base {
 	///<summary>The app's list: a selection runs ItemSelectedCommand with the item; with InfiniScrollOption on, the last row appearing loads
-	///more (InfiniScrollLoadCommand) while IsContentAvailableInfiniScroll; DoStartListAtBottom shows the end of the list (a conversation).</summary>
+	///more (InfiniScrollLoadCommand) while IsContentAvailableInfiniScroll; DoStartListAtBottom starts the list at its end (a conversation).</summary>
 	public class ODListView : ListView {
 		public static readonly BindableProperty ItemSelectedCommandProperty=BindableProperty.Create(nameof(ItemSelectedCommand),typeof(ICommand),typeof(ODListView),null);
 		public static readonly BindableProperty IsSwipeEnabledProperty=BindableProperty.Create(nameof(IsSwipeEnabled),typeof(bool),typeof(ODListView),false);
@@ -24,6 +24,8 @@ namespace PritaVia.Base {
 		///<summary>How many rows a load brings.</summary>
 		public int ItemsPerPage { get => (int)GetValue(ItemsPerPageProperty); set => SetValue(ItemsPerPageProperty,value); }
 		public bool DoStartListAtBottom { get => (bool)GetValue(DoStartListAtBottomProperty); set => SetValue(DoStartListAtBottomProperty,value); }
+		///<summary>Set when the list gets other items (another conversation): the next items shown start at the list's start position again.</summary>
+		public bool DoResetScroll { get; set; }=true;
 
 		///<summary>The pages set the caching strategy as an attribute, which the XAML compiler takes as a constructor argument only for
 		///ListView itself; here it is set as the list's own strategy, which the list's renderer reads when it is made.</summary>
@@ -53,11 +55,13 @@ namespace PritaVia.Base {
 
 		protected override void OnPropertyChanged(string propertyName=null) {
 			base.OnPropertyChanged(propertyName);
-			if(propertyName==nameof(ItemsSource) && DoStartListAtBottom && ItemsSource is IEnumerable items) {
-				object itemLast=items.Cast<object>().LastOrDefault();
-				if(itemLast!=null) {
-					ScrollTo(itemLast,ScrollToPosition.End,false);
-				}
+			if(propertyName!=nameof(ItemsSource) || !DoResetScroll || !(ItemsSource is IEnumerable items)) {
+				return;
+			}
+			object itemStart=DoStartListAtBottom ? items.Cast<object>().LastOrDefault() : items.Cast<object>().FirstOrDefault();
+			if(itemStart!=null) {
+				ScrollTo(itemStart,DoStartListAtBottom ? ScrollToPosition.End : ScrollToPosition.Start,false);
+				DoResetScroll=false;
 			}
 		}
 	}
