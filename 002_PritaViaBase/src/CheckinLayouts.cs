@@ -10,7 +10,11 @@ namespace PritaVia.Base
         layoutEnterPatientLName,
         layoutEnterPatientBirthday,
         layoutConfirmAppt,
-        layoutSuccess
+        layoutSuccess,
+        //The same layouts under the names that the older check-in page uses.
+        EnterInfo = layoutEnterPatient,
+        Confirm = layoutConfirmAppt,
+        Success = layoutSuccess
     }
 
     /// <summary>
@@ -27,6 +31,11 @@ namespace PritaVia.Base
         EnterPatientLName,
         EnterPatientBirthday,
         ConfirmAppt,
-        Success
+        Success,
+        //The same steps under the names that the older check-in uses; it ends at Return (the success layout) and goes on to the family's list.
+        NONE = EnterPatient,
+        CONFIRM = ConfirmAppt,
+        RETURN = Success,
+        FamilyList
     }
 }

@@ -11,6 +11,13 @@ using PritaVia.Shared.Checkin;
 using PritaVia.Shared.MobileWeb;
 using RenneRen;
 using System.Text;
+//The view models of these views that no part holds in the older namespaces stand in the newer ones.
+using PharmacyVM = PritaVia.Shared.eClipboard.Staff.PharmacyVM;
+using PatientSearchVM = PritaVia.Shared.eClipboard.Staff.PatientSearchVM;
+using SettingsSecondaryView = PritaVia.Shared.eClipboard.Staff.SettingsSecondaryView;
+using SettingsSecondaryVM = PritaVia.Shared.eClipboard.Staff.SettingsSecondaryVM;
+using TreatmentPlanListVM = PritaVia.Shared.eClipboard.Patient.TreatmentPlanListVM;
+using TreatmentPlanVM = PritaVia.Shared.eClipboard.Patient.TreatmentPlanVM;
 
 namespace PritaVia.Shared
 {

@@ -34,9 +34,12 @@ namespace PritaVia.Base {
 	}
 
 	///<summary>True when the value is the enum value named by the parameter (the value itself or its name): a layout shown for one step of a
-	///flow (the check-in's, the forgotten password's ...).</summary>
+	///flow (the check-in's, the forgotten password's ...). A step and a layout of two enums match by position (CheckinStatus and CheckinLayouts).</summary>
 	public class EnumIsEqualConverter : ODConverterAbs {
 		public override object Convert(object value,Type targetType,object parameter,CultureInfo culture) {
+			if(value is Enum && parameter is Enum && value.GetType()!=parameter.GetType()) {
+				return System.Convert.ToInt64(value)==System.Convert.ToInt64(parameter);
+			}
 			return value!=null && parameter!=null && value.ToString()==parameter.ToString();
 		}
 	}

@@ -20,5 +20,10 @@ namespace PritaVia.Base {
 			IsValid=(Errors.Count==0);
 			return IsValid;
 		}
+
+		///<summary>Validate under the name that the check-in pages call: the errors of the last check are cleared, then the value is checked again.</summary>
+		public bool ClearAndValidate() {
+			return Validate();
+		}
 	}
 }

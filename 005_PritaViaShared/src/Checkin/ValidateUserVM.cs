@@ -37,7 +37,7 @@ namespace PritaVia.Shared.Checkin
             }
 
             // Set before the pop so whoever awaits the popup sees OK.
-            Result = MessageBoxResult.OK;
+            Result = MessageBoxResult.Ok;
             await NavigationManager.Inst.PopPopupAsync();
 
         });

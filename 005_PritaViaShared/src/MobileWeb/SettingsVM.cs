@@ -1,5 +1,6 @@
 using System;
 using PritaVia.Base;
+using RenneRen.Extensions;
 
 namespace PritaVia.Shared.MobileWeb {
 	public class SettingsVM : PritaVia.Base.ViewModelListBase<MenuItem> {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Xamarin.Essentials;
 using PritaVia.Base;
 using RenneRen;
+using RenneRen.Extensions;
 using WeldaNex.WebTypes;
 using Xamarin.Forms;
 

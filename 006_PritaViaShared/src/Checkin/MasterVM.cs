@@ -43,7 +43,7 @@ namespace PritaVia.Shared.Checkin
 				string error = "";
 				string details = "";
 				try {
-					ValidationResult = await Injection.Resolve<IDeviceValidation>().IsDeviceValid(odDeviceName, uniqueIdCur, curDeviceID, PreferenceXamCache.Inst.ClinicNum);
+					ValidationResult = await Injection.Resolve<IDeviceValidation>().IsDeviceValid(odDeviceName, uniqueIdCur, curDeviceID, PreferenceXamCache.Inst.ClinicNum, false);
 					// The stored device ID is updated only after validation succeeds.
 					PreferenceXamCache.Inst.DeviceID = uniqueIdCur;
 				}

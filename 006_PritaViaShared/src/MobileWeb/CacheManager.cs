@@ -191,7 +191,7 @@ namespace PritaVia.Shared.MobileWeb {
 				if (propertyInfo.DeclaringType.In(typeof(ExtendedBindableObject), typeof(BindableObject))) { //don't want to repair these since they are not xammodels
 					continue;
 				}
-				wereChanges |= propertyInfo.GetValue(viewModelBase).RepairClassRecursize(isForSignalProcessing: true);
+				wereChanges |= ProcessXamarin.RepairClassRecursize(propertyInfo.GetValue(viewModelBase), isForSignalProcessing: true);
 			}
 			//get fields
 			foreach (var fieldInfo in viewModelBase.GetType().GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance)) {
@@ -200,7 +200,7 @@ namespace PritaVia.Shared.MobileWeb {
 				}
 				// Field results are not added to wereChanges, so a change found only through a
 				// field raises no notification.
-				fieldInfo.GetValue(viewModelBase).RepairClassRecursize(isForSignalProcessing: true);
+				ProcessXamarin.RepairClassRecursize(fieldInfo.GetValue(viewModelBase), isForSignalProcessing: true);
 			}
 			if (wereChanges) {
 				viewModelBase.RaisePropertyChangedAll();

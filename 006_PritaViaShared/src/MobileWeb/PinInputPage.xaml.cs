@@ -2,6 +2,7 @@ using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using PritaVia.Base;
+using PinInputVM = PritaVia.Shared.eClipboard.Staff.PinInputVM;
 
 namespace PritaVia.Shared.MobileWeb
 {

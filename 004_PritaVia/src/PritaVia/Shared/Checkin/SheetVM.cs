@@ -1,5 +1,5 @@
 using PritaVia.Base;
-using PritaVia.Shared.Controls.RadioGroupSheet;
+using static PritaVia.Shared.Controls.RadioGroupSheet;
 using RenneRen;
 using Plugin.Media;
 using Plugin.Media.Abstractions;
