@@ -3,6 +3,7 @@ using System.Globalization;
 using Xamarin.Forms;
 using PritaVia.Base;
 using RenneRen;
+using RenneRen.Extensions;
 using PritaVia.Shared.eClipboard.Staff;
 
 namespace PritaVia.Shared

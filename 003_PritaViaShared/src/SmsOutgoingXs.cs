@@ -52,7 +52,7 @@ namespace PritaVia.Shared
 				DELETE 
 				FROM SmsOutgoingX
 				WHERE SmsOutgoingNum IS NULL
-					AND Status = {x.Param(SmsStatus.Pending)}");
+					AND Status = {x.Param(SendStatus.Pending)}");
 		}
 
 		/// <summary>
@@ -116,7 +116,7 @@ namespace PritaVia.Shared
 				FROM SmsOutgoingX
 				WHERE SmsOutgoingNum IS NOT NULL
 					AND SmsOutgoingNum != 0
-					AND Status = {x.Param(SmsStatus.Pending)}");
+					AND Status = {x.Param(SendStatus.Pending)}");
 		}
 
 		/// <summary>

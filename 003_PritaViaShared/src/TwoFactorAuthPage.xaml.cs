@@ -1,5 +1,6 @@
 using Xamarin.Forms;
 using PritaVia.Base;
+using Xamarin.Forms.Xaml;
 
 using FFImageLoading.Forms;
 using FFImageLoading.Transformations;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using PritaVia.Base;
 using Newtonsoft.Json;
-using WeldaNex.PritaVia;
 
 namespace RenneRen {
 	public class DocumentXsDto {

@@ -21,7 +21,7 @@ namespace RenneRen
 
         ///<Summary>Sends the request to the web service and returns the deserialized result.
         ///Errors returned by the web service are deserialized and rethrown here.</Summary>
-        public async static Task<T> ProcessOrThrowRequest<T>(string dtoString,bool isVoid=false)
+        public async static Task<T> ProcessOrThrowRequest<T>(string dtoString,bool doIgnoreResult=false)
         {
             XmlNode xmlResult=await Injection.Resolve<IWebServiceMain>().ProcessXamarinRequest(dtoString, PersistentProperties.WebServiceMainURL);
             //This is the generic way to deserialize every SerializationException for every DTO response that could be returned.
@@ -56,7 +56,7 @@ namespace RenneRen
                 throw new Exception(errorNode.InnerText);
             }
             //Must handle void / null explicitely, due to a FormatException from trying deserialize null
-            if(!isVoid) {
+            if(!doIgnoreResult) {
                 T t;
                 // A null or unreadable result falls through and returns default(T), with no
                 // exception.
