@@ -64,6 +64,11 @@ namespace Platform {
 				return "(no page)\n";
 			}
 			Line($"== {page.Title??page.GetType().Name} ==");
+			//The menu button of a page with a slide-out menu.
+			FlyoutPage flyoutPage=(page.Parent as FlyoutPage)??(page.Parent?.Parent as FlyoutPage);
+			if(flyoutPage!=null && Presenter.Popups().Count()==0) {
+				Add(flyoutPage.IsPresented ? "[menu] close" : "[menu]",() => flyoutPage.IsPresented=!flyoutPage.IsPresented);
+			}
 			foreach(ToolbarItem toolbarItem in page.ToolbarItems.Where(x => x.IsEnabled)) {
 				Add($"[toolbar] {toolbarItem.Text}",() => ((IMenuItemController)toolbarItem).Activate());
 			}
