@@ -137,9 +137,7 @@ namespace PritaVia.Shared.Pages.Staff
 				// wins, so a key defined in an earlier parent overrides the same key in a later
 				// parent and in the application.
 				foreach(object parent in parentValues) {
-					// IsResourcesCreated is tested first so that a parent with no resources of its
-					// own is skipped rather than having its Resources read.
-					if(parent is IResourcesProvider provider && provider.IsResourcesCreated && provider.Resources.TryGetValue(key, out object value)) {
+					if(parent is VisualElement element && element.Resources.TryGetValue(key, out object value)) {
 						return value;
 					}
 					if(parent is ResourceDictionary dictionary && dictionary.TryGetValue(key, out value)) {

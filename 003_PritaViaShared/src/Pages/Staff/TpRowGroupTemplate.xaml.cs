@@ -22,6 +22,8 @@ namespace PritaVia.Shared.Pages.Staff {
             ResourceDictionary resources = new ResourceDictionary();
             ResourceDictionary localResources = new ResourceDictionary();
             _tpRows = this;
+            NameScope.SetNameScope(this, new NameScope());
+            NameScope.GetNameScope(this).RegisterName("_tpRows", this);
             Resources = resources;
             Style gridHeaderLabel = new Style(typeof(Label));
             gridHeaderLabel.Setters.Add(new Setter { Property = Label.PaddingProperty, Value = new Thickness(0) });
