@@ -10,6 +10,14 @@ namespace PritaVia.Base
         Login,
         PIN,
         CreatePin,
-        None
+        None,
+        //The same kinds under the names that the view managers of the shared parts give: a user login, a PIN check, a new PIN, and no
+        //override (validate the signed-in user).
+        UserNormal = Login,
+        PinVerify = PIN,
+        PinCreate = CreatePin,
+        ChangePIN = CreatePin,
+        Default = None,
+        Validate = None
     }
 }
