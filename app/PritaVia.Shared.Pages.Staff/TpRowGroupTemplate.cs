@@ -25,40 +25,24 @@ namespace PritaVia.Shared.Pages.Staff {
 			internal TpRowGroupTemplate root;
 		}
 
-		private abstract class RowLoader {
+		private class ProcRowLoader {
 			internal object[] parentValues;
 			internal TpRowGroupTemplate root;
-			internal abstract object LoadDataTemplate();
-			protected object LoadProc() => new mq { parentValues=parentValues,root=root }.LoadDataTemplate();
-			protected object LoadTotal() => new TpRowTemplateLoader { parentValues=parentValues,root=root }.LoadDataTemplate();
+			internal object LoadDataTemplate() => new mq { parentValues=parentValues,root=root }.LoadDataTemplate();
 		}
 
-		private sealed class RowProcMobileLoader : RowLoader {
-			internal override object LoadDataTemplate() => LoadProc();
+		private class TotalRowLoader {
+			internal object[] parentValues;
+			internal TpRowGroupTemplate root;
+			internal object LoadDataTemplate() => new TpRowTemplateLoader { parentValues=parentValues,root=root }.LoadDataTemplate();
 		}
 
-		private sealed class RowProcTabletHorizontalLoader : RowLoader {
-			internal override object LoadDataTemplate() => LoadProc();
-		}
-
-		private sealed class RowProcTabletVerticalLoader : RowLoader {
-			internal override object LoadDataTemplate() => LoadProc();
-		}
-
-		private sealed class RowTotalMobileLoader : RowLoader {
-			internal override object LoadDataTemplate() => LoadTotal();
-		}
-
-		private sealed class RowTotalTabletLoader : RowLoader {
-			internal override object LoadDataTemplate() => LoadTotal();
-		}
-
-		private sealed class RowTotalTabletHorizontalLoader : RowLoader {
-			internal override object LoadDataTemplate() => LoadTotal();
-		}
-
-		private sealed class RowTotalTabletVerticalLoader : RowLoader {
-			internal override object LoadDataTemplate() => LoadTotal();
-		}
+		private sealed class RowProcMobileLoader : ProcRowLoader { }
+		private sealed class RowProcTabletHorizontalLoader : ProcRowLoader { }
+		private sealed class RowProcTabletVerticalLoader : ProcRowLoader { }
+		private sealed class RowTotalMobileLoader : TotalRowLoader { }
+		private sealed class RowTotalTabletLoader : TotalRowLoader { }
+		private sealed class RowTotalTabletHorizontalLoader : TotalRowLoader { }
+		private sealed class RowTotalTabletVerticalLoader : TotalRowLoader { }
 	}
 }

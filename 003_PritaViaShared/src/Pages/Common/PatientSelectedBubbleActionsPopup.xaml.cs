@@ -30,8 +30,8 @@ namespace PritaVia.Shared.Pages.Common {
             }
             BindingContext = new PatientSelectedBubbleActionsVM (
 			 patient: patient,
-			 pageFrom: pageFrom,
-			 patientImageRaw: patientImageRaw
+			 curPage: pageFrom,
+			 patientImage: patientImageRaw
 			 );
         }
     }
