@@ -7,7 +7,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace PritaVia.Shared {
-    [XamlFilePath ("Controls\\Patients\\PatientSelectedBubbleView.xaml")]
     [XamlCompilation (XamlCompilationOptions.Compile)]
     public partial class PatientSelectedBubbleView : ContentViewBase {
         public byte[] PatientImageRaw;

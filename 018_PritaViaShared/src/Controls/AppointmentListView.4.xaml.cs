@@ -1,8 +1,5 @@
 using Lottie.Forms;
 using PritaVia.Base;
-using PritaVia.Base.Animations;
-using PritaVia.Models;
-using PritaVia.Shared.Extensions;
 using WeldaNex;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;

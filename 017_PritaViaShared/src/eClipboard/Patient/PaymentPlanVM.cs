@@ -5,7 +5,6 @@ using Xamarin.Forms;
 using RenneRen;
 using PritaVia.Shared.eClipboard.Staff;
 using System.Net;
-using ZXing.Net.Mobile.Forms;
 using PritaVia.Shared.eClipboard.Common;
 
 namespace PritaVia.Shared.eClipboard.Patient {

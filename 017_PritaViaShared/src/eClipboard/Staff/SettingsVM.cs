@@ -1,6 +1,5 @@
 using System;
 using PritaVia.Base;
-using PritaVia.Shared.Base;
 using PritaVia.Shared.Pages.Common;
 using Xamarin.Forms;
 
