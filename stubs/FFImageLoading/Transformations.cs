@@ -17,6 +17,14 @@ namespace FFImageLoading.Transformations {
 		public double BorderSize { get; set; }
 		public string BorderHexColor { get; set; }
 
+		public CircleTransformation() { }
+
+		///<summary>The border's width and color, as the pages give them (x:Arguments).</summary>
+		public CircleTransformation(double borderSize,string borderHexColor) {
+			BorderSize=borderSize;
+			BorderHexColor=borderHexColor;
+		}
+
 		public string Key => string.Format(CultureInfo.InvariantCulture, "CircleTransformation,borderSize={0},borderHexColor={1}", BorderSize, BorderHexColor);
 	}
 
