@@ -17,6 +17,8 @@ namespace PritaVia.Base
         AppEClipboard = eClipboard,
         AppMobile = ODMobile,
         AppProvider = eClipboardClinical,
+        ///<summary>The staff app, as the security settings name it.</summary>
+        Staff = ODMobile,
         ///<summary>The preferences of the older check-in generation that both apps keep.</summary>
         Both
     }

@@ -24,5 +24,10 @@ namespace PritaVia.Base
         PatientImages = 5,
         [Description("Sheets")]
         Sheets = 6,
+        //The folders that the payment page (statements it opens) and the file list (documents it opens) clear when they close.
+        [Description("Local")]
+        Local = 7,
+        [Description("eClipboardTemporary")]
+        eClipboardTemporary = 8,
     }
 }

@@ -18,6 +18,9 @@ namespace PritaVia.Base
         PinCreate = CreatePin,
         ChangePIN = CreatePin,
         Default = None,
-        Validate = None
+        Validate = None,
+        //The names that the pages give: a check before a web request (validate the signed-in user) and a PIN check.
+        WebRequest = None,
+        ValidatePIN = PIN
     }
 }

@@ -12,6 +12,9 @@ namespace PritaVia.Base
     public enum MessageBoxResult
     {
         Ok,
-        Cancel
+        Cancel,
+        //The same results under the names that the payment pages read: OK, and Close for a popup closed without OK.
+        OK = Ok,
+        Close = Cancel
     }
 }

@@ -12,7 +12,7 @@ namespace PritaVia.Shared
 		/// <summary>
 		/// Returns a string for the new entry.
 		/// </summary>
-		Task<string> MakeEServiceLogEntry(EServiceLogEnumX.eServiceAction eServiceAction, EServiceLogEnumX.eServiceType eServiceType, EServiceLogEnumX.FKeyType keyType, long clinicNum, long patNum, long FKey, string logGuid, string note);
+		Task<string> MakeEServiceLogEntry(EServiceLogEnumX.eServiceAction eServiceAction, EServiceLogEnumX.eServiceType eServiceType, EServiceLogEnumX.FKeyType keyType, long clinicNum, long patNum, long FKey, string logGuid, string note = "");
 
 		Task LogPageLoading(EServiceLogEnumX.eServiceAction eServiceAction, long patNum);
 	}

@@ -1,3 +1,4 @@
+using System;
 using System.Windows.Input;
 using Xamarin.Forms;
 
@@ -16,9 +17,15 @@ namespace PritaVia.Base {
 		///<summary>Turns an item (or its DisplayMemberPath property) into the text shown.</summary>
 		public IValueConverter DisplayMemberConverter { get => (IValueConverter)GetValue(DisplayMemberConverterProperty); set => SetValue(DisplayMemberConverterProperty,value); }
 
+		///<summary>Raised with the item chosen, as ItemSelectedCommand runs.</summary>
+		public event EventHandler<SelectedItemChangedEventArgs> ItemSelected;
+
 		public ODPicker() {
 			SelectedIndexChanged+=(sender,e) => {
 				object item=SelectedItem;
+				if(item!=null) {
+					ItemSelected?.Invoke(this,new SelectedItemChangedEventArgs(item,SelectedIndex));
+				}
 				if(item!=null && ItemSelectedCommand?.CanExecute(item)==true) {
 					ItemSelectedCommand.Execute(item);
 				}
