@@ -9,6 +9,8 @@ namespace PritaVia.Base
         /// Foreground is value zero, so it is the default state.
         /// </summary>
         Foreground,
-        Background
+        Background,
+        //Foreground under the name that the older mobile web flow reads.
+        Running = Foreground
     }
 }

@@ -28,6 +28,13 @@ namespace PritaVia.Base {
 			Layout();
 		}
 
+		///<summary>Measures the view again when it is open, after what it shows has changed (a list that was filled).</summary>
+		public void InvalidateHeightIfOpen() {
+			if(IsExpanded) {
+				InvalidateMeasure();
+			}
+		}
+
 		private void Layout() {
 			_headerHolder.Content=HeaderView;
 			_collapsedHolder.Content=CollapsedView;

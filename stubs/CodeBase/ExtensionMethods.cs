@@ -58,6 +58,19 @@ namespace PritaVia.Base {
 			return JsonConvert.SerializeObject(obj) == JsonConvert.SerializeObject(other);
 		}
 
+		///<summary>Sets on target the value of each public property of obj that can be read and written and of each public field, so that
+		///target stands as obj does (the same references, not copies of them).</summary>
+		public static void CopyTo<T>(this T obj, T target) where T : class {
+			foreach(PropertyInfo prop in obj.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance)
+				.Where(x => x.CanRead && x.CanWrite && x.GetIndexParameters().Length == 0))
+			{
+				prop.SetValue(target, prop.GetValue(obj));
+			}
+			foreach(FieldInfo field in obj.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance).Where(x => !x.IsInitOnly)) {
+				field.SetValue(target, field.GetValue(obj));
+			}
+		}
+
 		///<summary>A copy of the object and of all it holds, made through its JSON form; null stays null.</summary>
 		public static T GetDeepCopy<T>(this T obj) {
 			if(obj == null) {

@@ -36,7 +36,7 @@ namespace PritaVia.Base {
 
 		///<summary>Runs the funcs with at most batchSize running at one time, and waits for all of them. The first fault is
 		///thrown once all have ended.</summary>
-		public static async Task BatchTasks(List<Func<Task>> funcs, int batchSize) {
+		public static async Task BatchTasks(IEnumerable<Func<Task>> funcs, int batchSize) {
 			using(SemaphoreSlim semaphore = new SemaphoreSlim(Math.Max(batchSize, 1))) {
 				await Task.WhenAll(funcs.Select(async func => {
 					await semaphore.WaitAsync();

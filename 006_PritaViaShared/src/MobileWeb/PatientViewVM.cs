@@ -199,7 +199,7 @@ namespace PritaVia.Shared.MobileWeb
             }
 
             string formattedPhoneNumber = PhoneNumberUtils.FormatPhoneNumber(phoneNumber, true);
-            var convoItem = await ConversationItem.FindOne(x => x.PhoneNumber == formattedPhoneNumber);
+            var convoItem = await ConversationItems.FindOne(x => x.PhoneNumber == formattedPhoneNumber);
             // An existing conversation for the formatted number is reused, and a new one is made
             // for this patient only when none is found.
             convoItem = (convoItem ?? new ConversationItem(formattedPhoneNumber, SelectedItem.PatNum,
@@ -248,7 +248,7 @@ namespace PritaVia.Shared.MobileWeb
             if (appt == null)
                 return;
 
-            await NavigationManager.Inst.PushAsync(new AppointmentViewPage(appt, SelectedItem), showParentAsModal: false);
+            await NavigationManager.Inst.PushAsync(new AppointmentViewPage(appt, SelectedItem));
         });
 
         public IAsyncCommand EmailTappedCommand => SetCommandReentranceBlockAsync(() => EmailTappedCommand, async () =>
@@ -262,12 +262,12 @@ namespace PritaVia.Shared.MobileWeb
             if (!IsErxEnabled)
                 return;
 
-            await NavigationManager.Inst.PushAsync(new ErxViewPage(SelectedItem), showParentAsModal: false);
+            await NavigationManager.Inst.PushAsync(new ErxViewPage(SelectedItem));
         });
 
         public IAsyncCommand EditPatientCommand => SetCommandReentranceBlockAsync(() => EditPatientCommand, async () =>
         {
-            await NavigationManager.Inst.PushAsync(new PatientEditPage(SelectedItem), showParentAsModal: false);
+            await NavigationManager.Inst.PushAsync(new PatientEditPage(SelectedItem));
         });
 
         private void LoadImageFromCache()
