@@ -11,14 +11,6 @@ namespace PritaVia.Base {
 		}
 	}
 
-	///<summary>Whether the step of a recovery (UserNameRecoveryStatus, PasswordRecoveryStatus) shows the layout given as parameter
-	///(ForgotUserNameLayouts, ForgotPasswordLayouts): the layouts are listed in the order of the steps that show them.</summary>
-	public class RecoveryLayoutVisibleConverter : ODConverterAbs {
-		public override object Convert(object value,Type targetType,object parameter,CultureInfo culture) {
-			return value!=null && parameter!=null && System.Convert.ToInt32(value)==System.Convert.ToInt32(parameter);
-		}
-	}
-
 	///<summary>The text of a recovery's button: 'Apply' at the last step (the recovered user name or new password is taken to the login page), else 'Next'.</summary>
 	public class RecoveryNextStringConverter : ODConverterAbs {
 		public override object Convert(object value,Type targetType,object parameter,CultureInfo culture) {
