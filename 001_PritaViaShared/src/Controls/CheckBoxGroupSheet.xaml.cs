@@ -1,7 +1,6 @@
 using PritaVia.Base;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Plugin.InputKit.Shared.Controls;
 
 namespace PritaVia.Shared.Controls {
 	[XamlCompilation(XamlCompilationOptions.Compile)]

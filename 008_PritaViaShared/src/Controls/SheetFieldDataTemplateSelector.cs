@@ -2,7 +2,7 @@ using System;
 using PritaVia.Base;
 using Xamarin.Forms;
 using RenneRen;
-using PritaVia.Shared.eClipboard.Patient.SheetVM;
+using static PritaVia.Shared.eClipboard.Patient.SheetVM;
 
 namespace PritaVia.Shared.Controls {
 	/// <summary>

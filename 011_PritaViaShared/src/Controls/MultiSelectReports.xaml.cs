@@ -1,10 +1,8 @@
 using PritaVia.Base;
-using WeldaNex.ODXamarin;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Point = System.Drawing.Point;
-using ODStackLayout = PritaVia.Base.ODStackLayout;
 
 namespace PritaVia.Shared.Controls
 {

@@ -1,9 +1,7 @@
-using PritaVia.Base.Models.UI;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using PritaVia.Base;
 using PritaVia.Shared.Controls;
-using PritaVia.Shared.ViewModels;
 
 namespace PritaVia.Shared.Controls.Sheet
 {
