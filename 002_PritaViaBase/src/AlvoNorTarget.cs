@@ -19,6 +19,8 @@ namespace PritaVia.Base
         AppProvider = eClipboardClinical,
         ///<summary>The staff app, as the security settings name it.</summary>
         Staff = ODMobile,
+        ///<summary>The staff app, as its text messaging database and preferences name it.</summary>
+        TelbeTix = ODMobile,
         ///<summary>The preferences of the older check-in generation that both apps keep.</summary>
         Both
     }
