@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using PritaVia.Base;
 using TinyIoC;
+using Xamarin.Essentials;
 
 namespace Platform {
 	///<summary>Registers the device's services (the same ones in demo mode).</summary>
@@ -24,9 +25,10 @@ namespace Platform {
 			container.Register<IWebServiceMainHqSoap,HqSoapClient>();
 			//How the shared code shows pages here: Xamarin.Forms' MainPage and the popups of Rg.Plugins.Popup.
 			container.Register<IPageNavigation,PageNavigation>();
+			container.Register<IPermissions>(device);
 		}
 
-		private class Device : IDeviceInfo,IToast,IPushNotifications,IDeviceActions,IStringMeasure,IDocumentViewer,IBioAuthentication {
+		private class Device : IDeviceInfo,IToast,IPushNotifications,IDeviceActions,IStringMeasure,IDocumentViewer,IBioAuthentication,IPermissions {
 			///<summary>The machine stands for one device: its id is the machine's name.</summary>
 			public string GetUniqueIdentifier() => Environment.MachineName;
 			///<summary>The app's version is the main assembly's.</summary>
@@ -49,6 +51,9 @@ namespace Platform {
 			public string GetBioAuthDescription() => "";
 			public Task<Tuple<bool,string>> TryValidateWithBioAuth(bool isLoginAuthentication=true) => Task.FromResult(Tuple.Create(false,"No biometric reader."));
 			public Task<bool> IsBioAuthSupported() => Task.FromResult(false);
+			///<summary>The person using the host allowed what the app asks (camera, microphone).</summary>
+			public Task<PermissionStatus> CheckStatusAsync<T>() where T : Permissions.BasePermission,new() => Task.FromResult(PermissionStatus.Granted);
+			public Task<PermissionStatus> RequestAsync<T>() where T : Permissions.BasePermission,new() => Task.FromResult(PermissionStatus.Granted);
 		}
 	}
 }
