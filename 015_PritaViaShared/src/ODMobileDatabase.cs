@@ -30,7 +30,7 @@ namespace PritaVia.Shared
     /// The name is fixed to the Mobile target, unlike eClipboardDatabase, which uses the running
     /// target.
     /// </summary>
-    protected override string _baseFileName { get => $"{AlvoNorTarget.Mobile}Database.db3"; }
+    protected override string _baseFileName { get => $"{AlvoNorTarget.ODMobile}Database.db3"; }
     #endregion
   }
 }

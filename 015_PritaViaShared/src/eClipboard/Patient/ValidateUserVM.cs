@@ -26,7 +26,7 @@ namespace PritaVia.Shared.eClipboard.Patient
 				return SetCommandReentranceBlockAsync(() => OkCommand, async () => {
 					// Clears any earlier message first, so a stale error never shows beside a new
 					// attempt.
-					SetError();
+					SetError("");
 					if(!Validate()) {
 						return;
 					}
