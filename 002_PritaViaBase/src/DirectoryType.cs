@@ -29,5 +29,15 @@ namespace PritaVia.Base
         Local = 7,
         [Description("eClipboardTemporary")]
         eClipboardTemporary = 8,
+        [Description("ExamSheets")]
+        ExamSheets = 9,
+        [Description("Documents")]
+        Documents = 10,
+        [Description("Cached")]
+        Cached = 11,
+        [Description("PDF")]
+        PDF = 12,
+        [Description("eClipboard_Documents")]
+        eClipboard_Documents = 13,
     }
 }
