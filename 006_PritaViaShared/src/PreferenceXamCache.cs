@@ -29,6 +29,8 @@ namespace PritaVia.Shared
         /// </summary>
         public string CurUserName { get => GetString(PreferenceXamName.CurUserName); set => SetString(PreferenceXamName.CurUserName, value); }
         public long CurUserNum { get => GetLong(PreferenceXamName.CurUserNum); set => SetLong(PreferenceXamName.CurUserNum, value); }
+        ///<summary>The patient selected on the staff app, whose modules (treatment plans, payment plans) the pages show.</summary>
+        public long CurPatNum { get => GetLong(PreferenceXamName.CurPatNum); set => SetLong(PreferenceXamName.CurPatNum, value); }
         /// <summary>
         /// Stored as DateTime.ToBinary, which keeps the Kind with the ticks.
         /// </summary>

@@ -126,7 +126,7 @@ namespace PritaVia.Shared.Pages.Common {
 			async () => {
 				PatientPaymentManageVM vm = new PatientPaymentManageVM(PatNum, AccountData.ListCreditCardXs, AccountData.IsPayConnectDisabled);
 				PatientPaymentManagePage page = new PatientPaymentManagePage(vm);
-				await NavigationManager.Inst.PushPopupAsync(page);
+				await NavigationManager.Inst.PushPopupAsync(page, true);
 				// Card changes made in the popup are copied back after it closes; a null list
 				// becomes an empty one so ListCreditCardXs stays non-null.
 				AccountData.ListCreditCardXs = vm.ListCreditCardOptions ?? new List<XChargeCreditCardX>();

@@ -48,7 +48,7 @@ namespace PritaVia.Shared.Pages.Staff
             {
                 var addProcVM = new TreatPlanModuleEditPlanAddProcVM(ModuleData);
                 var addProcPopup = new TreatPlanModuleEditPlanAddProcPopup(addProcVM);
-                await NavigationManager.Inst.PushPopupAsync(addProcPopup);
+                await NavigationManager.Inst.PushPopupAsync(addProcPopup, true);
 
                 // Only procedures checked with AddToPlan in the popup are attached.
                 ModuleData = Injection.Resolve<ITreatmentPlan>().AttachProcsToPlan(
