@@ -1,6 +1,6 @@
 using PritaVia.Base;
-using PritaVia.Shared.Controls.RadioGroupSheet;
-using PritaVia.Shared.eClipboard.Patient.SheetVM;
+using static PritaVia.Shared.Controls.RadioGroupSheet;
+using static PritaVia.Shared.eClipboard.Patient.SheetVM;
 using RenneRen;
 using System;
 using System.Linq;
@@ -29,6 +29,11 @@ namespace PritaVia.Shared
 			{
 				// An empty button list gives false.
 				return radioGroupBindable.ListRadioButtons.Any(x => x.IsSelected);
+			}
+			//The older check-in's sheets (part 004's copy of this validator).
+			if(value is Checkin.SheetVM.RadioGroupBindable radioGroup) {
+				// One selected button is enough to pass; an empty list fails.
+				return radioGroup.ListRadioButtons.Any(x => x.IsSelected);
 			}
 			// Any value other than null or a RadioGroupBindable throws, so a wrong binding fails
 			// loudly instead of passing validation.

@@ -12,6 +12,8 @@ using PritaVia.Shared.Checkin;
 using RenneRen;
 
 using Xamarin.Forms;
+using MWLoginVM = PritaVia.Shared.eClipboard.Staff.MWLoginVM;
+using AppointmentsVM = PritaVia.Shared.eClipboard.Staff.AppointmentsVM;
 
 namespace PritaVia.Shared
 {

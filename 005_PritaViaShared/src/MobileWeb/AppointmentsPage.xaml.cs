@@ -3,6 +3,7 @@ using PritaVia.Base;
 using PritaVia.Shared.Controls;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using AppointmentsVM = PritaVia.Shared.eClipboard.Staff.AppointmentsVM;
 
 namespace PritaVia.Shared.MobileWeb
 {

@@ -1,6 +1,9 @@
 using System;
 using PritaVia.Base;
 using RenneRen.Extensions;
+using SecuritySettingsVM = PritaVia.Shared.eClipboard.Staff.SecuritySettingsVM;
+using SmsSettings = PritaVia.Shared.eClipboard.Staff.SmsSettings;
+using SmsSettingsVM = PritaVia.Shared.eClipboard.Staff.SmsSettingsVM;
 
 namespace PritaVia.Shared.MobileWeb {
 	public class SettingsVM : PritaVia.Base.ViewModelListBase<MenuItem> {

@@ -4,6 +4,7 @@ using RenneRen;
 using Rg.Plugins.Popup.Pages;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using AppointmentViewVM = PritaVia.Shared.eClipboard.Staff.AppointmentViewVM;
 
 namespace PritaVia.Shared.MobileWeb
 {

@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using PritaVia.Base;
 using RenneRen;
 using Xamarin.Forms;
+using AppointmentsVM = PritaVia.Shared.eClipboard.Staff.AppointmentsVM;
 
 namespace PritaVia.Shared.MobileWeb {
 	/// <summary>

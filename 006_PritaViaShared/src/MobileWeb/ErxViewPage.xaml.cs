@@ -3,6 +3,7 @@ using RenneRen;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using ErxViewVM = PritaVia.Shared.eClipboard.Staff.ErxViewVM;
 
 namespace PritaVia.Shared.MobileWeb {
 	[XamlCompilation(XamlCompilationOptions.Compile)]

@@ -2,6 +2,7 @@ using PritaVia.Base;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using System;
+using MWLoginVM = PritaVia.Shared.eClipboard.Staff.MWLoginVM;
 
 namespace PritaVia.Shared.MobileWeb {
 	

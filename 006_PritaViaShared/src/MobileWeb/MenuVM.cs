@@ -4,6 +4,7 @@ using System.Linq;
 using WeldaNex;
 using PritaVia.Base;
 using RenneRen;
+using MWLoginVM = PritaVia.Shared.eClipboard.Staff.MWLoginVM;
 
 namespace PritaVia.Shared.MobileWeb
 {

@@ -2,6 +2,7 @@ using System;
 using Xamarin.Forms;
 using System.Linq.Expressions;
 using PritaVia.Base;
+using SmsComposeNewPage = PritaVia.Shared.eClipboard.Staff.SmsComposeNewPage;
 
 namespace PritaVia.Shared.MobileWeb
 {

@@ -9,6 +9,7 @@ using PritaVia.Base;
 using RenneRen;
 using SQLite;
 using Xamarin.Forms;
+using SmsSignupPage = PritaVia.Shared.eClipboard.Staff.SmsSignupPage;
 
 namespace PritaVia.Shared.MobileWeb {
 	public class SmsManager : ManagerAbs {
