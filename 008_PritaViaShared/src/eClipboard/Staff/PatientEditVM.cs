@@ -28,7 +28,7 @@ namespace PritaVia.Shared.eClipboard.Staff {
 			SetError("",null);
 			try {
 				// On failure the screen stays open with the edits intact, so staff can retry.
-				await Injection.Resolve<IPatientInfo>().UpdatePatient(Patient,_patOld);
+				await Injection.Resolve<IPatientInfo>().UpdatePatient(Patient,_patOld,Injection.ResolveCache<MobileCacheX>().UserCur.UserNum);
 			}
 			catch(System.Net.WebException) {//network issue
 				SetError("A network error occurred. Please check your Internet connection.");
