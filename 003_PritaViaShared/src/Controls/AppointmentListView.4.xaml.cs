@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 
 namespace PritaVia.Shared.Controls
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AppointmentListView : ContentViewBase
     {
 		///<summary>Builds one row of the appointment list: the time range on the left and the appointments in that slot on the right.</summary>

@@ -3,7 +3,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 namespace PritaVia.Shared.Controls
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class AppointmentListView : ContentViewBase
 	{
 		///<summary>Builds the cell for one row: the start and end times on the left and the row's appointments on the right.</summary>
@@ -55,16 +54,6 @@ namespace PritaVia.Shared.Controls
 			grid.Children.Add(stackLayoutAppts);
 			viewCell.View=grid;
 			return viewCell;
-		}
-
-		///<summary>Looks up a resource in this view's resources first, then in the application's resources.</summary>
-		private object GetStaticResource(string key) {
-			if(Resources!=null && Resources.TryGetValue(key,out object value)) {
-				return value;
-			}
-			// The indexer here has no fallback, so a key missing from both dictionaries fails
-			// instead of returning null.
-			return Application.Current.Resources[key];
 		}
 	}
 }

@@ -1,8 +1,4 @@
 using PritaVia.Base;
-using PritaVia.Base.Interfaces;
-using PritaVia.Shared.Models;
-using PritaVia.Shared.ViewModels;
-using WeldaNex.PritaVia;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

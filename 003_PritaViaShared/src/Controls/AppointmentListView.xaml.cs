@@ -1,7 +1,5 @@
 using Newtonsoft.Json;
 using PritaVia.Base;
-using PritaVia.Shared.Pages.Staff.Appointments.AppointmentsPage;
-using WeldaNex.Mobile;
 using System.Collections.Generic;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -22,10 +20,9 @@ namespace PritaVia.Shared.Controls {
 		public static BindableProperty RefreshAppointmentListCommandProperty=BindableProperty.Create(nameof(RefreshAppointmentListCommand),typeof(IAsyncCommand),typeof(AppointmentListView),null);
 		public static BindableProperty ItemSelectedProperty=BindableProperty.Create(nameof(ItemSelected),typeof(TimeSlotBindable),typeof(AppointmentListView),null);
 		/// <summary>
-		/// No binding mode is given, so this is one-way: a change made inside the view reaches a
-		/// bound source only if that binding asks for TwoWay.
+		/// Two-way, so the list's pull-to-refresh reaches the bound view model and its end of the refresh reaches the list.
 		/// </summary>
-		public static BindableProperty IsListRefreshingProperty=BindableProperty.Create(nameof(IsListRefreshing),typeof(bool),typeof(AppointmentListView),false);
+		public static BindableProperty IsListRefreshingProperty=BindableProperty.Create(nameof(IsListRefreshing),typeof(bool),typeof(AppointmentListView),false,BindingMode.TwoWay);
 		/// <summary>
 		/// Pull-to-refresh starts enabled; set false to turn it off.
 		/// </summary>
@@ -65,6 +62,8 @@ namespace PritaVia.Shared.Controls {
 		/// </summary>
 		public AppointmentListView() {
 			InitializeComponent();
+			//A list's rows are cells: each row is the one that LoadDataTemplate builds.
+			ApptList.ItemTemplate=new DataTemplate(LoadDataTemplate);
 		}
 	}
 }

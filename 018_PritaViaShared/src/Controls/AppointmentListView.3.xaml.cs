@@ -4,8 +4,6 @@ using Xamarin.Forms.Xaml;
 
 namespace PritaVia.Shared.Controls
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
-    [XamlFilePath("Pages\\Staff\\Appointments\\AppointmentsPage\\Controls\\AppointmentListView.xaml")]
     public partial class AppointmentListView : ContentViewBase
     {
         private sealed partial class AppointmentTemplate
