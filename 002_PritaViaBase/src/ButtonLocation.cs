@@ -12,7 +12,9 @@ namespace PritaVia.Base
         TopLeft,
         TopRight,
         BottomLeft,
-        BottomRight
+        BottomRight,
+        ///<summary>The middle of the right side, where the payment page puts its button.</summary>
+        CenterRight
     }
     #endregion Area Definitions - .
 }

@@ -49,7 +49,7 @@ namespace PritaVia.Base {
 			bool isLeft=(Location==ButtonLocation.TopLeft || Location==ButtonLocation.BottomLeft);
 			bool isTop=(Location==ButtonLocation.TopLeft || Location==ButtonLocation.TopRight);
 			_frameButton.HorizontalOptions=isLeft ? LayoutOptions.Start : LayoutOptions.End;
-			_frameButton.VerticalOptions=isTop ? LayoutOptions.Start : LayoutOptions.End;
+			_frameButton.VerticalOptions=Location==ButtonLocation.CenterRight ? LayoutOptions.Center : (isTop ? LayoutOptions.Start : LayoutOptions.End);
 		}
 	}
 }
