@@ -15,7 +15,7 @@ namespace PritaVia.Shared.Pages.Staff{
 				// The card frame owns the name scope for everything built inside it; each call
 				// creates a new scope, so every card instance has its own names.
 				NameScope.SetNameScope (rowFrame, nameScope);
-				rowFrame.SetValue (Layout.PaddingProperty, new Thickness (2,2,2,2));
+				rowFrame.SetValue (Xamarin.Forms.Layout.PaddingProperty, new Thickness (2,2,2,2));
 				rowFrame.SetValue (Frame.CornerRadiusProperty, 3f);
 				rowFrame.SetValue (VisualElement.BackgroundColorProperty, Color.FromHex ("#ffffff"));
 				grid.SetValue (Grid.RowSpacingProperty, 0D);
@@ -60,7 +60,7 @@ namespace PritaVia.Shared.Pages.Staff{
 				// code on the same row.
 				descriptionFrame.SetValue (Grid.ColumnSpanProperty, (int)5);
 				descriptionFrame.SetValue (Frame.CornerRadiusProperty, 0f);
-				descriptionFrame.SetValue (Layout.PaddingProperty, new Thickness (0,0,0,0));
+				descriptionFrame.SetValue (Xamarin.Forms.Layout.PaddingProperty, new Thickness (0,0,0,0));
 				descriptionFrame.SetValue (Frame.HasShadowProperty, false);
 				Label descriptionLabel = new Label ();
 				descriptionLabel.SetBinding (Label.TextProperty, new Binding ("Description"));
@@ -74,7 +74,7 @@ namespace PritaVia.Shared.Pages.Staff{
 				codeFrame.SetValue (Grid.RowProperty, (int)0);
 				codeFrame.SetValue (Grid.ColumnProperty, (int)5);
 				codeFrame.SetValue (Frame.CornerRadiusProperty, 0f);
-				codeFrame.SetValue (Layout.PaddingProperty, new Thickness (0,0,0,0));
+				codeFrame.SetValue (Xamarin.Forms.Layout.PaddingProperty, new Thickness (0,0,0,0));
 				codeFrame.SetValue (Frame.HasShadowProperty, false);
 				Label codeLabel = new Label ();
 				codeLabel.SetBinding (Label.TextProperty, new Binding ("Code"));
@@ -91,11 +91,11 @@ namespace PritaVia.Shared.Pages.Staff{
 				// top row.
 				feeFrame.SetValue (Grid.ColumnSpanProperty, (int)2);
 				feeFrame.SetValue (Frame.CornerRadiusProperty, 0f);
-				feeFrame.SetValue (Layout.PaddingProperty, new Thickness (0,0,0,0));
+				feeFrame.SetValue (Xamarin.Forms.Layout.PaddingProperty, new Thickness (0,0,0,0));
 				feeFrame.SetValue (Frame.HasShadowProperty, false);
 				StackLayout feeStack = new StackLayout ();
 				feeStack.SetValue (View.MarginProperty, new Thickness (0,0,0,0));
-				feeStack.SetValue (Layout.PaddingProperty, new Thickness (0,0,0,0));
+				feeStack.SetValue (Xamarin.Forms.Layout.PaddingProperty, new Thickness (0,0,0,0));
 				Label feeCaption = new Label ();
 				feeCaption.SetValue (Label.TextProperty, "Fee");
 				feeCaption.SetValue (Label.TextColorProperty, Color.FromHex ("#000000"));
@@ -115,11 +115,11 @@ namespace PritaVia.Shared.Pages.Staff{
 				insFrame.SetValue (Grid.ColumnProperty, (int)2);
 				insFrame.SetValue (Grid.ColumnSpanProperty, (int)2);
 				insFrame.SetValue (Frame.CornerRadiusProperty, 0f);
-				insFrame.SetValue (Layout.PaddingProperty, new Thickness (0,0,0,0));
+				insFrame.SetValue (Xamarin.Forms.Layout.PaddingProperty, new Thickness (0,0,0,0));
 				insFrame.SetValue (Frame.HasShadowProperty, false);
 				StackLayout insStack = new StackLayout ();
 				insStack.SetValue (View.MarginProperty, new Thickness (0,0,0,0));
-				insStack.SetValue (Layout.PaddingProperty, new Thickness (0,0,0,0));
+				insStack.SetValue (Xamarin.Forms.Layout.PaddingProperty, new Thickness (0,0,0,0));
 				Label insCaption = new Label ();
 				insCaption.SetValue (Label.TextProperty, "Ins");
 				insCaption.SetValue (Label.TextColorProperty, Color.FromHex ("#000000"));
@@ -137,11 +137,11 @@ namespace PritaVia.Shared.Pages.Staff{
 				patFrame.SetValue (Grid.ColumnProperty, (int)4);
 				patFrame.SetValue (Grid.ColumnSpanProperty, (int)2);
 				patFrame.SetValue (Frame.CornerRadiusProperty, 0f);
-				patFrame.SetValue (Layout.PaddingProperty, new Thickness (0,0,0,0));
+				patFrame.SetValue (Xamarin.Forms.Layout.PaddingProperty, new Thickness (0,0,0,0));
 				patFrame.SetValue (Frame.HasShadowProperty, false);
 				StackLayout patStack = new StackLayout ();
 				patStack.SetValue (View.MarginProperty, new Thickness (0,0,0,0));
-				patStack.SetValue (Layout.PaddingProperty, new Thickness (0,0,0,0));
+				patStack.SetValue (Xamarin.Forms.Layout.PaddingProperty, new Thickness (0,0,0,0));
 				Label patCaption = new Label ();
 				patCaption.SetValue (Label.TextProperty, "Pat");
 				patCaption.SetValue (Label.TextColorProperty, Color.FromHex ("#000000"));

@@ -768,7 +768,7 @@ namespace PritaVia.Shared.eClipboard.Patient
             });
             public IAsyncCommand RenameMedication => SetCommandReentranceBlockAsync(() => RenameMedication, async () =>
             {
-                string newMedName = await NavigationManager.Inst.ShowInputBox("Enter Medication Name", initialValue: InputMedTextBox.EnteredText);
+                string newMedName = await NavigationManager.Inst.ShowInputBox("Enter Medication Name", defaultInputText: InputMedTextBox.EnteredText);
                 if (string.IsNullOrWhiteSpace(newMedName)) { return; }
                 InputMedTextBox.EnteredText = newMedName;
                 Parent.Refresh();

@@ -5,7 +5,6 @@ using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;
 
 using PritaVia.Base;
-using PritaVia.Base.Forms;
 using WeldaNex;
 using RenneRen;
 
