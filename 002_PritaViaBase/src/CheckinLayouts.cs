@@ -14,7 +14,14 @@ namespace PritaVia.Base
         //The same layouts under the names that the older check-in page uses.
         EnterInfo = layoutEnterPatient,
         Confirm = layoutConfirmAppt,
-        Success = layoutSuccess
+        Success = layoutSuccess,
+        //The layouts under the names that the eClipboard check-in page uses: one page per field (first name, last name, birthdate), or all
+        //on one page (SinglePage); each shows while the CheckinStatus of the same value is current.
+        FirstName = layoutEnterPatient,
+        LastName = layoutEnterPatientFName,
+        Birthdate = layoutEnterPatientLName,
+        Confirmation = layoutConfirmAppt,
+        SinglePage = 7
     }
 
     /// <summary>
@@ -36,6 +43,16 @@ namespace PritaVia.Base
         NONE = EnterPatient,
         CONFIRM = ConfirmAppt,
         RETURN = Success,
-        FamilyList
+        FamilyList,
+        //The steps under the names that the eClipboard check-in uses: Start is the one-page form; EnterPatient asks the first name,
+        //EnterFirstName the last name and EnterLastName the birthdate, one page each (FirstName, LastName, Birthday: the field asked).
+        Start = 7,
+        EnterFirstName = EnterPatientFName,
+        EnterLastName = EnterPatientLName,
+        Confirm = ConfirmAppt,
+        Complete = Success,
+        FirstName = EnterPatient,
+        LastName = EnterPatientFName,
+        Birthday = EnterPatientLName
     }
 }

@@ -1,6 +1,6 @@
 using PritaVia.Base;
 using PritaVia.Shared.eClipboard.Staff;
-using WebServiceCore;
+using Xamarin.Forms.Xaml;
 using Xamarin.Forms;
 
 namespace PritaVia.Shared.Controls {

@@ -298,7 +298,7 @@ namespace PritaVia.Shared.eClipboard.Staff
 					});//don't fail if there's no internet. Push will just get sent to them the next time they log on if they didn't log off before un-installing the app.
 					if (isVersionedLogoutOnly)
 					{
-						await PreferenceXamCache.Inst.ClearODMobileUserPrefs();
+						await PreferenceXamCache.Inst.ClearTelbeTixUserPrefs();
 						NavigationManager.Inst.MainPage = new MWLoginPage(false);
 					}
 					else

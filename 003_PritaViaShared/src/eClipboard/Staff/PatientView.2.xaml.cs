@@ -9,7 +9,6 @@ using PritaVia.Base;
 	
 namespace PritaVia.Shared.eClipboard.Staff
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class PatientView : PritaVia.Base.ContentViewBase
 	{
 		///<summary>Builds the row layout for one allergy: its description on the left and its reaction on the right.</summary>

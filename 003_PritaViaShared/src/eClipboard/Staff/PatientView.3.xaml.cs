@@ -1,8 +1,5 @@
 using PritaVia.Base;
-using PritaVia.Shared.eClipboard.Snowflake;
-using WeldaNex.PritaVia;
 using System;
-using WowDevicons;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

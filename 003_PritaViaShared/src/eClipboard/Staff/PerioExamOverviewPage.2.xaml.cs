@@ -10,7 +10,6 @@ using Color = System.Drawing.Color;
 using WeldaNex;
 using RenneRen;
 namespace PritaVia.Shared.eClipboard.Staff {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class PerioExamOverviewPage : PritaVia.Base.PageBase {
 		public static BindableProperty FrameWidthProperty = BindableProperty.Create(nameof(FrameWidth), typeof(float), typeof(PerioExamOverviewPage), 20f, BindingMode.TwoWay);
 		public static BindableProperty FrameHeightProperty = BindableProperty.Create(nameof(FrameHeight), typeof(float), typeof(PerioExamOverviewPage), 30f, BindingMode.TwoWay);

@@ -5,10 +5,6 @@ namespace PritaVia.Shared.eClipboard.Staff
 {
 	public partial class AppointmentViewPage : PageBase
 	{
-		/* Bindable Properties */
-		public static readonly BindableProperty AptNumProperty =
-				BindableProperty.Create(nameof(AptNum), typeof(long), typeof(long), -1L, BindingMode.OneWay);
-
 		/* Methods */
 		private View AptCollapseButtonTemplate()
 		{
