@@ -5,12 +5,10 @@ using PritaVia.Base;
 using PritaVia.Shared.eClipboard;
 using PritaVia.Shared.eClipboard.Common;
 using PritaVia.Shared.eClipboard.Patient;
-using PritaVia.Shared.eClipboard.Promotion;
 using PritaVia.Shared.eClipboard.Staff;
 using PritaVia.Shared.Pages.Common;
 using RenneRen;
 using Xamarin.Forms;
-using static Resources.Localization;
 
 namespace PritaVia.Shared.eClipboard
 {
