@@ -5,6 +5,7 @@ using System.Reflection;
 using System.Collections.Generic;
 using PritaVia.Shared.eClipboard.Staff;
 using System.Linq;
+using CodeBase;
 
 namespace PritaVia.Shared.eClipboard.Common
 {
