@@ -15,6 +15,7 @@ namespace PritaVia.Base
         Checkin = eClipboard,
         MobileWeb = ODMobile,
         AppEClipboard = eClipboard,
+        EClipboard = eClipboard,
         AppMobile = ODMobile,
         AppProvider = eClipboardClinical,
         ///<summary>The staff app, as the security settings name it.</summary>

@@ -12,6 +12,9 @@ namespace PritaVia.Base
         Closed = 1,
         Left = 2,
         Right = 4,
-        Top = 8
+        Top = 8,
+        //The same sides under the names that the view managers give.
+        LeftMenu = Left,
+        RightMenu = Right
     }
 }

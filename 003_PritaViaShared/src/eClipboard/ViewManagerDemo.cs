@@ -190,7 +190,7 @@ namespace PritaVia.Shared.eClipboard
 			else
 			{
 				// If this page is the not a slide menu, or there's just no patient, we need to "indicate" that we don't want patient info to be visible anymore.
-				pageBase.SetButtonTitle(false);
+				pageBase.SetButtonTitle(false, null);
 				// Set the slide menu content to be null so that it's not available
 				pageBase.SlideMenu.RightMenuBody = null;
 				return false;
