@@ -1,4 +1,5 @@
 using PritaVia.Base;
+using PritaVia.Shared.eClipboard.Staff;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
