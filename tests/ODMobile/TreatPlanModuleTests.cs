@@ -6,40 +6,19 @@ using PritaVia.Shared.eClipboard.Staff;
 using PritaVia.Shared.Pages.Staff;
 using Rg.Plugins.Popup.Services;
 using RenneRen;
-using TinyIoC;
 using Xamarin.Forms;
 using Xunit;
 
 namespace Tests.ODMobile {
 	public class TreatPlanModuleTests {
-		private class Registration : Injection.IInjectionRegistration {
-			public void Register(bool useDemoServices,TinyIoCContainer container) {
-				container.Register<IPageNavigation,PageNavigation>();
-				container.Register<ITreatmentPlan,TreatmentPlanDemo>();
-			}
-		}
-
-		private static T Run<T>(Task<T> task) {
-			Platform.MainLoop.Run(task);
-			return task.Result;
-		}
-
 		[Fact]
 		public void EditPlan_AddsAProcedure_ChangesItsPriority_AndSaves() {
-			TestPlatform.Init();
-			Injection.IsUnitTesting=true;
-			//The app's resources, as App.xaml gives them.
-			new Application { Resources=new PritaViaResourceDictionary() };
-			Injection.Init(new Registration(),true);
-			ViewModelBase.TimeMinimumLengthLoadingMS=0;
-			PersistentProperties.AppCur=AlvoNorTarget.ODMobile;
+			ODMobileApp.Start(container => container.Register<ITreatmentPlan,TreatmentPlanDemo>());
 			PreferenceXamCache.Inst.CurPatNum=15;
-			NavigationManager.Inst.SetRootNavgation(new ContentPage());
-			NavigationManager.Inst.MainPage=NavigationManager.Inst.GetNavigationPage();
 			ITreatmentPlan treatmentPlan=Injection.Resolve<ITreatmentPlan>();
 			//The plan list loads the module for the plan chosen, then opens the edit page on it.
-			TreatmentPlanX planInactive=Run(treatmentPlan.GetModuleData(15,null)).ListTreatPlans.First(x => x.TPStatus==TreatPlanStatusX.Inactive);
-			Run(treatmentPlan.GetModuleData(15,planInactive));
+			TreatmentPlanX planInactive=ODMobileApp.Run(treatmentPlan.GetModuleData(15,null)).ListTreatPlans.First(x => x.TPStatus==TreatPlanStatusX.Inactive);
+			ODMobileApp.Run(treatmentPlan.GetModuleData(15,planInactive));
 			TreatPlanModuleEditPlanVM vm=new TreatPlanModuleEditPlanVM();
 			NavigationManager.Inst.PushAsync(new TreatPlanModuleEditPlanPage(vm));
 			Platform.MainLoop.Pump();
@@ -58,7 +37,7 @@ namespace Tests.ODMobile {
 			Platform.MainLoop.Run(row.ManageProcPriorityCommand.ExecuteAsync(row.ListDefXs.First(x => x.ItemName=="Next")));
 			Assert.Equal("Next",Assert.Single(vm.ListProcsPriority).Def.ItemName);
 			Platform.MainLoop.Run(vm.SaveTreatPlan_Command.ExecuteAsync());
-			TreatmentPlanModuleDataX dataSaved=Run(treatmentPlan.GetModuleData(15,planInactive));
+			TreatmentPlanModuleDataX dataSaved=ODMobileApp.Run(treatmentPlan.GetModuleData(15,planInactive));
 			Assert.Equal("D2703",Assert.Single(dataSaved.ListActiveProcForTP).ProcCode);
 			Assert.Equal(1,Assert.Single(dataSaved.ListActiveTreatPlanAttaches).Priority);
 		}
