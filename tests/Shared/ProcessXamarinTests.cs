@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using System.Xml;
 using PritaVia.Base;
+using PritaVia.Shared;
 using RenneRen;
 using TinyIoC;
 using Xunit;
@@ -69,6 +70,15 @@ namespace Tests.Shared {
 			webService.Reply=Reply("msg","Server & office are busy");
 			Exception exMsg=await Assert.ThrowsAsync<Exception>(() => ProcessXamarin.ProcessOrThrowRequest<string>("{}"));
 			Assert.Equal("Server & office are busy",exMsg.Message);
+		}
+
+		[Fact]
+		public async Task EServiceLog_NewSessionWaitsForItsGuid_AContinuingOneReturnsAtOnce() {
+			WebServiceMainFake webService=InitFake();
+			webService.Reply=Reply("result","\"guid-1\"");
+			EServiceLogger logger=new EServiceLogger();
+			Assert.Equal("guid-1",await logger.MakeEServiceLogEntry(EServiceLogEnumX.eServiceAction.eSignIn_NextButtonClicked,EServiceLogEnumX.eServiceType.eClipboard,EServiceLogEnumX.FKeyType.PatNum,1,8,8,"",""));
+			Assert.Equal("",await logger.MakeEServiceLogEntry(EServiceLogEnumX.eServiceAction.eSignIn_NextButtonClicked,EServiceLogEnumX.eServiceType.eClipboard,EServiceLogEnumX.FKeyType.PatNum,1,8,8,"guid-1",""));
 		}
 	}
 }
