@@ -68,8 +68,24 @@ namespace PritaVia.Shared.eClipboard.Common
             }
         }
 
+        public string Title
+        {
+            get { return GetBindableProperty<string>(() => Title, "File Viewer"); }
+            set { SetBindableProperty(() => Title, value); }
+        }
+
         public FileViewerVM()
         {
+        }
+
+        public FileViewerVM(string path, DirectoryType localFileDirectory, string title = null)
+        {
+            LocalFilePath = path;
+            LocalFileDirectory = localFileDirectory;
+
+            // A null title keeps the default "File Viewer"; an empty string is stored and replaces
+            // it.
+            if (title != null) Title = title;
         }
 
         private bool IsLocalFilePathDocument()
