@@ -59,13 +59,13 @@ namespace PritaVia.Shared.eClipboard.Patient
                 string errorMessage = "";
                 CheckinX checkin = null;
                 await ConnectionManager.Inst.RunWebMethod(
-                    webAction: async () => {
+                    webMethod: async () => {
                         checkin = await Injection.Resolve<ICheckinStart>().CheckinPatient(_patNum, _mobileAppDeviceNum);
                     },
-                    wexAction: async (WebException webEx) => { errorMessage = "A connection issue occurred. Please try again."; },
-                    xamExAction: async (XamException xamEx) => { errorMessage = xamEx.Message; },
-                    exAction: async (Exception ex) => { errorMessage = "An unknown error occured. Please contact your office."; },
-                    showLoadingPage: true);
+                    onWebException: async (WebException webEx) => { errorMessage = "A connection issue occurred. Please try again."; },
+                    onXamException: async (XamException xamEx) => { errorMessage = xamEx.Message; },
+                    onUnhandledException: async (Exception ex) => { errorMessage = "An unknown error occured. Please contact your office."; },
+                    doSubmitBugOnUnhandled: true);
                 // Any failure in the web call sets a message, so a blank message means checkin was
                 // assigned.
                 if (!string.IsNullOrWhiteSpace(errorMessage)) {

@@ -186,7 +186,7 @@ namespace PritaVia.Shared.eClipboard.Patient {
  					}
  					else {
  						var routePage = new CheckinPage();
- 						routePage.GetViewModel<CheckinVM>().CurCheckinStatus = CheckinStatus.eCheckin_Route;
+ 						routePage.GetViewModel<CheckinVM>().CurCheckinStatus = CheckinStatus.FamilyList;
  						NavigationManager.Inst.SetDetailPage(routePage);
  					}
  				});

@@ -46,16 +46,16 @@ namespace PritaVia.Shared.eClipboard.Staff {
 		public override async Task OnPagePushed() {
 			List<PerioExamX> listExams = null;
 			await ConnectionManager.Inst.RunWebMethod(
-			webCall: async () => {
+			webMethod: async () => {
 				listExams = await Injection.Resolve<IPerio>().GetPerioExamsForPatient(Patient?.PatNum ?? 0);
 			},
-			onWebEx: async (web) => {
+			onWebException: async (web) => {
 				await DisplayAlert("Connection Error", "Could not establish a connection. Please reload and try again.", "Ok");
 			},
-			onXamEx: async (xam) => {
+			onXamException: async (xam) => {
 				await DisplayAlert("Error", xam.Message, "Ok");
 			},
-			onException: async (ex) => {
+			onUnhandledException: async (ex) => {
 				await DisplayAlert("Unknown Error", "An unknown error occurred. Please try again.", "Ok");
 			});
 			// Set even when the load failed, so the commands are enabled once the first attempt
@@ -78,16 +78,16 @@ namespace PritaVia.Shared.eClipboard.Staff {
 					}
 					PerioExamX exam = null;
 					if(!await ConnectionManager.Inst.RunWebMethodShowLoading(this, "Creating Exam...",
-					webCall: async () => {
+					webMethod: async () => {
 						exam = await Injection.Resolve<IPerio>().CreateNewExam(Patient.PatNum, _eClipboardUserNumOverride);
 					},
-					onWebEx: async (web) => {
+					onWebException: async (web) => {
 						await DisplayAlert("Connection Error", "Could not establish a connection. Please try again.", "Ok");
 					},
-					onXamEx: async (xam) => {
+					onXamException: async (xam) => {
 						await DisplayAlert("Error", xam.Message, "Ok");
 					},
-					onException: async (ex) => {
+					onUnhandledException: async (ex) => {
 						await DisplayAlert("Unknown Error", "An unknown error occurred. Please try again.", "Ok");
 					})) { return; }
 					if(exam != null) {
@@ -110,16 +110,16 @@ namespace PritaVia.Shared.eClipboard.Staff {
 					try {
 						await ShowLoadingPage("Loading Exam...");
 						if(await ConnectionManager.Inst.RunWebMethod(
-						webCall: async () => {
+						webMethod: async () => {
 							listMeasurements = await Injection.Resolve<IPerio>().GetMeasurementsForExam(exam.PerioExamNum);
 						},
-						onWebEx: async (web) => {
+						onWebException: async (web) => {
 							await DisplayAlert("Connection Error", "Could not establish a connection. Please try again.", "Ok");
 						},
-						onXamEx: async (xam) => {
+						onXamException: async (xam) => {
 							await DisplayAlert("Error", xam.Message, "Ok");
 						},
-						onException: async (ex) => {
+						onUnhandledException: async (ex) => {
 							await DisplayAlert("Unknown Error", "An unknown error occurred. Please try again.", "Ok");
 						})) {
 							await NavigationManager.Inst.PushAsync(new PerioExamEditPage(Patient, exam, listMeasurements));
@@ -148,16 +148,16 @@ namespace PritaVia.Shared.eClipboard.Staff {
 						return;
 					}
 					if(!await ConnectionManager.Inst.RunWebMethodShowLoading(this, "Deleting Exam...",
-					webCall: async () => {
+					webMethod: async () => {
 						await Injection.Resolve<IPerio>().DeleteExam(exam.PerioExamNum, _eClipboardUserNumOverride);
 					},
-					onWebEx: async (web) => {
+					onWebException: async (web) => {
 						await DisplayAlert("Connection Error", "Could not establish a connection. Please try again.", "Ok");
 					},
-					onXamEx: async (xam) => {
+					onXamException: async (xam) => {
 						await DisplayAlert("Error", xam.Message, "Ok");
 					},
-					onException: async (ex) => {
+					onUnhandledException: async (ex) => {
 						await DisplayAlert("Unknown Error", "An unknown error occurred. Please try again.", "Ok");
 					})) { return; }
 					// Removed from the list only after the server call succeeds; after a failure

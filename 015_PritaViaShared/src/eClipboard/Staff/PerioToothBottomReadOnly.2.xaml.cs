@@ -1,7 +1,6 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using PritaVia.Base;
-using static PritaVia.Base.DataConnectionBase;
 
 namespace PritaVia.Shared.eClipboard.Staff {
   public partial class PerioToothBottomReadOnly : ContentViewBase {

@@ -1,6 +1,7 @@
 using PritaVia.Base;
 using PritaVia.Shared.eClipboard.Common;
 using RenneRen;
+using RenneRen.Extensions;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;

@@ -135,17 +135,17 @@ namespace PritaVia.Shared.eClipboard.Staff {
           // status and key.
           newSms = await Injection.Resolve<ISms>().SendMessage(newSms);
         },
-        webAction: async (web) => {
+        onWebException: async (web) => {
           newSms.Status = SendStatus.Failed;
         },
-        xamAction: async (xam) => {
+        onXamException: async (xam) => {
           newSms.Status = SendStatus.SystemFailure;
           Injection.Resolve<IToast>().ShowToastError(xam.Message, ToastLength.Long);
         },
-        defaultAction: async (ex) => {
+        onUnhandledException: async (ex) => {
           newSms.Status = SendStatus.SystemFailure;
         },
-        doHandle: true
+        doSubmitBugOnUnhandled: true
       );
       // A constraint error while saving the send result removes the message from the open view and
       // from the cache instead of saving its status.
@@ -243,7 +243,7 @@ namespace PritaVia.Shared.eClipboard.Staff {
     public async Task HandlePushNotification(PushNotificationAction action, PushQueueItem item) {
       // Taps received while the app was fully active are ignored, and so are pushes without a
       // phone number tag.
-      if( item.StateWhenNotified == ApplicationState.Active // app was fully on.
+      if( item.StateWhenNotified == ApplicationState.Foreground // app was fully on.
           || action.ListTags.IsNullOrEmpty())
       { 
         return;
@@ -838,7 +838,7 @@ namespace PritaVia.Shared.eClipboard.Staff {
       List<SmsX> listMessagesToAdd = null;
       try {
         await ConnectionManager.Inst.RunUntilCompletion(
-          codeBlock: async () => {
+          taskToRun: async () => {
             listMessagesToAdd = await Injection.Resolve<ISms>().GetMessagesForConversation(conversation.PhoneNumber, timeToGetMessageFrom, conversation.NewestMessage.ClinicNum);
           }
         );
