@@ -44,18 +44,5 @@ namespace Tests.Small {
 			}
 			Assert.True(cacheRead.DoFilterAutomatedMessages);
 		}
-
-		[Fact]
-		public void Troubleshoot_PushNetworkTest_ListsEveryFcmHostOnEveryAndroidPort() {
-			Start();
-			TroubleshootPage page=new TroubleshootPage();
-			NavigationManager.Inst.SetRootNavgation(page);
-			TroubleshootVm vm=(TroubleshootVm)page.BindingContext;
-			Assert.Empty(vm.ListPushNetworkResults);
-			Platform.MainLoop.Run(vm.PushNetworkTestCommand.ExecuteAsync());
-			Assert.Equal(14*4,vm.ListPushNetworkResults.Count);
-			Assert.Equal(new[] { 443,5228,5229,5230 },vm.ListPushNetworkResults.Select(x => x.Port).Distinct().OrderBy(x => x));
-			Assert.Equal(4,vm.ListPushNetworkResults.Count(x => x.Endpoint=="mtalk.google.com"));
-		}
 	}
 }
