@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
+using System.Net;
 using System.Linq;
 using Xamarin.Essentials;
 using Xamarin.Forms;

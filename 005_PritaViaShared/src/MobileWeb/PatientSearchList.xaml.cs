@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using PritaVia.Shared.MobileWeb;
+using PatientSearchVM = PritaVia.Shared.eClipboard.Staff.PatientSearchVM;
 
 namespace PritaVia.Shared.MobileWeb
 {
