@@ -6,7 +6,9 @@ namespace PritaVia.Base
     public enum InputBoxMode
     {
         Text,
-        Signature
+        Signature,
+        ///<summary>A text entry for a number, as the UI viewer asks for one.</summary>
+        Numerical = Text
     }
 
     public enum MessageBoxResult
