@@ -40,6 +40,13 @@ namespace PritaVia.Shared {
         container.Register<IExamSheet, ExamSheetDemo>();
         container.Register<IMedicalCodes, MedicalCodesDemo>();
 				container.Register<IMedicalInfo, MedicalInfoDemo>();
+        //The older check-in and mobile web flows' services (part 006's copy of this registration).
+        container.Register<Checkin.ICheckinStart, Checkin.CheckinStartDemo>();
+        container.Register<MobileWeb.IMWLogin, MobileWeb.MWLoginDemo>();
+        container.Register<MobileWeb.ISms, MobileWeb.SmsDemo>();
+        container.Register<MobileWeb.ISignalProcessing, MobileWeb.SignalProcessingDemo>();
+        container.Register<MobileWeb.IPatientInfo, MobileWeb.PatientInfoDemo>();
+        container.Register<MobileWeb.IAppointments, MobileWeb.AppointmentsDemo>();
       } else {
         container.Register<IMobileAppDevice, MobileAppDevice>();
         container.Register<IDeviceValidation, DeviceValidation>();
@@ -64,6 +71,12 @@ namespace PritaVia.Shared {
         container.Register<IExamSheet, ExamSheet>();
         container.Register<IMedicalCodes, MedicalCodes>();
 				container.Register<IMedicalInfo, MedicalInfo>();
+        //The older flows' services (part 006's copy; it names a live Appointments service that no part holds).
+        container.Register<Checkin.ICheckinStart, Checkin.CheckinStart>();
+        container.Register<MobileWeb.IMWLogin, MobileWeb.MWLogin>();
+        container.Register<MobileWeb.ISms, MobileWeb.Sms>();
+        container.Register<MobileWeb.ISignalProcessing, MobileWeb.SignalProcessing>();
+        container.Register<MobileWeb.IPatientInfo, MobileWeb.PatientInfo>();
       }
     }
   }

@@ -11,7 +11,7 @@ namespace PritaVia.Shared.MobileWeb {
 		public ErxViewPage(PatientX patient) {
 			InitializeComponent();
 			// Every XAML binding, including the portal URL and errors, reads this view model.
-			BindingContext=new ErxViewVM(patient);
+			BindingContext=new ErxViewVM(patient, 0, null);
 		}
 	}
 }
