@@ -218,6 +218,50 @@ namespace PritaVia.Shared
         }
 
         /// <summary>
+        /// Takes the eClipboard preferences that the workstation changed. Tags in order: self check-in, completion message, patient
+        /// picture, get forms on check-in; fewer than four change nothing. A check-in page that no patient has started (no name entered)
+        /// is shown again with them.
+        /// </summary>
+        private void HandleNewEClipboardPrefs(PushNotificationAction action, PushQueueItem push)
+        {
+            if (action.ListTags == null || action.ListTags.Count < 4)
+            {
+                return;
+            }
+            MasterVM.ValidationResult.AllowSelfCheckin = ToBool(action.ListTags[0]);
+            MasterVM.ValidationResult.MessageComplete = action.ListTags[1];
+            MasterVM.ValidationResult.AllowPatientPicture = ToBool(action.ListTags[2]);
+            MasterVM.ValidationResult.DoGetFormsOnCheckin = ToBool(action.ListTags[3]);
+            if (NavigationManager.Inst.GetRootNavigationPage() is CheckinPage ciPage && ciPage.BindingContext is CheckinVM ciVM
+                && string.IsNullOrEmpty(ciVM.FName) && string.IsNullOrEmpty(ciVM.LName))
+            {
+                NavigationManager.Inst.SetDetailPage(new CheckinPage());
+            }
+        }
+
+        /// <summary>
+        /// The office's eRx changed: an open eRx page loads its DoseSpot page again.
+        /// </summary>
+        private async Task HandleErxGeneric()
+        {
+            if (NavigationManager.Inst.GetTopViewModel() is ErxViewVM erxVM)
+            {
+                await erxVM.OnPagePushed();
+            }
+        }
+
+        /// <summary>
+        /// A patient's eRx changed: the patient of an open eRx page gets the changes from DoseSpot.
+        /// </summary>
+        private async Task HandleErxPatient()
+        {
+            if (NavigationManager.Inst.GetTopViewModel() is ErxViewVM erxVM && erxVM.Patient != null)
+            {
+                await Injection.Resolve<IPatientInfo>().SyncChangesFromDoseSpot(erxVM.Patient.PatNum);
+            }
+        }
+
+        /// <summary>
         /// Update the PathVM with the current IsAllowed setting from the workstation
         /// </summary>
         private async Task HandleIsAllowedChanged(PushNotificationAction action, PushQueueItem push)
@@ -525,7 +569,7 @@ namespace PritaVia.Shared
                 {
                     SheetX newSheet = await Injection.Resolve<ICheckinStart>().GetSingleSheet(patNum, sheetNum);
                     string data = await Injection.Resolve<ICheckinStart>().GetPdfForSheet(sheetNum);
-                    string localPath = await StorageManager.TrySavePdfAsync(newSheet.Description, Convert.FromBase64String(data), DirectoryType.Textures);
+                    string localPath = await StorageManager.TrySavePdfAsync(newSheet.Description, Convert.FromBase64String(data), DirectoryType.ExamSheets);
                     newSheet.LocalPath = localPath;
                     await viewModel.PassExamSheetToVM(newSheet, true);
 
