@@ -5,14 +5,13 @@ using TinyIoC;
 using Xamarin.Forms;
 
 namespace Tests.ODMobile {
-	///<summary>The staff app as its start leaves it for a page: the platform, the app's resources (as App.xaml gives them), the page navigation
-	///that the head registers, the given demo services, and a navigation page to push onto.</summary>
+	///<summary>The staff app as its start leaves it for a page: the platform, the app's resources (as App.xaml gives them), the device's
+	///services that the head registers, the given demo services, and a navigation page to push onto.</summary>
 	public static class ODMobileApp {
 		private class Registration : Injection.IInjectionRegistration {
 			public Action<TinyIoCContainer> RegisterServices;
 
 			public void Register(bool useDemoServices,TinyIoCContainer container) {
-				container.Register<IPageNavigation,PageNavigation>();
 				RegisterServices?.Invoke(container);
 			}
 		}
@@ -21,6 +20,7 @@ namespace Tests.ODMobile {
 			TestPlatform.Init();
 			Injection.IsUnitTesting=true;
 			new Application { Resources=new PritaViaResourceDictionary() };
+			Injection.Init(new Platform.DeviceServices(),true);
 			Injection.Init(new Registration { RegisterServices=registerServices },true);
 			ViewModelBase.TimeMinimumLengthLoadingMS=0;
 			PersistentProperties.AppCur=AlvoNorTarget.ODMobile;
