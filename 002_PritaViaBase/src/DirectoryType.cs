@@ -39,9 +39,5 @@ namespace PritaVia.Base
         PDF = 12,
         [Description("eClipboard_Documents")]
         eClipboard_Documents = 13,
-        [Description("Temp")]
-        Temp = 14,
-        [Description("EClipboardPaymentPlans")]
-        EClipboardPaymentPlans = 15,
     }
 }
