@@ -314,7 +314,7 @@ namespace PritaVia.Shared.eClipboard.Patient {
 			if(!PersistentProperties.IsByodSession && !_isCheckinFromPush && CheckinX.DoTwoFactorAuth) {//Byod and pushed paitns do not need this right now.
 				await HideLoadingPage();
 				TwoFactorAuthVM viewModel=new TwoFactorAuthVM(CheckinX);
-				await NavigationManager.Inst.PushModalAsync(new TwoFactorAuthPage(viewModel));
+				await NavigationManager.Inst.PushModalAsync(new TwoFactorAuthPage(viewModel), true);
 				if(!viewModel.Success) {
 					//We've already reached attempt max and so cancel the check in process.
 					ReturnCommand.Execute(null);
