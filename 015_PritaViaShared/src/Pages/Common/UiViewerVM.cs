@@ -6,10 +6,21 @@ using Xamarin.Forms;
 
 namespace PritaVia.Shared.Pages.Common
 {
+    public class GridRow : ExtendedBindableObject
+    {
+        public DateTime Date { get; set; }
+        public string Name { get; set; }
+        public double Amt { get; set; }
+        public GridRowType RowType { get; set; }
+        public List<PaySplitX> ListPaySplits { get; set; }
+        public StatementX RowStatement { get; set; }
+        public string PayMethod { get; set; }
+    }
+
     /// <summary>
-    /// Registers the page under index 38, the one the other copy of this view model gives.
+    /// Registers the page with the fastest transition speed.
     /// </summary>
-    [XamPage(38, false)]
+    [XamPage(XamPageAttribute.TransitionSpeed.Fastest, false)]
     public class UiViewerVM : ViewModelBase
     {
 
@@ -72,7 +83,7 @@ namespace PritaVia.Shared.Pages.Common
         public IAsyncCommand ButtonViewCommand =>
                 SetCommandReentranceBlockAsync(() => ButtonViewCommand, async () =>
                 {
-                    await NavigationManager.Inst.ShowInputBox("This is a command", InputBoxMode.Text, "");
+                    await NavigationManager.Inst.ShowInputBox("This is a command", InputBoxMode.OneLine, "");
                 });
 
         #endregion
