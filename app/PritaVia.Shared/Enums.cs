@@ -1,0 +1,9 @@
+namespace PritaVia.Shared {
+	///<summary>Page indexes that view models' XamPage attributes give by name.</summary>
+	public static class Enums {
+		public static class PageEnum {
+			///<summary>The check-in's two-factor page. No file gives its index: it takes 45, after the last index given (see MADPageX).</summary>
+			public const int TwoFactorAuth=45;
+		}
+	}
+}
