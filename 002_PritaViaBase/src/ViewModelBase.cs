@@ -22,6 +22,14 @@ namespace PritaVia.Base
 		/// even in the event that a page loads really quickly and the loading page then closes immediately.
 		/// </summary>
 		public static int TimeMinimumLengthLoadingMS = 750;
+
+		///<summary>Runs the command that getCommand gives at the time of a tap on the view (the view's binding context can change after).</summary>
+		public static void AddTapGestureRecogniser(View view, Func<IAsyncCommand> getCommand)
+		{
+			TapGestureRecognizer tap = new TapGestureRecognizer();
+			tap.Tapped += async (sender, e) => await getCommand().ExecuteAsync();
+			view.GestureRecognizers.Add(tap);
+		}
 		/// <summary>
 		/// This is the deadline before which HideLoadingPage will not close the popup. Every
 		/// ShowLoadingPage call moves it forward.

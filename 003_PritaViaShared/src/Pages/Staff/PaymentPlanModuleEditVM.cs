@@ -6,6 +6,7 @@ using PritaVia.Shared.eClipboard.Patient;
 using PritaVia.Shared.eClipboard.Staff;
 using static PritaVia.Shared.eClipboard.ViewManager;
 using RenneRen;
+using RenneRen.Extensions;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -164,7 +164,7 @@ namespace PritaVia.Shared.Pages.Staff
             // listed. Items are added unselected, with selection applied through OnItemSelected.
             moduleData.ListPaymentPlans
                 .FindAll(x=>vm.ShowClosed || !x.IsClosed)
-                .ForEach(x => vm.AddItem(x, isSelected: false));
+                .ForEach(x => vm.AddItem(x, doSelectItem: false));
             // On tablets and desktops the selected plan opens at once, since the summary is shown
             // beside the list; on phones it opens only when tapped.
             if (Device.Idiom.In(TargetIdiom.Tablet, TargetIdiom.Desktop))
