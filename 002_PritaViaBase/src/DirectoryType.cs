@@ -39,5 +39,12 @@ namespace PritaVia.Base
         PDF = 12,
         [Description("eClipboard_Documents")]
         eClipboard_Documents = 13,
+        //The same folders under the names that the eClipboard pages give them.
+        CheckinTreatplan = TreatmentPlans,
+        Treatment_Plan = TreatmentPlans,
+        EClipboardPaymentPlans = PaymentPlans,
+        Payment_Plan = PaymentPlans,
+        Temp = eClipboardTemporary,
+        Temporary = eClipboardTemporary,
     }
 }

@@ -21,6 +21,11 @@ namespace PritaVia.Base
         Validate = None,
         //The names that the pages give: a check before a web request (validate the signed-in user) and a PIN check.
         WebRequest = None,
-        ValidatePIN = PIN
+        ValidatePIN = PIN,
+        //The names that the eClipboard pages give the check of the signed-in clinician before a clinical page or action: the PIN while
+        //a user is stored, else the login.
+        PatientSearch = PIN,
+        LoginPatient = PIN,
+        OnConfirm = PIN
     }
 }

@@ -49,6 +49,12 @@ namespace PritaVia.Shared
         public bool UseAltPerioFlow { get => GetBool(PreferenceXamName.UseAltPerioFlow); set => SetBool(PreferenceXamName.UseAltPerioFlow, value); }
         public long ClinicNum { get => GetLong(PreferenceXamName.ClinicNum); set => SetLong(PreferenceXamName.ClinicNum, value); }
         public string DeviceID { get => GetString(PreferenceXamName.DeviceID); set => SetString(PreferenceXamName.DeviceID, value); }
+        //The preferences that the eClipboard pages read: the appointment view shown, and the clinician's PIN (its length, how many minutes
+        //a PIN entry lasts, and when the current one runs out).
+        public long ApptViewNum { get => GetLong(PreferenceXamName.ApptViewNum); set => SetLong(PreferenceXamName.ApptViewNum, value); }
+        public int PinLength { get => GetInt(PreferenceXamName.PinLength); set => SetInt(PreferenceXamName.PinLength, value); }
+        public int PinExpireyFrequency { get => GetInt(PreferenceXamName.PinExpireyFrequency); set => SetInt(PreferenceXamName.PinExpireyFrequency, value); }
+        public DateTime CurUserPINExpirey { get => GetDateTime(PreferenceXamName.CurUserPinExpirey); set => SetDateTime(PreferenceXamName.CurUserPinExpirey, value); }
 
 
         #endregion Properties
@@ -167,6 +173,14 @@ namespace PritaVia.Shared
                     await DatabaseAbs.Inst.SQLiteConnection.UpdateAsync(query);
                 }
             }).FireAndForget();
+        }
+
+        ///<summary>Reloads the preferences from the device database after a session ends (signed out, or idle too long), so that what the
+        ///session left in memory gives way to what is stored. The clinic is the one the caller shows; the device keeps one clinic's
+        ///preferences, so all are reloaded.</summary>
+        public void RefreshAppSensitivePrefs(long clinicNum=0)
+        {
+            FillPreferenceCache().FireAndForget();
         }
 
         public async Task FillPreferenceCache()

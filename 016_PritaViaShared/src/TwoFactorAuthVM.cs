@@ -7,7 +7,7 @@ using PritaVia.Shared.eClipboard.Common;
 using RenneRen;
 
 namespace PritaVia.Shared {
-	[XamPage(Enums.PageEnum.TwoFactorAuth, false)]
+	[XamPage(11, false)]
 	public class TwoFactorAuthVM: ViewModelBase {
 		private ValidatableString _recoveryCode = new ValidatableString();
 		public CheckinX CheckinInfo = new CheckinX();

@@ -44,6 +44,13 @@ namespace PritaVia.Shared.Controls
          set => SetBindableProperty(() => ApptColor, value);
       }
 
+      ///<summary>The color of the appointment's confirmation status, which the slot shows beside it (set by the appointment pages).</summary>
+      public Color ConfirmedColor
+      {
+         get => GetBindableProperty(() => ConfirmedColor, Color.Default);
+         set => SetBindableProperty(() => ConfirmedColor, value);
+      }
+
       public Color ApptColorWithSelection
       {
          get => IsSelected ? Color.LightBlue : ApptColor;

@@ -234,7 +234,7 @@ namespace PritaVia.Shared.eClipboard.Common
 				if(await Injection.Resolve<IViewManager>().ValidateClinical(LoginPopupTypeEnum.OnConfirm) == false) { return; }
 
 				ExamSheetListVM vm = null;
-				await NavigationManager.Inst.PushAsync(ViewManager.ExamSheetVC.GetPrimaryPage(ref vm, async (sheet)=> await ViewManager.OnExamSheetSelected(sheet, vm)));
+				await NavigationManager.Inst.PushAsync(ViewManager.ExamSheetVC.GetPrimaryPage(out vm, async (sheet)=> await ViewManager.OnExamSheetSelected(sheet, vm)));
 			});}
 
 		public IAsyncCommand MedicalInfoButton_Command { get => SetCommandReentranceBlockAsync(() => MedicalInfoButton_Command, async () =>
@@ -312,7 +312,7 @@ namespace PritaVia.Shared.eClipboard.Common
 				PaymentPlanModuleListVM vm = null;
 				// GetPrimaryPage fills vm through ref, so vm is not null when the module data is
 				// passed in.
-				var page = ViewManager.PaymentPlanClinicalVC.GetPrimaryPage(ref vm, null, false);
+				var page = ViewManager.PaymentPlanClinicalVC.GetPrimaryPage(out vm, null, false);
 				PaymentPlanModuleListVM.PassModuleDataToViewModel(vm, PatientCur.PatNum, moduleData);
 
 				await this.HideLoadingPage();
@@ -324,7 +324,7 @@ namespace PritaVia.Shared.eClipboard.Common
 				if(await Injection.Resolve<IViewManager>().ValidateClinical(LoginPopupTypeEnum.OnConfirm) == false) { return; }
 
 				FileListVM vm = null;
-				var page = ViewManager.FileViewerVC.GetPrimaryPage(ref vm, async (docX)=> { await ViewManager.GetSelectedDocument(docX, this); }, false);
+				var page = ViewManager.FileViewerVC.GetPrimaryPage(out vm, async (docX)=> { await ViewManager.GetSelectedDocument(docX, this); }, false);
 
 				// PatNum is set on the view model after the page is built and before it is pushed.
 				vm.PatNum = PatientCur.PatNum;
@@ -340,7 +340,7 @@ namespace PritaVia.Shared.eClipboard.Common
 
 				ViewManager.TreatmentPlanClinicalVC.CreateVM2Override = () => { return new TreatPlanModuleSummaryVM(); };
 				TreatmentPlanListVM vm = null;
-				var page = ViewManager.TreatmentPlanClinicalVC.GetPrimaryPage(ref vm, null, false);
+				var page = ViewManager.TreatmentPlanClinicalVC.GetPrimaryPage(out vm, null, false);
 
 				// The loading page is shown on the new view model so it stays over the pushed
 				// treatment plan page.

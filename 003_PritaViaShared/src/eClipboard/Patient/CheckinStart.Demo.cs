@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using PritaVia.Base;
 using RenneRen;
-using PritaViaHelpers;
 
 namespace PritaVia.Shared.eClipboard.Patient {
 	public partial class CheckinStartDemo : DemoAbs,ICheckinStart,IInjectionWeb,IInjection {

@@ -25,7 +25,7 @@ namespace PritaVia.Shared.eClipboard.Patient
     {
       if (!ViewManager.PaymentPlanVC.IsOpen(out Page page, out PaymentPlanListVM vm))
       {
-        page = ViewManager.PaymentPlanVC.GetPrimaryPage(out vm, isPopModal: false);
+        page = ViewManager.PaymentPlanVC.GetPrimaryPage(out vm);
         vm.PatNum = patNum;
         NavigationManager.Inst.SetDetailPage(page);
       }
@@ -51,7 +51,7 @@ namespace PritaVia.Shared.eClipboard.Patient
         PayPlanNum = planNum,
         PlanDate = planDate,
         Heading = $"Payment Plan for {patName}"
-      }, isSelectedOverride: hasInitialItemSelected);
+      }, doSelectItem: hasInitialItemSelected);
     }
 
     public static async Task PassPatientToViewModel(long patNum, bool isClinical = false, List<PaymentPlanX> listPaymentPlansForPat = null)
@@ -59,7 +59,7 @@ namespace PritaVia.Shared.eClipboard.Patient
       ViewManager.PaymentPlanVC.IsClinical = isClinical;
       if (!ViewManager.PaymentPlanVC.IsOpen(out Page page, out PaymentPlanListVM vm))
       {
-        page = ViewManager.PaymentPlanVC.GetPrimaryPage(out vm, isPopModal: false);
+        page = ViewManager.PaymentPlanVC.GetPrimaryPage(out vm);
         vm.PatNum = patNum;
         await NavigationManager.Inst.PushAsync(page);
         page = null;

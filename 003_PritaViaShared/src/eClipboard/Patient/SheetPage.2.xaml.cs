@@ -54,7 +54,7 @@ namespace PritaVia.Shared.eClipboard.Patient
             sheetFieldDataTemplateSelector.CheckBoxGroupTemplate=checkBoxGroupTemplate;
             templates.Add("sheetFieldDataTemplateSelector",sheetFieldDataTemplateSelector);
             resources.MergedDictionaries.Add(templates);
-            SetBinding(Page.TitleProperty,"ItemCur.Title");
+            this.SetBinding(Page.TitleProperty,"ItemCur.Title");
             Resources=resources;
             ContentView contentView=new ContentView();
             contentView.ControlTemplate=(ControlTemplate)GetStaticResource("StandAlonePageTemplate");

@@ -1,7 +1,7 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using PritaVia.Base;
-using PritaVia.Shared.Controls;
+using RadioGroupSheet = PritaVia.Shared.Controls.RadioGroupSheet;
 
 namespace PritaVia.Shared.eClipboard.Patient {
 	/// <summary>Sheet page is able to open a sheet and enable the user to fill in questions from the sheet.</summary>

@@ -877,7 +877,7 @@ namespace PritaVia.Shared.eClipboard.Staff
                 // Goes through Inst, not this, so the currently registered screen is the one
                 // refreshed.
                 await Inst.InitRefresh();
-                if (PersistentProperties.AppCur == AlvoNorTarget.eClipboard)
+                if (PersistentProperties.AppCur == AlvoNorTarget.ODMobile)
                 {
                     NavigationManager.Inst.SetCurrentTabbedPage(TabPageTitles.Appts);
                 }

@@ -37,18 +37,18 @@ namespace PritaVia.Shared.eClipboard.Staff
 
 
             //We must check to see if the user has alerady signed this exam.  Warn them that editing will cause sig to be overwritten.
-            SheetFieldSignatureBox field = (SheetFieldSignatureBox)SelectedItem.ListSheetFields.Find(x => x is SheetFieldSignatureBox);
+            SheetFieldSignatureBox @field = (SheetFieldSignatureBox)SelectedItem.ListSheetFields.Find(x => x is SheetFieldSignatureBox);
             // The exam counts as signed when the first signature box has either a captured
             // FieldValue or an OutputValue; with no signature box it is not locked.
             var isLocked = false;
-            if (field != null)
+            if (@field != null)
             {
                 //Could be captured by FieldValue(IsVolatileCapture) or base64 OutputValue(Doc Needs Signing).
-                if (!field.FieldValue.IsNullOrEmpty())
+                if (!@field.FieldValue.IsNullOrEmpty())
                 {
                     isLocked = true;
                 }
-                else if (!field.OutputValue.IsNullOrEmpty()) //Doc Sent to Doc Needs Signing
+                else if (!@field.OutputValue.IsNullOrEmpty()) //Doc Sent to Doc Needs Signing
                 {
                     isLocked = true;
                 }

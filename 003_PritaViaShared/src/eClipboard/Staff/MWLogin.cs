@@ -67,7 +67,7 @@ namespace PritaVia.Shared.eClipboard.Staff
 		/// </summary>
 		public static bool DoMakeUserReauthentication()
 		{
-			LockFrequency timeToAdd = PreferenceXamCache.Inst.LockFrequency;
+			LockFrequency timeToAdd = (LockFrequency)PreferenceXamCache.Inst.LockFrequency;
 			return UIActions.TimeUserLeftApp.AddMinutes(GetMinutesForLockFrequency(timeToAdd)) < DateTime.Now;
 		}
 

@@ -1,6 +1,7 @@
 using PritaVia.Base;
 using System;
 using System.Linq;
+using RenneRen.Extensions;
 
 namespace PritaVia.Shared.eClipboard.Staff
 {

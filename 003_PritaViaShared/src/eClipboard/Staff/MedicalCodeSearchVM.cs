@@ -5,6 +5,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using PritaVia.Base;
 using RenneRen;
+using RenneRen.Extensions;
 
 namespace PritaVia.Shared.eClipboard.Staff
 {

@@ -132,7 +132,7 @@ namespace PritaVia.Shared.eClipboard.Staff
 							}
 							provNum = provider.ProvNum;
 						}
-						await NavigationManager.Inst.PushAsync(new ErxViewPage(null, provNum));
+						await NavigationManager.Inst.PushAsync(new ErxViewPage(null, provNum, null));
 					}
 				});
 			}

@@ -9,7 +9,7 @@ namespace PritaVia.Shared.eClipboard.Staff
 	{
 		public bool IsPinValid = false;
     
-		public string Pin { get => GetBindableProperty<string>();  set => SetBindableProperty(value); }
+		public string Pin { get => GetBindableProperty(() => Pin, default(string));  set => SetBindableProperty(() => Pin, value); }
 		public IAsyncCommand SetPinCommand => SetCommandReentranceBlockAsync(async () => {
 			// Null or under four characters is rejected; the length check does not verify the
 			// characters are digits, and longer PINs pass.

@@ -3,6 +3,7 @@ using System;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using Xamarin.Forms;
+using RenneRen.Extensions;
 
 namespace PritaVia.Shared.eClipboard.Staff
 {

@@ -41,6 +41,8 @@ namespace PritaVia.Shared.eClipboard.Patient {
 			}
 		}
 		public bool ShowWaitingForPatient => !AllowSelfCheckin && CurCheckinStatus != CheckinStatus.Complete;
+		///<summary>True while the patient is entering their name and birthdate (the one-page form or one of its pages).</summary>
+		public bool IsEnterPatient => CurCheckinStatus.In(new CheckinStatus[] { CheckinStatus.Start,CheckinStatus.EnterPatient,CheckinStatus.EnterFirstName,CheckinStatus.EnterLastName });
 		public bool HasMultiPageCheckin => MasterVM.ValidationResult.HasMultiPageCheckin;
 		public string WaitingForPatientText {
 			get {
@@ -162,7 +164,7 @@ namespace PritaVia.Shared.eClipboard.Patient {
 			CurCheckinStatus=HasMultiPageCheckin?CheckinStatus.EnterPatient:CheckinStatus.Start;//Resets the height of the buttons so the app can properly layout.
 			await Injection.Resolve<IEServiceLogger>().MakeEServiceLogEntry(EServiceLogEnumX.eServiceAction.EClipboardTimedOut
 				,EServiceLogEnumX.eServiceType.eClipboard,EServiceLogEnumX.FKeyType.ApptNum,PersistentProperties.GetClinicNumCur()
-				,CheckinX?.Patient?.PatNum??0,sessionGuid:PersistentProperties.LogSessionGuid);
+				,CheckinX?.Patient?.PatNum??0,0,PersistentProperties.LogSessionGuid);
 			// Clearing the patient from the device is best effort, and a failure there must not
 			// stop the reset.
 			await ODException.SwallowAnyException(async () => {
@@ -238,7 +240,7 @@ namespace PritaVia.Shared.eClipboard.Patient {
 					async () => {
 						CheckinX=await Injection.Resolve<ICheckinStart>().GetAppointmentsForPatient(FName,LName,Birthdate,PatNumFromCheckinPush);
 						await Injection.Resolve<IEServiceLogger>().MakeEServiceLogEntry(EServiceLogEnumX.eServiceAction.MatchedMultiplePatients,EServiceLogEnumX.eServiceType.eClipboard,
-							EServiceLogEnumX.FKeyType.ApptNum,PersistentProperties.GetClinicNumCur(),CheckinX.Patient.PatNum,sessionGuid:PersistentProperties.LogSessionGuid);
+							EServiceLogEnumX.FKeyType.ApptNum,PersistentProperties.GetClinicNumCur(),CheckinX.Patient.PatNum,0,PersistentProperties.LogSessionGuid);
 					},
 					//Left here intentionally. Do not change.
 					async (WebException webEx) => {
@@ -332,9 +334,9 @@ namespace PritaVia.Shared.eClipboard.Patient {
 					// judges by what the server returned at check-in, not by what Submit loaded.
 					CheckinX.Sheets=await Injection.Resolve<ICheckinStart>().MarkPatientInWaitingRoom(CheckinX.CurAppointment.AptNum,CheckinX.Patient.PatNum,wasPatientPushed);
 					await Injection.Resolve<IEServiceLogger>().MakeEServiceLogEntry(EServiceLogEnumX.eServiceAction.CheckinPatient,EServiceLogEnumX.eServiceType.eClipboard,
-						EServiceLogEnumX.FKeyType.ApptNum,PersistentProperties.GetClinicNumCur(),CheckinX.Patient.PatNum,sessionGuid:PersistentProperties.LogSessionGuid);
+						EServiceLogEnumX.FKeyType.ApptNum,PersistentProperties.GetClinicNumCur(),CheckinX.Patient.PatNum,0,PersistentProperties.LogSessionGuid);
 					await Injection.Resolve<IEServiceLogger>().MakeEServiceLogEntry(EServiceLogEnumX.eServiceAction.CheckinConfirmed,EServiceLogEnumX.eServiceType.eClipboard,
-						EServiceLogEnumX.FKeyType.ApptNum,PersistentProperties.GetClinicNumCur(),CheckinX.Patient.PatNum,sessionGuid:PersistentProperties.LogSessionGuid);
+						EServiceLogEnumX.FKeyType.ApptNum,PersistentProperties.GetClinicNumCur(),CheckinX.Patient.PatNum,0,PersistentProperties.LogSessionGuid);
 				},
 				//Left here intentionally. Do not change.
 				async (WebException webEx) => {
@@ -387,7 +389,7 @@ namespace PritaVia.Shared.eClipboard.Patient {
 			PersistentProperties.LogSessionGuid=await Injection.Resolve<IEServiceLogger>().MakeEServiceLogEntry(PersistentProperties.IsByodSession
 				?EServiceLogEnumX.eServiceAction.IntentByodCheckin
 				:EServiceLogEnumX.eServiceAction.IntentCheckin
-				,EServiceLogEnumX.eServiceType.eClipboard,EServiceLogEnumX.FKeyType.ApptNum,PersistentProperties.GetClinicNumCur());
+				,EServiceLogEnumX.eServiceType.eClipboard,EServiceLogEnumX.FKeyType.ApptNum,PersistentProperties.GetClinicNumCur(),0,0,"");
 		}
 
 		private void SetHelpText() {

@@ -235,7 +235,7 @@ namespace PritaVia.Shared.eClipboard.Staff
                 await AppointmentsVM.Inst.DateChangedCommand.ExecuteAsync(new DateChangedEventArgs(new DateTime(), Appointment.AptDateTime.Date));
                 if (!AppointmentsVM.Inst.AptViewHasTargetAppt(Appointment))
                 {
-                    await AppointmentsVM.Inst.SwitchAppointmentView();
+                    await AppointmentsVM.Inst.SwitchAppointmentView(0);
                 }
                 // Pops the Appts tab back to AppointmentsPage. The loop is capped at 100 pops so a
                 // stack without that page cannot loop forever.

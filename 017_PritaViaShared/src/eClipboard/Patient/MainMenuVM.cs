@@ -6,6 +6,7 @@ using PritaVia.Base;
 using RenneRen;
 using PritaVia.Shared.eClipboard.Common;
 using PritaVia.Shared.Managers.Common;
+using RenneRen.Extensions;
 
 namespace PritaVia.Shared.eClipboard.Patient
 {
