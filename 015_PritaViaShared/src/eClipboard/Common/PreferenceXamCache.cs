@@ -68,6 +68,21 @@ namespace PritaVia.Shared.eClipboard.Common
 			get { return GetInt(PreferenceXamName.PinFailedAttempts); }
 			set { SetInt(PreferenceXamName.PinFailedAttempts,value); }
 		}
+		///<summary>When the signed-in user's PIN has to be entered again.</summary>
+		public DateTime CurUserPINExpirey {
+			get { return GetDateTime(PreferenceXamName.CurUserPinExpirey); }
+			set { SetDateTime(PreferenceXamName.CurUserPinExpirey,value); }
+		}
+		///<summary>Minutes that a correct PIN keeps the user signed in; 0 keeps them signed in until they log out.</summary>
+		public Int32 PinExpireyFrequency {
+			get { return GetInt(PreferenceXamName.PinExpireyFrequency); }
+			set { SetInt(PreferenceXamName.PinExpireyFrequency,value); }
+		}
+		///<summary>The number of digits of the PIN that the sign-in popup asks for.</summary>
+		public Int32 PinLength {
+			get { return GetInt(PreferenceXamName.PinLength); }
+			set { SetInt(PreferenceXamName.PinLength,value); }
+		}
 		public Boolean ShowPerioVoiceText {
 			get { return GetBool(PreferenceXamName.ShowPerioVoiceText); }
 			set { SetBool(PreferenceXamName.ShowPerioVoiceText,value); }
