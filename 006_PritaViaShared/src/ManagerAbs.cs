@@ -140,19 +140,25 @@ namespace PritaVia.Shared {
 
 		/// <summary>
 		/// Ordered shutdown: signal processing first, then push, connection and SMS in parallel,
-		/// then cache. Any manager still registered after that is ended one at a time.
+		/// then the caches. Any manager still registered after that is ended one at a time.
 		/// </summary>
 		public static async Task EndAllManagers() {
 			//Call end on all known singleton managers
 			//Signal processor needs to be done first since it is the one mostly based on user interaction.
 			await SignalProcessor.Inst.End();
+			//The newer generation's signal processors (part 003's copy) end first too.
+			await Managers.Common.SignalProcessorAbs<eClipboard.Staff.ELVOVELSignalProcessor,eClipboard.Staff.ELVOVELCacheManager>.Inst.End();
+			await Managers.Common.SignalProcessorAbs<eClipboard.Patient.eClipSignalProcessor,eClipboard.Patient.eClipCacheManager>.Inst.End();
 			//This section waits on push notification, the actual transfer of requests from the web server, and sms message processing.
 			await TaskEx.WhenAll(
 				PushProcessor.Inst.End(),
 				ConnectionManager.Inst.End(),
-				SmsManager.Inst.End()
+				SmsManager.Inst.End(),
+				eClipboard.Staff.SmsManager.Inst.End()
 			);//Still need to wait for web requests in the push processor to finish or they could throw behind the scenes which would then crash the app.
 			await CacheManager.Inst.End();//Shouldn't throw anything, so run it at the end.  Does not need to process one at a time.
+			await eClipboard.Staff.ELVOVELCacheManager.Inst.End();
+			await eClipboard.Patient.eClipCacheManager.Inst.End();
 			List<ManagerAbs> listManagerAbs;
 			lock(_lockListRunningManagers) {
 				listManagerAbs=new List<ManagerAbs>(_listRunningManager);
