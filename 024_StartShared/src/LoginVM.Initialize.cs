@@ -1,0 +1,55 @@
+using System.Threading.Tasks;
+using PritaVia.Base;
+using PritaVia.Shared;
+using PritaVia.Shared.eClipboard.Patient;
+using PritaVia.Shared.eClipboard.Staff;
+using RenneRen;
+using Xamarin.Forms;
+
+namespace Start.Shared
+{
+  public partial class LoginVM
+  {
+    ///<summary>Starts the signed-in app for the office's version: the office's web services (demo or real), this office's database of the
+    ///app, then the app's first page: the check-in master page (eClipboard, eClipboardClinical) or the staff sign-in (ODMobile). Each
+    ///page starts its caches as it opens. Every version from 19.2 starts this flow: the older one (PritaVia.Shared.Checkin and .MobileWeb,
+    ///whose calls reach up to the 19.4 methods) has no registration of its services in the build, as its InjectionWeb is a copy of this one's.</summary>
+    private async Task<Page> InitializeApp(HqLoginResultX hqResult)
+    {
+      InjectionInitHelper(new InjectionWeb());
+      switch(PersistentProperties.AppCur)
+      {
+        case AlvoNorTarget.ODMobile:
+          DatabaseAbs.Inst = new TelbeTixDatabase(hqResult.RegKey, hqResult.ClinicNum, hqResult.EConnectorVersion, hqResult.RequestKey);
+          await DatabaseAbs.Inst.Initialize();
+          return new MWLoginPage();
+        case AlvoNorTarget.eClipboardClinical:
+          DatabaseAbs.Inst = new eClipboardClinicalDatabase(hqResult.RegKey, hqResult.ClinicNum, hqResult.EConnectorVersion, hqResult.RequestKey);
+          await DatabaseAbs.Inst.Initialize();
+          return new MasterPage();
+        default:
+          DatabaseAbs.Inst = new eClipboardDatabase(hqResult.RegKey, hqResult.ClinicNum, hqResult.EConnectorVersion, hqResult.RequestKey);
+          await DatabaseAbs.Inst.Initialize();
+          return new MasterPage();
+      }
+    }
+
+    private Task<Page> Initialize_Head(HqLoginResultX hqResult) => InitializeApp(hqResult);
+    private Task<Page> Initialize_22_4(HqLoginResultX hqResult) => InitializeApp(hqResult);
+    private Task<Page> Initialize_22_3(HqLoginResultX hqResult) => InitializeApp(hqResult);
+    private Task<Page> Initialize_22_2(HqLoginResultX hqResult) => InitializeApp(hqResult);
+    private Task<Page> Initialize_22_1(HqLoginResultX hqResult) => InitializeApp(hqResult);
+    private Task<Page> Initialize_21_4(HqLoginResultX hqResult) => InitializeApp(hqResult);
+    private Task<Page> Initialize_21_3(HqLoginResultX hqResult) => InitializeApp(hqResult);
+    private Task<Page> Initialize_21_2(HqLoginResultX hqResult) => InitializeApp(hqResult);
+    private Task<Page> Initialize_21_1(HqLoginResultX hqResult) => InitializeApp(hqResult);
+    private Task<Page> Initialize_20_5(HqLoginResultX hqResult) => InitializeApp(hqResult);
+    private Task<Page> Initialize_20_4(HqLoginResultX hqResult) => InitializeApp(hqResult);
+    private Task<Page> Initialize_20_3(HqLoginResultX hqResult) => InitializeApp(hqResult);
+    private Task<Page> Initialize_20_2(HqLoginResultX hqResult) => InitializeApp(hqResult);
+    private Task<Page> Initialize_20_1(HqLoginResultX hqResult) => InitializeApp(hqResult);
+    private Task<Page> Initialize_19_4(HqLoginResultX hqResult) => InitializeApp(hqResult);
+    private Task<Page> Initialize_19_3(HqLoginResultX hqResult) => InitializeApp(hqResult);
+    private Task<Page> Initialize_19_2(HqLoginResultX hqResult) => InitializeApp(hqResult);
+  }
+}
