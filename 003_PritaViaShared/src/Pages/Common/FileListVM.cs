@@ -43,7 +43,7 @@ namespace PritaVia.Shared.Pages.Common
 				                                                          getDocuments,
                                                                           webErr,
 				                                                          xamWebErr,
-			                                                              defaultErr, refreshingIU: true))
+			                                                              defaultErr, doSubmitBugOnUnhandled: true))
 			{
 				Injection.Resolve<IToast>().ShowToastError(string.Join("\n", this.Errors), ToastLength.Long);
 			}
@@ -98,7 +98,7 @@ namespace PritaVia.Shared.Pages.Common
 																		  getDocuments,
 																		  webErr,
 																		  xamWebErr,
-																		  defaultErr, refreshingIU: true))
+																		  defaultErr, doSubmitBugOnUnhandled: true))
             {
                 Injection.Resolve<IToast>().ShowToastError(string.Join("\n", this.Errors), ToastLength.Long);
                 // Reset here as well, otherwise the pull-to-refresh spinner stays on after an
