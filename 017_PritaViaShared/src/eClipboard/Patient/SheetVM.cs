@@ -129,7 +129,7 @@ namespace PritaVia.Shared.eClipboard.Patient
             // as soon as it is shown.
             if (previous.ActionType == CheckinActionType.Payment)
             {
-                await NavigationManager.Inst.PushAsync(new Pages.Common.PatientPaymentPage(previous.GetTag<PatientX>().PatNum), animated: false);
+                await NavigationManager.Inst.PushAsync(new Pages.Common.PatientPaymentPage(previous.GetTag<PatientX>().PatNum), isBlocking: false);
                 previous.IsActionNeeded = false;
             }
             await HideLoadingPage();
@@ -368,7 +368,7 @@ namespace PritaVia.Shared.eClipboard.Patient
             SetPageForAction(actionItemNext);
             if (actionItemNext.ActionType == CheckinActionType.Payment)
             {
-                await NavigationManager.Inst.PushAsync(new Pages.Common.PatientPaymentPage(actionItemNext.GetTag<PatientX>().PatNum), animated: false);
+                await NavigationManager.Inst.PushAsync(new Pages.Common.PatientPaymentPage(actionItemNext.GetTag<PatientX>().PatNum), isBlocking: false);
                 actionItemNext.IsActionNeeded = false;
             }
             await HideLoadingPage();
