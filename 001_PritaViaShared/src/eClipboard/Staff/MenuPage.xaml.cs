@@ -9,8 +9,8 @@ namespace PritaVia.Shared.eClipboard.Staff
 		public MenuPage()
 		{
 			InitializeComponent();
-			// Each page gets its own MenuVM, which the XAML bindings read from.
-			BindingContext = new MenuVM();
+			// Each page gets its own MoreOptionsVM (the staff menu), which the XAML bindings read from.
+			BindingContext = new MoreOptionsVM();
 		}
 	}
 }

@@ -392,6 +392,10 @@ namespace PritaVia.Shared.eClipboard.Patient {
 				,EServiceLogEnumX.eServiceType.eClipboard,EServiceLogEnumX.FKeyType.ApptNum,PersistentProperties.GetClinicNumCur(),0,0,"");
 		}
 
+		///<summary>True while the patient enters their name and birthdate (the one-page form or one of its steps), before their appointment
+		///is confirmed; only then is the check-in help text shown.</summary>
+		public bool IsEnterPatient => CurCheckinStatus.In(CheckinStatus.Start,CheckinStatus.EnterPatient,CheckinStatus.EnterFirstName,CheckinStatus.EnterLastName);
+
 		private void SetHelpText() {
 			// Help text is shown only on the patient-entry screens when self check-in is allowed;
 			// otherwise it is blank.
