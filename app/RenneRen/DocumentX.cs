@@ -48,6 +48,7 @@ namespace RenneRen {
 		///<summary>The permission that a security log entry is made under.</summary>
 		public enum PermissionXs {
 			LogOff,
+			ODMobileLogoff,
 		}
 	}
 

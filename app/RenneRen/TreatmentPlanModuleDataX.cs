@@ -18,6 +18,10 @@ namespace RenneRen {
 		public List<DefX> ListAvailablePriority { get; set; } = new List<DefX>();
 		///<summary>The user who makes changes.</summary>
 		public long SecUserNum { get; set; }
+		///<summary>Set when the selected plan is being made the active one, so that the server makes it so when the module is saved.</summary>
+		public bool IsMarkingActive { get; set; }
+		///<summary>The plans' note, which a new plan starts with.</summary>
+		public string Note { get; set; }
 	}
 
 	///<summary>A procedure attached to a treatment plan, with its priority (FK to definition.DefNum, 0 for none).</summary>

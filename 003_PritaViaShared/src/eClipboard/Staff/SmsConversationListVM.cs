@@ -21,7 +21,7 @@ namespace PritaVia.Shared.eClipboard.Staff {
                     // The update is skipped for conversations already read.
                     if (!conversation.IsRead) {
                         conversation.IsRead = true;
-						await ConversationItem.Update(conversation);
+						await DataInterfaceAbs<ConversationItem>.Update(conversation);
 					}
 				},
 				async () => {

@@ -67,7 +67,7 @@ namespace PritaVia.Shared.eClipboard.Staff
 			if (convo != null && !convo.IsRead)
 			{
 				convo.IsRead = true;
-				await ConversationItem.Update(convo);
+				await DataInterfaceAbs<ConversationItem>.Update(convo);
 			}
 		}
 
