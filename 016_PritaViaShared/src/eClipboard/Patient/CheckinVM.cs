@@ -41,8 +41,6 @@ namespace PritaVia.Shared.eClipboard.Patient {
 			}
 		}
 		public bool ShowWaitingForPatient => !AllowSelfCheckin && CurCheckinStatus != CheckinStatus.Complete;
-		///<summary>True while the patient is entering their name and birthdate (the one-page form or one of its pages).</summary>
-		public bool IsEnterPatient => CurCheckinStatus.In(new CheckinStatus[] { CheckinStatus.Start,CheckinStatus.EnterPatient,CheckinStatus.EnterFirstName,CheckinStatus.EnterLastName });
 		public bool HasMultiPageCheckin => MasterVM.ValidationResult.HasMultiPageCheckin;
 		public string WaitingForPatientText {
 			get {
