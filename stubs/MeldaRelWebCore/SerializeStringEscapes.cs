@@ -1,21 +1,27 @@
-// Stands in for the maker's web library MeldaRelWebCore (not available): SerializeStringEscapes.
-using System;
-using System.Globalization;
+// Stands in for the maker's web library MeldaRelWebCore (not available): SerializeStringEscapes, which undoes the escapes
+// that the office's web service puts in the text of its replies.
 using System.Text.RegularExpressions;
 
 namespace MeldaRelWebCore {
-	///<summary>The web service's reply carries its serialized result as the text of an XML node. Characters that XML 1.0 cannot carry
-	///(control characters other than tab, line feed and carriage return) are written there as a literal reference "&amp;#xHH;", which
-	///reaches the app as the text "&#xHH;" once the XML is read. ReplaceEscapes turns those back into the characters.</summary>
 	public static class SerializeStringEscapes {
-		private static readonly Regex _regexEscape=new Regex("&#x([0-9A-Fa-f]{1,4});");
-
-		///<summary>Returns the text with each escaped character put back. Null stays null.</summary>
+		///<summary>The text with each XML character reference left in it (&amp;lt; &amp;gt; &amp;amp; &amp;quot; &amp;apos;,
+		///&amp;#NN; and &amp;#xNN;) replaced by its character. null stays null.</summary>
 		public static string ReplaceEscapes(string text) {
-			if(text==null) {
+			if(text == null) {
 				return null;
 			}
-			return _regexEscape.Replace(text,m => ((char)int.Parse(m.Groups[1].Value,NumberStyles.HexNumber)).ToString());
+			return Regex.Replace(text, "&(lt|gt|amp|quot|apos|#[0-9]+|#x[0-9a-fA-F]+);", m => {
+				string name = m.Groups[1].Value;
+				switch(name) {
+					case "lt": return "<";
+					case "gt": return ">";
+					case "amp": return "&";
+					case "quot": return "\"";
+					case "apos": return "'";
+				}
+				int code = name.StartsWith("#x") ? System.Convert.ToInt32(name.Substring(2), 16) : int.Parse(name.Substring(1));
+				return char.ConvertFromUtf32(code);
+			});
 		}
 	}
 }
