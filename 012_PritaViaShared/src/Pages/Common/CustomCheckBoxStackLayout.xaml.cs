@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Newtonsoft.Json;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using PritaVia.Shared.Events.Common;
 
 
 namespace PritaVia.Shared.Pages.Common {
