@@ -18,6 +18,8 @@ namespace PritaVia.Base
         EClipboard = eClipboard,
         AppMobile = ODMobile,
         AppProvider = eClipboardClinical,
+        ///<summary>The clinical app, as the view manager names it where a signed-in clinician sees the chosen patient's bubble.</summary>
+        BravaTec = eClipboardClinical,
         ///<summary>The staff app, as the security settings name it.</summary>
         Staff = ODMobile,
         ///<summary>The staff app, as its text messaging database and preferences name it.</summary>

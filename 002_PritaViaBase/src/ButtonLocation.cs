@@ -14,7 +14,9 @@ namespace PritaVia.Base
         BottomLeft,
         BottomRight,
         ///<summary>The middle of the right side, where the payment page puts its button.</summary>
-        CenterRight
+        CenterRight,
+        ///<summary>The bottom right corner, as the treatment plan list names it.</summary>
+        Right = BottomRight
     }
     #endregion Area Definitions - .
 }

@@ -37,7 +37,12 @@ namespace PritaVia.Base
     public enum ListViewInfiniScrollOption
     {
         None,
-        Enabled
+        Enabled,
+        //The same loading of more rows as the list scrolls down, under the names that the conversation lists give it.
+        AutoLoad = Enabled,
+        OnScrollLower = Enabled,
+        ///<summary>More rows are loaded as the list scrolls up to its first row (a conversation's older messages).</summary>
+        Top
     }
 
     public enum ToastLength

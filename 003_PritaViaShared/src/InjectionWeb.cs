@@ -65,7 +65,7 @@ namespace PritaVia.Shared {
         container.Register<IEServiceLogger, EServiceLogger>();
         container.Register<IDocument, Document>();
         container.Register<IUserOD, UserOD>();
-        container.Register<IViewManager, ViewManager>();
+        container.Register<IViewManager, eClipboard.ViewManager>();
         container.Register<IPaymentPlans, PaymentPlans>();
         container.Register<ITreatmentPlan, TreatmentPlan>();
         container.Register<IExamSheet, ExamSheet>();

@@ -337,7 +337,7 @@ namespace PritaVia.Shared
             }
             long patNum = action.ListPrimaryKeys[1];
             long treatPlanNum = action.ListPrimaryKeys[2];
-            if (ViewManager.TreatmentPlanVC.IsOpen(out _, out TreatmentPlanListVM treatPlanVm))
+            if (eClipboard.ViewManager.TreatmentPlanVC.IsOpen(out _, out TreatmentPlanListVM treatPlanVm))
             {
                 // The open list belongs to one patient; a push for another patient is rejected
                 // with a toast instead of mixing plans.
@@ -360,7 +360,7 @@ namespace PritaVia.Shared
                 {
                     // bool.Parse accepts only "true"/"false", unlike ToBool; "1" would throw and
                     // end in the dispatcher's catch.
-                    await treatPlanVm.PassTpToViewModel(action.ListTags[0], localPath, treatPlanNum, bool.Parse(action.ListTags[1]), new DateTime(long.Parse(action.ListTags[2])));
+                    await TreatmentPlanListVM.PassTpToViewModel(treatPlanVm.PatNum, action.ListTags[0], localPath, treatPlanNum, bool.Parse(action.ListTags[1]), new DateTime(long.Parse(action.ListTags[2])));
                 }
             }
             else if (NavigationManager.Inst.IsOpen<CheckinChecklistVM>(out _, out CheckinChecklistVM checkVm))
@@ -396,7 +396,7 @@ namespace PritaVia.Shared
             }
 
             long patNum = action.ListPrimaryKeys[0];
-            if (ViewManager.TreatmentPlanVC.IsOpen(out _, out TreatmentPlanListVM viewmodel) &&
+            if (eClipboard.ViewManager.TreatmentPlanVC.IsOpen(out _, out TreatmentPlanListVM viewmodel) &&
                 viewmodel?.PatNum == patNum)
             {
                 await viewmodel.TryRemoveTreatmentPlan(action.ListPrimaryKeys[1]);
@@ -481,7 +481,7 @@ namespace PritaVia.Shared
 
             long patNum = action.ListPrimaryKeys[1];
             long payPlanNum = action.ListPrimaryKeys[2];
-            if (ViewManager.PaymentPlanVC.IsOpen(out _, out PaymentPlanListVM planVm))
+            if (eClipboard.ViewManager.PaymentPlanVC.IsOpen(out _, out PaymentPlanListVM planVm))
             {
                 if (planVm.PatNum != patNum)
                 {
@@ -533,7 +533,7 @@ namespace PritaVia.Shared
             }
 
             long patNum = action.ListPrimaryKeys[0];
-            if (ViewManager.PaymentPlanVC.IsOpen(out _, out PaymentPlanListVM viewModel)
+            if (eClipboard.ViewManager.PaymentPlanVC.IsOpen(out _, out PaymentPlanListVM viewModel)
                 && viewModel?.PatNum == patNum)
             {
                 await viewModel.TryRemovePaymentPlan(action.ListPrimaryKeys[1]);
@@ -558,7 +558,7 @@ namespace PritaVia.Shared
             long sheetNum = action.ListPrimaryKeys[1];
             // A sheet number of 0 is ignored, and the sheet is loaded only for the patient shown
             // in the open list.
-            if (ViewManager.ExamSheetVC.IsOpen(out _, out ExamSheetListVM viewModel) &&
+            if (eClipboard.ViewManager.ExamSheetVC.IsOpen(out _, out ExamSheetListVM viewModel) &&
                 sheetNum != 0 &&
                 patNum == viewModel.PatNum)
             {

@@ -3,6 +3,7 @@ using Xamarin.Forms;
 using PritaVia.Base;
 using PritaVia.Shared.eClipboard.Common;
 using RenneRen;
+using RenneRen.Extensions;
 
 namespace PritaVia.Shared
 {

@@ -23,7 +23,21 @@ public enum SmsSendType {
 	///<summary>8 - AutoReply</summary>
 	AutoReply,
 	///<summary>9 - On Demand Mobile Sync</summary>
-	TelbeTix
+	TelbeTix,
+	//The kinds that the staff app's outgoing message text names: those above under the names it gives them, then the kinds no copy holds.
+	AppointmentReminder=Reminder,
+	AppointmentConfirmation=Confirmation,
+	Statement=Statements,
+	///<summary>10 - Confirmation Request</summary>
+	ConfirmationRequest=10,
+	///<summary>11 - Confirmation received, appointment changed</summary>
+	ConfirmationReceivedHasChanged,
+	///<summary>12 - Fixed Text</summary>
+	FixedText,
+	///<summary>13 - Custom</summary>
+	Custom,
+	///<summary>14 - Review</summary>
+	Review
 }
 
 

@@ -47,7 +47,8 @@ namespace PritaVia.Base {
 				if(InfiniScrollOption==ListViewInfiniScrollOption.None || !IsContentAvailableInfiniScroll || !(ItemsSource is IList list) || list.Count==0) {
 					return;
 				}
-				if(e.Item==list[list.Count-1] && InfiniScrollLoadCommand?.CanExecute(null)==true) {
+				object itemAtEnd=(InfiniScrollOption==ListViewInfiniScrollOption.Top ? list[0] : list[list.Count-1]);
+				if(e.Item==itemAtEnd && InfiniScrollLoadCommand?.CanExecute(null)==true) {
 					InfiniScrollLoadCommand.Execute(null);
 				}
 			};

@@ -11,6 +11,7 @@ using PritaVia.Shared.eClipboard.Staff;
 using PritaVia.Shared.eClipboard.Patient;
 using PritaVia.Shared.eClipboard.Common;
 using RenneRen;
+using RenneRen.Extensions;
 using Newtonsoft.Json;
 using System.Net;
 using ZXing;
@@ -163,7 +164,7 @@ namespace PritaVia.Shared.eClipboard
                     // plan number, [2] "True" or "False", [3] DateTime ticks. For example,
                     // "Plan###42###True###630000000000000000" gives plan 42 and new
                     // DateTime(630000000000000000).
-                    await tpListVM.PassTpToViewModel(openTpVals[0], treatPlanPath, long.Parse(openTpVals[1]), bool.Parse(openTpVals[2]), new DateTime(long.Parse(openTpVals[3])));
+                    await TreatmentPlanListVM.PassTpToViewModel(tpListVM.PatNum, openTpVals[0], treatPlanPath, long.Parse(openTpVals[1]), bool.Parse(openTpVals[2]), new DateTime(long.Parse(openTpVals[3])));
                     // A failure to assign the device only raises a toast. The plan page stays open
                     // either way.
                     await TrySetTreatmentPlanMobileAppDevice(MasterVM.ValidationResult.MobileAppDeviceNum, long.Parse(openTpVals[1]));
@@ -655,7 +656,7 @@ namespace PritaVia.Shared.eClipboard
                         pageBase.SlideMenu.RightMenuBody = menuBody;
                         pageBase.SlideMenu.RightMenuContext = menuBody.BindingContext;
                         await Injection.Resolve<IViewManager>().SetSlideMenuState(SlideMenuState.Right);
-                    }, true);
+                    }, allowReentrance: true);
                 }
                 pageBase.SetButtonTitle(true, patientSelectedBubble);
                 return true;
@@ -684,7 +685,7 @@ namespace PritaVia.Shared.eClipboard
             }
             try
             {
-                await ConnectionManager.Inst.RunUntilCompletion(async () => { imageInfo = await Injection.Resolve<IPatientInfo>().GetPatientPicture(PatNum); });
+                await ConnectionManager.Inst.RunUntilCompletion(async () => { imageInfo = await Injection.Resolve<IPatientInfo>().GetPatientPicture(PatNum, ""); });
             }
             catch (Exception)
             {

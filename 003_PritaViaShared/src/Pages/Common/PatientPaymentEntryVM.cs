@@ -12,6 +12,7 @@ using RenneRen;
 
 namespace PritaVia.Shared.Pages.Common
 {
+	using ViewManager = PritaVia.Shared.eClipboard.ViewManager;
 	[XamPage(19, false)]
 	public class PatientPaymentEntryVM : ViewModelBase
 	{

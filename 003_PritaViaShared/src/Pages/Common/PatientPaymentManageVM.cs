@@ -16,6 +16,7 @@ using Rg.Plugins.Popup.Pages;
 
 namespace PritaVia.Shared.Pages.Common
 {
+	using ViewManager = PritaVia.Shared.eClipboard.ViewManager;
     [XamPage(20, false)]
     public class PatientPaymentManageVM: ViewModelBase
     {

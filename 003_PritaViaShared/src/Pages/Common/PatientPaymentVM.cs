@@ -9,6 +9,7 @@ using RenneRen;
 using Xamarin.Forms;
 
 namespace PritaVia.Shared.Pages.Common {
+	using ViewManager = PritaVia.Shared.eClipboard.ViewManager;
 	[XamPageAttribute((int)MADPageX.PatientPayment, false)]
 	public class PatientPaymentVM : ViewModelBase {
 		/// <summary>

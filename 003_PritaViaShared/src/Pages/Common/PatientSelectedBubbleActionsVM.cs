@@ -17,6 +17,7 @@ using Xamarin.Forms;
 
 namespace PritaVia.Shared.Pages.Common
 {
+	using ViewManager = PritaVia.Shared.eClipboard.ViewManager;
 	[XamPage(42, false, IsClinical = true)]
 	public partial class PatientSelectedBubbleActionsVM : ViewModelBase
 	{
@@ -142,7 +143,7 @@ namespace PritaVia.Shared.Pages.Common
 				ExamSheetListVM vm = null;
 				// vm is filled by the ref call; the selection callback only reads it later, after
 				// GetPrimaryPage has returned and vm has its value.
-				var page = ViewManager.ExamSheetVC.GetPrimaryPage(ref vm, async (sheet) => await ViewManager.OnExamSheetSelected(sheet, vm), false);
+				var page = ViewManager.ExamSheetVC.GetPrimaryPage(out vm, async (sheet) => await ViewManager.OnExamSheetSelected(sheet, vm), false);
 				await NavigationManager.Inst.PushAsync(page, false);
 			}); }
 		}
@@ -229,7 +230,7 @@ namespace PritaVia.Shared.Pages.Common
 			// the summary view model.
 			ViewManager.PaymentPlanClinicalVC.CreateVM2Override = () => new PaymentPlanModuleSummaryVM();
 			PaymentPlanModuleListVM vm = null;
-			var page = ViewManager.PaymentPlanClinicalVC.GetPrimaryPage(ref vm, null, false);
+			var page = ViewManager.PaymentPlanClinicalVC.GetPrimaryPage(out vm, null, false);
 			// The loading page is shown on the new view model, which is why it is hidden only
 			// after the push.
 			await vm.ShowLoadingPage("Loading payment plan...");
@@ -262,7 +263,7 @@ namespace PritaVia.Shared.Pages.Common
 			await TryInvokePagePopped();
 			NavigationManager.Inst.SetDetailPage(new ClinicianHomePage(new ClinicianHomeVM(this.PatientCur)));
 			FileListVM vm = null;
-			var page = ViewManager.FileViewerVC.GetPrimaryPage(ref vm, Images_vm_SelectDocument_docX, false);
+			var page = ViewManager.FileViewerVC.GetPrimaryPage(out vm, Images_vm_SelectDocument_docX, false);
 			// Set after the page is built but before it is pushed.
 			vm.PatNum = PatientCur.PatNum;
 			await NavigationManager.Inst.PushAsync(page, false);
@@ -288,7 +289,7 @@ namespace PritaVia.Shared.Pages.Common
 			TreatmentPlanModuleDataX moduleData = await Injection.Resolve<ITreatmentPlan>().GetModuleData(PatientCur.PatNum, null);
 			ViewManager.TreatmentPlanClinicalVC.CreateVM2Override = () => new TreatPlanModuleSummaryVM();
 			TreatmentPlanListVM vm = null;
-			var page = ViewManager.TreatmentPlanClinicalVC.GetPrimaryPage(ref vm, null, false);
+			var page = ViewManager.TreatmentPlanClinicalVC.GetPrimaryPage(out vm, null, false);
 			await vm.ShowLoadingPage("Loading treatment plan...");
 			TreatmentPlanListVM.PassModuleDataToViewModel(vm, PatientCur.PatNum, moduleData);
 			await NavigationManager.Inst.PushAsync(page, false);
@@ -310,6 +311,26 @@ namespace PritaVia.Shared.Pages.Common
 					await vm.InvokePagePopped();
 				}
 			}
+		}
+
+		///<summary>The actions offered for the chosen patient, in the order the flyout lists them. An action that opens the page the
+		///patient's bubble stands on (curPage) is left out.</summary>
+		private List<ActionItem> BuildActionItems(MADPageX curPage) {
+			List<ActionItem> listActionItems=new List<ActionItem> {
+				new ActionItem("Home",HomePage_Command,GetActionIcon("house_solid.svg")),
+				new ActionItem("Medical Info",MedicalInfoButton_Command,GetActionIcon("file_medical_solid.svg")),
+				new ActionItem("Perio Charts",PerioButton_Command,GetActionIcon("tooth_solid.svg")),
+				new ActionItem("Exam Sheets",ExamSheetsButton_Command,GetActionIcon("clipboard_list_solid.svg")),
+				new ActionItem("Treatment Plans",TreatPlanModule_Command,GetActionIcon("square_check_regular.svg"),MADPageX.TreatPlanModuleEditPlan),
+				new ActionItem("Payment Plans",PaymentPlanButton_Command,GetActionIcon("file_invoice_dollar_solid.svg")),
+				new ActionItem("Images",PatientImagesButton_Command,GetActionIcon("image_portrait_solid.svg"),MADPageX.Files),
+				new ActionItem("Deselect Patient",DeselectPatient_Command,GetActionIcon("xmark_solid.svg")),
+			};
+			return listActionItems.FindAll(x => Array.IndexOf(x.MadPageToFilterOn,curPage)<0);
+		}
+
+		private static SvgImageSource GetActionIcon(string fileName) {
+			return SvgImageSource.FromResource("PritaVia.Base.Resources."+fileName,Assembly.GetAssembly(typeof(ViewModelBase)));
 		}
 
 		/// <summary>

@@ -1,6 +1,7 @@
 using PritaVia.Base;
 using PritaVia.Shared.eClipboard.Common;
 using PritaVia.Shared.eClipboard.Staff;
+using PritaVia.Shared.Managers.Common;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -25,8 +26,8 @@ namespace PritaVia.Shared.Pages.Common {
 		}
 
 		public LockFrequency LockFrequencySelectedItem {
-			get => PreferenceXamCache.Inst.LockFrequency;
-			set => PreferenceXamCache.Inst.LockFrequency = value;
+			get => (LockFrequency)PreferenceXamCache.Inst.LockFrequency;
+			set => PreferenceXamCache.Inst.LockFrequency = (MobileWeb.LockFrequency)value;
 		}
 
 		public List<LockFrequency> ListLockFrequencySource => Enum.GetValues(typeof(LockFrequency)).Cast<LockFrequency>().ToList();

@@ -42,6 +42,8 @@ namespace PritaVia.Shared.Pages.Staff {
 		/// or an empty plan when none is selected.
 		/// </summary>
 		public PaymentPlanX SelectedItem { get { return GetBindableProperty<PaymentPlanX>(() => SelectedItem, null); } set { SetBindableProperty<PaymentPlanX>(() => SelectedItem, ModuleData?.PaymentPlanXSelected ?? new PaymentPlanX()); } }
+		///<summary>The staff app's cache, which the summary's insurance line reads (no part holds the member).</summary>
+		public MobileCacheX StaffCache => Injection.ResolveCache<MobileCacheX>();
 		public PaymentPlanTermsX PaymentPlanTerms { get { return ModuleData?.PaymentPlanTerms ?? new PaymentPlanTermsX(); } }
 		/// <summary>
 		/// A charge counts as still due unless its payment equals principal plus interest within
@@ -74,7 +76,7 @@ namespace PritaVia.Shared.Pages.Staff {
 			ModuleData = Injection.Resolve<IPaymentPlans>().GetPaymentPlanModuleDataX();
 			// The list view model is pushed the same fresh data, taken from the open page or else
 			// the primary context.
-			if (PaymentPlanClinicalVC.IsOpen<PaymentPlanModuleListVM>(out Page page, out PaymentPlanModuleListVM vm) || PaymentPlanClinicalVC.GetPrimaryContext<PaymentPlanModuleListVM>(out page, out vm)) {
+			if (PaymentPlanClinicalVC.IsOpen(out Page page, out PaymentPlanModuleListVM vm) || PaymentPlanClinicalVC.GetPrimaryContext(out page, out vm)) {
 				PaymentPlanModuleListVM.PassModuleDataToViewModel(vm, PreferenceXamCache.Inst.CurPatNum, ModuleData);
 			}
 		}
@@ -96,7 +98,7 @@ namespace PritaVia.Shared.Pages.Staff {
 				await ShowLoadingPage("Closing payment plan...");
 				// If no list view model can be found, no web call is made, but the loading page is
 				// still hidden.
-				if (PaymentPlanClinicalVC.IsOpen<PaymentPlanModuleListVM>(out Page page, out vm) || PaymentPlanClinicalVC.GetPrimaryContext<PaymentPlanModuleListVM>(out page, out vm)) {
+				if (PaymentPlanClinicalVC.IsOpen(out Page page, out vm) || PaymentPlanClinicalVC.GetPrimaryContext(out page, out vm)) {
 					await ConnectionManager.Inst.RunWebMethod(async () => {
 						DynamicPaymentPlanModuleDataX moduleData = await Injection.Resolve<IPaymentPlans>().CloseoutPaymentPlanModuleDataX();
 						PaymentPlanModuleListVM.PassModuleDataToViewModel(vm, PreferenceXamCache.Inst.CurPatNum, moduleData);

@@ -63,6 +63,141 @@ namespace PritaVia.Shared.eClipboard.Staff
 
         public bool HasOps => !ListOperatories.IsNullOrEmpty();
 
+        private int _maxAllowedOpsToShow;
+
+        /// <summary>
+        /// Every op given must exist in ListOperatories, matched by OperatoryNum. Otherwise the
+        /// setter throws.
+        /// </summary>
+        [ODBindableProperty("HasMoreOps", "HasLessOps", "SelectedOpIndexes", "SelectedOpNames", "SelectedOpsHead")]
+        public List<OperatoryVM> SelectedOps {
+            get => GetBindableProperty(() => SelectedOps);
+            set {
+                if (HasOps) {
+                    var selectedVMOps = ListOperatories.FindAll(x => value.Any(y => y.Operatory.OperatoryNum == x.Operatory.OperatoryNum));
+                    if (selectedVMOps.Count != value.Count) {
+                        throw new Exception("There is a problem with the number of operatories to be displayed in the app.");
+                    }
+                }
+                SetBindableProperty(() => SelectedOps, value);
+            }
+        }
+        public List<int> SelectedOpIndexes {
+            get {
+                var selectedOps = SelectedOps;
+                return selectedOps?.Select(x => ListOperatories.FindIndex(y => y.Operatory.OperatoryNum == x.Operatory.OperatoryNum)).ToList();
+            }
+        }
+        public List<string> SelectedOpNames {
+            get {
+                var selectedOps = SelectedOps;
+                return selectedOps?.Select(x => x.Operatory.OpName).ToList();
+            }
+        }
+        public OperatoryVM SelectedOpsHead {
+            get {
+                var selectedOps = SelectedOps;
+                return selectedOps?.First();
+            }
+        }
+
+        public int MaxAllowedOpsToShow {
+            // Never less than 1, even before the view reports its width.
+            get => Math.Max(1, _maxAllowedOpsToShow);
+            set {
+                if (value == _maxAllowedOpsToShow) {
+                    return;
+                }
+                _maxAllowedOpsToShow = value;
+                //Set the selected ops to the amount of operatories on the screen.
+                SetSelectedOps();
+            }
+        }
+
+        public bool HasMoreOps => HasOps && SelectedOpIndexes.Max() < ListOperatories.Count - 1;
+
+        public bool HasLessOps => HasOps && SelectedOpIndexes.Min() > 0;
+
+        public IAsyncCommand<OperatoryVM> SelectedOpChangedCommand => SetCommand<OperatoryVM>((opCur) => {
+            // Choosing the op that already heads the view does nothing.
+            if (opCur == null || SelectedOps.FindIndex(x => x.Operatory.OperatoryNum == opCur.Operatory.OperatoryNum) == 0) {
+                return;
+            }
+            SelectedOps.Clear();//This has to be done because if you click the drop down repeatidly it adds each op and goes overlimit.
+            SelectedOps.Add(opCur);
+            SetSelectedOps();
+        });
+
+        public IAsyncCommand OnBackCommand => SetCommand(() => {
+            if (HasLessOps) {
+                // Shifts the window back by a full page, or by however many columns are left
+                // before index 0. Example: indexes 1..3 with 3 shown move by 1 to 0..2.
+                SelectedOps = SelectedOpIndexes.Select(x => ListOperatories[(x - (SelectedOpIndexes.Min() - SelectedOps.Count >= 0 ? SelectedOps.Count : SelectedOpIndexes.Min()))]).ToList();
+            }
+        });
+
+        public IAsyncCommand OnForwardCommand => SetCommand(() => {
+            if (HasMoreOps) {
+                // Shifts forward by a page, capped at the columns left after the last shown.
+                // Example: 10 ops with 6..8 shown move by 1 to 7..9.
+                SelectedOps = SelectedOpIndexes.Select(x => ListOperatories[x + Math.Min(SelectedOps.Count, (ListOperatories.Count - SelectedOpIndexes.Max() - 1))]).ToList();
+            }
+        });
+
+        /// <summary>
+        /// Picks which operatories are visible so the count matches MaxAllowedOpsToShow and stays
+        /// near the current scroll position. The first call takes the first N.
+        /// </summary>
+        void SetSelectedOps() {
+            if (!HasOps) {
+                return;
+            }
+            List<OperatoryVM> listSelectedOps;
+            if (SelectedOpIndexes.IsNullOrEmpty()) {
+                listSelectedOps = ListOperatories.GetRange(0, Math.Min(MaxAllowedOpsToShow, ListOperatories.Count));
+            }
+            else {
+                listSelectedOps = ListOperatories.FindAll(x => SelectedOpIndexes.Contains(ListOperatories.FindIndex(y => y.Operatory.OperatoryNum == x.Operatory.OperatoryNum)));
+            }
+            // The window is first anchored to the current selection. Shrinking walks up from the
+            // lowest selected index. Growing walks down from the far end of the window, so it
+            // extends backward when the list runs out at the end.
+            if (listSelectedOps.Count != MaxAllowedOpsToShow) {
+                int maxOpIdx = SelectedOpIndexes.Min();
+                int minOpIdx = SelectedOpIndexes.Max() - Math.Max(MaxAllowedOpsToShow, SelectedOps.Count) + 1;
+
+                int forMin = maxOpIdx + Math.Max(MaxAllowedOpsToShow, SelectedOps.Count) - 1;
+                var listOpIdx = new List<int>();
+                //Enumerates from selected ops so that it retains the scroll bar position from when it clicks back and forth
+                if (listSelectedOps.Count > MaxAllowedOpsToShow) {
+                    for (int i = minOpIdx; i <= forMin; i++) {
+                        if (listOpIdx.Count >= MaxAllowedOpsToShow) {
+                            break;
+                        }
+                        // Indexes outside the list are skipped, so near either end fewer columns
+                        // may be picked than asked for.
+                        if (i < 0 || i > ListOperatories.Count - 1) {
+                            continue;
+                        }
+                        listOpIdx.Add(i);
+                    }
+                }
+                else {
+                    for (int i = forMin; i >= minOpIdx; i--) {
+                        if (listOpIdx.Count >= MaxAllowedOpsToShow) {
+                            break;
+                        }
+                        if (i < 0 || i > ListOperatories.Count - 1) {
+                            continue;
+                        }
+                        listOpIdx.Add(i);
+                    }
+                }
+                listSelectedOps = ListOperatories.FindAll(x => listOpIdx.Contains(ListOperatories.IndexOf(x)));
+            }
+            SelectedOps = listSelectedOps;
+        }
+
         [ODBindableProperty(new[] { nameof(IsDatePickerButtonVisible), nameof(IsPinBoardButtonVisible) })]
         public bool IsDatePickerShowing
         {

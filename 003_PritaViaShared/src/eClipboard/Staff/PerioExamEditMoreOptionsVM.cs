@@ -124,7 +124,7 @@ namespace PritaVia.Shared.eClipboard.Staff
         // Flattens every tooth's measurements into one list for the overview.
         var listMeasures  = ListPerioToothBindables.SelectMany(x => x.ListMeasurementsForTooth).ToList();
 
-        await NavigationManager.Inst.PushAsync(new PerioExamOverviewPage(Patient, PerioExam, listMeasures, false));
+        await NavigationManager.Inst.PushAsync(new PerioExamOverviewPage(Patient, PerioExam, listMeasures), false);
 
         await HideLoadingPage();
 

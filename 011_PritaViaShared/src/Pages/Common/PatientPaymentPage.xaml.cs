@@ -21,5 +21,15 @@ namespace PritaVia.Shared.Pages.Common
             // exists before it.
             InitializeComponent();
         }
+
+        /// <summary>
+        /// Opens the payment screen for one patient, chosen by patNum; the view model loads that
+        /// patient's data.
+        /// </summary>
+        public PatientPaymentPage(long patNum)
+        {
+            InitializeComponent();
+            BindingContext = new PatientPaymentVM(patNum);
+        }
     }
 }

@@ -226,6 +226,12 @@ namespace PritaVia.Shared.eClipboard.Common
 			FillCache(dbPrefs.Select(x => Tuple.Create(x.PreferenceName,x.ValueString)).ToList());
 		}
 
+		///<summary>Reloads the preferences from the device database after a session ends, so that what the session left in memory gives way
+		///to what is stored. The device keeps one clinic's preferences, so all are reloaded.</summary>
+		public void RefreshAppSensitivePrefs(long clinicNum=0) {
+			FillPreferenceCache().FireAndForget();
+		}
+
 		public Task ClearAll() {
 			ClearCache();
 			// The cache is cleared before the table delete completes, so reads fall back to

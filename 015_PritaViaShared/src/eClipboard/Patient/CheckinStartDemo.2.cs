@@ -13,7 +13,7 @@ namespace PritaVia.Shared.eClipboard.Patient
 		/// and condition yes/no groups, visit questions and a signature. A new SheetX and field
 		/// list are created on every call, so callers never share instances.
 		/// </summary>
-		private SheetX GetMedHistSheet(int sheetId, long patNum, string sheetDesc) {
+		private static SheetX GetMedHistSheet(int sheetId, long patNum, string sheetDesc) {
 			SheetX sheet=new SheetX();
 			// Clinic number 0 is set explicitly on the demo sheet.
 			sheet.ClinicNum=0;

@@ -33,7 +33,7 @@ namespace PritaVia.Shared.eClipboard.Staff
 			// Fetches the full cache for the clinic and user currently in preferences.
 			var mobileCacheX = await Injection
 				.Resolve<IMWLogin>()
-				.GetMobileCache(clinicNumList: new List<long> { PreferenceXamCache.Inst.ClinicNum },
+				.GetMobileCache(listClinicNums: new List<long> { PreferenceXamCache.Inst.ClinicNum },
 					userNum: PreferenceXamCache.Inst.CurUserNum);
 			// The fields must be set before RegisterCaches, because GetCacheClasses reads their
 			// current values.

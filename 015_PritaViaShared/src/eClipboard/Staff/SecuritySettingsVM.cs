@@ -131,10 +131,10 @@ namespace PritaVia.Shared.eClipboard.Staff
 
         public LockFrequency LockFrequencySelectedItem
         {
-            get => PreferenceXamCache.Inst.LockFrequency;
+            get => (LockFrequency)PreferenceXamCache.Inst.LockFrequency;
             set
             {
-                PreferenceXamCache.Inst.LockFrequency = value;
+                PreferenceXamCache.Inst.LockFrequency = (MobileWeb.LockFrequency)value;
             }
         }
 
