@@ -43,10 +43,12 @@ namespace RenneRen {
 		Total,
 		Summary,
 		Codes,
-		Detail,
-		TpRowProc,
-		TpRowSubTotal,
-		TpRowTotal,
+		//The same kinds under the names that the rows view's template selector and the test mock read: the demo's procedure, subtotal
+		//and total rows must pick the procedure and total cards.
+		Detail=DataRow,
+		TpRowProc=DataRow,
+		TpRowSubTotal=SubTotal,
+		TpRowTotal=Total,
 	}
 
 	///<summary>One row of a treatment plan, grouped by Priority on the page.</summary>
