@@ -1,0 +1,37 @@
+using System;
+using System.IO;
+using PritaVia.Base;
+using PritaVia.Shared.eClipboard.Common;
+using TinyIoC;
+using Xamarin.Forms;
+using Xunit;
+
+namespace Tests.Small {
+	public class FileViewerTests {
+		private class Registration : Injection.IInjectionRegistration {
+			public void Register(bool useDemoServices,TinyIoCContainer container) {
+				container.Register<IPageNavigation,PageNavigation>();
+			}
+		}
+
+		[Fact]
+		public void FileViewer_ShowsTheFileUnderItsTitle_APdfAsADocument() {
+			TestPlatform.Init();
+			Injection.IsUnitTesting=true;
+			new Application { Resources=new PritaViaResourceDictionary() };
+			Injection.Init(new Registration(),true);
+			NavigationManager.Inst.SetRootNavgation(new ContentPage());
+			NavigationManager.Inst.MainPage=NavigationManager.Inst.GetNavigationPage();
+			string path=Path.Combine(Path.GetTempPath(),"PerioChart.pdf");
+			File.WriteAllText(path,"%PDF-1.4");
+			//As the perio exam opens its chart.
+			FileViewerPage page=new FileViewerPage(path,DirectoryType.Temp,"Perio Chart");
+			Platform.MainLoop.Run(NavigationManager.Inst.PushAsync(page));
+			FileViewerVM vm=(FileViewerVM)page.BindingContext;
+			Assert.Equal("Perio Chart",page.Title);
+			Assert.Equal(path,vm.LocalFilePath);
+			Assert.True(vm.IsDocument);
+			Assert.False(vm.IsFormLoading);
+		}
+	}
+}
