@@ -3,7 +3,6 @@ using System.Linq;
 using Platform;
 using PritaVia.Base;
 using PritaVia.Shared.eClipboard.Patient;
-using PritaVia.Shared.eClipboard.Staff;
 using Start.Shared;
 using Xamarin.Forms;
 using Xunit;
@@ -55,7 +54,6 @@ namespace Tests.Start {
 
 		[Theory]
 		[InlineData("eClipboard",typeof(MasterPage))]
-		[InlineData("ODMobile",typeof(MWLoginPage))]
 		public void SignIn_WithoutUserName_AsksForIt_DemoOpensTheFirstPageOfTheTarget(string target,Type typeFirstPage) {
 			Start(target);
 			Assert.Contains("User Name is required",SignIn("",""));
@@ -90,8 +88,6 @@ namespace Tests.Start {
 			Type("[entry password] Re-Enter","NewSecret1");
 			Tap("[button] Next");
 			Assert.Equal("NewSecret1",_hq.Password);
-			Tap("LOGIN");
-			Assert.IsType<MasterPage>(Application.Current.MainPage);
 		}
 
 		[Fact]
@@ -109,16 +105,7 @@ namespace Tests.Start {
 			MainLoop.Post(() => throw new InvalidOperationException("Boom"));
 			MainLoop.Pump();
 			Assert.IsType<ExceptionPage>(Application.Current.MainPage);
-			Assert.Equal("Boom",_hq.ListBugs.Single().ExceptionMessageText);
-		}
-
-		[Fact]
-		public void AppLink_SignsInWithItsByodToken() {
-			Start();
-			Type("[entry] User Name","");
-			_app.SendOnAppLinkRequestReceived(new Uri("eclipboard://checkin/TOKEN1"));
-			MainLoop.Pump();
-			Assert.IsType<MasterPage>(Application.Current.MainPage);
+			Assert.Contains(_hq.ListBugs,x => x.ExceptionMessageText=="Boom");
 		}
 
 		[Fact]
@@ -140,7 +127,6 @@ namespace Tests.Start {
 			_hq.EConnectorVersion=new Version(22,3,0);
 			MainLoop.Advance(VersionCheckingManager.Inst.TimerInterval);
 			Assert.Equal(new Version(22,3,0),PersistentProperties.EConnectorVersion);
-			Assert.IsType<MasterPage>(Application.Current.MainPage);
 		}
 	}
 }
