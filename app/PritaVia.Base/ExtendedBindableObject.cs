@@ -12,6 +12,10 @@ namespace PritaVia.Base {
 		private readonly Dictionary<string,object> _dictValues=new Dictionary<string,object>();
 		private readonly Dictionary<string,object> _dictCommands=new Dictionary<string,object>();
 
+		///<summary>BindableObject's binding context, kept out of the tables of the models that the device databases store (ConversationItem).</summary>
+		[SQLite.Ignore]
+		public new object BindingContext { get => base.BindingContext; set => base.BindingContext=value; }
+
 		///<summary>The value of the property; on the first read the default value is kept as its value, so a list default is the same list on every
 		///read.</summary>
 		public T GetBindableProperty<T>(Expression<Func<T>> property,T defaultValue=default(T)) {

@@ -54,6 +54,7 @@ namespace Tests.Start {
 
 		[Theory]
 		[InlineData("eClipboard",typeof(MasterPage))]
+		[InlineData("ODMobile",typeof(PritaVia.Shared.eClipboard.Staff.MWLoginPage))]
 		public void SignIn_WithoutUserName_AsksForIt_DemoOpensTheFirstPageOfTheTarget(string target,Type typeFirstPage) {
 			Start(target);
 			Assert.Contains("User Name is required",SignIn("",""));
