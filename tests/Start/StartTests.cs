@@ -17,6 +17,8 @@ namespace Tests.Start {
 
 		public StartTests() {
 			TestPlatform.Init();
+			//Other tests run the view models alone, in unit test mode; the start runs as on the host.
+			Injection.IsUnitTesting=false;
 			PersistentProperties.ClearAll().Wait();
 			//The setting that points the app at the HQ login server: its stand-in on this machine.
 			Environment.SetEnvironmentVariable("WEBSERVICEMAINHQ_URL",$"http://localhost:{TestPlatform.FreePort()}/WebServiceMainHQ");
@@ -33,15 +35,28 @@ namespace Tests.Start {
 			return _screen.Render();
 		}
 
+		///<summary>The number of the first line that holds the text, once the screen shows it (as a person waits for the page to come up).</summary>
+		private int WaitFor(string line) {
+			for(int i=0;i<50;i++) {
+				MainLoop.Pump();
+				_screen.Render();
+				if(_screen.Find(line)>0) {
+					return _screen.Find(line);
+				}
+				System.Threading.Thread.Sleep(20);
+			}
+			return 0;
+		}
+
 		///<summary>Types into the first line that holds the text and shows the screen again.</summary>
 		private string Type(string line,string text) {
-			Assert.True(_screen.Type(_screen.Find(line),text),line);
+			Assert.True(_screen.Type(WaitFor(line),text),line);
 			MainLoop.Pump();
 			return _screen.Render();
 		}
 
 		private string Tap(string line) {
-			Assert.True(_screen.Tap(_screen.Find(line)),line);
+			Assert.True(_screen.Tap(WaitFor(line)),line);
 			MainLoop.Pump();
 			return _screen.Render();
 		}
