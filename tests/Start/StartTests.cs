@@ -19,6 +19,8 @@ namespace Tests.Start {
 			TestPlatform.Init();
 			//Other tests run the view models alone, in unit test mode; the start runs as on the host.
 			Injection.IsUnitTesting=false;
+			//A popup that another test left open would stand over the new app's pages.
+			MainLoop.Run(Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopAllAsync());
 			PersistentProperties.ClearAll().Wait();
 			//The setting that points the app at the HQ login server: its stand-in on this machine.
 			Environment.SetEnvironmentVariable("WEBSERVICEMAINHQ_URL",$"http://localhost:{TestPlatform.FreePort()}/WebServiceMainHQ");
@@ -50,7 +52,7 @@ namespace Tests.Start {
 
 		///<summary>Types into the first line that holds the text and shows the screen again.</summary>
 		private string Type(string line,string text) {
-			Assert.True(_screen.Type(WaitFor(line),text),line);
+			Assert.True(_screen.Type(WaitFor(line),text),line+"\n"+_screen.Render());
 			MainLoop.Pump();
 			return _screen.Render();
 		}
@@ -74,6 +76,10 @@ namespace Tests.Start {
 			Start(target);
 			Assert.Contains("User Name is required",SignIn("",""));
 			SignIn("demo","22.4");
+			for(int i=0;i<100 && Application.Current.MainPage.GetType()!=typeFirstPage;i++) {
+				System.Threading.Thread.Sleep(20);
+				MainLoop.Pump();
+			}
 			Assert.IsType(typeFirstPage,Application.Current.MainPage);
 		}
 
