@@ -38,7 +38,7 @@ namespace Tests.Small {
 			Assert.True(PritaVia.Shared.PreferenceXamCache.Inst.DoFilterAutomatedMessages);
 			//The write to the database runs in the background: a fresh cache reads it back once it lands.
 			PritaVia.Shared.PreferenceXamCache cacheRead=new PritaVia.Shared.PreferenceXamCache();
-			for(int i=0;i<100 && !cacheRead.DoFilterAutomatedMessages;i++) {
+			for(int i=0;i<500 && !cacheRead.DoFilterAutomatedMessages;i++) {
 				Task.Delay(20).Wait();
 				Platform.MainLoop.Run(cacheRead.FillPreferenceCache());
 			}

@@ -29,6 +29,7 @@ namespace Tests.Start {
 
 		public void Dispose() {
 			_hq.Dispose();
+			VersionCheckingManager.Inst.StopTimer();
 		}
 
 		private string Start(string target="eClipboard") {
