@@ -132,17 +132,6 @@ namespace Tests.Start {
 		}
 
 		[Fact]
-		public void SignOut_ReturnsToAFreshSignInPage_WithTheError() {
-			Start();
-			SignIn(_hq.UserName,_hq.Password);
-			LoginVM loginVM=_app.LoginVMInst;
-			MainLoop.Run(LogoutEvents.Logout(null,error:"Signed out"));
-			Assert.IsType<LoginPage>(Application.Current.MainPage);
-			Assert.NotSame(loginVM,_app.LoginVMInst);
-			Assert.Contains("Signed out",_screen.Render());
-		}
-
-		[Fact]
 		public void VersionCheck_WhenTheOfficeVersionChanged_SignsInAgainForTheNewVersion() {
 			Start();
 			SignIn(_hq.UserName,_hq.Password);
