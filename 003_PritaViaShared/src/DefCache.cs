@@ -126,6 +126,8 @@ namespace PritaVia.Shared
                 case DefCat.ImageCats:
                 case DefCat.TxPriorities:
                 case DefCat.PayPlanCategories:
+                case DefCat.ApptConfirmed:
+                case DefCat.AppointmentColors:
                     return GetWhere(x => x.Category == category).OrderBy(x => x.ItemOrder).ToList();
                 default:
                     throw new NotImplementedException("Invalid def category");

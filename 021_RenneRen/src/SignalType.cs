@@ -40,82 +40,66 @@ public enum SignalType {
 	///<summary>11</summary>
 	[SignalTypeAttribute(IsValidForODM=true)]
 	ApptViewItem,
-	//The names that the pages of the other generations use; each a kind of its own, since the list of all kinds is asked for.
+	//Kinds that only the pages of the other generations use.
 	///<summary>12</summary>
 	[SignalTypeAttribute(IsValidForODM=true)]
-	Pharmacy,
+	Patient,
 	///<summary>13</summary>
 	[SignalTypeAttribute(IsValidForODM=true)]
-	Pharmacies,
+	CurPatient,
 	///<summary>14</summary>
 	[SignalTypeAttribute(IsValidForODM=true)]
-	ApptType,
+	Message,
 	///<summary>15</summary>
 	[SignalTypeAttribute(IsValidForODM=true)]
-	Apptview,
+	SmsMessage,
 	///<summary>16</summary>
 	[SignalTypeAttribute(IsValidForODM=true)]
-	ApptviewItem,
+	Mobile,
 	///<summary>17</summary>
 	[SignalTypeAttribute(IsValidForODM=true)]
-	Clinics,
+	Invalid,
 	///<summary>18</summary>
 	[SignalTypeAttribute(IsValidForODM=true)]
-	Defs,
-	///<summary>19</summary>
-	[SignalTypeAttribute(IsValidForODM=true)]
-	Operatories,
-	///<summary>20</summary>
-	[SignalTypeAttribute(IsValidForODM=true)]
-	Providers,
-	///<summary>21</summary>
-	[SignalTypeAttribute(IsValidForODM=true)]
-	Patient,
-	///<summary>22</summary>
-	[SignalTypeAttribute(IsValidForODM=true)]
-	CurPatient,
-	///<summary>23</summary>
-	[SignalTypeAttribute(IsValidForODM=true)]
-	Message,
-	///<summary>24</summary>
-	[SignalTypeAttribute(IsValidForODM=true)]
-	SmsMessage,
-	///<summary>25</summary>
-	[SignalTypeAttribute(IsValidForODM=true)]
-	Mobile,
-	///<summary>26</summary>
-	[SignalTypeAttribute(IsValidForODM=true)]
-	ClinicFull,
-	///<summary>27</summary>
-	[SignalTypeAttribute(IsValidForODM=true)]
-	DefFull,
-	///<summary>28</summary>
-	[SignalTypeAttribute(IsValidForODM=true)]
-	PharmacyFull,
-	///<summary>29</summary>
-	[SignalTypeAttribute(IsValidForODM=true)]
-	ProviderFull,
-	///<summary>30</summary>
-	[SignalTypeAttribute(IsValidForODM=true)]
-	OperatoryFull,
-	///<summary>31</summary>
-	[SignalTypeAttribute(IsValidForODM=true)]
-	ApptTypeFull,
-	///<summary>32</summary>
-	[SignalTypeAttribute(IsValidForODM=true)]
-	ApptViewFull,
-	///<summary>33</summary>
-	[SignalTypeAttribute(IsValidForODM=true)]
-	ApptViewItemFull,
-	///<summary>34</summary>
-	[SignalTypeAttribute(IsValidForODM=true)]
-	Invalid,
-	///<summary>35</summary>
-	[SignalTypeAttribute(IsValidForODM=true)]
 	None,
-	///<summary>36. Only a flag for the device being up to date: never asked for.</summary>
+	///<summary>19. Only a flag for the device being up to date: never asked for.</summary>
 	[SignalTypeAttribute]
-	GetMobileUpdate
+	GetMobileUpdate,
+	//The names that the pages of the other generations use for the kinds above: the same values.
+	[SignalTypeAttribute(IsValidForODM=true)]
+	Pharmacy=Pharamacy,
+	[SignalTypeAttribute(IsValidForODM=true)]
+	Pharmacies=Pharamacy,
+	[SignalTypeAttribute(IsValidForODM=true)]
+	ApptType=AppointmentType,
+	[SignalTypeAttribute(IsValidForODM=true)]
+	Apptview=ApptView,
+	[SignalTypeAttribute(IsValidForODM=true)]
+	ApptviewItem=ApptViewItem,
+	[SignalTypeAttribute(IsValidForODM=true)]
+	Clinics=Clinic,
+	[SignalTypeAttribute(IsValidForEclipboard=true,IsValidForODM=true)]
+	Defs=Def,
+	[SignalTypeAttribute(IsValidForODM=true)]
+	Operatories=Operatory,
+	[SignalTypeAttribute(IsValidForEclipboard=true,IsValidForODM=true)]
+	Providers=Provider,
+	[SignalTypeAttribute(IsValidForODM=true)]
+	ClinicFull=Clinic,
+	[SignalTypeAttribute(IsValidForEclipboard=true,IsValidForODM=true)]
+	DefFull=Def,
+	[SignalTypeAttribute(IsValidForODM=true)]
+	PharmacyFull=Pharamacy,
+	[SignalTypeAttribute(IsValidForEclipboard=true,IsValidForODM=true)]
+	ProviderFull=Provider,
+	[SignalTypeAttribute(IsValidForODM=true)]
+	OperatoryFull=Operatory,
+	[SignalTypeAttribute(IsValidForODM=true)]
+	ApptTypeFull=AppointmentType,
+	[SignalTypeAttribute(IsValidForODM=true)]
+	ApptViewFull=ApptView,
+	[SignalTypeAttribute(IsValidForODM=true)]
+	ApptViewItemFull=ApptViewItem
 }
 
 

@@ -43,7 +43,7 @@ namespace Tests.Shared {
 			Assert.Equal(new[] { "First","Bleeding" },cache.GetAllForCategory(DefCat.MiscColors).Select(x => x.ItemName));
 			Assert.Equal("Bleeding",cache.MiscColorPerioBleeding.ItemName);
 			Assert.Throws<ApplicationException>(() => cache.MiscColorPerioPlaque);
-			Assert.Throws<NotImplementedException>(() => cache.GetAllForCategory(DefCat.ApptConfirmed));
+			Assert.Throws<NotImplementedException>(() => cache.GetAllForCategory(DefCat.BlockoutTypes));
 		}
 	}
 }
