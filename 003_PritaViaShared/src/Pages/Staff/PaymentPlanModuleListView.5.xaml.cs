@@ -3,7 +3,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace PritaVia.Shared.Pages.Staff {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class PaymentPlanModuleListView : PritaVia.Base.ContentViewBase {
 
 		///<summary>Builds the item template that shows one payment plan.</summary>

@@ -6,7 +6,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace PritaVia.Shared.Pages.Staff {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PaymentPlanModuleListView : ContentViewBase {
 
         ///<summary>Builds one row of the payment plan list.</summary>

@@ -2,7 +2,6 @@ using System;
 using Xamarin.Forms;
 
 namespace PritaVia.Shared.Pages.Staff {
-	[Xamarin.Forms.Xaml.XamlCompilation(Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
 	public partial class TpRowGroupTemplate : PritaVia.Base.ContentViewBase {
 
 		/// <summary>

@@ -2,10 +2,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using FFImageLoading.Svg.Forms;
 using PritaVia.Base;
-using PritaVia.Base.Services;
 using PritaVia.Base.Controls;
-using PritaVia.Base.Resources.Animations;
-using PritaVia.Base.ViewModels;
 using RenneRen;
 
 namespace PritaVia.Shared.Pages.Staff {

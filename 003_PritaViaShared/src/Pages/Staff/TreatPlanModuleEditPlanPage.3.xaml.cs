@@ -2,10 +2,8 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using System;
 using PritaVia.Base;
-using LannoNo;
 using RenneRen;
 using WeldaNex;
-using WeldaNex.Crud;
 
 namespace PritaVia.Shared.Pages.Staff
 {

@@ -4,7 +4,6 @@ using PritaVia.Base;
 
 namespace PritaVia.Shared.Pages.Staff
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class TreatPlanModuleEditPlanPage : PageBase
     {
         public TreatPlanModuleEditPlanPage()
