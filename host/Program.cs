@@ -21,7 +21,10 @@ namespace Host {
 			while((line=Console.ReadLine())!=null) {
 				string[] words=line.Trim().Split(' ',3,StringSplitOptions.RemoveEmptyEntries);
 				string command=words.Length>0 ? words[0] : "";
-				int.TryParse(words.Length>1 ? words[1] : "",out int n);
+				//N is a line's number, or (for tap, with no spaces for type) a text that the line holds.
+				if(!int.TryParse(words.Length>1 ? words[1] : "",out int n) && words.Length>1) {
+					n=screen.Find(command=="tap" ? line.Trim().Substring(4).Trim() : words[1]);
+				}
 				if(command=="quit") {
 					return 0;
 				}
@@ -38,7 +41,7 @@ namespace Host {
 				});
 				MainLoop.Pump();
 				if(!done) {
-					Console.WriteLine("(commands: type N TEXT, tap N, back, quit; N is a line that takes it)");
+					Console.WriteLine("(commands: type N TEXT, tap N, back, quit; N is a line that takes it, or a text that it holds)");
 				}
 				Console.Write(screen.Render());
 			}

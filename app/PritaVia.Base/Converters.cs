@@ -51,6 +51,13 @@ namespace PritaVia.Base {
 		}
 	}
 
+	///<summary>An amount of money in the currency of the culture ("{0:C}", as the other fee labels show one).</summary>
+	public class CurrencyFormatConverter : ODConverterAbs {
+		public override object Convert(object value,Type targetType,object parameter,CultureInfo culture) {
+			return value==null ? "" : string.Format(culture,"{0:C}",value);
+		}
+	}
+
 	///<summary>The time of a message sent today, else its date.</summary>
 	public class DateTimeToMessageDisplayConverter : ODConverterAbs {
 		public override object Convert(object value,Type targetType,object parameter,CultureInfo culture) {

@@ -61,7 +61,7 @@ namespace Platform {
 		private static bool IsMainThread(ref bool __result) { __result=MainLoop.IsMainThread; return false; }
 		private static bool BeginInvoke(Action __0) { MainLoop.Post(__0); return false; }
 		private static bool Platform(ref DevicePlatform __result) { __result=DevicePlatform.Android; return false; }
-		private static bool Idiom(ref DeviceIdiom __result) { __result=DeviceIdiom.Tablet; return false; }
+		private static bool Idiom(ref DeviceIdiom __result) { __result=PlatformServices.IsPhone ? DeviceIdiom.Phone : DeviceIdiom.Tablet; return false; }
 		private static bool DeviceType(ref DeviceType __result) { __result=Xamarin.Essentials.DeviceType.Virtual; return false; }
 		private static bool Name(ref string __result) { __result="Host"; return false; }
 		private static bool Version(ref string __result) { __result="13"; return false; }

@@ -17,12 +17,15 @@ namespace Platform {
 	public class PlatformServices : IPlatformServices {
 		private static readonly HttpClient _http=new HttpClient();
 
-		///<summary>Sets up Xamarin.Forms for a tablet on the calling thread, which becomes the main thread.</summary>
+		///<summary>The device is a tablet, or a phone where the setting DEVICE_IDIOM says Phone.</summary>
+		public static bool IsPhone => Environment.GetEnvironmentVariable("DEVICE_IDIOM")=="Phone";
+
+		///<summary>Sets up Xamarin.Forms for a tablet (or phone) on the calling thread, which becomes the main thread.</summary>
 		public static void Init() {
 			MainLoop.Attach();
 			Device.PlatformServices=new PlatformServices();
 			Device.Info=new ScreenInfo();
-			Device.SetIdiom(TargetIdiom.Tablet);
+			Device.SetIdiom(IsPhone ? TargetIdiom.Phone : TargetIdiom.Tablet);
 			DependencyService.Register<ISystemResourcesProvider,SystemResources>();
 			Essentials.Hook();
 			MainLoop.Idle=Presenter.Update;

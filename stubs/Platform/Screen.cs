@@ -69,10 +69,22 @@ namespace Platform {
 			if(flyoutPage!=null && Presenter.Popups().Count()==0) {
 				Add(flyoutPage.IsPresented ? "[menu] close" : "[menu]",() => flyoutPage.IsPresented=!flyoutPage.IsPresented);
 			}
+			//The tab bar of a page in tabs (on the device it stays on the screen under the page).
+			TabbedPage tabbedPage=(page.Parent as TabbedPage)??(page.Parent?.Parent as TabbedPage);
+			if(tabbedPage!=null && Presenter.Popups().Count()==0) {
+				foreach(Page tab in tabbedPage.Children.ToList()) {
+					Add($"[tab{(tab==tabbedPage.CurrentPage ? " x" : "")}] {tab.Title??(tab as NavigationPage)?.RootPage.Title}",() => tabbedPage.CurrentPage=tab);
+				}
+			}
 			foreach(ToolbarItem toolbarItem in page.ToolbarItems.Where(x => x.IsEnabled)) {
 				Add($"[toolbar] {toolbarItem.Text}",() => ((IMenuItemController)toolbarItem).Activate());
 			}
 			Walk(page,false);
+			//What the page puts in its navigation bar (listed last, so that the page's own lines keep their numbers).
+			View titleView=NavigationPage.GetTitleView(page);
+			if(titleView!=null) {
+				Walk(titleView,false);
+			}
 			return _text.ToString();
 		}
 
@@ -99,8 +111,13 @@ namespace Platform {
 				case Label label:
 					string text=label.FormattedText?.ToString()??label.Text;
 					if(!inRow && !string.IsNullOrWhiteSpace(text)) {
-						var tapGesture=label.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault();
-						Add(text,tapGesture==null ? (Action)null : () => tapGesture.SendTapped(label));
+						//A tap on a label reaches the nearest view around it that takes taps (a tappable row, as on the device).
+						View tapped=label;
+						while(tapped!=null && !tapped.GestureRecognizers.OfType<TapGestureRecognizer>().Any()) {
+							tapped=tapped.Parent as View;
+						}
+						var tapGesture=tapped?.GestureRecognizers.OfType<TapGestureRecognizer>().First();
+						Add(text,tapGesture==null ? (Action)null : () => tapGesture.SendTapped(tapped));
 					}
 					return;
 				case Entry entry:
@@ -137,7 +154,7 @@ namespace Platform {
 					Add($"[button{(button.IsEnabled ? "" : " disabled")}] {button.Text}",() => ((IButtonController)button).SendClicked());
 					return;
 				case ImageButton imageButton:
-					Add($"[image button] {imageButton.Source}",() => ((IButtonController)imageButton).SendClicked());
+					Add($"[image button] {Describe(imageButton.Source)}",() => ((IButtonController)imageButton).SendClicked());
 					return;
 				case ListView listView:
 					var templatedItems=((ITemplatedItemsView<Cell>)listView).TemplatedItems;
@@ -159,12 +176,18 @@ namespace Platform {
 					return;
 				case View view when !inRow && view.GestureRecognizers.OfType<TapGestureRecognizer>().Any() && !(view is Layout):
 					var viewTap=view.GestureRecognizers.OfType<TapGestureRecognizer>().First();
-					Add($"[{view.GetType().Name}]",() => viewTap.SendTapped(view));
+					Add($"[{view.GetType().Name}]{(view is Image image ? " "+Describe(image.Source) : "")}",() => viewTap.SendTapped(view));
 					break;
 			}
 			foreach(Element child in ((IElementController)element).LogicalChildren.ToList()) {
 				Walk(child,inRow);
 			}
+		}
+
+		///<summary>An image by the name of its file or resource (for example arrow_left_solid.svg).</summary>
+		private static string Describe(ImageSource source) {
+			string name=(source as FFImageLoading.Svg.Forms.SvgImageSource)?.Resource??(source as FileImageSource)?.File;
+			return name==null ? source?.ToString() : string.Join(".",name.Split('.').TakeLast(2));
 		}
 
 		private static string Display(Picker picker,object item) {
