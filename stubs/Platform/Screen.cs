@@ -192,7 +192,9 @@ namespace Platform {
 
 		private static string Display(Picker picker,object item) {
 			var label=new Label { BindingContext=item };
-			label.SetBinding(Label.TextProperty,picker.ItemDisplayBinding);
+			//A binding serves one target: each item's label gets its own of the same path.
+			BindingBase binding=picker.ItemDisplayBinding is Binding given ? new Binding(given.Path,given.Mode,given.Converter,given.ConverterParameter,given.StringFormat) : picker.ItemDisplayBinding;
+			label.SetBinding(Label.TextProperty,binding);
 			return label.Text;
 		}
 

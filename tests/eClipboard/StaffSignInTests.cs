@@ -6,7 +6,7 @@ using Tests.ODMobile;
 using Xunit;
 
 namespace Tests.eClipboard {
-	///<summary>The staff sign-in with a PIN (MWLoginVM; joins with the staff/check-in cluster, then drop ".pending").</summary>
+	///<summary>The staff sign-in with a PIN (MWLoginVM).</summary>
 	public class StaffSignInTests {
 		[Fact]
 		public void PinSignIn_AWrongPinIsRefusedAndCounted_AndAfterTheLimitEvenTheRightOne() {
