@@ -12,6 +12,13 @@ namespace PritaVia.Base {
 		}
 	}
 
+	///<summary>True when the list's selected item (the value) is the item of the row (the parameter, an ODListItemCell): the row shows as selected.</summary>
+	public class IsODListItemCellSelectedConverter : ODConverterAbs {
+		public override object Convert(object value,Type targetType,object parameter,CultureInfo culture) {
+			return value!=null && Equals(value,(parameter as Xamarin.Forms.BindableObject)?.BindingContext);
+		}
+	}
+
 	///<summary>True for a list that is null or has no item.</summary>
 	public class EnumberableIsNullOrEmptyConverter : ODConverterAbs {
 		public override object Convert(object value,Type targetType,object parameter,CultureInfo culture) {

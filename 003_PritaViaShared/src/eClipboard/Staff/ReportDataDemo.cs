@@ -117,16 +117,16 @@ namespace PritaVia.Shared.eClipboard.Staff {
 				// its options.
 				if(request.ReportParams.TryGetParam(kvp.Key, out selectableParam, false)) {
 					switch(kvp.Key) {
-						case ReportParamType.ClinicNums:
+						case ReportParamType.ListClinicNums:
 							TryFillSelectableOptions(selectableParam,"Clinic",doIncludAll:true);//assume all for given report request text.
 							break;
-						case ReportParamType.ProvList:
+						case ReportParamType.ListProvNums:
 							TryFillSelectableOptions(selectableParam,"Provider",doIncludAll:true);//assume all for given report request text.
 							break;
-						case ReportParamType.BillingTypeSelect:
+						case ReportParamType.ListBillingTypes:
 							TryFillSelectableOptions(selectableParam,"Billing Type",doIncludAll:true);//assume all for given report request text.
 							break;
-						case ReportParamType.AdjTypeList:
+						case ReportParamType.ListAdjTypes:
 							TryFillSelectableOptions(selectableParam,"Adj. Type",doIncludAll:true);
 							break;
 						case ReportParamType.CreatedDate:
