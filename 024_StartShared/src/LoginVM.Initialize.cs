@@ -12,9 +12,9 @@ namespace Start.Shared
   {
     ///<summary>Starts the signed-in app for the office's version: the office's web services (demo or real), this office's database of the
     ///app, then the app's first page: the check-in master page (eClipboard, eClipboardClinical) or the staff sign-in (ODMobile). Each
-    ///page starts its caches as it opens. Every version from 19.2 starts this flow: the older one (PritaVia.Shared.Checkin and .MobileWeb,
-    ///whose calls reach up to the 19.4 methods) has no registration of its services in the build, as its InjectionWeb is a copy of this one's.</summary>
-    private async Task<Page> InitializeApp(HqLoginResultX hqResult)
+    ///page starts its caches as it opens. Versions 19.2 to 19.4 start the older flow (PritaVia.Shared.Checkin and .MobileWeb, whose calls
+    ///reach up to the 19.4 methods; the newer flow's begin at 20.1); it has no clinical app.</summary>
+    private async Task<Page> InitializeApp(HqLoginResultX hqResult,bool isOlderFlow=false)
     {
       InjectionInitHelper(new InjectionWeb());
       switch(PersistentProperties.AppCur)
@@ -22,7 +22,7 @@ namespace Start.Shared
         case AlvoNorTarget.ODMobile:
           DatabaseAbs.Inst = new TelbeTixDatabase(hqResult.RegKey, hqResult.ClinicNum, hqResult.EConnectorVersion, hqResult.RequestKey);
           await DatabaseAbs.Inst.Initialize();
-          return new MWLoginPage();
+          return isOlderFlow ? new PritaVia.Shared.MobileWeb.MWLoginPage() : (Page)new MWLoginPage();
         case AlvoNorTarget.eClipboardClinical:
           DatabaseAbs.Inst = new eClipboardClinicalDatabase(hqResult.RegKey, hqResult.ClinicNum, hqResult.EConnectorVersion, hqResult.RequestKey);
           await DatabaseAbs.Inst.Initialize();
@@ -30,7 +30,7 @@ namespace Start.Shared
         default:
           DatabaseAbs.Inst = new eClipboardDatabase(hqResult.RegKey, hqResult.ClinicNum, hqResult.EConnectorVersion, hqResult.RequestKey);
           await DatabaseAbs.Inst.Initialize();
-          return new MasterPage();
+          return isOlderFlow ? new PritaVia.Shared.Checkin.MasterPage() : (Page)new MasterPage();
       }
     }
 
@@ -48,8 +48,8 @@ namespace Start.Shared
     private Task<Page> Initialize_20_3(HqLoginResultX hqResult) => InitializeApp(hqResult);
     private Task<Page> Initialize_20_2(HqLoginResultX hqResult) => InitializeApp(hqResult);
     private Task<Page> Initialize_20_1(HqLoginResultX hqResult) => InitializeApp(hqResult);
-    private Task<Page> Initialize_19_4(HqLoginResultX hqResult) => InitializeApp(hqResult);
-    private Task<Page> Initialize_19_3(HqLoginResultX hqResult) => InitializeApp(hqResult);
-    private Task<Page> Initialize_19_2(HqLoginResultX hqResult) => InitializeApp(hqResult);
+    private Task<Page> Initialize_19_4(HqLoginResultX hqResult) => InitializeApp(hqResult,true);
+    private Task<Page> Initialize_19_3(HqLoginResultX hqResult) => InitializeApp(hqResult,true);
+    private Task<Page> Initialize_19_2(HqLoginResultX hqResult) => InitializeApp(hqResult,true);
   }
 }

@@ -26,9 +26,10 @@ namespace Platform {
 			//How the shared code shows pages here: Xamarin.Forms' MainPage and the popups of Rg.Plugins.Popup.
 			container.Register<IPageNavigation,PageNavigation>();
 			container.Register<IPermissions>(device);
+			container.Register<ICodeScanner>(device);
 		}
 
-		private class Device : IDeviceInfo,IToast,IPushNotifications,IDeviceActions,IStringMeasure,IDocumentViewer,IBioAuthentication,IPermissions {
+		private class Device : IDeviceInfo,IToast,IPushNotifications,IDeviceActions,IStringMeasure,IDocumentViewer,IBioAuthentication,IPermissions,ICodeScanner {
 			///<summary>The machine stands for one device: its id is the machine's name.</summary>
 			public string GetUniqueIdentifier() => Environment.MachineName;
 			///<summary>The app's version is the main assembly's.</summary>
@@ -54,6 +55,11 @@ namespace Platform {
 			///<summary>The person using the host allowed what the app asks (camera, microphone).</summary>
 			public Task<PermissionStatus> CheckStatusAsync<T>() where T : Permissions.BasePermission,new() => Task.FromResult(PermissionStatus.Granted);
 			public Task<PermissionStatus> RequestAsync<T>() where T : Permissions.BasePermission,new() => Task.FromResult(PermissionStatus.Granted);
+			///<summary>No camera: the person types the code that the camera would read (the unlock code); none cancels the scan.</summary>
+			public async Task<ZXing.Result> GetMobileCodeScanResult(Action<string> onUnlockEntered) {
+				string code=await Xamarin.Forms.Application.Current.MainPage.DisplayPromptAsync("Scan code","The code that the camera reads:");
+				return string.IsNullOrEmpty(code) ? null : new ZXing.Result(code,null,null,ZXing.BarcodeFormat.QR_CODE);
+			}
 		}
 	}
 }

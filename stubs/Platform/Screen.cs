@@ -22,6 +22,8 @@ namespace Platform {
 		private readonly StringBuilder _text=new StringBuilder();
 		///<summary>An alert, action sheet or prompt that a page is waiting on (Xamarin.Forms sends them through MessagingCenter).</summary>
 		private object _dialog;
+		///<summary>What is typed into the prompt that waits.</summary>
+		private string _answer;
 
 		public Screen() {
 			MessagingCenter.Subscribe<Page,AlertArguments>(this,Page.AlertSignalName,(page,args) => _dialog=args);
@@ -53,9 +55,10 @@ namespace Platform {
 					return _text.ToString();
 				case PromptArguments prompt:
 					Line($"PROMPT {prompt.Title}: {prompt.Message}");
-					string answer=prompt.InitialValue;
-					Add($"[entry] {prompt.Placeholder}",null,text => answer=text);
-					Add($"[{prompt.Accept}]",() => Answer(() => prompt.SetResult(answer)));
+					//What is typed stays until the prompt is answered (the screen is shown again after each command).
+					_answer=_answer??prompt.InitialValue;
+					Add($"[entry] {prompt.Placeholder}: {_answer}",null,text => _answer=text);
+					Add($"[{prompt.Accept}]",() => Answer(() => prompt.SetResult(_answer)));
 					Add($"[{prompt.Cancel}]",() => Answer(() => prompt.SetResult(null)));
 					return _text.ToString();
 			}
@@ -91,6 +94,7 @@ namespace Platform {
 		private void Answer(Action answer) {
 			_dialog=null;
 			answer();
+			_answer=null;
 		}
 
 		private void Line(string text) {
@@ -208,7 +212,7 @@ namespace Platform {
 				switch(element) {
 					case Label label: texts.Add(label.FormattedText?.ToString()??label.Text); break;
 					case TextCell textCell: texts.Add(textCell.Text); texts.Add(textCell.Detail); break;
-					case ViewCell viewCell: collect(viewCell.View); break;
+					case ViewCell viewCell: collect(viewCell.View); return;
 				}
 				foreach(Element child in ((IElementController)element).LogicalChildren) {
 					collect(child);

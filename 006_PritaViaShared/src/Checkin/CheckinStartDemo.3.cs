@@ -69,7 +69,7 @@ namespace PritaVia.Shared.Checkin
                 RawBase64Tag = Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(string.Join("###", unlockCodes))),
                 RawBase64Data = _base64TP,
                 PatNum = patNum,
-                ActionType = eActionType.TreatmentPlanReadyForSign,
+                ActionType = eActionType.Treatplans,
             };
         }
 

@@ -11,7 +11,11 @@ namespace PritaVia.Shared.MobileWeb {
 		
 		public MWLoginPage (bool isReauthentication = false) {
 			InitializeComponent ();
-			BindingContext = new MWLoginVM (isReauthentication);
+			BindingContext = new MWLoginVM (isReauthentication) { NewMasterPage = async () => {
+				await CacheManager.Inst.Init();
+				await SmsManager.Inst.Init();
+				return new MWMasterPage();
+			} };
 		}
 		
 		protected override bool OnBackButtonPressed() {

@@ -37,11 +37,12 @@ namespace PritaVia.Shared.Controls {
 
         protected override DataTemplate OnSelectTemplate(object item, BindableObject container)
         {
-            if (!(item is SheetFieldBindable)){
+            //The older check-in's sheet fields (PritaVia.Shared.Checkin.SheetVM) are chosen the same way.
+            if (!(item is SheetFieldBindable) && !(item is Checkin.SheetVM.SheetFieldBindable)){
                 throw new Exception("Invalid Sheet Field VM");
             }
             // Only the type checks use the unwrapped field; the view still binds to the wrapper.
-            item = ((SheetFieldBindable)(item)).SheetField;
+            item = (item as SheetFieldBindable)?.SheetField ?? ((Checkin.SheetVM.SheetFieldBindable)item).SheetField;
             if (item is SheetFieldMedInputGroup) {
                 return MedInputGroupTemplate;
             }

@@ -114,9 +114,9 @@ namespace PritaVia.Shared.eClipboard.Staff
             }
         }
 
-        public bool HasMoreOps => HasOps && SelectedOpIndexes.Max() < ListOperatories.Count - 1;
+        public bool HasMoreOps => HasOps && SelectedOpIndexes?.Max() < ListOperatories.Count - 1;
 
-        public bool HasLessOps => HasOps && SelectedOpIndexes.Min() > 0;
+        public bool HasLessOps => HasOps && SelectedOpIndexes?.Min() > 0;
 
         public IAsyncCommand<OperatoryVM> SelectedOpChangedCommand => SetCommand<OperatoryVM>((opCur) => {
             // Choosing the op that already heads the view does nothing.

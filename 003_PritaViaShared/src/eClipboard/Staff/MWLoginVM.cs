@@ -91,6 +91,8 @@ namespace PritaVia.Shared.eClipboard.Staff
 		private ValidatableString _userName = new ValidatableString();
 		private ValidatableString _password = new ValidatableString();
 		private ValidatableString _pin = new ValidatableString();
+		///<summary>The page shown once signed in: this flow's MWMasterPage, or the older mobile web's (with its caches) for its sign-in page.</summary>
+		public Func<Task<Page>> NewMasterPage = () => Task.FromResult<Page>(new MWMasterPage());
 		/// <summary>
 		/// Once PinFailedAttempts reaches this count, PIN login is refused until the user signs in
 		/// with a password; a correct PIN resets the count to zero.
@@ -273,7 +275,7 @@ namespace PritaVia.Shared.eClipboard.Staff
 				// attached twice.
 				UIActions.OnEnteringForeground += UnpauseManagers;
 				UIActions.OnEnteringBackground += PauseManagers;
-				NavigationManager.Inst.MainPage = new MWMasterPage();
+				NavigationManager.Inst.MainPage = await NewMasterPage();
 				await PushProcessor.Inst.Init();
 				await ODMSignalProcessor.Inst.Init();
 				await ConnectionManager.Inst.Init();
