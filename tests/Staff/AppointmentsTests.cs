@@ -1,0 +1,128 @@
+using System;
+using System.Linq;
+using PritaVia.Base;
+using PritaVia.Shared.Controls;
+using PritaVia.Shared.eClipboard.Staff;
+using PritaVia.Shared.Pages.Staff;
+using Rg.Plugins.Popup.Services;
+using Xamarin.Forms;
+using Tests.ODMobile;
+using Xunit;
+
+namespace Tests.Staff {
+	public class AppointmentsTests {
+		///<summary>The Appointments tab as the staff sign-in shows it, on a tablet or a phone.</summary>
+		private static AppointmentsVM OpenAppointments(TargetIdiom idiom) {
+			StaffApp.Start();
+			Device.SetIdiom(idiom);
+			AppointmentsPage page=new AppointmentsPage();
+			Platform.MainLoop.Run(NavigationManager.Inst.PushAsync(page));
+			return (AppointmentsVM)page.BindingContext;
+		}
+
+		private static int CountAppts(AppointmentsVM vm) {
+			return vm.ListOperatories.Sum(x => TimeSlotBindable.GetAllAppointmentTimeSlotsFromList(x.ListTimeSlots).Count);
+		}
+
+		[Fact]
+		public void Appointments_ShowTheDayByOperatoryAndHour_AndTheDatePickerPicksAnotherDay() {
+			AppointmentsVM vm=OpenAppointments(TargetIdiom.Tablet);
+			Assert.Equal(new[] { "Op 1","Op 4","Op 7","Op 10" },vm.ListOperatories.Select(x => x.OpName));
+			//The demo's appointments (one an hour, each in an operatory of the clinic) that are in these operatories, each in its own.
+			Assert.NotEqual(0,CountAppts(vm));
+			Assert.All(vm.ListOperatories,x => Assert.All(TimeSlotBindable.GetAllAppointmentTimeSlotsFromList(x.ListTimeSlots),
+				y => Assert.Equal(x.Operatory.OperatoryNum,y.ApptCur.OperatoryNum)));
+			Assert.Equal(new[] { "12am","1am","11am","12pm","11pm" },new[] { 0,1,11,12,23 }.Select(x => vm.ListHours[x].HourText));
+			var screen=new Platform.Screen();
+			screen.Render();
+			Assert.True(screen.Tap(screen.Find("calendar_day_solid")));
+			Platform.MainLoop.Pump();
+			Assert.True(vm.IsDatePickerShowing);
+			screen.Render();
+			DateTime date=DateTime.Today.AddDays(7);
+			Assert.True(screen.Type(screen.Find("[date]"),date.ToString("d")));
+			Platform.MainLoop.Pump();
+			Assert.Equal(date,vm.DateCur);
+			Assert.False(vm.IsDatePickerShowing);
+			Assert.Contains(date.ToString("MM/dd/yyyy"),screen.Render());
+		}
+
+		[Fact]
+		public void MobileOperatoryView_StepsThroughTheOperatories_AndThePreviewListsOnesDay() {
+			AppointmentsVM vm=OpenAppointments(TargetIdiom.Phone);
+			var screen=new Platform.Screen();
+			Assert.Contains("Op 1",screen.Render());
+			screen.Tap(screen.Find("arrow_right_solid"));
+			Platform.MainLoop.Pump();
+			Assert.Equal("Op 4",vm.SelectedOperatory.OpName);
+			screen.Render();
+			screen.Tap(screen.Find("clipboard_list_solid"));
+			Platform.MainLoop.Pump();
+			OperatoryPreviewVM vmPreview=(OperatoryPreviewVM)PopupNavigation.Instance.PopupStack.Last().BindingContext;
+			Assert.Equal("Op 4",vmPreview.OperatoryVM.OpName);
+			Assert.Equal(TimeSlotBindable.GetAllAppointmentTimeSlotsFromList(vm.SelectedOperatory.ListTimeSlots).Count,
+				screen.Render().Split('\n').Count(x => x.Contains("[row]")));
+			//A day of the preview's calendar shows that day.
+			DateTime date=new DateTime(vm.DateCur.Year,vm.DateCur.Month,vm.DateCur.Day==1 ? 2 : 1);
+			Assert.True(screen.Tap(screen.Find($"[button] {date.Day}")));
+			Platform.MainLoop.Pump();
+			Assert.Equal(date,vm.DateCur);
+			screen.Render();
+			screen.Tap(screen.Find("xmark_solid"));
+			Platform.MainLoop.Pump();
+			Assert.Empty(PopupNavigation.Instance.PopupStack);
+		}
+
+		[Fact]
+		public void Pinboard_HoldsTheAppointmentsDroppedOnIt_UntilCleared() {
+			AppointmentsVM vm=OpenAppointments(TargetIdiom.Tablet);
+			Assert.False(vm.IsPinBoardButtonVisible);
+			//Dragging onto the pin button is the device's (the host's screen has no drag): its drop command with the appointment dragged.
+			AppointmentTimeSlot slot=vm.ListOperatories.SelectMany(x => TimeSlotBindable.GetAllAppointmentTimeSlotsFromList(x.ListTimeSlots)).First();
+			Platform.MainLoop.Run(vm.AppointmentPinDropCommand.ExecuteAsync(slot));
+			Platform.MainLoop.Run(vm.AppointmentPinDropCommand.ExecuteAsync(slot));
+			Assert.Single(vm.PinboardAppointments);
+			var screen=new Platform.Screen();
+			screen.Render();
+			Assert.True(screen.Tap(screen.Find("thumbtack_solid")));
+			Platform.MainLoop.Pump();
+			Assert.True(vm.IsPinboardVisible);
+			screen.Render();
+			Assert.True(screen.Tap(screen.Find("[button] Clear")));
+			Platform.MainLoop.Pump();
+			Assert.Empty(vm.PinboardAppointments);
+			Assert.False(vm.IsPinboardVisible);
+		}
+	
+		[Fact]
+		public void AppointmentView_OpensFromTheDay_RefusesAWrongLength_AndSavesANewOne() {
+			AppointmentsVM vm=OpenAppointments(TargetIdiom.Tablet);
+			AppointmentTimeSlot slot=vm.ListOperatories.SelectMany(x => TimeSlotBindable.GetAllAppointmentTimeSlotsFromList(x.ListTimeSlots)).First();
+			var screen=new Platform.Screen();
+			screen.Render();
+			Assert.True(screen.Tap(screen.Find(slot.ApptCur.ListApptViewDisplayItems[0])));
+			Platform.MainLoop.Pump();
+			AppointmentViewPage page=Assert.IsType<AppointmentViewPage>(NavigationManager.Inst.GetTopPage());
+			AppointmentViewVM vmView=(AppointmentViewVM)page.BindingContext;
+			Assert.Equal(slot.ApptCur.AptNum,vmView.Appointment.AptNum);
+			Assert.Contains("Smith, John",screen.Render());
+			screen.Tap(screen.Find("[button] Edit"));
+			Platform.MainLoop.Pump();
+			Assert.True(vmView.IsEditing);
+			screen.Render();
+			screen.Type(screen.Find("[entry]"),"400");//Longer than the longest appointment.
+			screen.Tap(screen.Find("[button] Save"));
+			Platform.MainLoop.Pump();
+			Assert.Contains("Invalid appointment length.",screen.Render());
+			screen.Back();
+			Platform.MainLoop.Pump();
+			Assert.True(vmView.IsEditing);
+			screen.Render();
+			screen.Type(screen.Find("[entry]"),"90");
+			screen.Tap(screen.Find("[button] Save"));
+			Platform.MainLoop.Pump();
+			Assert.False(vmView.IsEditing);
+			Assert.Equal(90,ODMobileApp.Run(Injection.Resolve<IAppointments>().GetAppt(slot.ApptCur.AptNum,0)).Item1.Pattern.Length*5);
+		}
+	}
+}

@@ -1,0 +1,15 @@
+using PritaVia.Base;
+using PritaVia.Shared;
+using PritaVia.Shared.eClipboard.Common;
+using PritaVia.Shared.eClipboard.Staff;
+using Tests.ODMobile;
+
+namespace Tests.Staff {
+	///<summary>The staff app as the demo sign-in leaves it: the demo services that InjectionWeb registers and the caches that the sign-in loads.</summary>
+	public static class StaffApp {
+		public static void Start() {
+			ODMobileApp.Start(container => new InjectionWeb().Register(true,container));
+			Platform.MainLoop.Run(CacheManagerAbs<ODMCacheManager>.Inst.Init());
+		}
+	}
+}
