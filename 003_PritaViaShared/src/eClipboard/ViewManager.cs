@@ -352,7 +352,7 @@ namespace PritaVia.Shared.eClipboard
         {
             PatientPaymentEntryVM vm = new PatientPaymentEntryVM(patNum, listCreditCards);
             var page = new PatientPaymentEntryPage(vm);
-            await NavigationManager.Inst.PushPopupAsync(page);
+            await NavigationManager.Inst.PushPopupAsync(page, true);
 
             // The result is read right after the popup await. Cancel maps to null, and any other
             // result returns PaymentResult.
