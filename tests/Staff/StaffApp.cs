@@ -9,6 +9,8 @@ namespace Tests.Staff {
 	public static class StaffApp {
 		public static void Start() {
 			ODMobileApp.Start(container => new InjectionWeb().Register(true,container));
+			//A fresh device's clinic (the preference outlives a test that picks another).
+			PreferenceXamCache.Inst.ClinicNum=0;
 			Platform.MainLoop.Run(CacheManagerAbs<ODMCacheManager>.Inst.Init());
 		}
 	}
