@@ -10,7 +10,7 @@ namespace Tests.Staff {
 		public static void Start() {
 			ODMobileApp.Start(container => new InjectionWeb().Register(true,container));
 			//A fresh device's clinic (the preference outlives a test that picks another).
-			PreferenceXamCache.Inst.ClinicNum=0;
+			PritaVia.Shared.eClipboard.Common.PreferenceXamCache.Inst.ClinicNum=0;
 			Platform.MainLoop.Run(CacheManagerAbs<ODMCacheManager>.Inst.Init());
 		}
 	}
