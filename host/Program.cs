@@ -13,8 +13,15 @@ namespace Host {
 			if(hqServer!=null) {
 				Console.WriteLine($"(HQ login server stand-in at {hqURL}: user {hqServer.UserName}, password {hqServer.Password}, email {hqServer.Email}, code {hqServer.RecoveryCode})");
 			}
+			//The office's web service stand-in where the setting points (the sign-in gives the device its address).
+			string officeURL=Environment.GetEnvironmentVariable("WEBSERVICEMAIN_URL") ?? "http://localhost:5081/WebServiceMain";
+			using OfficeServer office=hqServer!=null && new Uri(officeURL).IsLoopback ? new OfficeServer(officeURL) : null;
+			if(office!=null) {
+				hqServer.OfficeURL=office.URL;
+				Console.WriteLine($"(office's web service stand-in at {officeURL}: a check-in link sent, eclipboard://checkin/{office.SendCheckinLink("Pat","Lee")}, code {office.ByodCode})");
+			}
 			var screen=new Screen();
-			Head.Start(target);
+			var app=Head.Start(target);
 			MainLoop.Pump();
 			Console.Write(screen.Render());
 			string line;
@@ -36,12 +43,14 @@ namespace Host {
 						case "type": done=screen.Type(n,words.Length>2 ? words[2] : ""); break;
 						case "tap": done=screen.Tap(n); break;
 						case "back": screen.Back(); break;
+						//An app link that the device hands the app (eclipboard://checkin/TOKEN or https://HOST/checkin/TOKEN).
+						case "link": app.SendOnAppLinkRequestReceived(new Uri(words[1])); break;
 						default: done=false; break;
 					}
 				});
 				MainLoop.Pump();
 				if(!done) {
-					Console.WriteLine("(commands: type N TEXT, tap N, back, quit; N is a line that takes it, or a text that it holds)");
+					Console.WriteLine("(commands: type N TEXT, tap N, back, link URL, quit; N is a line that takes it, or a text that it holds)");
 				}
 				Console.Write(screen.Render());
 			}

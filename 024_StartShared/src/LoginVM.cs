@@ -529,6 +529,7 @@ namespace Start.Shared
       PersistentProperties.PushHubUrl = loginVM.HqResult.PushHubUrl;
       PersistentProperties.PushHubConnectionString = loginVM.HqResult.ConnectionString;
       PersistentProperties.LoginToken = loginVM.HqResult.Token;
+      PersistentProperties.ByodToken = loginVM.HqResult.ByodToken;
       PersistentProperties.RequestKey = loginVM.HqResult.RequestKey;
       PersistentProperties.HasEClipboardClinicalAccess = loginVM.HqResult.EClipboardClinicalEnabled;
       PersistentProperties.ListAvailableClinicNums = loginVM.HqResult.ListClinicsSignedUp;

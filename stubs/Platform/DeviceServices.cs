@@ -23,6 +23,7 @@ namespace Platform {
 			container.Register<IDocumentViewer>(device);
 			container.Register<IBioAuthentication>(device);
 			container.Register<IWebServiceMainHqSoap,HqSoapClient>();
+			container.Register<IWebServiceMain,OfficeClient>();
 			//How the shared code shows pages here: Xamarin.Forms' MainPage and the popups of Rg.Plugins.Popup.
 			container.Register<IPageNavigation,PageNavigation>();
 			container.Register<IPermissions>(device);

@@ -29,47 +29,27 @@ namespace Platform {
 
 	///<summary>The HQ login server on this machine, at the URL it is given (a localhost one). The office signed up has one user, whose user name,
 	///password, email and recovery code are below; a BYOD token from a link signs in without them.</summary>
-	public class HqServer : IDisposable {
+	public class HqServer : LocalServer {
 		public string UserName="office";
 		public string Password="office1";
 		public string Email="office@example.com";
 		public string RecoveryCode="123456";
 		///<summary>The office's version.</summary>
 		public Version EConnectorVersion=new Version(22,4,0);
+		///<summary>The office's web service, which the sign-in gives the device.</summary>
+		public string OfficeURL="";
 		///<summary>The bug reports received.</summary>
 		public readonly List<BugSubmissionRequestX> ListBugs=new List<BugSubmissionRequestX>();
-		private readonly HttpListener _listener=new HttpListener();
-
-		public HqServer(string url) {
-			_listener.Prefixes.Add(url.TrimEnd('/')+"/");
-			_listener.Start();
-			Task.Run(Listen);
+		public HqServer(string url) : base(url) {
 		}
 
-		private async Task Listen() {
-			while(_listener.IsListening) {
-				HttpListenerContext context;
-				try {
-					context=await _listener.GetContextAsync();
-				}
-				catch(Exception) {
-					return;
-				}
-				string requestJSON=new StreamReader(context.Request.InputStream).ReadToEnd();
-				byte[] bytes=Encoding.UTF8.GetBytes(Answer(context.Request.Url.Segments[^1],requestJSON));
-				context.Response.ContentType="application/json";
-				context.Response.OutputStream.Write(bytes,0,bytes.Length);
-				context.Response.Close();
-			}
-		}
-
-		private string Answer(string method,string requestJSON) {
+		protected override string Answer(string method,string requestJSON) {
 			switch(method) {
 				case nameof(IWebServiceMainHqSoap.PritaViaValidateLogin):
 					var login=XamConvert.DeserializeObject<HqLoginRequestX>(requestJSON);
 					bool isValid=!string.IsNullOrEmpty(login.ByodToken) || !string.IsNullOrEmpty(login.Token) || (login.Username==UserName && login.Password==Password);
 					return XamConvert.SerializeObject(new HqLoginResultX { IsValid=isValid,ErrorText=isValid ? "" : "Invalid user name or password.",
-						EConnectorVersion=EConnectorVersion,RegKey="HOSTREGKEY",RegKeyNum=1,EndpointURL="",AppTarget=login.AppTarget,ByodToken=login.ByodToken,
+						EConnectorVersion=EConnectorVersion,RegKey="HOSTREGKEY",RegKeyNum=1,EndpointURL=OfficeURL,AppTarget=login.AppTarget,ByodToken=login.ByodToken,
 						TokenExpirationDate=DateTime.Today.AddDays(1),ListClinicsSignedUp=new List<long>() });
 				case nameof(IWebServiceMainHqSoap.PritaViaTwoFactorAuth):
 					var request=XamConvert.DeserializeObject<Hq2FactorRequestX>(requestJSON);
@@ -95,6 +75,36 @@ namespace Platform {
 				default:
 					ListBugs.Add(XamConvert.DeserializeObject<BugSubmissionRequestX>(requestJSON));
 					return XamConvert.SerializeObject(new BugSubmissionResultX { IsValid=true,IsSuccessful=true });
+			}
+		}
+	}
+
+	///<summary>A server on this machine at the URL it is given: answers the text of each request posted to it with the text that Answer gives
+	///for it and the last segment of its URL.</summary>
+	public abstract class LocalServer : IDisposable {
+		private readonly HttpListener _listener=new HttpListener();
+
+		protected LocalServer(string url) {
+			_listener.Prefixes.Add(url.TrimEnd('/')+"/");
+			_listener.Start();
+			Task.Run(Listen);
+		}
+
+		protected abstract string Answer(string method,string requestText);
+
+		private async Task Listen() {
+			while(_listener.IsListening) {
+				HttpListenerContext context;
+				try {
+					context=await _listener.GetContextAsync();
+				}
+				catch(Exception) {
+					return;
+				}
+				string requestText=new StreamReader(context.Request.InputStream).ReadToEnd();
+				byte[] bytes=Encoding.UTF8.GetBytes(Answer(context.Request.Url.Segments[^1],requestText));
+				context.Response.OutputStream.Write(bytes,0,bytes.Length);
+				context.Response.Close();
 			}
 		}
 

@@ -573,7 +573,7 @@ namespace PritaVia.Shared.eClipboard
             LoginPopupVM lpvm = new LoginPopupVM(loginType, headerText, confirmText, func, pinLength);
             LoginPopupView lpv = new LoginPopupView(lpvm);
 
-            await NavigationManager.Inst.PushModalAsync(lpv);
+            await NavigationManager.Inst.PushModalAsync(lpv, true);
             // Cancelling returns false right away, and the PIN creation step below is skipped.
             if (lpvm.messageBoxResult == MessageBoxResult.Cancel)
             {
@@ -602,7 +602,7 @@ namespace PritaVia.Shared.eClipboard
                 LoginPopupVM lpvm2 = new LoginPopupVM(loginType, headerText, confirmText, func, pinLength);
                 lpv = new LoginPopupView(lpvm2);
 
-                await NavigationManager.Inst.PushModalAsync(lpv);
+                await NavigationManager.Inst.PushModalAsync(lpv, true);
 
                 // Failing or cancelling PIN creation logs the user out and makes the whole call
                 // return false, so a login never completes without a PIN when one is required.

@@ -77,7 +77,7 @@ namespace PritaVia.Shared.eClipboard
 
 			var lpvm = new LoginPopupVM(loginType, headerText, confirmText, loginFunction, pinLength);
 			var lpv = new LoginPopupView(lpvm);
-			await NavigationManager.Inst.PushModalAsync(lpv);
+			await NavigationManager.Inst.PushModalAsync(lpv, true);
 			// The popup call is awaited, so its result can be read straight after it. A cancel
 			// ends here, before any PIN creation step.
 			if (lpvm.messageBoxResult == MessageBoxResult.Cancel)
@@ -105,7 +105,7 @@ namespace PritaVia.Shared.eClipboard
 				};
 				var lpvm2 = new LoginPopupVM(loginType, headerText, confirmText, loginFunction, pinLength);
 				lpv = new LoginPopupView(lpvm2);
-				await NavigationManager.Inst.PushModalAsync(lpv);
+				await NavigationManager.Inst.PushModalAsync(lpv, true);
 				
 				// If Pin Creation fails (if the pin is invalid) We log the user out and render them as not "validated"
 				if (!lpvm2.isValidated)

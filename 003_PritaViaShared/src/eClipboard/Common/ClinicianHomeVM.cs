@@ -153,7 +153,7 @@ namespace PritaVia.Shared.eClipboard.Common
 			if(UserOdCur.ProvNum > 0)
 			{
 				await FillAppointmentList();
-				ProviderDashboardData = await Injection.Resolve<UserOD>().GetInstProviderDashboardData(false);
+				ProviderDashboardData = await Injection.Resolve<IUserOD>().GetInstProviderDashboardData(false);
 				ShowAppointments = true;
 				ShowProviderDashboard = true;
 			}

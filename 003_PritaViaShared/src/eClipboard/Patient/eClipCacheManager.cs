@@ -19,15 +19,14 @@ namespace PritaVia.Shared.eClipboard.Patient
 		public ImageCache<long, string> PayPlanImageCache { get; set; } = new ImageCache<long, string> ();
 
 		/// <summary>
-		/// The cache is fetched before registration, and registration happens before Init. If the
-		/// fetch fails, nothing is registered.
+		/// The caches are registered before the fetch, which asks for the signal types of the registered caches, and are filled after it.
 		/// </summary>
 		protected override async Task OnInit () {
 			ProcessXamarin.SetRepairXamModelFKHandler (this);
-			var cache = await Injection.Resolve<ICheckinStart> ().GetEclipCache ();
-
 			// The same list from GetCacheClasses is used by Unregister, so both stay in step.
 			Injection.RegisterCaches (GetCacheClasses ().ToArray ());
+			var cache = await Injection.Resolve<ICheckinStart> ().GetEclipCache ();
+
 			_defCache.Init (cache);
 			_provCache.Init (cache);
 		}

@@ -16,7 +16,7 @@ namespace PritaVia.Shared.eClipboard.Patient
 		public override async Task<MobileCacheResultX> GetRequestResult () {
 			// No clinic or user filter, and the viewing dates are MinValue. Only the last signal
 			// times decide what is returned.
-			return await C.ResolveCache<ISignalProcessing> ().GetSignals (new SignalRequestX {
+			return await C.Resolve<ISignalProcessing> ().GetSignals (new SignalRequestX {
 				ListSignalTypes = CacheManagerAbs<eClipCacheManager>.Inst.GetLastSignalTimes (),
 				ListClinicNums = null,
 				UserNum = 0,

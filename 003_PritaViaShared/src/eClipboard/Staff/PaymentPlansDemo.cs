@@ -22,8 +22,8 @@ namespace PritaVia.Shared.eClipboard.Staff {
 			throw new NotImplementedException();
 		}
 
+		///<summary>The demo keeps no plan module data, so there is nothing to clear (the clinician home page clears it each time it loads).</summary>
 		public void ClearPaymentPlanModuleDataX() {
-			throw new NotImplementedException();
 		}
 
 		public Task<DynamicPaymentPlanModuleDataX> CloseoutPaymentPlanModuleDataX() {

@@ -1,0 +1,155 @@
+// Stand-in for the office's web service (IWebServiceMain: the office's server that every request after the sign-in goes to, at the address
+// that the HQ login server gives at sign-in) and for the device's client of it. The client posts the request's JSON to that URL; the server
+// reads the method and its parameters and answers with the result's JSON as the text of an XML node (an office's refusal as xamError, a
+// method it does not serve as msg), as ProcessXamarin reads it. It serves what the first pages and a BYOD sign-in ask, for one office as it
+// stands when new: the devices that asked, its e-service log, no rows in the devices' caches; patients only where the office adds them.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net.Http;
+using System.Security;
+using System.Text;
+using System.Threading.Tasks;
+using System.Xml;
+using Newtonsoft.Json;
+using PritaVia.Base;
+using RenneRen;
+
+namespace Platform {
+	///<summary>The device's client of the office's web service.</summary>
+	public class OfficeClient : IWebServiceMain {
+		private static readonly HttpClient _http=new HttpClient { Timeout=TimeSpan.FromSeconds(10) };
+
+		public async Task<XmlNode> ProcessXamarinRequest(string dtoString,string serviceURL) {
+			HttpResponseMessage response=await _http.PostAsync(serviceURL,new StringContent(dtoString,Encoding.UTF8,"application/json"));
+			response.EnsureSuccessStatusCode();
+			XmlDocument doc=new XmlDocument();
+			doc.LoadXml(await response.Content.ReadAsStringAsync());
+			return doc.DocumentElement;
+		}
+	}
+
+	///<summary>The office's web service on this machine, at the URL it is given (a localhost one).</summary>
+	public class OfficeServer : LocalServer {
+		public readonly string URL;
+		///<summary>The office lets a device that asks for the first time in (as when the staff allow it in the office's list of mobile devices).</summary>
+		public bool AllowNewDevices=true;
+		///<summary>The code that the office texts to a patient who opens a check-in link.</summary>
+		public string ByodCode="654321";
+		public readonly List<Device> ListDevices=new List<Device>();
+		public readonly List<PatientX> ListPatients=new List<PatientX>();
+		///<summary>The BYOD token of each check-in link that the office sent, with the patient it was sent to.</summary>
+		public readonly Dictionary<string,long> DictByodTokens=new Dictionary<string,long>();
+		///<summary>The office's rows that the devices cache (definitions, providers ...), by signal kind: none in a new office.</summary>
+		public readonly List<Row> ListRows=new List<Row>();
+		///<summary>The e-service log: each action, the patient and the session's guid.</summary>
+		public readonly List<(EServiceLogEnumX.eServiceAction action,long patNum,string logGuid)> ListEServiceLogs=new List<(EServiceLogEnumX.eServiceAction,long,string)>();
+		///<summary>The texts that the office sent: the patient and the text.</summary>
+		public readonly List<(long patNum,string text)> ListTexts=new List<(long,string)>();
+
+		public class Device {
+			public long MobileAppDeviceNum;
+			public string DeviceName;
+			public string UniqueID;
+			public long ClinicNum;
+			public bool IsAllowed;
+			public bool IsBYOD;
+			public MADPageX Page;
+		}
+
+		public class Row {
+			public SignalType SignalType;
+			public long PrimaryKey;
+			public XamModel XamModel;
+			public DateTime DateTChanged;
+		}
+
+		public OfficeServer(string url) : base(url) {
+			URL=url;
+		}
+
+		///<summary>The office adds a patient and sends them a check-in link; returns the link's token.</summary>
+		public string SendCheckinLink(string fName,string lName) {
+			lock(this) {
+				PatientX patient=new PatientX { PatNum=ListPatients.Count+1,FName=fName,LName=lName };
+				ListPatients.Add(patient);
+				string token=Guid.NewGuid().ToString("N");
+				DictByodTokens[token]=patient.PatNum;
+				return token;
+			}
+		}
+
+		protected override string Answer(string method,string requestJSON) {
+			XamarinRequest request=XamConvert.DeserializeObject<XamarinRequest>(requestJSON);
+			string dtoInfoJson=Compression.HasIndicator(request.XamarinDtoInfoJson) ? Compression.Decompress(request.XamarinDtoInfoJson) : request.XamarinDtoInfoJson;
+			XamarinDtoInfo info=XamConvert.DeserializeObject<XamarinDtoInfo>(dtoInfoJson);
+			List<string> listParams=info.ListSerializedParameters;
+			T Param<T>(int index) => XamConvert.DeserializeObject<T>(listParams[index]);
+			object result=null;
+			lock(this) {
+				switch(info.MethodName) {
+					case "SetPageFromDevice_21_4_1":
+						Device device=FindDevice(Param<string>(0));
+						if(device!=null) {
+							device.Page=Param<MADPageX>(1);
+						}
+						break;
+					case "IsDeviceAllowed_21_2_1"://deviceName,uniqueIdCur,uniqueIdOld,clinicNum,isBYOD
+						device=FindDevice(Param<string>(1)) ?? FindDevice(Param<string>(2));
+						if(device==null) {
+							device=new Device { MobileAppDeviceNum=ListDevices.Count+1,IsAllowed=AllowNewDevices };
+							ListDevices.Add(device);
+						}
+						(device.DeviceName,device.UniqueID,device.ClinicNum,device.IsBYOD)=(Param<string>(0),Param<string>(1),Param<long>(3),Param<bool>(4));
+						result=new ValidationResultX { IsDeviceValid=device.IsAllowed,MobileAppDeviceNum=device.MobileAppDeviceNum };
+						break;
+					case "GetSignalsForDevice_19_3_1":
+						result=GetSignals(Param<SignalRequestX>(0));
+						break;
+					case "MakeEServiceLogEntry_22_2_0"://eServiceAction,eServiceType,keyType,clinicNum,patNum,FKey,logGuid,note
+						//A session's first entry starts the session and answers its guid; the later ones carry that guid.
+						string logGuid=Param<string>(6);
+						result="";
+						if(string.IsNullOrEmpty(logGuid)) {
+							logGuid=Guid.NewGuid().ToString();
+							result=logGuid;
+						}
+						ListEServiceLogs.Add((Param<EServiceLogEnumX.eServiceAction>(0),Param<long>(4),logGuid));
+						break;
+					case "SendByod2FactorAuth_20_3_1":
+						if(!DictByodTokens.TryGetValue(Param<string>(0),out long patNum)) {
+							return Reply("xamError",JsonConvert.SerializeObject(new { Message="This check-in link is not valid. Please contact your office." }));
+						}
+						ListTexts.Add((patNum,"Your check-in code: "+ByodCode));
+						result=Tuple.Create(patNum,ByodCode);
+						break;
+					default:
+						return Reply("msg","The office's web service does not serve "+info.ClassName+"."+info.MethodName+".");
+				}
+			}
+			return Reply("result",result==null ? "" : XamConvert.SerializeObject(result,result.GetType()));
+		}
+
+		private static string Reply(string nodeName,string text) {
+			return "<Reply><"+nodeName+">"+SecurityElement.Escape(text)+"</"+nodeName+"></Reply>";
+		}
+
+		private Device FindDevice(string uniqueID) {
+			return string.IsNullOrEmpty(uniqueID) ? null : ListDevices.Find(x => x.UniqueID==uniqueID);
+		}
+
+		///<summary>The devices' cache: for each kind asked for, the keys of all the office's rows of that kind and the rows changed since the time
+		///the device gave.</summary>
+		private MobileCacheResultX GetSignals(SignalRequestX request) {
+			MobileCacheResultX cache=new MobileCacheResultX { MobileCache=new MobileCacheX { DateTimeServerOnInit=DateTime.Now,TimeRefreshed=DateTime.Now,
+				ListAvailableClinicNums=new List<long>() } };
+			foreach(IGrouping<SignalType,Tuple<SignalType,DateTime>> group in request.ListSignalTypes.GroupBy(x => x.Item1)) {
+				DateTime dateSince=group.Min(x => x.Item2);
+				List<Row> listRows=ListRows.FindAll(x => x.SignalType==group.Key);
+				cache.ListSignalXs.Add(new SignalX { SignalType=group.Key,TimeRefreshed=DateTime.Now,ListPrimaryKeys=listRows.Select(x => x.PrimaryKey).ToList(),
+					ListTags=listRows.Where(x => x.DateTChanged>dateSince).Select(x => x.XamModel).ToList() });
+			}
+			return cache;
+		}
+	}
+}
