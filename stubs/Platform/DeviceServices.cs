@@ -1,5 +1,5 @@
 // Stand-in for the device services that the Android head registers on a device for Base's interfaces: each in its plainest
-// working form on this machine (no fingerprint reader, no push service, no document viewer).
+// working form on this machine (no fingerprint reader, no push service, no document viewer, no speech recognizer).
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
@@ -28,9 +28,11 @@ namespace Platform {
 			container.Register<IPageNavigation,PageNavigation>();
 			container.Register<IPermissions>(device);
 			container.Register<ICodeScanner>(device);
+			container.Register<ISpeechRecognitionDevice>(device);
+			Xamarin.Forms.DependencyService.RegisterSingleton<ISpeechRecognitionDevice>(device);
 		}
 
-		private class Device : IDeviceInfo,IToast,IPushNotifications,IDeviceActions,IStringMeasure,IDocumentViewer,IBioAuthentication,IPermissions,ICodeScanner {
+		private class Device : IDeviceInfo,IToast,IPushNotifications,IDeviceActions,IStringMeasure,IDocumentViewer,IBioAuthentication,IPermissions,ICodeScanner,ISpeechRecognitionDevice {
 			///<summary>The machine stands for one device: its id is the machine's name.</summary>
 			public string GetUniqueIdentifier() => Environment.MachineName;
 			///<summary>The app's version is the main assembly's.</summary>
@@ -61,6 +63,9 @@ namespace Platform {
 				string code=await Xamarin.Forms.Application.Current.MainPage.DisplayPromptAsync("Scan code","The code that the camera reads:");
 				return string.IsNullOrEmpty(code) ? null : new ZXing.Result(code,null,null,ZXing.BarcodeFormat.QR_CODE);
 			}
+			///<summary>No speech recognizer here: listening fails at once.</summary>
+			public void TryStartSpeechRecognition(Action<string> onRecognitionResults,Action<string> onRecognizerError) => onRecognizerError?.Invoke("No speech recognizer on this device.");
+			public void TryStopSpeechRecognition() { }
 		}
 	}
 }

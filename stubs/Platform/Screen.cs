@@ -178,6 +178,11 @@ namespace Platform {
 						Row(view,itemsView is SelectableItemsView selectable && selectable.SelectionMode!=SelectionMode.None ? () => selectable.SelectedItem=item : (Action)null);
 					}
 					return;
+				case SwipeView swipeView:
+					foreach(MenuItem swipeItem in swipeView.LeftItems.Concat(swipeView.RightItems).OfType<MenuItem>()) {
+						Add($"[swipe] {swipeItem.Text}",() => ((IMenuItemController)swipeItem).Activate());
+					}
+					break;
 				case View view when !inRow && view.GestureRecognizers.OfType<TapGestureRecognizer>().Any() && !(view is Layout):
 					var viewTap=view.GestureRecognizers.OfType<TapGestureRecognizer>().First();
 					Add($"[{view.GetType().Name}]{(view is Image image ? " "+Describe(image.Source) : "")}",() => viewTap.SendTapped(view));
@@ -219,8 +224,24 @@ namespace Platform {
 				}
 			}
 			collect(row);
+			//A row whose content takes taps itself (a tappable grid in the cell) gets them, as on the device.
+			View tapped=Tappable(row is ViewCell viewCell ? viewCell.View : row);
+			if(tapped!=null) {
+				tap=() => tapped.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(tapped);
+			}
 			Add($"[row] {string.Join(" | ",texts.Where(x => !string.IsNullOrWhiteSpace(x)))}",tap);
 			Walk(row is ViewCell cell ? cell.View : row,true);
+		}
+
+		///<summary>The first visible view in the element (or the element) that takes taps, or null.</summary>
+		private static View Tappable(Element element) {
+			if(element is VisualElement visual && !visual.IsVisible) {
+				return null;
+			}
+			if(element is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().Any()) {
+				return view;
+			}
+			return ((IElementController)element).LogicalChildren.Select(Tappable).FirstOrDefault(x => x!=null);
 		}
 
 		///<summary>Taps line n (1-based). False when it takes no tap.</summary>

@@ -412,12 +412,12 @@ namespace PritaVia.Shared.eClipboard.Staff
 				new DefX { DefNum = defNum++, ItemName = "Blockout Text", Category = DefCat.AppointmentColors,ItemColor=System.Drawing.Color.Black.ToArgb(),ItemOrder=5 },
 				new DefX { DefNum = defNum++, ItemName = "Patient Note Background", Category = DefCat.AppointmentColors,ItemColor=System.Drawing.Color.Yellow.ToArgb(),ItemOrder=6 },
 				new DefX { DefNum = defNum++, ItemName = "Completed Pt. Note Background", Category = DefCat.AppointmentColors,ItemColor=System.Drawing.Color.Gray.ToArgb(),ItemOrder=7 },
-				new DefX { DefNum = defNum++, ItemName = "N/A", Category = DefCat.PerioColors,ItemColor=System.Drawing.Color.Gray.ToArgb(),ItemOrder=1 },
-				new DefX { DefNum = defNum++, ItemName = "Bleeding", Category = DefCat.PerioColors,ItemColor=System.Drawing.Color.Red.ToArgb(),ItemOrder=2 },
-				new DefX { DefNum = defNum++, ItemName = "Suppuration", Category = DefCat.PerioColors,ItemColor=System.Drawing.Color.Gray.ToArgb(),ItemOrder=3 },
-				new DefX { DefNum = defNum++, ItemName = "N/A", Category = DefCat.PerioColors,ItemColor=System.Drawing.Color.Gray.ToArgb(),ItemOrder=4 },
-				new DefX { DefNum = defNum++, ItemName = "Plaque", Category = DefCat.PerioColors,ItemColor=System.Drawing.Color.Gray.ToArgb(),ItemOrder=5 },
-				new DefX { DefNum = defNum++, ItemName = "Calculus", Category = DefCat.PerioColors,ItemColor=System.Drawing.Color.Gray.ToArgb(),ItemOrder=6 },
+				new DefX { DefNum = defNum++, ItemName = "N/A", Category = DefCat.MiscColors,ItemColor=System.Drawing.Color.Gray.ToArgb(),ItemOrder=1 },
+				new DefX { DefNum = defNum++, ItemName = "Bleeding", Category = DefCat.MiscColors,ItemColor=System.Drawing.Color.Red.ToArgb(),ItemOrder=2 },
+				new DefX { DefNum = defNum++, ItemName = "Suppuration", Category = DefCat.MiscColors,ItemColor=System.Drawing.Color.Gray.ToArgb(),ItemOrder=3 },
+				new DefX { DefNum = defNum++, ItemName = "N/A", Category = DefCat.MiscColors,ItemColor=System.Drawing.Color.Gray.ToArgb(),ItemOrder=4 },
+				new DefX { DefNum = defNum++, ItemName = "Plaque", Category = DefCat.MiscColors,ItemColor=System.Drawing.Color.Gray.ToArgb(),ItemOrder=5 },
+				new DefX { DefNum = defNum++, ItemName = "Calculus", Category = DefCat.MiscColors,ItemColor=System.Drawing.Color.Gray.ToArgb(),ItemOrder=6 },
 				new DefX { DefNum = defNum++, ItemName = "Documents", Category = DefCat.ImageCats,ItemColor=System.Drawing.Color.Gray.ToArgb(),ItemOrder=1 }
 			};
 			return toReturn;
