@@ -15,8 +15,9 @@ namespace Tests.Staff {
 				new InjectionWeb().Register(true,container);
 				registerServices?.Invoke(container);
 			});
-			//A fresh device's clinic (the preference outlives a test that picks another).
+			//A fresh device's clinic and appointment view (the preferences outlive a test or run that picks others).
 			PritaVia.Shared.eClipboard.Common.PreferenceXamCache.Inst.ClinicNum=0;
+			PritaVia.Shared.eClipboard.Common.PreferenceXamCache.Inst.ApptViewNum=0;
 			Platform.MainLoop.Run(CacheManagerAbs<ODMCacheManager>.Inst.Init());
 		}
 	}
