@@ -16,8 +16,8 @@ namespace Tests.Staff {
 				registerServices?.Invoke(container);
 			});
 			//A fresh device's clinic and appointment view (the preferences outlive a test or run that picks others).
-			PritaVia.Shared.eClipboard.Common.PreferenceXamCache.Inst.ClinicNum=0;
-			PritaVia.Shared.eClipboard.Common.PreferenceXamCache.Inst.ApptViewNum=0;
+			PritaVia.Shared.PreferenceXamCache.Inst.ClinicNum=0;
+			PritaVia.Shared.PreferenceXamCache.Inst.ApptViewNum=0;
 			Platform.MainLoop.Run(CacheManagerAbs<ODMCacheManager>.Inst.Init());
 		}
 	}
