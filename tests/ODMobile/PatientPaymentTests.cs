@@ -5,6 +5,7 @@ using PritaVia.Shared;
 using PritaVia.Shared.eClipboard.Patient;
 using PritaVia.Shared.Pages.Common;
 using Rg.Plugins.Popup.Services;
+using Xamarin.Forms;
 using Xunit;
 
 namespace Tests.ODMobile {
@@ -25,7 +26,9 @@ namespace Tests.ODMobile {
 			//Take a payment: the entry popup refuses an empty amount and stays open, then takes 25.00 on the first card.
 			Task taskPay=vm.PaymentCommand.ExecuteAsync();
 			Platform.MainLoop.Pump();
-			var vmEntry=(PatientPaymentEntryVM)PopupNavigation.Instance.PopupStack.Last().BindingContext;
+			var pageEntry=(PatientPaymentEntryPage)PopupNavigation.Instance.PopupStack.Last();
+			var vmEntry=(PatientPaymentEntryVM)pageEntry.BindingContext;
+			Assert.Equal(4,FindPicker(pageEntry).Items.Count);//the saved cards and "Add New Card..."
 			vmEntry.InputAmount="";
 			Platform.MainLoop.Run(vmEntry.OkCommand.ExecuteAsync());
 			Assert.Contains("error: Please enter a valid dollar amount.",Platform.DeviceServices.Toasts);
@@ -52,6 +55,10 @@ namespace Tests.ODMobile {
 			Assert.Equal(MessageBoxResult.OK,vmManage.Result);
 			Assert.DoesNotContain(vm.ListCreditCardXs,x => x.CreditCardNum==cardNumDeleted);
 			Assert.Equal(2,vm.ListCreditCardXs.Count);
+		}
+
+		private static Picker FindPicker(Element element) {
+			return element as Picker??((IElementController)element).LogicalChildren.Select(FindPicker).FirstOrDefault(x => x!=null);
 		}
 	}
 }

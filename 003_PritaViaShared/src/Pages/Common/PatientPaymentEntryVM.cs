@@ -107,7 +107,7 @@ namespace PritaVia.Shared.Pages.Common
 			};
 			// The "Add New Card..." placeholder is always appended last, so the list is never
 			// empty even when the patient has no saved cards.
-			ListCreditCardOptions = ListCreditCardOptions.Concat<XChargeCreditCardX>(createNewCardList);
+			ListCreditCardOptions = ListCreditCardOptions.Concat<XChargeCreditCardX>(createNewCardList).ToList();
 			// With saved cards the first saved card is preselected; with none, the placeholder is
 			// selected and OK goes straight to adding a card.
 			SelectedCreditCard = ListCreditCardOptions.First(); 

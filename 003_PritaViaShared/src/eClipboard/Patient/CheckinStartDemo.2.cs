@@ -50,8 +50,8 @@ namespace PritaVia.Shared.eClipboard.Patient
 		}
 
 		/// <summary>
-		/// The patient is always 1 here, whatever unlock code is given. Only treatment plans and
-		/// statements give a result. Every other action type returns null.
+		/// The patient is always 1 here, whatever unlock code is given. Only treatment plans,
+		/// payments and statements give a result. Every other action type returns null.
 		/// </summary>
 		public async Task<MobileDataByteX> IsValidUnlockCode (string rawUnlockCode, eActionType targetActionType) {
 			var patNum = 1;
@@ -71,6 +71,7 @@ namespace PritaVia.Shared.eClipboard.Patient
 					// "Treatment Plan 1###1###false###<ticks>".
 					var listTags = new List<string> { "Treatment Plan 1", "1", "false", DateTime.Today.Ticks.ToString () };
 					return new MobileDataByteX { MobileDataByteNum = 1, RawBase64Tag = Convert.ToBase64String (System.Text.Encoding.UTF8.GetBytes (string.Join ("###", listTags))), RawBase64Data = _base64TP, PatNum = patNum, ActionType = targetActionType };
+				case eActionType.Payment:
 				case eActionType.Statements:
 					return new MobileDataByteX {  MobileDataByteNum = 1, PatNum = patNum, ActionType = targetActionType };
 				case eActionType.None:
