@@ -403,7 +403,7 @@ namespace PritaVia.Shared.eClipboard
         public async static Task<ProviderX> GetProviderSelection(List<ProviderX> listProviders)
         {
             ProviderSelectVM provSelectVm = new ProviderSelectVM(listProviders);
-            await NavigationManager.Inst.PushPopupAsync(new ProviderSelectPage(provSelectVm));
+            await NavigationManager.Inst.PushPopupAsync(new ProviderSelectPage(provSelectVm), true);
 
             return provSelectVm.SelectedProvider;
         }
