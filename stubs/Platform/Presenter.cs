@@ -30,6 +30,10 @@ namespace Platform {
 				newPage.IsPlatformEnabled=true;
 				newPage.SendAppearing();
 			}
+			//As the device does, the page on the screen is laid out to the screen's size (its pages and views get their sizes).
+			if(appearing.Count>0) {
+				(main?.Navigation.ModalStack.LastOrDefault()??main)?.Layout(new Rectangle(Point.Zero,Device.Info.ScaledScreenSize));
+			}
 		}
 
 		///<summary>The page on top: the top popup, else the top modal page, else the shown page of MainPage.</summary>

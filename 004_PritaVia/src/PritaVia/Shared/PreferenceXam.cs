@@ -31,10 +31,6 @@ namespace PritaVia.Shared {
 		/// </summary>
 		[PreferenceXamInfo(typeof(bool),defaultStrValue:"0", isODMobileUserPref:false, AlvoNorTarget.Both)]
 		AnalyticsEnabled,
-		/// <summary>
-		/// Marked as an ODMobile user pref, so its targets must include ODMobile or the constructor
-		/// throws when the attribute is read.
-		/// </summary>
 		[PreferenceXamInfo(typeof(bool), defaultStrValue:"0", isODMobileUserPref:true, AlvoNorTarget.Both)]
 		AnalyticsEnabledChecked,
 		///<summary>Saves the syncClock between app calls to enforce SyncWaitPeriod.</summary>
@@ -126,6 +122,10 @@ namespace PritaVia.Shared {
 			// At least one app target is required.
 			if(appTargets.IsNullOrEmpty()) {
 				throw new ApplicationException("No app targets set for PreferenceXamInfoAttribute");
+			}
+			//Both: the two apps of the older check-in generation, the check-in app and the mobile app.
+			if(appTargets.Contains(AlvoNorTarget.Both)) {
+				appTargets=new[] { AlvoNorTarget.Checkin,AlvoNorTarget.MobileWeb };
 			}
 			// A user-editable pref must list ODMobile among its targets.
 			if(isODMobileUserPref && !appTargets.Contains(AlvoNorTarget.ODMobile)) { throw new ApplicationException("IsODMobileUserPref is set to true, but ListAppTargets does not contain "+AlvoNorTarget.ODMobile.ToString()+"."); }

@@ -1,0 +1,84 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Platform;
+using PritaVia.Base;
+using Xamarin.Forms;
+using Xunit;
+
+namespace Tests.Start.Older {
+	///<summary>The app as on the host, signed in to the demo office of a version that starts the older flows (19.2): a person reads the screen,
+	///types and taps. In the start's test run, as these run the whole app.</summary>
+	public abstract class OlderApp : IDisposable {
+		protected readonly Screen Screen=new Screen();
+		private readonly HqServer _hq;
+
+		protected OlderApp() {
+			TestPlatform.Init();
+			Injection.IsUnitTesting=false;
+			MainLoop.Run(Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopAllAsync());
+			PersistentProperties.ClearAll().Wait();
+			//One app a process on a device, installed anew for each test: the pages that another test's app registered for navigation (its menu or its tabs) are gone.
+			typeof(NavigationManager).GetProperty(nameof(NavigationManager.Inst)).SetValue(null,System.Activator.CreateInstance(typeof(NavigationManager),true));
+			//and the device's preferences (each sign-in makes a new device database; their cache stays in memory).
+			PritaVia.Shared.PreferenceXamCache.Inst=new PritaVia.Shared.PreferenceXamCache();
+			Environment.SetEnvironmentVariable("WEBSERVICEMAINHQ_URL",$"http://localhost:{TestPlatform.FreePort()}/WebServiceMainHQ");
+			_hq=new HqServer(PersistentProperties.WebServiceMainHqURL);
+		}
+
+		public void Dispose() {
+			_hq.Dispose();
+			VersionCheckingManager.Inst.StopTimer();
+		}
+
+		///<summary>Starts the target's app and signs in to the demo office of version 19.2.</summary>
+		protected string SignIn(string target) {
+			Head.Start(target);
+			Type("[entry] User Name","demo");
+			Type("[entry password]","19.2");
+			return Tap("LOGIN");
+		}
+
+		///<summary>The number of the first line that holds the text, once the screen shows it (as a person waits for the page).</summary>
+		protected int WaitFor(string line) {
+			for(int i=0;i<100;i++) {
+				MainLoop.Pump();
+				Screen.Render();
+				if(Screen.Find(line)>0) {
+					return Screen.Find(line);
+				}
+				System.Threading.Thread.Sleep(20);
+			}
+			return 0;
+		}
+
+		protected string Type(string line,string text) {
+			Assert.True(Screen.Type(WaitFor(line),text),line+"\n"+Screen.Render());
+			MainLoop.Pump();
+			return Screen.Render();
+		}
+
+		protected string Tap(string line) {
+			Assert.True(Screen.Tap(WaitFor(line)),line+"\n"+Screen.Render());
+			MainLoop.Pump();
+			return Screen.Render();
+		}
+
+		///<summary>The screen once it shows the text (or the last screen, for the assert to show).</summary>
+		protected string Shows(string line) {
+			WaitFor(line);
+			return Screen.Render();
+		}
+
+		protected static IEnumerable<Element> Descendants(Element element) {
+			foreach(Element child in ((IElementController)element).LogicalChildren) {
+				yield return child;
+				foreach(Element inner in Descendants(child)) {
+					yield return inner;
+				}
+			}
+		}
+
+		protected static Page PageShown => Presenter.CurrentPage;
+	}
+}

@@ -1,0 +1,69 @@
+using PritaVia.Base;
+using PritaVia.Shared;
+using PritaVia.Shared.MobileWeb;
+using Xunit;
+
+namespace Tests.Start.Older {
+	///<summary>The older mobile web (PritaVia.Shared.MobileWeb), which the office versions 19.2 to 19.4 start on ODMobile.</summary>
+	public class OlderMobileWebTests : OlderApp {
+		///<summary>Signs in to the staff app as the demo doctor: the older tabs.</summary>
+		private string SignInStaff() {
+			SignIn("ODMobile");
+			Type("[entry] User Name","doctordemo");
+			Type("[entry password] Password","Password1");
+			Tap("[button] LOGIN");
+			return Shows("[tab x] Appointments");
+		}
+
+		[Fact]
+		public void StaffSignIn_OpensTheOlderTabs_AppointmentsOfTheDay_MenuOfTheUser_Pharmacies() {
+			string screen=SignInStaff();
+			Assert.IsType<MWMasterPage>(Xamarin.Forms.Application.Current.MainPage);
+			Assert.Contains("Smith, John",Shows("Smith, John"));
+			Tap("[tab] Menu");
+			Assert.Contains("Doctor Demo",Shows("Doctor Demo"));
+			Tap("Pharmacies");
+			Tap("[row] Rite Aid");
+			Assert.Contains("Phone: (503) 585-7616",Shows("Phone:"));
+		}
+
+		[Fact]
+		public void SecuritySettings_SetAPin_WhichSignsInAgainAndRefusesAWrongOne() {
+			SignInStaff();
+			Tap("[tab] Menu");
+			Tap("Settings");
+			Tap("Security");
+			Assert.True(Screen.Tap(WaitFor("Use Pin Code")+1));
+			Type("[entry] Pin","1234");
+			Tap("[button] Set Pin");
+			Assert.Contains("[switch] on",Shows("[switch] on"));
+			//The app locked: the sign-in again, by PIN, for the user that the office's sign-in saved (the demo's saves none).
+			PreferenceXamCache.Inst.CurUserName="doctordemo";
+			PreferenceXamCache.Inst.CurUserNum=1;
+			MainLoop(NavigationManager.Inst.PushModalAsync(new MWLoginPage(true),false));
+			Type("Enter PIN","9999");
+			Assert.Contains("Invalid pin.",Shows("Invalid pin."));
+			Type("Enter PIN","1234");
+			Assert.Contains("[tab x] Menu",Shows("[tab x] Menu"));
+			Assert.Empty(NavigationManager.Inst.GetModalStack());
+		}
+
+		[Fact]
+		public void Messages_CombinedPage_SendsInTheConversation_PatientSearchFindsThePatient() {
+			SignInStaff();
+			Tap("[tab] Messages");
+			Tap("Just checking in on you.");
+			Assert.IsType<SmsCombinedPage>(PageShown);
+			Type("[entry] Message","See you at 3");
+			Tap("[button] Send");
+			Assert.Contains("[row] See you at 3",Shows("[row] See you at 3"));
+			Tap("[tab] Patients");
+			Type("[search]","smith");
+			Assert.Contains("[row] Smith, John",Shows("[row] Smith, John"));
+		}
+
+		private static void MainLoop(System.Threading.Tasks.Task task) {
+			Platform.MainLoop.Run(task);
+		}
+	}
+}
