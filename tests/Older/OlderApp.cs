@@ -18,17 +18,23 @@ namespace Tests.Start.Older {
 			Injection.IsUnitTesting=false;
 			MainLoop.Run(Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopAllAsync());
 			PersistentProperties.ClearAll().Wait();
-			//One app a process on a device, installed anew for each test: the pages that another test's app registered for navigation (its menu or its tabs) are gone.
-			typeof(NavigationManager).GetProperty(nameof(NavigationManager.Inst)).SetValue(null,System.Activator.CreateInstance(typeof(NavigationManager),true));
-			//and the device's preferences (each sign-in makes a new device database; their cache stays in memory).
-			PritaVia.Shared.PreferenceXamCache.Inst=new PritaVia.Shared.PreferenceXamCache();
+			Reinstall();
 			Environment.SetEnvironmentVariable("WEBSERVICEMAINHQ_URL",$"http://localhost:{TestPlatform.FreePort()}/WebServiceMainHQ");
 			_hq=new HqServer(PersistentProperties.WebServiceMainHqURL);
 		}
 
 		public void Dispose() {
+			MainLoop.Run(Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopAllAsync());
 			_hq.Dispose();
 			VersionCheckingManager.Inst.StopTimer();
+			Reinstall();
+		}
+
+		///<summary>One app a process on a device, installed anew for each test: the pages that an app registered for navigation (its menu or its
+		///tabs) are gone, and the device's preferences (each sign-in makes a new device database; their cache stays in memory).</summary>
+		private static void Reinstall() {
+			typeof(NavigationManager).GetProperty(nameof(NavigationManager.Inst)).SetValue(null,Activator.CreateInstance(typeof(NavigationManager),true));
+			PritaVia.Shared.PreferenceXamCache.Inst=new PritaVia.Shared.PreferenceXamCache();
 		}
 
 		///<summary>Starts the target's app and signs in to the demo office of version 19.2.</summary>

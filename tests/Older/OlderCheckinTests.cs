@@ -17,6 +17,12 @@ namespace Tests.Start.Older {
 			Type("[entry]","123456");
 			Tap("[OK]");
 			Assert.Contains("[row] Treatment Plan 1",Shows("Treatment Plan 1"));
+			//The office sends the patient's second plan a few seconds later.
+			for(int i=0;i<30 && Screen.Find("Treatment Plan 2")==0;i++) {
+				System.Threading.Thread.Sleep(500);
+				Shows("Treatment Plan 2");
+			}
+			Assert.Contains("[row] Treatment Plan 2",Screen.Render());
 		}
 
 		[Fact]
