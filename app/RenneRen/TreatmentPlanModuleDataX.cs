@@ -42,9 +42,9 @@ namespace RenneRen {
 		SubTotal,
 		Total,
 		Summary,
-		Codes,
-		//The same kinds under the names that the rows view's template selector and the test mock read: the demo's procedure, subtotal
-		//and total rows must pick the procedure and total cards.
+		//The same kinds under the names that the rows view's template selector, the plan summary and the test mock read: the demo's
+		//procedure, subtotal and total rows must pick the procedure and total cards, and a priority with a procedure (a row with codes) shows.
+		Codes=DataRow,
 		Detail=DataRow,
 		TpRowProc=DataRow,
 		TpRowSubTotal=SubTotal,

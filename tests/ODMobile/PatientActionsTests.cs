@@ -5,6 +5,7 @@ using PritaVia.Shared;
 using PritaVia.Shared.eClipboard.Common;
 using PritaVia.Shared.eClipboard.Patient;
 using PritaVia.Shared.Pages.Common;
+using PritaVia.Shared.Pages.Staff;
 using RenneRen;
 using Xamarin.Forms;
 using Xunit;
@@ -17,7 +18,7 @@ namespace Tests.ODMobile {
 		private class ImagesVM : ViewModelBase { }
 
 		[Fact]
-		public void BubbleActions_LeaveOutThePageShown_AndTreatmentPlansOpensThePatientsPlans() {
+		public void BubbleActions_LeaveOutThePageShown_AndTreatmentPlansOpensThePatientsPlans_APlanShowsItsSummary() {
 			ODMobileApp.Start(container => new InjectionWeb().Register(true,container));
 			//A clinician signed in (user, PIN, not expired), as the clinical login leaves it in the user's cache.
 			PritaVia.Shared.eClipboard.Common.PreferenceXamCache.Inst.CurUserNum=1;
@@ -37,6 +38,12 @@ namespace Tests.ODMobile {
 			Assert.Equal(patient.PatNum,vmPlans.PatNum);
 			Assert.NotEmpty(vmPlans.ModuleData.ListTreatPlans);
 			Assert.IsType<ClinicianHomePage>(NavigationManager.Inst.GetNavigationPage().RootPage);
+			//View a plan: its summary, the plan's procedures by priority.
+			TreatmentPlanX plan=vmPlans.ModuleData.ListTreatPlans.First(x => x.TPStatus==TreatPlanStatusX.Active);
+			Platform.MainLoop.Run(vmPlans.OnItemSelected(plan));
+			Assert.True(ViewManager.TreatmentPlanClinicalVC.GetSecondaryContext(out Page _,out TreatPlanModuleSummaryVM vmSummary));
+			Assert.Equal(plan.TreatPlanNum,vmSummary.SelectedItem.TreatPlanNum);
+			Assert.Equal(2,vmSummary.ListGroupedTPRows.Count);//its two priorities
 		}
 	}
 }
