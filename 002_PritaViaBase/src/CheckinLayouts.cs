@@ -39,11 +39,12 @@ namespace PritaVia.Base
         EnterPatientBirthday,
         ConfirmAppt,
         Success,
-        //The same steps under the names that the older check-in uses; it ends at Return (the success layout) and goes on to the family's list.
+        //The same steps under the names that the older check-in uses; it ends at Return (the success layout), where its checklist's
+        //submission also leaves it (the family's list: no page shows one, so the success layout, which returns to the start).
         NONE = EnterPatient,
         CONFIRM = ConfirmAppt,
         RETURN = Success,
-        FamilyList,
+        FamilyList = Success,
         //The steps under the names that the eClipboard check-in uses: Start is the one-page form; EnterPatient asks the first name,
         //EnterFirstName the last name and EnterLastName the birthdate, one page each (FirstName, LastName, Birthday: the field asked).
         Start = 7,

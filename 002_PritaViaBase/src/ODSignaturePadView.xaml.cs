@@ -14,7 +14,7 @@ namespace PritaVia.Base
         /// The XAML binds this to ODSignaturePadViewBehavior.PointsBehavior, with this view as the
         /// source.
         /// </summary>
-        public static readonly BindableProperty PointsBindableProperty = BindableProperty.Create(propertyName: nameof(PointsBindable), returnType: typeof(IEnumerable<Point>), declaringType: typeof(ODSignaturePadView), defaultValue: null, defaultBindingMode: BindingMode.OneWay);
+        public static readonly BindableProperty PointsBindableProperty = BindableProperty.Create(propertyName: nameof(PointsBindable), returnType: typeof(IEnumerable<Point>), declaringType: typeof(ODSignaturePadView), defaultValue: null, defaultBindingMode: BindingMode.TwoWay);
         public IEnumerable<Point> PointsBindable
         {
             get => (IEnumerable<Point>)GetValue(PointsBindableProperty);

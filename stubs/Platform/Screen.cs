@@ -151,6 +151,10 @@ namespace Platform {
 				case CheckBox checkBox:
 					Add($"[checkbox] {(checkBox.IsChecked ? "x" : " ")}",() => checkBox.IsChecked=!checkBox.IsChecked);
 					return;
+				case SignaturePad.Forms.SignaturePadView signaturePad:
+					//A tap signs: one stroke across the pad, as a finger draws it.
+					Add($"[signature] {(signaturePad.IsBlank ? "blank" : "signed")}",() => signaturePad.AddStroke(new[] { new Point(10,40),new Point(60,10),new Point(110,40) }));
+					return;
 				case RadioButton radioButton:
 					Add($"[radio {(radioButton.IsChecked ? "x" : " ")}] {radioButton.Content}",() => radioButton.IsChecked=true);
 					return;

@@ -238,7 +238,7 @@ namespace PritaVia.Shared.eClipboard.Patient {
 					async () => {
 						CheckinX=await Injection.Resolve<ICheckinStart>().GetAppointmentsForPatient(FName,LName,Birthdate,PatNumFromCheckinPush);
 						await Injection.Resolve<IEServiceLogger>().MakeEServiceLogEntry(EServiceLogEnumX.eServiceAction.MatchedMultiplePatients,EServiceLogEnumX.eServiceType.eClipboard,
-							EServiceLogEnumX.FKeyType.ApptNum,PersistentProperties.GetClinicNumCur(),CheckinX.Patient.PatNum,0,PersistentProperties.LogSessionGuid);
+							EServiceLogEnumX.FKeyType.ApptNum,PersistentProperties.GetClinicNumCur(),CheckinX.Patient?.PatNum??0,0,PersistentProperties.LogSessionGuid);
 					},
 					//Left here intentionally. Do not change.
 					async (WebException webEx) => {

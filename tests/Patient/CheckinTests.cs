@@ -1,0 +1,35 @@
+using System;
+using System.Linq;
+using PritaVia.Base;
+using PritaVia.Shared.eClipboard.Patient;
+using RenneRen;
+using Xunit;
+
+namespace Tests.Patient {
+	///<summary>The patient's check-in on the office's device: the Check-in page finds the patient's appointment for today, the patient
+	///confirms it and gets the checklist of the sheets to fill out.</summary>
+	public class CheckinTests {
+		[Fact]
+		public void Checkin_AnUnknownPatientIsRefused_TheConfirmedAppointmentOpensTheChecklist() {
+			EClipboardApp.Start();
+			CheckinVM vm=Assert.IsType<CheckinPage>(EClipboardApp.TopPage).GetViewModel<CheckinVM>();
+			Platform.MainLoop.Run(vm.SubmitCommand.ExecuteAsync());
+			Assert.Equal(new[] { "First name is required.","Last name is required." },vm.Errors);
+			vm.FName="Jane";
+			vm.LName="Doe";
+			Platform.MainLoop.Run(vm.SubmitCommand.ExecuteAsync());
+			Assert.StartsWith("Unable to find your appointment for today.",vm.Errors.Single());
+			Assert.Equal(CheckinStatus.Start,vm.CurCheckinStatus);
+			vm.FName=" John ";
+			vm.LName="Smith";
+			vm.Birthdate=DateTime.Today;
+			Platform.MainLoop.Run(vm.SubmitCommand.ExecuteAsync());
+			Assert.Equal(CheckinStatus.Confirm,vm.CurCheckinStatus);
+			Assert.EndsWith("with Doctor Demo?",vm.ConfirmationText);
+			Platform.MainLoop.Run(vm.ConfirmCommand.ExecuteAsync());
+			CheckinChecklistVM checklist=Assert.IsType<CheckinChecklistPage>(EClipboardApp.TopPage).GetViewModel<CheckinChecklistVM>();
+			Assert.Equal("Hello, John!\nWelcome to your appointment with Doctor Demo.",checklist.Header);
+			Assert.Equal(new[] { "Patient Info","Medical History","HIPAA" },checklist.ListActionItems.Select(x => x.Title));
+		}
+	}
+}

@@ -1,0 +1,30 @@
+using PritaVia.Base;
+using PritaVia.Shared;
+using PritaVia.Shared.eClipboard.Patient;
+using Xamarin.Forms;
+
+namespace Tests.Patient {
+	///<summary>The patient check-in app as the demo sign-in leaves it: the device's services that the head registers, the demo services as
+	///InjectionWeb registers them, the office's database of the app, and the check-in master page, which validates the device and shows
+	///the Check-in page.</summary>
+	public static class EClipboardApp {
+		public static MasterPage Start() {
+			TestPlatform.Init();
+			Injection.IsUnitTesting=true;
+			new Application { Resources=new PritaViaResourceDictionary() };
+			Injection.Init(new Platform.DeviceServices(),true);
+			Injection.Init(new InjectionWeb(),true);
+			ViewModelBase.TimeMinimumLengthLoadingMS=0;
+			PersistentProperties.AppCur=AlvoNorTarget.eClipboard;
+			DatabaseAbs.Inst=new eClipboardDatabase("demo",0,new System.Version(22,4),"");
+			Platform.MainLoop.Run(DatabaseAbs.Inst.Initialize());
+			MasterPage page=new MasterPage();
+			NavigationManager.Inst.MainPage=page;
+			Platform.MainLoop.Pump();
+			return page;
+		}
+
+		///<summary>The page that the detail shows on top.</summary>
+		public static Page TopPage => NavigationManager.Inst.GetTopPage();
+	}
+}
