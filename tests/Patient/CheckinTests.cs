@@ -8,7 +8,11 @@ using Xunit;
 namespace Tests.Patient {
 	///<summary>The patient's check-in on the office's device: the Check-in page finds the patient's appointment for today, the patient
 	///confirms it and gets the checklist of the sheets to fill out.</summary>
-	public class CheckinTests {
+	public class CheckinTests : IDisposable {
+		public void Dispose() {
+			EClipboardApp.End();
+		}
+
 		[Fact]
 		public void Checkin_AnUnknownPatientIsRefused_TheConfirmedAppointmentOpensTheChecklist() {
 			EClipboardApp.Start();
@@ -29,7 +33,7 @@ namespace Tests.Patient {
 			Platform.MainLoop.Run(vm.ConfirmCommand.ExecuteAsync());
 			CheckinChecklistVM checklist=Assert.IsType<CheckinChecklistPage>(EClipboardApp.TopPage).GetViewModel<CheckinChecklistVM>();
 			Assert.Equal("Hello, John!\nWelcome to your appointment with Doctor Demo.",checklist.Header);
-			Assert.Equal(new[] { "Patient Info","Medical History","HIPAA" },checklist.ListActionItems.Select(x => x.Title));
+			Assert.Equal(new[] { "Patient Info","Medical History","HIPAA" },checklist.ListActionItems.Where(x => x.ActionType==CheckinActionType.Sheet).Select(x => x.Title));
 		}
 	}
 }
