@@ -124,5 +124,33 @@ namespace Tests.Staff {
 			Assert.False(vmView.IsEditing);
 			Assert.Equal(90,ODMobileApp.Run(Injection.Resolve<IAppointments>().GetAppt(slot.ApptCur.AptNum,0)).Item1.Pattern.Length*5);
 		}
+	
+		[Fact]
+		public void EClipboardAppointments_StepTheDay_AndAnAppointmentViewShowsItsOperatories() {
+			StaffApp.Start();
+			PersistentProperties.AppCur=AlvoNorTarget.eClipboardClinical;
+			//As the clinician home of the clinical app opens it.
+			AppointmentsPageEClipboard page=new AppointmentsPageEClipboard { IsClinical=true };
+			Platform.MainLoop.Run(NavigationManager.Inst.PushAsync(page));
+			AppointmentsVM vm=(AppointmentsVM)page.BindingContext;
+			DateTime date=vm.DateCur;
+			var screen=new Platform.Screen();
+			Assert.Contains($"[toolbar] {date:MM/dd/yyyy}",screen.Render());
+			//The toolbar: back a day, the day, on a day, appointment views, refresh (icons without text).
+			int lineDate=screen.Find($"[toolbar] {date:MM/dd/yyyy}");
+			screen.Tap(lineDate+1);
+			Platform.MainLoop.Pump();
+			Assert.Equal(date.AddDays(1),vm.DateCur);
+			Assert.Contains($"[toolbar] {date.AddDays(1):MM/dd/yyyy}",screen.Render());
+			screen.Tap(lineDate+2);
+			Platform.MainLoop.Pump();
+			Assert.Contains("ACTIONS Select Appointment View",screen.Render());
+			screen.Tap(screen.Find("[View 1]"));
+			Platform.MainLoop.Pump();
+			Assert.Equal(1,PritaVia.Shared.PreferenceXamCache.Inst.ApptViewNum);
+			Assert.Equal(new[] { "Op 1" },vm.ListOperatories.Select(x => x.OpName));//View 1 has the one operatory.
+			Assert.Empty(PopupNavigation.Instance.PopupStack);
+			PersistentProperties.AppCur=AlvoNorTarget.ODMobile;
+		}
 	}
 }

@@ -40,6 +40,13 @@ namespace Tests.Staff {
 			screen.Tap(screen.Find("Add Exam Sheet"));
 			Platform.MainLoop.Pump();
 			Assert.Contains("Demo mode currently doesn't support adding new exam sheets.",screen.Render());
+			screen.Tap(screen.Find("[OK]"));
+			Platform.MainLoop.Pump();
+			Assert.Contains("No Exam Sheet Definitions",screen.Render());
+			screen.Tap(screen.Find("[OK]"));
+			Platform.MainLoop.Pump();
+			Assert.Contains("== Exam Sheets ==",screen.Render());
+			Assert.Empty(Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack);
 		}
 	}
 }
