@@ -15,6 +15,8 @@ namespace Tests.Staff {
 			Injection.RegisterCaches(new MobileCacheX { UserCur=new UserOdX { UserName="doctordemo" },IsErxEnabled=true },new ClinicCache());
 			PreferenceXamCache.Inst.IsPinEnabled=false;
 			PreferenceXamCache.Inst.Pin="";
+			PreferenceXamCache.Inst.PinFailedAttempts=0;
+			PreferenceXamCache.Inst.IsBioAuthEnabled=false;
 			//The master page's menu tab.
 			Platform.MainLoop.Run(NavigationManager.Inst.PushAsync(new MoreOptionsPage()));
 			Platform.Screen screen=new Platform.Screen();
