@@ -1,5 +1,7 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using PritaVia.Base;
 using PritaVia.Shared;
 using PritaVia.Shared.eClipboard.Staff;
@@ -10,6 +12,16 @@ using Xunit;
 namespace Tests.Staff {
 	///<summary>The staff app's menu tab and its settings, tapped on the screen as on the device.</summary>
 	public class SettingsTests {
+		///<summary>The office's security log: the entries written to it.</summary>
+		private class SecurityLog : PritaVia.Shared.eClipboard.Common.ISecurityLogs {
+			public List<(SecurityLogX.PermissionXs,long,string)> ListEntries=new List<(SecurityLogX.PermissionXs,long,string)>();
+
+			public Task MakeLogEntry(SecurityLogX.PermissionXs permType,long userNum,string logText) {
+				ListEntries.Add((permType,userNum,logText));
+				return Task.CompletedTask;
+			}
+		}
+
 		private static Platform.Screen Start() {
 			ODMobileApp.Start();
 			Injection.RegisterCaches(new MobileCacheX { UserCur=new UserOdX { UserName="doctordemo" },IsErxEnabled=true },new ClinicCache());
@@ -59,6 +71,24 @@ namespace Tests.Staff {
 			Assert.True(PreferenceXamCache.Inst.IsPinEnabled);
 			Assert.Equal(EncryptionUtils.HashSHA512("1234"),PreferenceXamCache.Inst.Pin);
 			Assert.Contains("[switch] on",screen.Render().Split('\n').SkipWhile(x => !x.Contains("Use Pin Code")).ElementAt(1));
+		}
+
+		[Fact]
+		public void SecurityLogs_SigningOff_LogsTheUserOffByName() {
+			SecurityLog securityLog=new SecurityLog();
+			ODMobileApp.Start(container => {
+				new InjectionWeb().Register(true,container);
+				container.Register<PritaVia.Shared.eClipboard.Common.ISecurityLogs>(securityLog);
+			});
+			DatabaseAbs.Inst=new TelbeTixDatabase("SettingsTests"+Guid.NewGuid().ToString("N"),0,new Version(22,4),"");
+			Platform.MainLoop.Run(DatabaseAbs.Inst.Initialize());
+			PreferenceXamCache.Inst.CurUserName="doctordemo";
+			PreferenceXamCache.Inst.CurUserNum=1;
+			//Signing off from the staff sign-in page (the versioned logout that a sign-in sets is not set here).
+			LogoutEvents.SetVersionedLogout(null);
+			MWLoginVM vm=new MWLoginVM();
+			Platform.MainLoop.Run(vm.LogoutCommand.ExecuteAsync());
+			Assert.Equal(new[] { (SecurityLogX.PermissionXs.ODMobileLogoff,1L,"User: doctordemo has logged off of OD Mobile") },securityLog.ListEntries);
 		}
 
 		[Fact]
