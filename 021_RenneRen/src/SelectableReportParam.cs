@@ -22,11 +22,11 @@ namespace RenneRen
         public bool IsRequired { get; set; }
 
         public SelectableReportParam(ReportParamType paramType, 
-            bool isRequired = false,
+            bool isSingleSelection = false,
             bool isSuperficial = false) 
             : base(paramType)
         {
-            IsRequired = isRequired;
+            IsSingleSelection = isSingleSelection;
             IsSuperficial = isSuperficial;
         }
     }

@@ -332,11 +332,11 @@ namespace PritaVia.Shared.eClipboard.Staff {
 			string optionDescription,
 			int optionCount=3,
 			bool doIncludAll=false) {
-			// All three entries share Key 1 and all start selected.
+			// Each entry has its own key and all start selected.
 			selectableParam.ListAllOptions=new List<ReportParamOption>() {
 				new ReportParamOption() { Key = 1, IsSelected = true,UiLabel=optionDescription+" 1" },
-				new ReportParamOption() { Key = 1, IsSelected = true,UiLabel=optionDescription+" 2" },
-				new ReportParamOption() { Key = 1, IsSelected = true,UiLabel=optionDescription+" 3" },
+				new ReportParamOption() { Key = 2, IsSelected = true,UiLabel=optionDescription+" 2" },
+				new ReportParamOption() { Key = 3, IsSelected = true,UiLabel=optionDescription+" 3" },
 			};
 			if(doIncludAll) {
 				// "All" is inserted at index 0 so it shows first, ahead of the numbered entries.
