@@ -12,11 +12,12 @@ namespace PritaVia.Shared.MobileWeb {
 			return GetDemoPats().Where(x => (x.FName+x.LName).ToLower().Contains(searchText?.ToLower()??"")).Skip(offset).Take(amount).ToList();
 		}
 
-		///<summary>A fixed allergy and prescription for the given patient.</summary>
+		///<summary>A fixed appointment today, allergy and prescription for the given patient.</summary>
 		public async Task<PatientInfoX> GetPatientInfoForPat(PatientX pat) {
 			return new PatientInfoX {
 				ListAllergies=new List<AllergyX> { new AllergyX { AllergyNum=1,IsActive=true,AllergyDefDescription="Peanut",Reaction="Hives" } },
-				ListAppointments=new List<AppointmentX>(),
+				ListAppointments=new List<AppointmentX> { new AppointmentX { AptNum=1,PatNum=pat.PatNum,AptDateTime=DateTime.Today.AddHours(9),Pattern="XXXXXXXXXXXX",
+					Status=AptStatus.Scheduled,ProcedureDescription="Exam, Cleaning",Note="Checkup",ListProceduresOnThisAppointment=new List<ProcedureX>() } },
 				ListPrescriptions=new List<RxPatX> { new RxPatX { RxDateStart=DateTime.Today,DispenseAmount="10",RxNum=1,DrugName="Advil",PatNum=pat.PatNum } },
 				Patient=pat
 			};

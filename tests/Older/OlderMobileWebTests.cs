@@ -49,7 +49,7 @@ namespace Tests.Start.Older {
 		}
 
 		[Fact]
-		public void Messages_CombinedPage_SendsInTheConversation_PatientSearchFindsThePatient() {
+		public void Messages_CombinedPage_SendsInTheConversation() {
 			SignInStaff();
 			Tap("[tab] Messages");
 			Tap("Just checking in on you.");
@@ -57,9 +57,27 @@ namespace Tests.Start.Older {
 			Type("[entry] Message","See you at 3");
 			Tap("[button] Send");
 			Assert.Contains("[row] See you at 3",Shows("[row] See you at 3"));
+		}
+
+		[Fact]
+		public void PatientSearch_ThePatientsView_OpensTheirAppointment_Erx_AndEdit() {
+			SignInStaff();
 			Tap("[tab] Patients");
 			Type("[search]","smith");
-			Assert.Contains("[row] Smith, John",Shows("[row] Smith, John"));
+			Tap("[row] Smith, John");
+			Tap("Allergies");
+			Assert.Contains("Reaction: Hives",Shows("Reaction: Hives"));
+			//The appointments' header, under the actions (the tab bar also names Appointments).
+			Assert.True(Screen.Tap(WaitFor("[button] Edit")+1));
+			Tap("Exam, Cleaning");
+			Assert.IsType<AppointmentViewPage>(PageShown);
+			Assert.Contains("60min",Screen.Render());
+			Screen.Back();
+			Tap("[button] eRx");
+			Assert.Contains("Cannot access eRx in Demo mode. Sorry!",Shows("Cannot access eRx"));
+			Screen.Back();
+			Tap("[button] Edit");
+			Assert.IsType<PatientEditPage>(PageShown);
 		}
 
 		private static void MainLoop(System.Threading.Tasks.Task task) {
