@@ -24,7 +24,8 @@ namespace PritaVia.Base
         Staff = ODMobile,
         ///<summary>The staff app, as its text messaging database and preferences name it.</summary>
         TelbeTix = ODMobile,
-        ///<summary>The preferences of the older check-in generation that both apps keep.</summary>
-        Both
+        ///<summary>The preferences of the older check-in generation that both apps keep. A value of its own (after the aliases above it
+        ///would take eClipboardClinical's, and the preferences of the clinical app would read as the older generation's).</summary>
+        Both = eClipboardClinical + 1
     }
 }
