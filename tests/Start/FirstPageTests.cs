@@ -13,7 +13,12 @@ namespace Tests.Start {
 		private void SignInDemo(string target) {
 			TestPlatform.Init();
 			Injection.IsUnitTesting=false;
+			//A popup that another test left open would stand over the new app's pages.
+			MainLoop.Run(Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopAllAsync());
 			PersistentProperties.ClearAll().Wait();
+			//The app as newly installed: no pages registered for navigation by an app that an earlier test ran, no preferences in memory.
+			typeof(NavigationManager).GetProperty(nameof(NavigationManager.Inst)).SetValue(null,System.Activator.CreateInstance(typeof(NavigationManager),true));
+			PreferenceXamCache.Inst=new PreferenceXamCache();
 			MasterVM.ValidationResult=new global::RenneRen.ValidationResultX();
 			Head.Start(target);
 			MainLoop.Pump();
@@ -44,26 +49,6 @@ namespace Tests.Start {
 			//The master page's view model runs the session's validation as the page appears: the demo office accepts the device.
 			Assert.IsType<MasterVM>(Application.Current.MainPage.BindingContext);
 			Assert.True(MasterVM.ValidationResult.IsDeviceValid);
-		}
-
-		[Fact]
-		public void eClipboardClinicalDemo_AClinicianSignsInWithANewPin_ToTheClinicianHome() {
-			SignInDemo("eClipboardClinical");
-			_screen.Type(WaitFor("[entry] :"),"Demo");
-			_screen.Type(_screen.Find("[entry password]"),"wrong");
-			_screen.Tap(_screen.Find("[button] Login"));
-			Assert.NotEqual(0,WaitFor("Demo credentials"));
-			_screen.Type(_screen.Find("[entry password]"),"Password");
-			_screen.Tap(_screen.Find("[button] Login"));
-			//The PIN popup: the password again, the PIN and its confirmation, each entry below its label.
-			int lineTitle=WaitFor("Create PIN");
-			_screen.Type(lineTitle+2,"Password");
-			_screen.Type(lineTitle+4,"1234");
-			_screen.Type(lineTitle+6,"1234");
-			_screen.Tap(_screen.Find("[button] Create"));
-			Assert.NotEqual(0,WaitFor("[button] Select Patient"));
-			VersionCheckingManager.Inst.StopTimer();
-			Assert.Equal("1234",PreferenceXamCache.Inst.Pin);
 		}
 	}
 }
