@@ -8,11 +8,7 @@ using Xunit;
 namespace Tests.Patient {
 	///<summary>The patient's check-in on the office's device: the Check-in page finds the patient's appointment for today, the patient
 	///confirms it and gets the checklist of the sheets to fill out.</summary>
-	public class CheckinTests : IDisposable {
-		public void Dispose() {
-			EClipboardApp.End();
-		}
-
+	public class CheckinTests : EClipboardAppTest {
 		[Fact]
 		public void Checkin_AnUnknownPatientIsRefused_TheConfirmedAppointmentOpensTheChecklist() {
 			EClipboardApp.Start();

@@ -1,0 +1,56 @@
+using System;
+using System.Linq;
+using Platform;
+using PritaVia.Base;
+using PritaVia.Shared.eClipboard.Patient;
+using RenneRen;
+using Xunit;
+
+namespace Tests.Patient {
+	///<summary>The check-in sheets, filled out on the screen as the patient does: a sheet with a required field left empty is refused,
+	///the answers are written into the sheets that the checklist submits.</summary>
+	public class SheetTests : EClipboardAppTest {
+		[Fact]
+		public void Sheets_ARequiredFieldLeftEmptyIsRefused_TheAnswersGoIntoTheSheetsSubmitted() {
+			EClipboardApp.Start();
+			//The patient's checklist, as the check-in opens it once the appointment is confirmed.
+			var taskCheckin=Injection.Resolve<ICheckinStart>().CheckinPatient(500,0);
+			MainLoop.Run(taskCheckin);
+			CheckinX checkin=taskCheckin.Result;
+			NavigationManager.Inst.SetDetailPage(new CheckinChecklistPage(checkin));
+			MainLoop.Pump();
+			Tap("Patient Info");
+			Tap("[button] Next");
+			Assert.Contains(" 1/",_screen.Render());
+			Tap("] Internet");
+			Type("[editor]","Cleaning");
+			Type("[picker]","Email");
+			_screen.Render();
+			Assert.True(_screen.Tap(_screen.Find("I consent to treatment today")+1));
+			Sign();
+			Tap("[button] Next");
+			Assert.Contains(" 2/",_screen.Render());
+			while(_screen.Render().Contains("[radio  ] No")) {
+				Tap("[radio  ] No");
+			}
+			Sign();
+			Tap("[button] Next");
+			Sign();
+			//On to the checklist's last item (the patient's photo, where the device has a camera), whose Finish closes the sheets.
+			for(int i=0;i<2 && !_screen.Render().Contains("[button] Submit");i++) {
+				Tap(_screen.Render().Contains("[button] Finish") ? "[button] Finish" : "[button] Next");
+			}
+			Tap("[button] Submit");
+			if(_screen.Render().Contains("ALERT Patient Picture")) {
+				Tap("[Submit]");
+			}
+			Assert.Contains("Thank you for checking in with Doctor Demo.",_screen.Render());
+			SheetX sheet=checkin.Sheets[0];
+			Assert.Equal("X",sheet.ListSheetFields.OfType<SheetFieldRadioButtonGroup>().Single().ListRadioButtons.Single(x => x.RadioButtonName=="Internet").OutputValue);
+			Assert.Equal("Cleaning",sheet.ListSheetFields.OfType<SheetFieldTextArea>().Single().OutputValue);
+			Assert.StartsWith("Email;",sheet.ListSheetFields.OfType<SheetFieldComboBox>().Single().OutputValue);
+			Assert.Equal("X",sheet.ListSheetFields.OfType<SheetFieldCheckBox>().Single(x => x.UiLabel.StartsWith("I consent")).OutputValue);
+			Assert.All(checkin.Sheets,x => Assert.False(string.IsNullOrEmpty(x.ListSheetFields.OfType<SheetFieldSignatureBox>().Single().OutputValue)));
+		}
+	}
+}
