@@ -52,6 +52,12 @@ namespace Tests.Staff {
 			Assert.Contains("Use Pin Code",screen.Render());
 			Tap(screen,"SMS");
 			Assert.Contains("Filter Automated Messages:",screen.Render());
+			//The troubleshoot page offers the push network test and connects to nothing until it is run.
+			Platform.MainLoop.Run(NavigationManager.Inst.PopAsync());
+			screen.Render();
+			Tap(screen,"Troubleshoot");
+			Assert.Contains("Push Network Test",screen.Render());
+			Assert.Empty(((PritaVia.Shared.eClipboard.Common.TroubleshootVm)NavigationManager.Inst.GetTopPage().BindingContext).ListPushNetworkResults);
 		}
 
 		[Fact]
