@@ -189,12 +189,15 @@ namespace PritaVia.Shared.eClipboard.Common {
 			return isLoggedIn && !isExpired;
 		}
 
-		public Task<bool> Login(string userName,string pass,bool isInitialLogin = false) {
+		public async Task<bool> Login(string userName,string pass,bool isInitialLogin = false) {
 			if(userName=="Demo" && pass=="Password") {
 				PreferenceXamCache.Inst.CurUserNum=1;
 				PreferenceXamCache.Inst.PinExpireyFrequency=5;
 				PreferenceXamCache.Inst.CurUserPINExpirey=DateTime.Now.AddMinutes(PreferenceXamCache.Inst.PinExpireyFrequency);
-				return Task.FromResult(true);
+				if(PersistentProperties.AppCur==AlvoNorTarget.eClipboardClinical && isInitialLogin) {
+					await ODMCacheManager.Inst.Init();//As the real login sets up the caches that the clinician's modules read.
+				}
+				return true;
 			}
 			else {
 				throw new Exception("Demo credentials:\r\n UserName: \"Demo\" \r\n Password: \"Password\"");
