@@ -1,6 +1,6 @@
 // Stands in for the maker's xCodeBase library (not available): the XAML helpers that the older check-in menu names, {xcb:Bind},
-// xcb:View.BindableName and xcb:Event. Its XAML names the namespace with no assembly (clr-namespace:xCodeBase), which XAML
-// looks up in the page's own assembly, so these stand in the program's assembly rather than in stubs/.
+// xcb:View.BindableName and xcb:Event. Its XAML names the namespace with no assembly (clr-namespace:xCodeBase); the build maps
+// that name to the Stubs assembly, as it maps the stubbed packages.
 using System;
 using System.Reflection;
 using System.Windows.Input;
