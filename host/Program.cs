@@ -18,7 +18,7 @@ namespace Host {
 			using OfficeServer office=hqServer!=null && new Uri(officeURL).IsLoopback ? new OfficeServer(officeURL) : null;
 			if(office!=null) {
 				hqServer.OfficeURL=office.URL;
-				Console.WriteLine($"(office's web service stand-in at {officeURL}: a check-in link sent, eclipboard://checkin/{office.SendCheckinLink("Pat","Lee")}, code {office.ByodCode})");
+				Console.WriteLine($"(office's web service stand-in at {officeURL}: user {office.UserName}, password {office.UserPassword}; a check-in link sent, eclipboard://checkin/{office.SendCheckinLink("Pat","Lee")}, code {office.ByodCode})");
 			}
 			var screen=new Screen();
 			var app=Head.Start(target);

@@ -34,6 +34,11 @@ namespace Platform {
 		public readonly string URL;
 		///<summary>The office lets a device that asks for the first time in (as when the staff allow it in the office's list of mobile devices).</summary>
 		public bool AllowNewDevices=true;
+		///<summary>The office's eClipboard setting: patients check themselves in at the kiosk.</summary>
+		public bool AllowSelfCheckin=true;
+		///<summary>The office's user (its staff sign in with it, e.g. to let a kiosk be signed out).</summary>
+		public string UserName="Admin";
+		public string UserPassword="admin1";
 		///<summary>The code that the office texts to a patient who opens a check-in link.</summary>
 		public string ByodCode="654321";
 		public readonly List<Device> ListDevices=new List<Device>();
@@ -101,7 +106,7 @@ namespace Platform {
 							ListDevices.Add(device);
 						}
 						(device.DeviceName,device.UniqueID,device.ClinicNum,device.IsBYOD)=(Param<string>(0),Param<string>(1),Param<long>(3),Param<bool>(4));
-						result=new ValidationResultX { IsDeviceValid=device.IsAllowed,MobileAppDeviceNum=device.MobileAppDeviceNum };
+						result=new ValidationResultX { IsDeviceValid=device.IsAllowed,MobileAppDeviceNum=device.MobileAppDeviceNum,AllowSelfCheckin=AllowSelfCheckin };
 						break;
 					case "GetSignalsForDevice_19_3_1":
 						result=GetSignals(Param<SignalRequestX>(0));
@@ -116,12 +121,19 @@ namespace Platform {
 						}
 						ListEServiceLogs.Add((Param<EServiceLogEnumX.eServiceAction>(0),Param<long>(4),logGuid));
 						break;
+					case "ValidateUserForCheckin_19_2_1":
+						result=Param<string>(0)==UserName && Param<string>(1)==UserPassword;
+						break;
 					case "SendByod2FactorAuth_20_3_1":
 						if(!DictByodTokens.TryGetValue(Param<string>(0),out long patNum)) {
 							return Reply("xamError",JsonConvert.SerializeObject(new { Message="This check-in link is not valid. Please contact your office." }));
 						}
 						ListTexts.Add((patNum,"Your check-in code: "+ByodCode));
 						result=Tuple.Create(patNum,ByodCode);
+						break;
+					case "GetCheckinForPatientBYOD_21_2_1"://patNum,mobileAppDeviceNum
+						//The patient's check-in: the forms and pictures that the office asks for (a new office has none set up).
+						result=new CheckinX { Patient=ListPatients.Find(x => x.PatNum==Param<long>(0)),Appointments=new List<AppointmentX>() };
 						break;
 					default:
 						return Reply("msg","The office's web service does not serve "+info.ClassName+"."+info.MethodName+".");

@@ -12,6 +12,7 @@ namespace Tests.Start {
 	///server's stand-in on this machine, where the setting points.</summary>
 	public class StartTests : IDisposable {
 		private readonly HqServer _hq;
+		private readonly OfficeServer _office;
 		private readonly Screen _screen=new Screen();
 		private App _app;
 
@@ -21,15 +22,24 @@ namespace Tests.Start {
 			Injection.IsUnitTesting=false;
 			//A popup that another test left open would stand over the new app's pages.
 			MainLoop.Run(Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopAllAsync());
+			//The app as newly installed: no navigation hooked by an earlier test's app, no preferences in memory.
+			typeof(NavigationManager).GetProperty(nameof(NavigationManager.Inst)).SetValue(null,Activator.CreateInstance(typeof(NavigationManager),true));
+			PritaVia.Shared.eClipboard.Common.PreferenceXamCache.Inst=new PritaVia.Shared.eClipboard.Common.PreferenceXamCache();
 			PersistentProperties.ClearAll().Wait();
 			//The setting that points the app at the HQ login server: its stand-in on this machine.
 			Environment.SetEnvironmentVariable("WEBSERVICEMAINHQ_URL",$"http://localhost:{TestPlatform.FreePort()}/WebServiceMainHQ");
 			_hq=new HqServer(PersistentProperties.WebServiceMainHqURL);
+			//The office's web service, whose address the sign-in gives the app.
+			_office=new OfficeServer($"http://localhost:{TestPlatform.FreePort()}/WebServiceMain");
+			_hq.OfficeURL=_office.URL;
 		}
 
 		public void Dispose() {
 			_hq.Dispose();
+			_office.Dispose();
 			VersionCheckingManager.Inst.StopTimer();
+			//The caches' and signals' managers that the app started stop with it.
+			MainLoop.Run(PritaVia.Shared.ManagerAbs.EndAllManagers());
 		}
 
 		private string Start(string target="eClipboard") {
@@ -40,7 +50,7 @@ namespace Tests.Start {
 
 		///<summary>The number of the first line that holds the text, once the screen shows it (as a person waits for the page to come up).</summary>
 		private int WaitFor(string line) {
-			for(int i=0;i<50;i++) {
+			for(var stop=System.Diagnostics.Stopwatch.StartNew();stop.ElapsedMilliseconds<15000;) {
 				MainLoop.Pump();
 				_screen.Render();
 				if(_screen.Find(line)>0) {
@@ -129,6 +139,64 @@ namespace Tests.Start {
 			MainLoop.Pump();
 			Assert.IsType<ExceptionPage>(Application.Current.MainPage);
 			Assert.Contains(_hq.ListBugs,x => x.ExceptionMessageText=="Boom");
+		}
+
+		[Fact]
+		public void AppLink_SignsInWithItsToken_AndTheCodeThatTheOfficeTextedOpensThePatientsCheckin() {
+			Start();
+			Type("[entry] User Name","");//a patient's phone: no user name typed
+			string token=_office.SendCheckinLink("Pat","Lee");
+			MainLoop.Post(() => _app.SendOnAppLinkRequestReceived(new Uri("eclipboard://checkin/"+token)));
+			Assert.True(WaitFor("authentication code was sent")>0,_screen.Render());
+			Assert.Equal(token,PersistentProperties.ByodToken);
+			Type("[entry]","111111");
+			Assert.Contains("The entered code is invalid.",Tap("[button] Validate"));
+			Tap("[Ok]");
+			Assert.Equal((1L,"Your check-in code: "+_office.ByodCode),Assert.Single(_office.ListTexts));
+			Type("[entry]",_office.ByodCode);
+			//The office has no forms set up for the patient: the check-in ends and the phone is signed out.
+			Assert.Contains("No items need completed at this time.",Tap("[button] Validate"));
+			Tap("[Ok]");
+			Assert.True(WaitFor("LOGIN")>0);
+			Assert.False(PersistentProperties.IsByodSession);
+		}
+
+		[Fact]
+		public void SignOut_AfterTheOfficeUserConfirms_ReturnsToAFreshSignInPage() {
+			Start();
+			LoginVM loginVM=_app.LoginVMInst;
+			SignIn(_hq.UserName,_hq.Password);
+			//The first page, once the office has let the device in.
+			Assert.True(WaitFor("Enter First Name")>0,_screen.Render());
+			Assert.True(Assert.Single(_office.ListDevices).IsAllowed);
+			Tap("[menu]");
+			Tap("Logout");
+			Type("[entry] :",_office.UserName);
+			Type("[entry password]","wrong");
+			Assert.Contains("Invalid Username or password.",Tap("[button] OK"));
+			Type("[entry password]",_office.UserPassword);
+			Tap("[button] OK");
+			Assert.True(WaitFor("LOGIN")>0,_screen.Render());
+			Assert.NotSame(loginVM,_app.LoginVMInst);
+			Assert.Equal(0,PersistentProperties.RegKeyNum);
+		}
+
+		[Fact]
+		public void ClinicalDemo_TheClinicianSignsInAndCreatesAPin_ThenSeesTheirHomePage() {
+			Start("eClipboardClinical");
+			SignIn("demo","22.4");
+			Type("[entry] :","Demo");
+			Type("[entry password]","wrong");
+			Assert.Contains("Demo credentials",Tap("[button] Login"));
+			Type("[entry password]","Password");
+			Tap("[button] Login");
+			int lineHeader=WaitFor("Create PIN for eClipboard Clinical");
+			_screen.Type(lineHeader+2,"Password");
+			_screen.Type(lineHeader+4,"1234");
+			_screen.Type(lineHeader+6,"1234");
+			Tap("[button] Create");
+			Assert.True(WaitFor("Select Patient")>0,_screen.Render());
+			Assert.Equal("1234",PritaVia.Shared.eClipboard.Common.PreferenceXamCache.Inst.Pin);
 		}
 
 		[Fact]

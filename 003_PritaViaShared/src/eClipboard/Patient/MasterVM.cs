@@ -116,6 +116,9 @@ namespace PritaVia.Shared.eClipboard.Patient
           return;
         }
         NavigationManager.Inst.SetDetailPage(new ByodValidationPage(result.Item1, result.Item2, ValidationResult.MobileAppDeviceNum));
+        //A BYOD session stops at its code page (as the other copies do): the home page would replace it.
+        await HideLoadingPage();
+        return;
       }
       else
       {
