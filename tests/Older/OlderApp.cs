@@ -4,7 +4,6 @@ using System.Linq;
 using Platform;
 using PritaVia.Base;
 using Xamarin.Forms;
-using Xunit;
 
 namespace Tests.Start.Older {
 	///<summary>The app as on the host, signed in to the demo office of a version that starts the older flows (19.2): a person reads the screen,
@@ -45,30 +44,11 @@ namespace Tests.Start.Older {
 			return Tap("LOGIN");
 		}
 
-		///<summary>The number of the first line that holds the text, once the screen shows it (as a person waits for the page).</summary>
-		protected int WaitFor(string line) {
-			for(int i=0;i<100;i++) {
-				MainLoop.Pump();
-				Screen.Render();
-				if(Screen.Find(line)>0) {
-					return Screen.Find(line);
-				}
-				System.Threading.Thread.Sleep(20);
-			}
-			return 0;
-		}
+		protected int WaitFor(string line) => Screen.WaitFor(line);
 
-		protected string Type(string line,string text) {
-			Assert.True(Screen.Type(WaitFor(line),text),line+"\n"+Screen.Render());
-			MainLoop.Pump();
-			return Screen.Render();
-		}
+		protected string Type(string line,string text) => Screen.TypeWhenShown(line,text);
 
-		protected string Tap(string line) {
-			Assert.True(Screen.Tap(WaitFor(line)),line+"\n"+Screen.Render());
-			MainLoop.Pump();
-			return Screen.Render();
-		}
+		protected string Tap(string line) => Screen.TapWhenShown(line);
 
 		///<summary>The screen once it shows the text (or the last screen, for the assert to show).</summary>
 		protected string Shows(string line) {

@@ -2,26 +2,14 @@ using System;
 using System.IO;
 using PritaVia.Base;
 using PritaVia.Shared.eClipboard.Common;
-using TinyIoC;
-using Xamarin.Forms;
+using Tests.ODMobile;
 using Xunit;
 
 namespace Tests.Small {
 	public class FileViewerTests {
-		private class Registration : Injection.IInjectionRegistration {
-			public void Register(bool useDemoServices,TinyIoCContainer container) {
-				container.Register<IPageNavigation,PageNavigation>();
-			}
-		}
-
 		[Fact]
 		public void FileViewer_ShowsTheFileUnderItsTitle_APdfAsADocument() {
-			TestPlatform.Init();
-			Injection.IsUnitTesting=true;
-			new Application { Resources=new PritaViaResourceDictionary() };
-			Injection.Init(new Registration(),true);
-			NavigationManager.Inst.SetRootNavgation(new ContentPage());
-			NavigationManager.Inst.MainPage=NavigationManager.Inst.GetNavigationPage();
+			ODMobileApp.Start(container => container.Register<IPageNavigation,PageNavigation>());
 			string path=Path.Combine(Path.GetTempPath(),"PerioChart.pdf");
 			File.WriteAllText(path,"%PDF-1.4");
 			//As the perio exam opens its chart.

@@ -3,30 +3,18 @@ using PritaVia.Base;
 using PritaVia.Shared.eClipboard.Staff;
 using RenneRen;
 using Rg.Plugins.Popup.Services;
-using TinyIoC;
-using Xamarin.Forms;
+using Tests.ODMobile;
 using Xunit;
 
 namespace Tests.Small {
 	public class ProviderSelectTests {
-		private class Registration : Injection.IInjectionRegistration {
-			public void Register(bool useDemoServices,TinyIoCContainer container) {
-				container.Register<IPageNavigation,PageNavigation>();
-			}
-		}
-
 		private static ProviderX Prov(long provNum,string fName,string lName,string abbr) {
 			return new ProviderX { ProvNum=provNum,FName=fName,LName=lName,Abbreviation=abbr,PreferredName="" };
 		}
 
 		[Fact]
 		public void ProviderSelect_SearchFiltersByAnyName_AndATapChoosesAndCloses() {
-			TestPlatform.Init();
-			Injection.IsUnitTesting=true;
-			new Application { Resources=new PritaViaResourceDictionary() };
-			Injection.Init(new Registration(),true);
-			NavigationManager.Inst.SetRootNavgation(new ContentPage());
-			NavigationManager.Inst.MainPage=NavigationManager.Inst.GetNavigationPage();
+			ODMobileApp.Start(container => container.Register<IPageNavigation,PageNavigation>());
 			List<ProviderX> listProvs=new List<ProviderX> { Prov(1,"Ann","Lee","AL"),Prov(2,"Bob","Smith","DOC2"),Prov(3,"Cy","Ng","SMI") };
 			//As the view manager opens it: a popup over the page, its view model holding the choice.
 			ProviderSelectVM vm=new ProviderSelectVM(listProvs);

@@ -28,23 +28,10 @@ namespace Tests.Start {
 			_screen.Tap(_screen.Find("LOGIN"));
 		}
 
-		///<summary>The number of the first line that holds the text, once the screen shows it.</summary>
-		private int WaitFor(string text) {
-			for(int i=0;i<100;i++) {
-				MainLoop.Pump();
-				_screen.Render();
-				if(_screen.Find(text)>0) {
-					return _screen.Find(text);
-				}
-				System.Threading.Thread.Sleep(20);
-			}
-			return 0;
-		}
-
 		[Fact]
 		public void eClipboardDemo_FirstPageValidatesTheDevice_BeforeCheckin() {
 			SignInDemo("eClipboard");
-			Assert.NotEqual(0,WaitFor("[button] Submit"));
+			Assert.NotEqual(0,_screen.WaitFor("[button] Submit"));
 			VersionCheckingManager.Inst.StopTimer();
 			//The master page's view model runs the session's validation as the page appears: the demo office accepts the device.
 			Assert.IsType<MasterVM>(Application.Current.MainPage.BindingContext);

@@ -48,31 +48,11 @@ namespace Tests.Start {
 			return _screen.Render();
 		}
 
-		///<summary>The number of the first line that holds the text, once the screen shows it (as a person waits for the page to come up).</summary>
-		private int WaitFor(string line) {
-			for(var stop=System.Diagnostics.Stopwatch.StartNew();stop.ElapsedMilliseconds<15000;) {
-				MainLoop.Pump();
-				_screen.Render();
-				if(_screen.Find(line)>0) {
-					return _screen.Find(line);
-				}
-				System.Threading.Thread.Sleep(20);
-			}
-			return 0;
-		}
+		private int WaitFor(string line) => _screen.WaitFor(line);
 
-		///<summary>Types into the first line that holds the text and shows the screen again.</summary>
-		private string Type(string line,string text) {
-			Assert.True(_screen.Type(WaitFor(line),text),line+"\n"+_screen.Render());
-			MainLoop.Pump();
-			return _screen.Render();
-		}
+		private string Type(string line,string text) => _screen.TypeWhenShown(line,text);
 
-		private string Tap(string line) {
-			Assert.True(_screen.Tap(WaitFor(line)),line);
-			MainLoop.Pump();
-			return _screen.Render();
-		}
+		private string Tap(string line) => _screen.TapWhenShown(line);
 
 		private string SignIn(string userName,string password) {
 			Type("[entry] User Name",userName);
