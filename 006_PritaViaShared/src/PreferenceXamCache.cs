@@ -14,7 +14,7 @@ namespace PritaVia.Shared
         /// <summary>
         /// Settable so that a different instance can be swapped in.
         /// </summary>
-        public static PreferenceXamCache Inst { get; set; } = new PreferenceXamCache();
+        public static PreferenceXamCache Inst { get; set; } = new eClipboard.Common.PreferenceXamCache();
         /// <summary>
         /// Lets only one SQLite write run at a time, so writes for the same pref cannot race into
         /// duplicate inserts.

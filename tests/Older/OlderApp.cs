@@ -33,7 +33,7 @@ namespace Tests.Start.Older {
 		///tabs) are gone, and the device's preferences (each sign-in makes a new device database; their cache stays in memory).</summary>
 		private static void Reinstall() {
 			typeof(NavigationManager).GetProperty(nameof(NavigationManager.Inst)).SetValue(null,Activator.CreateInstance(typeof(NavigationManager),true));
-			PritaVia.Shared.PreferenceXamCache.Inst=new PritaVia.Shared.PreferenceXamCache();
+			PritaVia.Shared.PreferenceXamCache.Inst=new PritaVia.Shared.eClipboard.Common.PreferenceXamCache();
 		}
 
 		///<summary>Starts the target's app and signs in to the demo office of version 19.2.</summary>

@@ -11,11 +11,11 @@ namespace PritaVia.Shared.eClipboard.Common
 {
 	/// <summary>
 	/// Preferences are read from the in-memory cache and written to both the cache and the SQLite
-	/// table.
+	/// table. The one instance stands under both names: the pages that name PritaVia.Shared.PreferenceXamCache read what this one wrote.
 	/// </summary>
-	public class PreferenceXamCache:Cache<PreferenceXamName,String>
+	public class PreferenceXamCache:Shared.PreferenceXamCache
 	{
-		public static PreferenceXamCache Inst { get; set; } = new PreferenceXamCache();
+		public static new PreferenceXamCache Inst { get => (PreferenceXamCache)Shared.PreferenceXamCache.Inst; set => Shared.PreferenceXamCache.Inst=value; }
 
 		///<summary>Used by mobile only.</summary>
 		public String CurUserName {
