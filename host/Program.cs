@@ -18,6 +18,8 @@ namespace Host {
 			using OfficeServer office=hqServer!=null && new Uri(officeURL).IsLoopback ? new OfficeServer(officeURL) : null;
 			if(office!=null) {
 				hqServer.OfficeURL=office.URL;
+				//The office lets a new device in unless the setting OFFICE_ALLOW_NEW_DEVICES is false (as when its staff have not enabled the device).
+				office.AllowNewDevices=Environment.GetEnvironmentVariable("OFFICE_ALLOW_NEW_DEVICES")!="false";
 				Console.WriteLine($"(office's web service stand-in at {officeURL}: user {office.UserName}, password {office.UserPassword}; a check-in link sent, eclipboard://checkin/{office.SendCheckinLink("Pat","Lee")}, code {office.ByodCode})");
 			}
 			var screen=new Screen();

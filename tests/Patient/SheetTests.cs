@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Tests.Patient {
 	///<summary>The check-in sheets, filled out on the screen as the patient does: a sheet with a required field left empty is refused,
-	///the answers are written into the sheets that the checklist submits.</summary>
+	///the answers (a medication added, check boxes, radio buttons, text, a choice, signatures) are written into the sheets that the checklist submits.</summary>
 	public class SheetTests : EClipboardAppTest {
 		[Fact]
 		public void Sheets_ARequiredFieldLeftEmptyIsRefused_TheAnswersGoIntoTheSheetsSubmitted() {
@@ -23,6 +23,10 @@ namespace Tests.Patient {
 			Tap("[button] Next");
 			Assert.Contains(" 1/",_screen.Render());
 			Tap("] Internet");
+			Tap("[button] Add +");
+			Type("[entry]","Aspirin");
+			Tap("[button] OK");
+			Assert.True(_screen.Tap(_screen.Find("Groggy")+1));
 			Type("[editor]","Cleaning");
 			Type("[picker]","Email");
 			_screen.Render();
@@ -47,6 +51,8 @@ namespace Tests.Patient {
 			Assert.Contains("Thank you for checking in with Doctor Demo.",_screen.Render());
 			SheetX sheet=checkin.Sheets[0];
 			Assert.Equal("X",sheet.ListSheetFields.OfType<SheetFieldRadioButtonGroup>().Single().ListRadioButtons.Single(x => x.RadioButtonName=="Internet").OutputValue);
+			Assert.Equal("Aspirin",sheet.ListSheetFields.OfType<SheetFieldMedInputGroup>().Single().ListMedications[0].OutputValue);
+			Assert.Equal("X",sheet.ListSheetFields.OfType<SheetFieldCheckBoxGroup>().Single().ListCheckBoxes.Single(x => x.UiLabel=="Groggy").OutputValue);
 			Assert.Equal("Cleaning",sheet.ListSheetFields.OfType<SheetFieldTextArea>().Single().OutputValue);
 			Assert.StartsWith("Email;",sheet.ListSheetFields.OfType<SheetFieldComboBox>().Single().OutputValue);
 			Assert.Equal("X",sheet.ListSheetFields.OfType<SheetFieldCheckBox>().Single(x => x.UiLabel.StartsWith("I consent")).OutputValue);

@@ -162,6 +162,18 @@ namespace Tests.Start {
 		}
 
 		[Fact]
+		public void ValidationFailed_ADeviceThatTheOfficeHasNotEnabled_StopsAtTheFailurePage_TryAgainOnceEnabledOpensCheckin() {
+			_office.AllowNewDevices=false;
+			Start();
+			SignIn(_hq.UserName,_hq.Password);
+			Assert.True(WaitFor("Try Again")>0,_screen.Render());
+			Assert.Contains("check 'Enabled' on your device",((ValidationFailedPage)Application.Current.MainPage).GetViewModel<ValidationFailedVM>().Help);
+			_office.ListDevices.Single().IsAllowed=true;
+			Tap("Try Again");
+			Assert.True(WaitFor("Enter First Name")>0,_screen.Render());
+		}
+
+		[Fact]
 		public void ClinicalDemo_TheClinicianSignsInAndCreatesAPin_ThenSeesTheirHomePage() {
 			Start("eClipboardClinical");
 			SignIn("demo","22.4");
