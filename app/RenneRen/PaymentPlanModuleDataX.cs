@@ -91,10 +91,16 @@ namespace RenneRen {
 		public long PriKey { get; set; }
 		public ProductionTypeX PriKeyType { get; set; }
 		public double AmtOverride { get; set; }
+		public DateTime Date { get; set; }
+		public string Description { get; set; }
+		///<summary>"Completed" for completed production, else treatment planned.</summary>
+		public string ProductionStatus { get; set; }
+		public decimal AmountOriginal { get; set; }
 
 		///<summary>The entry as the plan shows it, still marked as only requested.</summary>
 		public PayPlanProductionEntryX ToProductionEntry() {
-			return new PayPlanProductionEntryX { PriKey=PriKey,PriKeyType=PriKeyType,AmountOverride=(decimal)AmtOverride,AccountEntryX=this };
+			return new PayPlanProductionEntryX { PriKey=PriKey,PriKeyType=PriKeyType,AmountOverride=(decimal)AmtOverride,AccountEntryX=this,ProductionDate=Date,
+				Description=Description,ProductionStatus=ProductionStatus,AmountOriginal=AmountOriginal,AmountRemaining=AmountOriginal };
 		}
 	}
 }

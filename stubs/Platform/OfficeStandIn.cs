@@ -30,7 +30,7 @@ namespace Platform {
 	}
 
 	///<summary>The office's web service on this machine, at the URL it is given (a localhost one).</summary>
-	public class OfficeServer : LocalServer {
+	public partial class OfficeServer : LocalServer {
 		public readonly string URL;
 		///<summary>The office lets a device that asks for the first time in (as when the staff allow it in the office's list of mobile devices).</summary>
 		public bool AllowNewDevices=true;
@@ -136,6 +136,9 @@ namespace Platform {
 						result=new CheckinX { Patient=ListPatients.Find(x => x.PatNum==Param<long>(0)),Appointments=new List<AppointmentX>() };
 						break;
 					default:
+						if(AnswerPayPlans(info.MethodName,listParams,out result)) {
+							break;
+						}
 						return Reply("msg","The office's web service does not serve "+info.ClassName+"."+info.MethodName+".");
 				}
 			}

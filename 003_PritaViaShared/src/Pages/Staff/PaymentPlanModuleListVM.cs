@@ -95,7 +95,7 @@ namespace PritaVia.Shared.Pages.Staff
                     return;
                 }
                 var viewModel = new PaymentPlanModuleEditVM();
-                await NavigationManager.Inst.PushAsync(new PaymentPlanModuleEditPage(viewModel));
+                await NavigationManager.Inst.PushAsync(new PaymentPlanModuleEditPage(viewModel), true);
                 //must refresh data because so much data is created from web method to make a new payment plan
                 ModuleData = Injection.Resolve<IPaymentPlans>().GetPaymentPlanModuleDataX();
                 // The edit page may leave the plan unsaved, so a plan still marked new after the

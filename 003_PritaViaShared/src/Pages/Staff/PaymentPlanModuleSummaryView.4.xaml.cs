@@ -18,12 +18,11 @@ namespace PritaVia.Shared.Pages.Staff {
 	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class PaymentPlanModuleSummaryView : ContentViewBase {
 		/// <summary>
-		/// The view creates its own view model, so each tap handler casts BindingContext back to
-		/// read the command it fires.
+		/// The view takes the view model of the plan selected from its page (as the split page
+		/// controller creates it), so each tap handler casts BindingContext back to read the command it fires.
 		/// </summary>
 		public PaymentPlanModuleSummaryView () {
 			InitializeComponent ();
-			BindingContext = new PaymentPlanModuleSummaryVM();
 			ViewModelBase.AddTapGestureRecogniser(btnCloseOutContainer, () => ((PaymentPlanModuleSummaryVM)BindingContext).MoreOptionsCloseOut_Command);
 			ViewModelBase.AddTapGestureRecogniser(btnEditContainer, () => ((PaymentPlanModuleSummaryVM)BindingContext).MoreOptionsEdit_Command);
 			ViewModelBase.AddTapGestureRecogniser(btnPreviewContainer, () => ((PaymentPlanModuleSummaryVM)BindingContext).MoreOptionsPreview_Command);
@@ -42,8 +41,6 @@ namespace PritaVia.Shared.Pages.Staff {
 		/// or an empty plan when none is selected.
 		/// </summary>
 		public PaymentPlanX SelectedItem { get { return GetBindableProperty<PaymentPlanX>(() => SelectedItem, null); } set { SetBindableProperty<PaymentPlanX>(() => SelectedItem, ModuleData?.PaymentPlanXSelected ?? new PaymentPlanX()); } }
-		///<summary>The staff app's cache, which the summary's insurance line reads (no part holds the member).</summary>
-		public MobileCacheX StaffCache => Injection.ResolveCache<MobileCacheX>();
 		public PaymentPlanTermsX PaymentPlanTerms { get { return ModuleData?.PaymentPlanTerms ?? new PaymentPlanTermsX(); } }
 		/// <summary>
 		/// A charge counts as still due unless its payment equals principal plus interest within
@@ -70,7 +67,7 @@ namespace PritaVia.Shared.Pages.Staff {
 		public IAsyncCommand MoreOptionsEdit_Command => SetCommandReentranceBlockAsync(() => MoreOptionsEdit_Command, MoreOptionsEdit);
 		async Task MoreOptionsEdit() {
 			PaymentPlanModuleEditVM ppEditVM = new PaymentPlanModuleEditVM();
-			await NavigationManager.Inst.PushAsync(new PaymentPlanModuleEditPage(ppEditVM));
+			await NavigationManager.Inst.PushAsync(new PaymentPlanModuleEditPage(ppEditVM), true);
 			// Data is reloaded after the edit page returns so the summary reflects whatever was
 			// saved there.
 			ModuleData = Injection.Resolve<IPaymentPlans>().GetPaymentPlanModuleDataX();
