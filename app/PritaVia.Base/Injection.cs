@@ -70,10 +70,11 @@ namespace PritaVia.Base {
 			}
 		}
 
-		///<summary>The registered cache of type T (the last registered one that is a T), or null when none is.</summary>
+		///<summary>The registered cache of type T (the last registered one that is a T); when none is, an empty one (as a cache that no manager of
+		///the app fills: e.g. the operatories on eClipboard, which the office's appointments name).</summary>
 		public static T ResolveCache<T>() where T : class {
 			lock(_lockCaches) {
-				return (T)(_listCaches.FirstOrDefault(x => x.GetType()==typeof(T)) ?? _listCaches.LastOrDefault(x => x is T));
+				return (T)(_listCaches.FirstOrDefault(x => x.GetType()==typeof(T)) ?? _listCaches.LastOrDefault(x => x is T) ?? typeof(T).GetConstructor(Type.EmptyTypes)?.Invoke(null));
 			}
 		}
 

@@ -39,17 +39,21 @@ namespace Platform {
 		///<summary>The office's user (its staff sign in with it, e.g. to let a kiosk be signed out).</summary>
 		public string UserName="Admin";
 		public string UserPassword="admin1";
-		///<summary>The code that the office texts to a patient who opens a check-in link.</summary>
+		///<summary>The office's eClipboard setting: a patient who checks in at the kiosk confirms with a code sent to their email or phone.</summary>
+		public bool DoTwoFactorAuth=true;
+		///<summary>The code that the office sends a patient who opens a check-in link or (as the setting above asks) checks in at the kiosk.</summary>
 		public string ByodCode="654321";
 		public readonly List<Device> ListDevices=new List<Device>();
 		public readonly List<PatientX> ListPatients=new List<PatientX>();
+		public readonly List<AppointmentX> ListAppointments=new List<AppointmentX>();
 		///<summary>The BYOD token of each check-in link that the office sent, with the patient it was sent to.</summary>
 		public readonly Dictionary<string,long> DictByodTokens=new Dictionary<string,long>();
-		///<summary>The office's rows that the devices cache (definitions, providers ...), by signal kind: none in a new office.</summary>
-		public readonly List<Row> ListRows=new List<Row>();
+		///<summary>The office's rows that the devices cache (definitions, providers ...), by signal kind: in a new office, only its dentist.</summary>
+		public readonly List<Row> ListRows=new List<Row> { new Row { SignalType=SignalType.Provider,PrimaryKey=1,XamModel=new ProviderX { ProvNum=1,FName="Dan",LName="Hall" },
+			DateTChanged=DateTime.Now } };
 		///<summary>The e-service log: each action, the patient and the session's guid.</summary>
 		public readonly List<(EServiceLogEnumX.eServiceAction action,long patNum,string logGuid)> ListEServiceLogs=new List<(EServiceLogEnumX.eServiceAction,long,string)>();
-		///<summary>The texts that the office sent: the patient and the text.</summary>
+		///<summary>The texts and emails that the office sent: the patient and the message.</summary>
 		public readonly List<(long patNum,string text)> ListTexts=new List<(long,string)>();
 
 		public class Device {
@@ -73,11 +77,14 @@ namespace Platform {
 			URL=url;
 		}
 
-		///<summary>The office adds a patient and sends them a check-in link; returns the link's token.</summary>
+		///<summary>The office adds a patient (born 1/1/1980, with an email and a phone), books them for 9 AM today with its dentist and sends them a check-in link;
+		///returns the link's token.</summary>
 		public string SendCheckinLink(string fName,string lName) {
 			lock(this) {
-				PatientX patient=new PatientX { PatNum=ListPatients.Count+1,FName=fName,LName=lName };
+				PatientX patient=new PatientX { PatNum=ListPatients.Count+1,FName=fName,LName=lName,Birthdate=new DateTime(1980,1,1),
+					Email=fName.ToLower()+"@example.com",WirelessPhone="5035550100" };
 				ListPatients.Add(patient);
+				ListAppointments.Add(new AppointmentX { AptNum=ListAppointments.Count+1,PatNum=patient.PatNum,AptDateTime=DateTime.Today.AddHours(9),ProvNum=1 });
 				string token=Guid.NewGuid().ToString("N");
 				DictByodTokens[token]=patient.PatNum;
 				return token;
@@ -134,6 +141,25 @@ namespace Platform {
 					case "GetCheckinForPatientBYOD_21_2_1"://patNum,mobileAppDeviceNum
 						//The patient's check-in: the forms and pictures that the office asks for (a new office has none set up).
 						result=new CheckinX { Patient=ListPatients.Find(x => x.PatNum==Param<long>(0)),Appointments=new List<AppointmentX>() };
+						break;
+					case "GetCheckinForPatient_21_4_1"://fName,lName,birthdate,aptDate,mobileAppDeviceNum,patNum
+						//The patient of that name and birthdate with their appointments of the day (none for a patient the office lacks).
+						PatientX patient=ListPatients.Find(x => x.FName.ToLower()==Param<string>(0).ToLower() && x.LName.ToLower()==Param<string>(1).ToLower()
+							&& x.Birthdate.Date==Param<DateTime>(2).Date);
+						result=new CheckinX { Patient=patient,Appointments=ListAppointments.FindAll(x => x.PatNum==patient?.PatNum && x.AptDateTime.Date==Param<DateTime>(3).Date),
+							Clinics=new List<ClinicX> { new ClinicX() },DoTwoFactorAuth=DoTwoFactorAuth,
+							TwoFactorAuthOptions=(string.IsNullOrEmpty(patient?.Email) ? 0 : AvailableTwoFactorMethods.EmailAvailable)
+								|(string.IsNullOrEmpty(patient?.WirelessPhone) ? 0 : AvailableTwoFactorMethods.SmsAvailable) };
+						break;
+					case "DoTwoFactorAuthentication_21_2_1"://clinicNum,email,wirelessPhone
+						//The code goes to the email or else the phone given, and the app compares what the patient types with it.
+						patient=ListPatients.Find(x => Param<string>(1)!="" ? x.Email==Param<string>(1) : x.WirelessPhone==Param<string>(2));
+						ListTexts.Add((patient.PatNum,"Your check-in code: "+ByodCode));
+						result=ByodCode;
+						break;
+					case "MarkPatientInWaitingRoom_19_2_1"://aptNum,patNum,mobileAppDeviceNum,wasPatientPushed
+						//The sheets that the office asks the patient to fill out at check-in: a new office has none set up.
+						result=new List<SheetX>();
 						break;
 					default:
 						if(AnswerPayPlans(info.MethodName,listParams,out result)) {

@@ -45,7 +45,8 @@ namespace Tests.Base {
 			Injection.RegisterCaches(new object[] { new[] { cacheNew } });//a list of caches registers each
 			Assert.Same(cacheNew,Injection.ResolveCache<CacheA>());
 			Injection.UnregisterCaches(new[] { cacheNew });
-			Assert.Null(Injection.ResolveCache<CacheA>());
+			//None registered: an empty one, which no manager fills.
+			Assert.NotSame(cacheNew,Assert.IsType<CacheA>(Injection.ResolveCache<CacheA>()));
 			LoadingVM vmFirst=new LoadingVM();
 			LoadingVM vmTop=new LoadingVM();
 			Injection.RegisterVM<ViewModelBase>(vmFirst);

@@ -3,6 +3,7 @@ using System.Linq;
 using Platform;
 using PritaVia.Base;
 using PritaVia.Shared.eClipboard.Patient;
+using RenneRen;
 using Start.Shared;
 using Xamarin.Forms;
 using Xunit;
@@ -139,6 +140,27 @@ namespace Tests.Start {
 			Tap("[Ok]");
 			Assert.True(WaitFor("LOGIN")>0);
 			Assert.False(PersistentProperties.IsByodSession);
+		}
+
+		[Fact]
+		public void KioskCheckin_TheOfficeAsksForACode_AWrongOneIsRefused_TheCodeItSentChecksThePatientIn() {
+			Start();
+			SignIn(_hq.UserName,_hq.Password);
+			_office.SendCheckinLink("Pat","Lee");
+			Type("[entry] First","Pat");
+			Type("[entry] Last","Lee");
+			Type("[date]","1/1/1980");
+			Tap("[button] Submit");
+			Tap("[button] Yes");
+			Tap("Email code to: p**@example.com");
+			Type("[entry] Code","111111");
+			Tap("[button] Submit");
+			Assert.True(WaitFor("Invalid Recovery Code.")>0,_screen.Render());
+			Assert.Equal((1L,"Your check-in code: "+_office.ByodCode),Assert.Single(_office.ListTexts));
+			Type("[entry] Code",_office.ByodCode);
+			Tap("[button] Submit");
+			Assert.True(WaitFor("[button] Return")>0,_screen.Render());
+			Assert.Contains((EServiceLogEnumX.eServiceAction.CheckinConfirmed,1L),_office.ListEServiceLogs.Select(x => (x.action,x.patNum)));
 		}
 
 		[Fact]
