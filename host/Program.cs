@@ -11,7 +11,7 @@ namespace Host {
 			string hqURL=PritaVia.Base.PersistentProperties.WebServiceMainHqURL;
 			using HqServer hqServer=new Uri(hqURL).IsLoopback ? new HqServer(hqURL) : null;
 			if(hqServer!=null) {
-				Console.WriteLine($"(HQ login server stand-in at {hqURL}: user {hqServer.UserName}, password {hqServer.Password}, email {hqServer.Email}, code {hqServer.RecoveryCode})");
+				Console.WriteLine($"(HQ login server stand-in at {hqURL}: office's version {hqServer.EConnectorVersion}, user {hqServer.UserName}, password {hqServer.Password}, email {hqServer.Email}, code {hqServer.RecoveryCode})");
 			}
 			//The office's web service stand-in where the setting points (the sign-in gives the device its address).
 			string officeURL=Environment.GetEnvironmentVariable("WEBSERVICEMAIN_URL") ?? "http://localhost:5081/WebServiceMain";
@@ -47,12 +47,15 @@ namespace Host {
 						case "back": screen.Back(); break;
 						//An app link that the device hands the app (eclipboard://checkin/TOKEN or https://HOST/checkin/TOKEN).
 						case "link": app.SendOnAppLinkRequestReceived(new Uri(words[1])); break;
+						//The device sends the app to the background, and back (its activity paused, then resumed).
+						case "sleep": app.SendSleep(); break;
+						case "resume": Head.Resume(app); break;
 						default: done=false; break;
 					}
 				});
 				MainLoop.Pump();
 				if(!done) {
-					Console.WriteLine("(commands: type N TEXT, tap N, back, link URL, quit; N is a line that takes it, or a text that it holds)");
+					Console.WriteLine("(commands: type N TEXT, tap N, back, link URL, sleep, resume, quit; N is a line that takes it, or a text that it holds)");
 				}
 				Console.Write(screen.Render());
 			}

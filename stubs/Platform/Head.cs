@@ -16,5 +16,11 @@ namespace Platform {
 			app.SendStart();
 			return app;
 		}
+
+		///<summary>What the head does when the device brings the app back to the front (its activity resumes): the app's resume, then the post-resume.</summary>
+		public static void Resume(App app) {
+			app.SendResume();
+			UIActions.OnPostResume?.Invoke(app,EventArgs.Empty);
+		}
 	}
 }

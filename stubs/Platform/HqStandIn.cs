@@ -34,8 +34,8 @@ namespace Platform {
 		public string Password="office1";
 		public string Email="office@example.com";
 		public string RecoveryCode="123456";
-		///<summary>The office's version.</summary>
-		public Version EConnectorVersion=new Version(22,4,0);
+		///<summary>The office's version: the setting OFFICE_VERSION (e.g. 19.2 for an office whose devices start the older flows), else 22.4.</summary>
+		public Version EConnectorVersion=Version.Parse(Environment.GetEnvironmentVariable("OFFICE_VERSION") ?? "22.4.0");
 		///<summary>The office's web service, which the sign-in gives the device.</summary>
 		public string OfficeURL="";
 		///<summary>The bug reports received.</summary>

@@ -131,6 +131,14 @@ namespace Platform {
 					case "ValidateUserForCheckin_19_2_1":
 						result=Param<string>(0)==UserName && Param<string>(1)==UserPassword;
 						break;
+					//The staff app's sign-in (ODMobile): the user's number, 0 for a wrong user name or password; its text messages, the newest of each
+					//phone number (the office's texts went to patients with no phone number on file: none).
+					case "ValidateUserForMobileWeb_19_2_1":
+						result=Param<string>(0)==UserName && Param<string>(1)==UserPassword ? 1L : 0L;
+						break;
+					case "GetNewestMessageByPhoneNumber_19_3_1":
+						result=new List<Tuple<string,SmsX>>();
+						break;
 					case "SendByod2FactorAuth_20_3_1":
 						if(!DictByodTokens.TryGetValue(Param<string>(0),out long patNum)) {
 							return Reply("xamError",JsonConvert.SerializeObject(new { Message="This check-in link is not valid. Please contact your office." }));
@@ -182,8 +190,9 @@ namespace Platform {
 		///<summary>The devices' cache: for each kind asked for, the keys of all the office's rows of that kind and the rows changed since the time
 		///the device gave.</summary>
 		private MobileCacheResultX GetSignals(SignalRequestX request) {
+			//An office without clinics (the practice is clinic 0), whose devices poll every 7 seconds and start anew after 12 hours; its user, when asked.
 			MobileCacheResultX cache=new MobileCacheResultX { MobileCache=new MobileCacheX { DateTimeServerOnInit=DateTime.Now,TimeRefreshed=DateTime.Now,
-				ListAvailableClinicNums=new List<long>() } };
+				ListAvailableClinicNums=new List<long>() { 0 },SignalIntervalSeconds=7,SignalRestartHours=12,UserCur=request.UserNum==1 ? new UserOdX { UserNum=1,UserName=UserName } : null } };
 			foreach(IGrouping<SignalType,Tuple<SignalType,DateTime>> group in request.ListSignalTypes.GroupBy(x => x.Item1)) {
 				DateTime dateSince=group.Min(x => x.Item2);
 				List<Row> listRows=ListRows.FindAll(x => x.SignalType==group.Key);

@@ -10,7 +10,7 @@ namespace Tests.Start.Older {
 	///types and taps. In the start's test run, as these run the whole app.</summary>
 	public abstract class OlderApp : IDisposable {
 		protected readonly Screen Screen=new Screen();
-		private readonly HqServer _hq;
+		protected readonly HqServer Hq;
 
 		protected OlderApp() {
 			TestPlatform.Init();
@@ -19,19 +19,22 @@ namespace Tests.Start.Older {
 			PersistentProperties.ClearAll().Wait();
 			Reinstall();
 			Environment.SetEnvironmentVariable("WEBSERVICEMAINHQ_URL",$"http://localhost:{TestPlatform.FreePort()}/WebServiceMainHQ");
-			_hq=new HqServer(PersistentProperties.WebServiceMainHqURL);
+			Hq=new HqServer(PersistentProperties.WebServiceMainHqURL);
 		}
 
 		public void Dispose() {
 			MainLoop.Run(Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopAllAsync());
-			_hq.Dispose();
+			Hq.Dispose();
 			VersionCheckingManager.Inst.StopTimer();
+			MainLoop.Run(PritaVia.Shared.ManagerAbs.EndAllManagers());
 			Reinstall();
 		}
 
 		///<summary>One app a process on a device, installed anew for each test: the pages that an app registered for navigation (its menu or its
-		///tabs) are gone, and the device's preferences (each sign-in makes a new device database; their cache stays in memory).</summary>
+		///tabs) are gone, and the device's preferences (each sign-in makes a new device database; their cache stays in memory), and what a sign-in
+		///hooked to the app's moves to the background and back.</summary>
 		private static void Reinstall() {
+			UIActions.OnEnteringForeground=UIActions.OnEnteringBackground=null;
 			typeof(NavigationManager).GetProperty(nameof(NavigationManager.Inst)).SetValue(null,Activator.CreateInstance(typeof(NavigationManager),true));
 			PritaVia.Shared.PreferenceXamCache.Inst=new PritaVia.Shared.eClipboard.Common.PreferenceXamCache();
 		}

@@ -1,5 +1,5 @@
+using Platform;
 using PritaVia.Base;
-using PritaVia.Shared;
 using PritaVia.Shared.MobileWeb;
 using Xunit;
 
@@ -28,8 +28,18 @@ namespace Tests.Start.Older {
 		}
 
 		[Fact]
-		public void SecuritySettings_SetAPin_WhichSignsInAgainAndRefusesAWrongOne() {
-			SignInStaff();
+		public void SecuritySettings_SetAPin_TheAppLocksInTheBackground_AWrongPinRefused() {
+			//The office's own sign-in (the demo's saves no user to lock the app for): through HQ to an office of version 19.2.
+			using var office=new OfficeServer($"http://localhost:{TestPlatform.FreePort()}/WebServiceMain");
+			(Hq.OfficeURL,Hq.EConnectorVersion)=(office.URL,new System.Version(19,2,0));
+			var app=Head.Start("ODMobile");
+			Type("[entry] User Name",Hq.UserName);
+			Type("[entry password]",Hq.Password);
+			Tap("LOGIN");
+			WaitFor("MeldaRel User Name");
+			Type("[entry] User Name",office.UserName);
+			Type("[entry password] Password",office.UserPassword);
+			Tap("[button] LOGIN");
 			Tap("[tab] Menu");
 			Tap("Settings");
 			Tap("Security");
@@ -37,15 +47,15 @@ namespace Tests.Start.Older {
 			Type("[entry] Pin","1234");
 			Tap("[button] Set Pin");
 			Assert.Contains("[switch] on",Shows("[switch] on"));
-			//The app locked: the sign-in again, by PIN, for the user that the office's sign-in saved (the demo's saves none).
-			PreferenceXamCache.Inst.CurUserName="doctordemo";
-			PreferenceXamCache.Inst.CurUserNum=1;
-			MainLoop(NavigationManager.Inst.PushModalAsync(new MWLoginPage(true),false));
+			app.SendSleep();
+			Head.Resume(app);
+			Assert.Contains("MeldaRel is locked.",Shows("Enter PIN"));
 			Type("Enter PIN","9999");
 			Assert.Contains("Invalid pin.",Shows("Invalid pin."));
 			Type("Enter PIN","1234");
-			Assert.Contains("[tab x] Menu",Shows("[tab x] Menu"));
+			Assert.Contains("[switch] on",Shows("[tab x] Menu"));
 			Assert.Empty(NavigationManager.Inst.GetModalStack());
+			Assert.IsType<MWMasterPage>(Xamarin.Forms.Application.Current.MainPage);
 		}
 
 		[Fact]
@@ -78,10 +88,6 @@ namespace Tests.Start.Older {
 			Screen.Back();
 			Tap("[button] Edit");
 			Assert.IsType<PatientEditPage>(PageShown);
-		}
-
-		private static void MainLoop(System.Threading.Tasks.Task task) {
-			Platform.MainLoop.Run(task);
 		}
 	}
 }

@@ -87,7 +87,8 @@ namespace RenneRen
         public static bool RepairClassRecursize(object objectCur,bool isForSignalProcessing=false)
         {
             bool retval=false;
-            if(_repairXamModelFKs==null || objectCur==null) {
+            //A view that a view model holds (a settings page's content) is no model, and its parent and children refer to each other.
+            if(_repairXamModelFKs==null || objectCur==null || objectCur is Xamarin.Forms.Element) {
                 return retval;
             }
             Type objType=objectCur.GetType();
