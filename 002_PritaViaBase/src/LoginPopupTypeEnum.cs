@@ -26,6 +26,7 @@ namespace PritaVia.Base
         //a user is stored, else the login.
         PatientSearch = PIN,
         LoginPatient = PIN,
-        OnConfirm = PIN
+        //The clinician home's modules: none while the clinician's sign-in holds, else the PIN (the login when no user is stored).
+        OnConfirm = None
     }
 }

@@ -6,8 +6,9 @@ using System.Threading.Tasks;
 namespace PritaVia.Base {
 	public static class ODException {
 		///<summary>Sends an exception that the program did not expect to the maker. The app sets the receiver at start;
-		///doNavigateUserToErrorPage tells whether the user is shown the error page.</summary>
-		public delegate void SubmitUnhandledExceptionDelegate(Exception ex, bool doNavigateUserToErrorPage = true);
+		///doNavigateUserToErrorPage tells whether the user is shown the error page (not by default: a web method's caller has already
+		///shown its error).</summary>
+		public delegate void SubmitUnhandledExceptionDelegate(Exception ex, bool doNavigateUserToErrorPage = false);
 
 		public static SubmitUnhandledExceptionDelegate SubmitUnhandledException;
 

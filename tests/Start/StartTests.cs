@@ -196,7 +196,7 @@ namespace Tests.Start {
 		}
 
 		[Fact]
-		public void ClinicalDemo_TheClinicianSignsInAndCreatesAPin_ThenSeesTheirHomePage() {
+		public void ClinicalDemo_TheClinicianSignsInAndCreatesAPin_ThenTheirHomeOpensThePatientsModulesWithoutAnotherSignIn_UntilLogout() {
 			Start("eClipboardClinical");
 			SignIn("demo","22.4");
 			Type("[entry] :","Demo");
@@ -211,6 +211,26 @@ namespace Tests.Start {
 			Tap("[button] Create");
 			Assert.True(WaitFor("Select Patient")>0,_screen.Render());
 			Assert.Equal("1234",PritaVia.Shared.eClipboard.Common.PreferenceXamCache.Inst.Pin);
+			Tap("Select Patient");
+			Type("[search]","smith");
+			Tap("Smith, John");
+			//The patient's modules, for the clinician whose sign-in holds.
+			Tap("[button] Perio");
+			Assert.True(WaitFor("Patient was exceptionally receptive.")>0,_screen.Render());
+			_screen.Back();
+			Tap("[button] Tx Plans");
+			Assert.True(WaitFor("Active Treatment Plan")>0,_screen.Render());
+			_screen.Back();
+			//The demo has no payment plans to serve: the module stops at its error, on the home page.
+			Tap("[button] Pay Plans");
+			Assert.Contains("Select Patient",Tap("[OK]"));
+			//Settings: the clinics of the caches that the clinician's sign-in loaded.
+			Assert.Contains("(C1 | C2)",Tap("[button] Settings"));
+			_screen.Back();
+			Tap("[button] Logout");
+			Tap("[OK]");
+			Assert.True(WaitFor("LOGIN")>0,_screen.Render());
+			Assert.Equal(0,PritaVia.Shared.eClipboard.Common.PreferenceXamCache.Inst.CurUserNum);
 		}
 
 		[Fact]
