@@ -86,10 +86,11 @@ namespace PritaVia.Base {
 		}
 	}
 
-	///<summary>A phone number written the usual way.</summary>
+	///<summary>A phone number written the usual way; other text (a patient's name, where there is one) as it stands.</summary>
 	public class PhoneNumberToDisplayConverter : ODConverterAbs {
 		public override object Convert(object value,Type targetType,object parameter,CultureInfo culture) {
-			return PhoneNumberUtils.FormatPhoneNumber(value as string ?? "");
+			string text=value as string ?? "";
+			return PhoneNumberUtils.IsValidPhoneNumber(text) ? PhoneNumberUtils.FormatPhoneNumber(text) : text;
 		}
 	}
 }

@@ -11,18 +11,23 @@ using ViewManager = PritaVia.Shared.eClipboard.ViewManager;
 
 namespace Tests.ODMobile {
 	public class ReportTests {
-		[Fact]
-		public void Report_RunsWithItsFilters_ASingleChoiceListKeepsOnePick() {
+		///<summary>As More Options opens Reports: the report list beside the report, the report chosen from the list, its filters loaded.</summary>
+		private static ReportVM OpenReport(InternalReportType internalType,List<string> alerts) {
 			ODMobileApp.Start(container => container.Register<IReportData,ReportDataDemo>());
-			//As More Options opens Reports: the report list beside the report, a report chosen from the list.
 			NavigationManager.Inst.PushAsync(ViewManager.ReportsVC.GetPrimaryPage(out ReportListVM listVM));
 			Platform.MainLoop.Pump();
-			listVM.SelectedItem=listVM.ListOtherItems.First(x => x.InternalType==InternalReportType.RpNewPatients);
+			listVM.SelectedItem=listVM.ListOtherItems.Concat(listVM.ListDailyItems).First(x => x.InternalType==internalType);
 			Platform.MainLoop.Pump();
 			Assert.True(ViewManager.ReportsVC.GetSecondaryContext(out Page _,out ReportVM vm));
-			var alerts=new List<string>();
 			vm.SetDisplayAlertFunc((title,message,cancel) => { alerts.Add(title+" "+message); return Task.CompletedTask; });
 			Platform.MainLoop.Run(Task.Run(async () => { while(vm.ListSheetFieldBindables==null) { await Task.Delay(50); } }));
+			return vm;
+		}
+
+		[Fact]
+		public void Report_RunsWithItsFilters_ASingleChoiceListKeepsOnePick() {
+			var alerts=new List<string>();
+			ReportVM vm=OpenReport(InternalReportType.RpNewPatients,alerts);
 			//The filters: a date, a check box and the providers' list, as the filter page binds them.
 			List<ReportParamBindable> filters=vm.ListSheetFieldBindables;
 			Assert.Equal(new[] { "Date From:","Date To:","Include address information:","Exclude patients with no production:","Provider(s):" },
@@ -37,6 +42,29 @@ namespace Tests.ODMobile {
 			Assert.Empty(alerts);
 			Assert.Equal(new System.DateTime(2026,11,1),((ReportParam<System.DateTime>)vm.SelectedItem.ReportParams.DictParams[ReportParamType.DateTimeFrom]).Value);
 			Assert.NotEmpty(Assert.Single(vm.ListDataTables).ListViewDataSource);
+		}
+
+		[Fact]
+		public void ReportFilters_TheTextTypedAndEachPickOfAMultiSelectList_GoWithTheReport() {
+			var alerts=new List<string>();
+			ReportVM vm=OpenReport(InternalReportType.RpProcSheet,alerts);
+			//The gear opens the filters; the clinics' list opens from its header, Clear empties it, two clinics are checked.
+			Platform.MainLoop.Run(vm.EditReportParams.ExecuteAsync());
+			var screen=new Platform.Screen();
+			screen.Render();
+			Assert.True(screen.Type(screen.Find("[editor] :"),"D01"));
+			foreach(string line in new[] { "Clinic(s):","[button] Clear","Clinic 1","Clinic 3" }) {
+				Assert.True(screen.Tap(screen.Find(line)+(line.StartsWith("Clinic ") ? 1 : 0)),line);
+				Platform.MainLoop.Pump();
+				screen.Render();
+			}
+			Assert.Contains("Clinic 1, Clinic 3",screen.Render());
+			screen.Tap(screen.Find("[button] Done"));
+			Platform.MainLoop.Pump();
+			Platform.MainLoop.Run(vm.RunReport.ExecuteAsync());
+			Assert.Empty(alerts);
+			Assert.Equal("D01",((ReportParam<string>)vm.Report.ReportParams.DictParams[ReportParamType.ProcCode]).Value);
+			Assert.Equal(new long[] { 1,3 },((SelectableReportParam)vm.Report.ReportParams.DictParams[ReportParamType.ListClinicNums]).ListSelectedOptions.Select(x => x.Key));
 		}
 	}
 }

@@ -28,6 +28,8 @@ namespace Tests.Staff {
 			Page page=PritaVia.Shared.eClipboard.ViewManager.SmsMessagesVC.GetPrimaryPage(out SmsConversationListVM vmList);
 			Platform.MainLoop.Run(NavigationManager.Inst.PushAsync(page));
 			Assert.NotEmpty(vmList.ListItems);
+			//A conversation with a patient shows the patient's name.
+			Assert.Contains("[row] John Smith |",new Platform.Screen().Render());
 			ConversationItem conversation=vmList.ListItems[0];
 			Platform.MainLoop.Run(vmList.OnSelectedConversationCommand.ExecuteAsync(conversation));
 			SmsConversationVM vm=SmsManager.Inst.ConversationVM;
