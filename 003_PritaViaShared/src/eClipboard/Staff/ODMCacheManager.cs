@@ -35,14 +35,13 @@ namespace PritaVia.Shared.eClipboard.Staff
 		protected override async Task OnInit()
 		{
 			RenneRen.ProcessXamarin.SetRepairXamModelFKHandler(this);
-			// Registers the cache objects before the fetch, whose reply is repaired against them, and before filling them, so the Inject caches
-			// that ClearCacheChanges resolves are these same instances.
-			Injection.RegisterCaches(GetCacheClasses().ToArray());
 			// Fetches every cache for the one preferred clinic and current user in a single call,
 			// and every cache below is filled from this one result.
 			var cache=await Injection.Resolve<IMWLogin>().GetMobileCache(new List<long>() { PreferenceXamCache.Inst.ClinicNum }, PreferenceXamCache.Inst.CurUserNum);
 			_mobileCacheX = cache.MobileCache;
-			Injection.RegisterCaches(_mobileCacheX);
+			// Registers the cache objects before filling them, so the Inject caches that
+			// ClearCacheChanges resolves are these same instances.
+			Injection.RegisterCaches(GetCacheClasses().ToArray());
 			// Offset in milliseconds from the device clock to the server clock at init, e.g.
 			// server 10:00:05 and device 10:00:00 gives 5000. It is cast to int, so it holds only
 			// for gaps under about 24.8 days.
