@@ -2,7 +2,8 @@ using System.Windows.Input;
 using Xamarin.Forms;
 
 namespace PritaVia.Base {
-	///<summary>A round button floating over ViewBehind in one of its corners (Location); a tap runs ButtonClickCommand.</summary>
+	///<summary>A round button floating over ViewBehind (the view that the XAML nests in it) in one of its corners (Location); a tap runs ButtonClickCommand.</summary>
+	[ContentProperty(nameof(ViewBehind))]
 	public class ODFloatingButtonView : ContentViewBase {
 		public static readonly BindableProperty ViewBehindProperty=BindableProperty.Create(nameof(ViewBehind),typeof(View),typeof(ODFloatingButtonView),null,
 			propertyChanged:(bindable,oldValue,newValue) => ((ODFloatingButtonView)bindable)._viewBehindHolder.Content=(View)newValue);

@@ -95,7 +95,7 @@ namespace PritaVia.Shared.Pages.Staff
             AddLockTrigger(checkBoxChargeTxPlanned);
             checkBoxChargeTxPlanned.SetBinding(CheckBox.IsCheckedProperty, nameof(PaymentPlanModuleEditVM.DoChargeTxPlanned), BindingMode.TwoWay);
 
-            ListView listViewProduction = new ListView();
+            ListView listViewProduction = new ListView { HasUnevenRows = true, ItemTemplate = new DataTemplate(() => new ViewCell { View = (View)LoadDataTemplate() }) };
             AddLockTrigger(listViewProduction);
             listViewProduction.SetBinding(ItemsView<Cell>.ItemsSourceProperty, nameof(PaymentPlanModuleEditVM.ListPayPlanProductionEntries));
 
