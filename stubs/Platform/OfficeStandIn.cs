@@ -49,7 +49,7 @@ namespace Platform {
 		///<summary>The BYOD token of each check-in link that the office sent, with the patient it was sent to.</summary>
 		public readonly Dictionary<string,long> DictByodTokens=new Dictionary<string,long>();
 		///<summary>The office's rows that the devices cache (definitions, providers ...), by signal kind: in a new office, only its dentist.</summary>
-		public readonly List<Row> ListRows=new List<Row> { new Row { SignalType=SignalType.Provider,PrimaryKey=1,XamModel=new ProviderX { ProvNum=1,FName="Dan",LName="Hall" },
+		public readonly List<Row> ListRows=new List<Row> { new Row { SignalType=SignalType.Provider,PrimaryKey=1,XamModel=new ProviderX { ProvNum=1,FName="Dan",LName="Hall",IsErxClinician=true },
 			DateTChanged=DateTime.Now } };
 		///<summary>The e-service log: each action, the patient and the session's guid.</summary>
 		public readonly List<(EServiceLogEnumX.eServiceAction action,long patNum,string logGuid)> ListEServiceLogs=new List<(EServiceLogEnumX.eServiceAction,long,string)>();
@@ -190,9 +190,11 @@ namespace Platform {
 		///<summary>The devices' cache: for each kind asked for, the keys of all the office's rows of that kind and the rows changed since the time
 		///the device gave.</summary>
 		private MobileCacheResultX GetSignals(SignalRequestX request) {
-			//An office without clinics (the practice is clinic 0), whose devices poll every 7 seconds and start anew after 12 hours; its user, when asked.
+			//An office without clinics (the practice is clinic 0), whose devices poll every 7 seconds and start anew after 12 hours, with eRx (its dentist
+			//prescribes); its user, when asked: an employee, who sends eRx as one of the office's eRx clinicians.
 			MobileCacheResultX cache=new MobileCacheResultX { MobileCache=new MobileCacheX { DateTimeServerOnInit=DateTime.Now,TimeRefreshed=DateTime.Now,
-				ListAvailableClinicNums=new List<long>() { 0 },SignalIntervalSeconds=7,SignalRestartHours=12,UserCur=request.UserNum==1 ? new UserOdX { UserNum=1,UserName=UserName } : null } };
+				ListAvailableClinicNums=new List<long>() { 0 },SignalIntervalSeconds=7,SignalRestartHours=12,IsErxEnabled=true,IsCurUserEmployee=request.UserNum==1,
+				UserCur=request.UserNum==1 ? new UserOdX { UserNum=1,UserName=UserName,EmployeeNum=1 } : null } };
 			foreach(IGrouping<SignalType,Tuple<SignalType,DateTime>> group in request.ListSignalTypes.GroupBy(x => x.Item1)) {
 				DateTime dateSince=group.Min(x => x.Item2);
 				List<Row> listRows=ListRows.FindAll(x => x.SignalType==group.Key);
