@@ -234,6 +234,34 @@ namespace Tests.Start {
 		}
 
 		[Fact]
+		public void ClinicalAtTheOffice_TheOfficesUserSignsInAsClinician_AndSavesThePatientsMedicalNote_WhichTheOfficeKeeps() {
+			_office.ListPatients.Add(new global::RenneRen.PatientX { PatNum=1,FName="Pat",LName="Lee" });
+			Start("eClipboardClinical");
+			SignIn(_hq.UserName,_hq.Password);
+			Type("[entry] :",_office.UserName);
+			Type("[entry password]","wrong");
+			Assert.Contains("Invalid user or password.",Tap("[button] Login"));
+			Type("[entry password]",_office.UserPassword);
+			Tap("[button] Login");
+			int lineHeader=WaitFor("Create PIN for");
+			_screen.Type(lineHeader+2,_office.UserPassword);
+			_screen.Type(lineHeader+4,"1234");
+			_screen.Type(lineHeader+6,"1234");
+			Tap("[button] Create");
+			Assert.Equal(PritaVia.Base.EncryptionUtils.HashSHA512("1234"),_office.UserPinHash);
+			Tap("Select Patient");
+			Type("[search]","lee");
+			Tap("Lee, Pat");
+			Tap("[button] Medical");
+			Type("[editor]","Takes aspirin daily");
+			Assert.Contains("Changes saved.",Tap("Save"));
+			Assert.Equal("Takes aspirin daily",_office.DictMedicalInfos[1].PatientNote.Medical);
+			_screen.Back();
+			Tap("[button] Medical");
+			Assert.True(WaitFor("[editor] : Takes aspirin daily")>0,_screen.Render());
+		}
+
+		[Fact]
 		public void VersionCheck_WhenTheOfficeVersionChanged_SignsInAgainForTheNewVersion() {
 			Start();
 			SignIn(_hq.UserName,_hq.Password);

@@ -1,0 +1,33 @@
+// Stand-in for the office's medical info of its patients, a part of the office's web service (OfficeStandIn.cs): each patient's problems,
+// medications, allergies and notes as the office last saved them (none for a new patient), which its user may edit, as the medical info
+// page's calls (MedicalInfoModuleDataXs) ask.
+using System.Collections.Generic;
+using RenneRen;
+
+namespace Platform {
+	public partial class OfficeServer {
+		///<summary>Each patient's medical info as the office last saved it.</summary>
+		public readonly Dictionary<long,MedicalInfoModuleDataX> DictMedicalInfos=new Dictionary<long,MedicalInfoModuleDataX>();
+
+		///<summary>Answers the medical info page's calls (false for another method).</summary>
+		private bool AnswerMedicalInfo(string method,List<string> listParams,out object result) {
+			T Param<T>(int index) => XamConvert.DeserializeObject<T>(listParams[index]);
+			result=null;
+			switch(method) {
+				case "GetMedicalInfoModuleData_22_4_1"://patNum,userNum,includeDiscontinuedMedPats,includeInactiveAllergies: the user may edit it
+					DictMedicalInfos.TryGetValue(Param<long>(0),out MedicalInfoModuleDataX info);
+					info=info??new MedicalInfoModuleDataX { PatientNote=new PatientNoteX { PatNum=Param<long>(0) } };
+					result=new MedicalInfoModuleDataX { ListDiseaseXs=info.ListDiseaseXs,ListMedicationPatXs=info.ListMedicationPatXs.FindAll(x => x.IsActive || Param<bool>(2)),
+						ListAllergyXs=info.ListAllergyXs.FindAll(x => x.IsActive || Param<bool>(3)),PatientNote=info.PatientNote,PatientNoteOld=info.PatientNote,
+						DictMedicalChartPermissions={ [PermissionsX.AppointmentModule]=new PermissionX { IsAuthorized=true } } };
+					return true;
+				case "SaveMedicalInfoModuleData_22_4_1"://moduleData: kept as saved, and answered as the office now has it
+					info=Param<MedicalInfoModuleDataX>(0);
+					(info.PatientNoteOld,info.IsMedicalInfoChanged)=(info.PatientNote,false);
+					result=DictMedicalInfos[info.PatientNote.PatNum]=info;
+					return true;
+			}
+			return false;
+		}
+	}
+}
