@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text;
 using RenneRen;
 
 namespace Platform {
@@ -61,6 +62,17 @@ namespace Platform {
 						??data.ListPayPlanLinks.Find(y => y.FKey==x.PriKey && y.LinkType==x.LinkType)?.AmountOverride??0) }).ToList();
 					plan.ListPayPlanProductionEntries.ForEach(x => x.AmountOverride=(decimal)plan.ListPayPlanLinks.Find(y => y.FKey==x.PriKey).AmountOverride);
 					break;
+				case "GetPaymentPlanMobileDataBytes_22_3_1"://payPlanNum: the plan's document, as the office prints it for the patient to sign
+					plan=ListPayPlans.Find(x => x.PaymentPlanXSelected.PayPlanNum==XamConvert.DeserializeObject<long>(listParams[0]));
+					GetPayPlanModuleData(plan.PaymentPlanXSelected.PatNum,0);//works out the charges
+					result=new MobileDataByteX { MobileDataByteNum=plan.PaymentPlanXSelected.PayPlanNum,PatNum=plan.PaymentPlanXSelected.PatNum,
+						ActionType=eActionType.PaymentPlan,RawBase64Data=Convert.ToBase64String(PayPlanPdf(plan)) };
+					return true;
+				case "SignPaymentPlan_21_3_1"://payPlanNum,signature
+					ListPayPlans.Find(x => x.PaymentPlanXSelected.PayPlanNum==XamConvert.DeserializeObject<long>(listParams[0])).PaymentPlanXSelected.SignaturePat
+						=XamConvert.DeserializeObject<string>(listParams[1]);
+					result=null;
+					return true;
 				case "CloseoutDynamicPaymentPlan_22_4_1"://userNum,moduleData
 					plan.PaymentPlanXSelected.IsClosed=true;
 					break;
@@ -73,6 +85,29 @@ namespace Platform {
 			}
 			result=GetPayPlanModuleData(plan.PaymentPlanXSelected.PatNum,plan.PaymentPlanXSelected.PayPlanNum);
 			return true;
+		}
+
+		///<summary>The plan as a one-page PDF document: the patient, the terms and each charge, a line each.</summary>
+		private byte[] PayPlanPdf(DynamicPaymentPlanModuleDataX plan) {
+			PaymentPlanX payPlan=plan.PaymentPlanXSelected;
+			var lines=new List<string> { "Payment Plan "+payPlan.PayPlanNum,"Patient: "+ListPatients.Find(x => x.PatNum==payPlan.PatNum)?.DisplayFullName,
+				$"Principal {payPlan.TotalPrincipal:0.00}, down payment {payPlan.DownPayment:0.00}, APR {payPlan.APR}%",
+				$"{plan.ListPayPlanChargesExpected.Count} payments of {payPlan.PayAmt:0.00}, {payPlan.ChargeFrequency}" };
+			lines.AddRange(plan.ListPayPlanChargesExpected.Select(x => $"{x.ChargeDate:yyyy-MM-dd}  principal {x.Principal:0.00}  interest {x.Interest:0.00}"));
+			string text=string.Concat(lines.Select((x,i) => $"BT /F1 11 Tf 50 {760-16*i} Td ({x.Replace("\\","\\\\").Replace("(","\\(").Replace(")","\\)")}) Tj ET\n"));
+			string[] objects={ "<< /Type /Catalog /Pages 2 0 R >>","<< /Type /Pages /Kids [3 0 R] /Count 1 >>",
+				"<< /Type /Page /Parent 2 0 R /MediaBox [0 0 612 792] /Resources << /Font << /F1 4 0 R >> >> /Contents 5 0 R >>",
+				"<< /Type /Font /Subtype /Type1 /BaseFont /Helvetica >>",$"<< /Length {text.Length} >>\nstream\n{text}endstream" };
+			var pdf=new StringBuilder("%PDF-1.4\n");
+			var listOffsets=new List<int>();
+			for(int i=0;i<objects.Length;i++) {
+				listOffsets.Add(pdf.Length);
+				pdf.Append($"{i+1} 0 obj\n{objects[i]}\nendobj\n");
+			}
+			int offsetXref=pdf.Length;
+			pdf.Append($"xref\n0 {objects.Length+1}\n0000000000 65535 f \n"+string.Concat(listOffsets.Select(x => $"{x:D10} 00000 n \n")));
+			pdf.Append($"trailer\n<< /Size {objects.Length+1} /Root 1 0 R >>\nstartxref\n{offsetXref}\n%%EOF\n");
+			return Encoding.ASCII.GetBytes(pdf.ToString());
 		}
 
 		///<summary>The patient's plans, and for the plan asked for its terms, production and charges: what the principal less the down payment
