@@ -20,8 +20,9 @@ namespace Host {
 				hqServer.OfficeURL=office.URL;
 				//The office lets a new device in unless the setting OFFICE_ALLOW_NEW_DEVICES is false (as when its staff have not enabled the device).
 				office.AllowNewDevices=Environment.GetEnvironmentVariable("OFFICE_ALLOW_NEW_DEVICES")!="false";
-				Console.WriteLine($"(office's web service stand-in at {officeURL}: user {office.UserName}, password {office.UserPassword}; Pat Lee, born 1/1/1980, booked today and sent a check-in link, eclipboard://checkin/{office.SendCheckinLink("Pat","Lee")}; the code it sends: {office.ByodCode})");
+				Console.WriteLine($"(office's web service stand-in at {officeURL}: user {office.UserName}, password {office.UserPassword}; Pat Lee, born 1/1/1980, booked today (a signed consent on file) and sent a check-in link, eclipboard://checkin/{office.SendCheckinLink("Pat","Lee")}; the code it sends: {office.ByodCode})");
 				office.AddProduction(1,"Crown",1200);//Pat Lee has a crown done, which a payment plan can take
+				office.AddDocument(1,"Consent.pdf","Signed consent",System.Text.Encoding.ASCII.GetBytes("%PDF-1.4\n%%EOF\n"));
 			}
 			var screen=new Screen();
 			var app=Head.Start(target);

@@ -48,11 +48,16 @@ namespace Platform {
 		public readonly List<AppointmentX> ListAppointments=new List<AppointmentX>();
 		///<summary>The BYOD token of each check-in link that the office sent, with the patient it was sent to.</summary>
 		public readonly Dictionary<string,long> DictByodTokens=new Dictionary<string,long>();
-		///<summary>The office's rows that the devices cache (definitions, providers ...), by signal kind: in a new office, only its dentist.</summary>
+		///<summary>The office's rows that the devices cache (definitions, providers ...), by signal kind: in a new office, its dentist and its image category.</summary>
 		public readonly List<Row> ListRows=new List<Row> { new Row { SignalType=SignalType.Provider,PrimaryKey=1,XamModel=new ProviderX { ProvNum=1,FName="Dan",LName="Hall",IsErxClinician=true },
+			DateTChanged=DateTime.Now },new Row { SignalType=SignalType.Def,PrimaryKey=1,XamModel=new DefX { DefNum=1,Category=DefCat.ImageCats,ItemName="Documents" },
 			DateTChanged=DateTime.Now } };
+		///<summary>The patients' documents (scans, forms ...) that the office keeps: the patient, the document and its file's bytes.</summary>
+		public readonly List<(long patNum,DocumentX doc,byte[] bytes)> ListDocuments=new List<(long,DocumentX,byte[])>();
 		///<summary>The e-service log: each action, the patient and the session's guid.</summary>
 		public readonly List<(EServiceLogEnumX.eServiceAction action,long patNum,string logGuid)> ListEServiceLogs=new List<(EServiceLogEnumX.eServiceAction,long,string)>();
+		///<summary>The security log: each entry's permission, user and text.</summary>
+		public readonly List<(SecurityLogX.PermissionXs permType,long userNum,string logText)> ListSecurityLogs=new List<(SecurityLogX.PermissionXs,long,string)>();
 		///<summary>The texts and emails that the office sent: the patient and the message.</summary>
 		public readonly List<(long patNum,string text)> ListTexts=new List<(long,string)>();
 
@@ -88,6 +93,13 @@ namespace Platform {
 				string token=Guid.NewGuid().ToString("N");
 				DictByodTokens[token]=patient.PatNum;
 				return token;
+			}
+		}
+
+		///<summary>The office files a document of the patient's under its image category.</summary>
+		public void AddDocument(long patNum,string fileName,string description,byte[] bytes) {
+			lock(this) {
+				ListDocuments.Add((patNum,new DocumentX { DocNum=ListDocuments.Count+1,DocCategory=1,FileName=fileName,Description=description },bytes));
 			}
 		}
 
@@ -132,12 +144,25 @@ namespace Platform {
 						result=Param<string>(0)==UserName && Param<string>(1)==UserPassword;
 						break;
 					//The staff app's sign-in (ODMobile): the user's number, 0 for a wrong user name or password; its text messages, the newest of each
-					//phone number (the office's texts went to patients with no phone number on file: none).
+					//phone number (none: the codes that the office sends are no conversation).
 					case "ValidateUserForMobileWeb_19_2_1":
 						result=Param<string>(0)==UserName && Param<string>(1)==UserPassword ? 1L : 0L;
 						break;
 					case "GetNewestMessageByPhoneNumber_19_3_1":
 						result=new List<Tuple<string,SmsX>>();
+						break;
+					case "MakeLogEntry_22_1_1"://permType,userNum,logText
+						ListSecurityLogs.Add((Param<SecurityLogX.PermissionXs>(0),Param<long>(1),Param<string>(2)));
+						break;
+					case "GetPatientsForSearch_19_3_1"://searchText,amount,offset,clinicNum: a page of the patients whose name holds the text
+						result=ListPatients.FindAll(x => (x.FName+" "+x.LName).ToLower().Contains(Param<string>(0).ToLower())).Skip(Param<int>(2)).Take(Param<int>(1)).ToList();
+						break;
+					case "GetAllDocumentXForPat_22_3_1"://patNum
+						result=ListDocuments.Where(x => x.patNum==Param<long>(0)).Select(x => x.doc).ToList();
+						break;
+					case "GetDocumentDataByteX_20_1_1"://docNum: the file's bytes, tagged with its name
+						var document=ListDocuments.Find(x => x.doc.DocNum==Param<long>(0));
+						result=new MobileDataByteX { RawBase64Data=Convert.ToBase64String(document.bytes),RawBase64Tag=Convert.ToBase64String(Encoding.UTF8.GetBytes(document.doc.FileName)) };
 						break;
 					case "SendByod2FactorAuth_20_3_1":
 						if(!DictByodTokens.TryGetValue(Param<string>(0),out long patNum)) {

@@ -142,6 +142,9 @@ namespace Platform {
 				case DatePicker datePicker:
 					Add($"[date] {datePicker.Date:d}",null,text => datePicker.Date=DateTime.Parse(text));
 					return;
+				case WebView webView://a web page or document by its file's name
+					Add($"[web] {System.IO.Path.GetFileName((webView.Source as UrlWebViewSource)?.Url)}",null);
+					return;
 				case TimePicker timePicker:
 					Add($"[time] {timePicker.Time}",null,text => timePicker.Time=TimeSpan.Parse(text));
 					return;

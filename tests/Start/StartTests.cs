@@ -164,6 +164,27 @@ namespace Tests.Start {
 		}
 
 		[Fact]
+		public void StaffSignIn_ThroughTheOffice_OpensAPatientsDocument_AndSigningOffIsInItsSecurityLog() {
+			_office.SendCheckinLink("Pat","Lee");
+			_office.AddDocument(1,"Consent.pdf","Signed consent",System.Text.Encoding.ASCII.GetBytes("%PDF-1.4\n%%EOF\n"));
+			Start("ODMobile");
+			SignIn(_hq.UserName,_hq.Password);
+			WaitFor("MeldaRel User Name");
+			Type("[entry password]",_office.UserPassword);
+			Tap("[button] LOGIN");
+			Tap("[tab] More Options");
+			Tap("Patient Images");
+			Type("[search]","Lee");
+			Tap("[row] Lee, Pat");
+			Tap("[row] Signed consent");
+			Assert.True(WaitFor("[web] Consent.pdf")>0,_screen.Render());
+			_screen.Back();
+			Tap("Logout");
+			Assert.True(WaitFor("LOGIN")>0,_screen.Render());
+			Assert.Contains((SecurityLogX.PermissionXs.ODMobileLogoff,1L,"User: Admin has logged off of OD Mobile"),_office.ListSecurityLogs);
+		}
+
+		[Fact]
 		public void SignOut_AfterTheOfficeUserConfirms_ReturnsToAFreshSignInPage() {
 			Start();
 			LoginVM loginVM=_app.LoginVMInst;
