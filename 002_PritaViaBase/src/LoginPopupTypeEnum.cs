@@ -19,9 +19,10 @@ namespace PritaVia.Base
         ChangePIN = CreatePin,
         Default = None,
         Validate = None,
-        //The names that the pages give: a check before a web request (validate the signed-in user) and a PIN check.
+        //The names that the pages give: a check before a web request (validate the signed-in user) and the security settings' reset of
+        //the PIN (the user's login, then a new PIN).
         WebRequest = None,
-        ValidatePIN = PIN,
+        ValidatePIN = CreatePin,
         //The names that the eClipboard pages give the check of the signed-in clinician before a clinical page or action: the PIN while
         //a user is stored, else the login.
         PatientSearch = PIN,

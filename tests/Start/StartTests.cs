@@ -245,8 +245,18 @@ namespace Tests.Start {
 			//The demo has no payment plans to serve: the module stops at its error, on the home page.
 			Tap("[button] Pay Plans");
 			Assert.Contains("Select Patient",Tap("[OK]"));
-			//Settings: the clinics of the caches that the clinician's sign-in loaded.
+			//Settings: the clinics of the caches that the clinician's sign-in loaded; Reset Pin: the clinician's login, then a new PIN.
 			Assert.Contains("(C1 | C2)",Tap("[button] Settings"));
+			Tap("[button] Reset Pin");
+			Type("[entry] :","Demo");
+			Type("[entry password]","Password");
+			Tap("[button] Login");
+			lineHeader=WaitFor("Create PIN for eClipboard Clinical");
+			_screen.Type(lineHeader+2,"Password");
+			_screen.Type(lineHeader+4,"5678");
+			_screen.Type(lineHeader+6,"5678");
+			Tap("[button] Create");
+			Assert.Equal("5678",PritaVia.Shared.eClipboard.Common.PreferenceXamCache.Inst.Pin);
 			_screen.Back();
 			Tap("[button] Logout");
 			Tap("[OK]");
