@@ -38,6 +38,8 @@ namespace RenneRen {
 
 	///<summary>A medication of a patient; discontinued ones are not active.</summary>
 	public class MedicationPatX : XamModel {
+		public string MedName { get; set; }
+		public string PatNote { get; set; }
 		public bool IsActive { get; set; }
 	}
 

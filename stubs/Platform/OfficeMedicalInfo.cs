@@ -9,6 +9,18 @@ namespace Platform {
 		///<summary>Each patient's medical info as the office last saved it.</summary>
 		public readonly Dictionary<long,MedicalInfoModuleDataX> DictMedicalInfos=new Dictionary<long,MedicalInfoModuleDataX>();
 
+		///<summary>The office charts a problem, a medication and an allergy (active ones) for the patient.</summary>
+		public void ChartMedical(long patNum,string problem,string medication,string allergy) {
+			lock(this) {
+				if(!DictMedicalInfos.TryGetValue(patNum,out MedicalInfoModuleDataX info)) {
+					DictMedicalInfos[patNum]=info=new MedicalInfoModuleDataX { PatientNote=new PatientNoteX { PatNum=patNum } };
+				}
+				info.ListDiseaseXs.Add(new DiseaseX { DiseaseName=problem,ProbStatus=ProblemStatusX.Active });
+				info.ListMedicationPatXs.Add(new MedicationPatX { MedName=medication,IsActive=true });
+				info.ListAllergyXs.Add(new AllergyX { AllergyNum=info.ListAllergyXs.Count+1,AllergyDefDescription=allergy,IsActive=true });
+			}
+		}
+
 		///<summary>Answers the medical info page's calls (false for another method).</summary>
 		private bool AnswerMedicalInfo(string method,List<string> listParams,out object result) {
 			T Param<T>(int index) => XamConvert.DeserializeObject<T>(listParams[index]);

@@ -267,6 +267,7 @@ namespace Tests.Start {
 		[Fact]
 		public void ClinicalAtTheOffice_TheOfficesUserSignsInAsClinician_AndSavesThePatientsMedicalNote_WhichTheOfficeKeeps() {
 			_office.ListPatients.Add(new global::RenneRen.PatientX { PatNum=1,FName="Pat",LName="Lee" });
+			_office.ChartMedical(1,"Hypertension","Lisinopril","Penicillin");
 			Start("eClipboardClinical");
 			SignIn(_hq.UserName,_hq.Password);
 			Type("[entry] :",_office.UserName);
@@ -284,6 +285,7 @@ namespace Tests.Start {
 			Type("[search]","lee");
 			Tap("Lee, Pat");
 			Tap("[button] Medical");
+			Assert.True(WaitFor("Lisinopril")>0,_screen.Render());
 			Type("[editor]","Takes aspirin daily");
 			Assert.Contains("Changes saved.",Tap("Save"));
 			Assert.Equal("Takes aspirin daily",_office.DictMedicalInfos[1].PatientNote.Medical);
