@@ -29,7 +29,7 @@ namespace PritaVia.Shared.Pages.Staff {
 			resourcesLocal.Add("GridHeaderLabel", styleGridHeaderLabel);
 			Style styleGridFrame = new Style(typeof(Frame));
 			styleGridFrame.Setters.Add(new Setter() { Property = View.MarginProperty, Value = new Thickness(0, 1, 1, 1) });
-			styleGridFrame.Setters.Add(new Setter() { Property = Layout.PaddingProperty, Value = new Thickness(5) });
+			styleGridFrame.Setters.Add(new Setter() { Property = Xamarin.Forms.Layout.PaddingProperty, Value = new Thickness(5) });
 			styleGridFrame.Setters.Add(new Setter() { Property = VisualElement.HeightRequestProperty, Value = 70d });
 			styleGridFrame.Setters.Add(new Setter() { Property = Frame.CornerRadiusProperty, Value = 5f });
 			resourcesLocal.Add("GridFrame", styleGridFrame);
@@ -90,7 +90,7 @@ namespace PritaVia.Shared.Pages.Staff {
 			frmHeading.Style = (Style)FindResource("GridFrame");
 			StackLayout stlHeading = new StackLayout();
 			stlHeading.SetValue(BackgroundColorProperty, Color.White);
-			stlHeading.SetValue(MarginProperty, new Thickness(1));
+			stlHeading.SetValue(View.MarginProperty, new Thickness(1));
 			stlHeading.SetValue(PaddingProperty, new Thickness(0));
 			Label lblDescription = new Label();
 			lblDescription.SetValue(Label.TextProperty, "Heading");
@@ -107,7 +107,7 @@ namespace PritaVia.Shared.Pages.Staff {
 			frmNote.SetValue(HeightRequestProperty, 140d);
 			StackLayout stlNote = new StackLayout();
 			stlNote.SetValue(BackgroundColorProperty, Color.White);
-			stlNote.SetValue(MarginProperty, new Thickness(1));
+			stlNote.SetValue(View.MarginProperty, new Thickness(1));
 			stlNote.SetValue(PaddingProperty, new Thickness(0));
 			Label lblNote = new Label();
 			lblNote.SetValue(Label.TextProperty, "Note");
@@ -117,7 +117,7 @@ namespace PritaVia.Shared.Pages.Staff {
 			edtNote.SetBinding(Editor.TextProperty, new Binding("SelectedItem.Note", BindingMode.TwoWay));
 			edtNote.SetValue(ODEditor.MaxLinesProperty, 5);
 			edtNote.SetValue(BackgroundColorProperty, Color.Transparent);
-			edtNote.SetValue(VerticalOptionsProperty, LayoutOptions.FillAndExpand);
+			edtNote.SetValue(View.VerticalOptionsProperty, LayoutOptions.FillAndExpand);
 			stlNote.Children.Add(edtNote);
 			frmNote.SetValue(ContentView.ContentProperty, stlNote);
 			stlFrames.Children.Add(frmNote);

@@ -3,7 +3,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace PritaVia.Shared.Pages.Staff {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class TreatPlanModuleEditPlanPage:PritaVia.Base.PageBase {
 
 		///<summary>Builds the card that shows one procedure of the treatment plan.</summary>
@@ -70,8 +69,8 @@ namespace PritaVia.Shared.Pages.Staff {
 			// The items come from the page's own BindingContext, not the card's, because each
 			// card's BindingContext is a single procedure row; source:this reaches past the row to
 			// the module data.
-			pickerPriority.SetBinding(BindablePicker.ItemsSourceProperty,new Binding("BindingContext.ModuleData.ListAvailablePriority",source:this));
-			pickerPriority.SetBinding(BindablePicker.SelectedItemProperty,"Def");
+			pickerPriority.SetBinding(Picker.ItemsSourceProperty,new Binding("BindingContext.ModuleData.ListAvailablePriority",source:this));
+			pickerPriority.SetBinding(Picker.SelectedItemProperty,"Def");
 			pickerPriority.SetBinding(ODPicker.ItemSelectedCommandProperty,"ManageProcPriorityCommand");
 			stackPriority.Children.Add(pickerPriority);
 			gridDetails.Children.Add(CreateGridFrame(stackPriority,2));
