@@ -289,8 +289,9 @@ namespace Tests.Start {
 			Type("[editor]","Takes aspirin daily");
 			Assert.Contains("Changes saved.",Tap("Save"));
 			Assert.Equal("Takes aspirin daily",_office.DictMedicalInfos[1].PatientNote.Medical);
-			_screen.Back();
-			Tap("[button] Medical");
+			//The patient's actions (the patient's bubble) open it anew.
+			Tap("P.L.");
+			Tap("[row] Medical Info");
 			Assert.True(WaitFor("[editor] : Takes aspirin daily")>0,_screen.Render());
 		}
 
