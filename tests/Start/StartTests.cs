@@ -265,9 +265,10 @@ namespace Tests.Start {
 		}
 
 		[Fact]
-		public void ClinicalAtTheOffice_TheOfficesUserSignsInAsClinician_AndSavesThePatientsMedicalNote_WhichTheOfficeKeeps() {
+		public void ClinicalAtTheOffice_TheOfficesUserSignsInAsClinician_SavesThePatientsMedicalNote_WhichTheOfficeKeeps_AndSeesTheirDocuments() {
 			_office.ListPatients.Add(new global::RenneRen.PatientX { PatNum=1,FName="Pat",LName="Lee" });
 			_office.ChartMedical(1,"Hypertension","Lisinopril","Penicillin");
+			_office.AddDocument(1,"Consent.pdf","Signed consent",System.Text.Encoding.ASCII.GetBytes("%PDF-1.4\n%%EOF\n"));
 			Start("eClipboardClinical");
 			SignIn(_hq.UserName,_hq.Password);
 			Type("[entry] :",_office.UserName);
@@ -293,6 +294,10 @@ namespace Tests.Start {
 			Tap("P.L.");
 			Tap("[row] Medical Info");
 			Assert.True(WaitFor("[editor] : Takes aspirin daily")>0,_screen.Render());
+			//Images: the patient's documents that the office keeps.
+			_screen.Back();
+			Tap("[button] Images");
+			Assert.True(WaitFor("[row] Signed consent")>0,_screen.Render());
 		}
 
 		[Fact]
