@@ -2,7 +2,6 @@
 // user signs in with their password, sets the PIN that unlocks the device (its hash kept by the office), and is recorded as the device's user.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using RenneRen;
 
 namespace Platform {
@@ -26,8 +25,7 @@ namespace Platform {
 					if(listParams.Count>2) {
 						UserPinHash=Param(2);
 					}
-					result=new UserOdX { UserNum=1,UserName=UserName,Pin=UserPinHash,ExpirationFreq=UserPinMinutes,ListAvailableClinics=new List<long>() };
-					return true;
+					goto case "GetUserOdX_22_3_1";
 				case "GetUserOdX_22_3_1"://userNum
 					result=new UserOdX { UserNum=1,UserName=UserName,Pin=UserPinHash,ExpirationFreq=UserPinMinutes,ListAvailableClinics=new List<long>() };
 					return true;
@@ -41,10 +39,6 @@ namespace Platform {
 					return true;
 				case "GetPatient_21_4_1"://patNum
 					result=ListPatients.Find(x => x.PatNum==XamConvert.DeserializeObject<long>(listParams[0]));
-					return true;
-				case "GetPatientsForSearch_19_3_1"://searchText,limit,offset,clinicNum: the patients whose name holds the text, by name
-					result=ListPatients.FindAll(x => (x.LName+", "+x.FName).ToLower().Contains(Param(0).ToLower())).OrderBy(x => x.LName).ThenBy(x => x.FName)
-						.Skip(XamConvert.DeserializeObject<int>(listParams[2])).Take(XamConvert.DeserializeObject<int>(listParams[1])).ToList();
 					return true;
 				case "GetProviderDashboard_22_4_1"://provNum,date,clinicNum: the user is no provider, so nothing is scheduled or produced
 					result=new ProviderDashboardDataX { DateTimeLastUpdated=DateTime.Now };
