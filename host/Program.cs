@@ -3,7 +3,7 @@ using Platform;
 
 namespace Host {
 	///<summary>The program's start on this machine: does the Android head's part (sets up the stand-in platform, creates the App) and shows the
-	///current page as numbered text. Commands from standard input: type N TEXT, tap N, back, quit.</summary>
+	///current page as numbered text. Commands from standard input: type N TEXT, tap N, drag N M, back, quit.</summary>
 	public static class Program {
 		public static int Main(string[] args) {
 			string target=args.Length>0 ? args[0] : "eClipboard";
@@ -47,6 +47,8 @@ namespace Host {
 					switch(command) {
 						case "type": done=screen.Type(n,words.Length>2 ? words[2] : ""); break;
 						case "tap": done=screen.Tap(n); break;
+						//A finger drags line N onto M (a line's number or a text, on the screen as it shows during the drag).
+						case "drag": done=words.Length>2 && screen.Drag(n,words[2]); break;
 						case "back": screen.Back(); break;
 						//An app link that the device hands the app (eclipboard://checkin/TOKEN or https://HOST/checkin/TOKEN).
 						case "link": app.SendOnAppLinkRequestReceived(new Uri(words[1])); break;
@@ -58,7 +60,7 @@ namespace Host {
 				});
 				MainLoop.Pump();
 				if(!done) {
-					Console.WriteLine("(commands: type N TEXT, tap N, back, link URL, sleep, resume, quit; N is a line that takes it, or a text that it holds)");
+					Console.WriteLine("(commands: type N TEXT, tap N, drag N M, back, link URL, sleep, resume, quit; N is a line that takes it, or a text that it holds)");
 				}
 				Console.Write(screen.Render());
 			}

@@ -82,6 +82,8 @@ namespace PritaVia.Base
                     frame.BackgroundColor = Color.White;
                 });
 
+                // The button took the drop: Xamarin.Forms must not put the dragged view's text or image into the button's image.
+                e.Handled = true;
                 // Drops without a "DragDropAppointment" entry only reset the button's look.
                 if (e.Data.Properties.TryGetValue("DragDropAppointment", out object bindable))
                 {

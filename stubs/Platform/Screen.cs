@@ -16,12 +16,16 @@ namespace Platform {
 			public string Text;
 			public Action Tap;
 			public Action<string> Type;
+			///<summary>The element the line shows (a drag starts or drops on it or around it).</summary>
+			public Element Element;
 		}
 
 		private readonly List<Item> _items=new List<Item>();
 		private readonly StringBuilder _text=new StringBuilder();
 		///<summary>An alert, action sheet or prompt that a page is waiting on (Xamarin.Forms sends them through MessagingCenter).</summary>
 		private object _dialog;
+		///<summary>The element being listed.</summary>
+		private Element _element;
 		///<summary>What is typed into the prompt that waits.</summary>
 		private string _answer;
 
@@ -102,7 +106,7 @@ namespace Platform {
 		}
 
 		private void Add(string text,Action tap,Action<string> type=null) {
-			_items.Add(new Item { Text=text,Tap=tap,Type=type });
+			_items.Add(new Item { Text=text,Tap=tap,Type=type,Element=_element });
 			_text.AppendLine($"{_items.Count,3}. {text}");
 		}
 
@@ -111,6 +115,7 @@ namespace Platform {
 			if(element is VisualElement visual && !visual.IsVisible) {
 				return;
 			}
+			_element=element;
 			switch(element) {
 				case Label label:
 					string text=label.FormattedText?.ToString()??label.Text;
@@ -236,6 +241,7 @@ namespace Platform {
 			if(tapped!=null) {
 				tap=() => tapped.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(tapped);
 			}
+			_element=row;
 			Add($"[row] {string.Join(" | ",texts.Where(x => !string.IsNullOrWhiteSpace(x)))}",tap);
 			Walk(row is ViewCell cell ? cell.View : row,true);
 		}
@@ -256,6 +262,37 @@ namespace Platform {
 			Action tap=n>=1 && n<=_items.Count ? _items[n-1].Tap : null;
 			tap?.Invoke();
 			return tap!=null;
+		}
+
+		///<summary>Drags line n onto the line that target names (its number or a text it holds) by Xamarin.Forms' own path, as a finger on the device: the drag starts on
+		///n's view (or the nearest around it that can be dragged); the target is found on the screen as it shows during the drag (drop targets may show only then), and
+		///its view (or the nearest around it that takes drops) gets the drag over it and the drop; then the drag ends. False when n can't be dragged or the target takes no drop.</summary>
+		public bool Drag(int n,string target) {
+			var drag=Recognizer<DragGestureRecognizer>(n,out View source);
+			DragStartingEventArgs starting=drag?.SendDragStarting(source);
+			if(starting==null || starting.Cancel) {
+				return false;
+			}
+			MainLoop.Pump();
+			Render();
+			var drop=Recognizer<DropGestureRecognizer>(int.TryParse(target,out int m) ? m : Find(target),out View _);
+			var over=new DragEventArgs(starting.Data);
+			drop?.SendDragOver(over);
+			bool dropped=drop!=null && over.AcceptedOperation!=DataPackageOperation.None;
+			if(dropped) {
+				MainLoop.Run(drop.SendDrop(new DropEventArgs(starting.Data.View)));
+			}
+			drag.SendDropCompleted(new DropCompletedEventArgs());
+			return dropped;
+		}
+
+		///<summary>The recognizer of the kind on line n's element or the nearest view around it that has one, or null.</summary>
+		private T Recognizer<T>(int n,out View view) where T : GestureRecognizer {
+			view=(n>=1 && n<=_items.Count ? _items[n-1].Element : null) as View;
+			while(view!=null && !view.GestureRecognizers.OfType<T>().Any()) {
+				view=view.Parent as View;
+			}
+			return view?.GestureRecognizers.OfType<T>().First();
 		}
 
 		///<summary>Types the text into line n. False when it takes no typing.</summary>

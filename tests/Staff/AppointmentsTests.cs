@@ -77,12 +77,16 @@ namespace Tests.Staff {
 		public void Pinboard_HoldsTheAppointmentsDroppedOnIt_UntilCleared() {
 			AppointmentsVM vm=OpenAppointments(TargetIdiom.Tablet);
 			Assert.False(vm.IsPinBoardButtonVisible);
-			//Dragging onto the pin button is the device's (the host's screen has no drag): its drop command with the appointment dragged.
+			//An appointment dragged onto the pin button (shown while dragging) twice is pinned once.
 			AppointmentTimeSlot slot=vm.ListOperatories.SelectMany(x => TimeSlotBindable.GetAllAppointmentTimeSlotsFromList(x.ListTimeSlots)).First();
-			Platform.MainLoop.Run(vm.AppointmentPinDropCommand.ExecuteAsync(slot));
-			Platform.MainLoop.Run(vm.AppointmentPinDropCommand.ExecuteAsync(slot));
-			Assert.Single(vm.PinboardAppointments);
 			var screen=new Platform.Screen();
+			for(int i=0;i<2;i++) {
+				screen.Render();
+				Assert.True(screen.Drag(screen.Find(slot.ApptCur.ListApptViewDisplayItems[0]),"thumbtack_solid"));
+				Platform.MainLoop.Pump();
+			}
+			Assert.Single(vm.PinboardAppointments);
+			Assert.False(vm.IsApptDragging);
 			screen.Render();
 			Assert.True(screen.Tap(screen.Find("thumbtack_solid")));
 			Platform.MainLoop.Pump();
