@@ -14,16 +14,16 @@ namespace Platform {
 
 		///<summary>Answers the clinician's sign-in calls (false for another method): the user, or none for a wrong user name or password.</summary>
 		private bool AnswerClinician(string method,List<string> listParams,out object result) {
-			string Param(int index) => XamConvert.DeserializeObject<string>(listParams[index]);
+			T Param<T>(int index) => XamConvert.DeserializeObject<T>(listParams[index]);
 			result=null;
 			switch(method) {
 				case "GetUserOdXValidateUserForCheckin_22_3_1"://userName,password
 				case "SetUserOdXClinicalPIN_22_3_1"://userName,password,hashed PIN
-					if(Param(0)!=UserName || Param(1)!=UserPassword) {
+					if(!IsUser(Param<string>(0),Param<string>(1))) {
 						return true;
 					}
 					if(listParams.Count>2) {
-						UserPinHash=Param(2);
+						UserPinHash=Param<string>(2);
 					}
 					goto case "GetUserOdX_22_3_1";
 				case "GetUserOdX_22_3_1"://userNum
@@ -33,12 +33,12 @@ namespace Platform {
 					return true;
 				case "SetPatientFromDevice_19_4_1"://mobileAppDeviceNum,patNum
 				case "ClearPatientFromDevice_19_2_1"://mobileAppDeviceNum
-					DictDevicePatNums[XamConvert.DeserializeObject<long>(listParams[0])]=listParams.Count>1 ? XamConvert.DeserializeObject<long>(listParams[1]) : 0;
+					DictDevicePatNums[Param<long>(0)]=listParams.Count>1 ? Param<long>(1) : 0;
 					return true;
 				case "GetPatientImage_19_3_1"://patNum,previous picture's name: the office keeps no pictures of its patients
 					return true;
 				case "GetPatient_21_4_1"://patNum
-					result=ListPatients.Find(x => x.PatNum==XamConvert.DeserializeObject<long>(listParams[0]));
+					result=ListPatients.Find(x => x.PatNum==Param<long>(0));
 					return true;
 				case "GetProviderDashboard_22_4_1"://provNum,date,clinicNum: the user is no provider, so nothing is scheduled or produced
 					result=new ProviderDashboardDataX { DateTimeLastUpdated=DateTime.Now };

@@ -63,14 +63,13 @@ namespace Platform {
 					plan.ListPayPlanProductionEntries.ForEach(x => x.AmountOverride=(decimal)plan.ListPayPlanLinks.Find(y => y.FKey==x.PriKey).AmountOverride);
 					break;
 				case "GetPaymentPlanMobileDataBytes_22_3_1"://payPlanNum: the plan's document, as the office prints it for the patient to sign
-					plan=ListPayPlans.Find(x => x.PaymentPlanXSelected.PayPlanNum==XamConvert.DeserializeObject<long>(listParams[0]));
-					GetPayPlanModuleData(plan.PaymentPlanXSelected.PatNum,0);//works out the charges
+					plan=ListPayPlans.Find(x => x.PaymentPlanXSelected.PayPlanNum==Param<long>(0));
+					WorkOutCharges(plan);
 					result=new MobileDataByteX { MobileDataByteNum=plan.PaymentPlanXSelected.PayPlanNum,PatNum=plan.PaymentPlanXSelected.PatNum,
 						ActionType=eActionType.PaymentPlan,RawBase64Data=Convert.ToBase64String(PayPlanPdf(plan)) };
 					return true;
 				case "SignPaymentPlan_21_3_1"://payPlanNum,signature
-					ListPayPlans.Find(x => x.PaymentPlanXSelected.PayPlanNum==XamConvert.DeserializeObject<long>(listParams[0])).PaymentPlanXSelected.SignaturePat
-						=XamConvert.DeserializeObject<string>(listParams[1]);
+					ListPayPlans.Find(x => x.PaymentPlanXSelected.PayPlanNum==Param<long>(0)).PaymentPlanXSelected.SignaturePat=Param<string>(1);
 					result=null;
 					return true;
 				case "CloseoutDynamicPaymentPlan_22_4_1"://userNum,moduleData
@@ -110,28 +109,10 @@ namespace Platform {
 			return Encoding.ASCII.GetBytes(pdf.ToString());
 		}
 
-		///<summary>The patient's plans, and for the plan asked for its terms, production and charges: what the principal less the down payment
-		///asks, one payment a period from the plan's start, interest at the plan's rate on what remains.</summary>
+		///<summary>The patient's plans, and for the plan asked for its terms, production and charges.</summary>
 		private DynamicPaymentPlanModuleDataX GetPayPlanModuleData(long patNum,long payPlanNum) {
 			foreach(DynamicPaymentPlanModuleDataX planPat in ListPayPlans.Where(x => x.PaymentPlanXSelected.PatNum==patNum)) {
-				PaymentPlanX payPlan=planPat.PaymentPlanXSelected;
-				payPlan.Heading="Payment Plan "+payPlan.PayPlanNum+" ("+payPlan.PlanDate.ToShortDateString()+")";
-				payPlan.TotalPrincipal=(double)planPat.ListPayPlanProductionEntries.Sum(x => x.AmountOverride==0 ? x.AmountOriginal : x.AmountOverride);
-				payPlan.Balance=payPlan.TotalPrincipal-payPlan.TotalPaid;
-				double periodsPerYear=new[] { 52,26,12,6,4 }[(int)payPlan.ChargeFrequency];
-				double balance=payPlan.TotalPrincipal-payPlan.DownPayment;
-				planPat.ListPayPlanChargesExpected.Clear();
-				for(DateTime date=payPlan.DatePayPlanStart;balance>0.005 && payPlan.PayAmt>0 && planPat.ListPayPlanChargesExpected.Count<1000;) {
-					double interest=Math.Round(balance*payPlan.APR/100/periodsPerYear,2);
-					double principal=Math.Min(payPlan.PayAmt-interest,balance);
-					if(principal<=0) {
-						break;//the payment does not cover the interest
-					}
-					balance-=principal;
-					planPat.ListPayPlanChargesExpected.Add(new PayPlanChargeX { ChargeDate=date,Principal=principal,Interest=interest,Balance=balance });
-					date=payPlan.ChargeFrequency<PayPlanFrequencyX.Monthly ? date.AddDays(payPlan.ChargeFrequency==PayPlanFrequencyX.Weekly ? 7 : 14)
-						: date.AddMonths(12/(int)periodsPerYear);
-				}
+				WorkOutCharges(planPat);
 			}
 			DynamicPaymentPlanModuleDataX plan=ListPayPlans.Find(x => x.PaymentPlanXSelected.PayPlanNum==payPlanNum && x.PaymentPlanXSelected.PatNum==patNum);
 			var data=XamConvert.DeserializeObject<DynamicPaymentPlanModuleDataX>(XamConvert.SerializeObject(plan ?? new DynamicPaymentPlanModuleDataX()));
@@ -140,6 +121,29 @@ namespace Platform {
 				.Select(x => new AccountEntryX { PriKey=x.entry.PriKey,PriKeyType=x.entry.PriKeyType,
 				Date=x.entry.ProductionDate,Description=x.entry.Description,ProductionStatus=x.entry.ProductionStatus,AmountOriginal=x.entry.AmountOriginal }).ToList();
 			return data;
+		}
+
+		///<summary>Works out the plan's principal, balance and charges: what the principal less the down payment asks, one payment a period from
+		///the plan's start, interest at the plan's rate on what remains.</summary>
+		private static void WorkOutCharges(DynamicPaymentPlanModuleDataX planPat) {
+			PaymentPlanX payPlan=planPat.PaymentPlanXSelected;
+			payPlan.Heading="Payment Plan "+payPlan.PayPlanNum+" ("+payPlan.PlanDate.ToShortDateString()+")";
+			payPlan.TotalPrincipal=(double)planPat.ListPayPlanProductionEntries.Sum(x => x.AmountOverride==0 ? x.AmountOriginal : x.AmountOverride);
+			payPlan.Balance=payPlan.TotalPrincipal-payPlan.TotalPaid;
+			double periodsPerYear=new[] { 52,26,12,6,4 }[(int)payPlan.ChargeFrequency];
+			double balance=payPlan.TotalPrincipal-payPlan.DownPayment;
+			planPat.ListPayPlanChargesExpected.Clear();
+			for(DateTime date=payPlan.DatePayPlanStart;balance>0.005 && payPlan.PayAmt>0 && planPat.ListPayPlanChargesExpected.Count<1000;) {
+				double interest=Math.Round(balance*payPlan.APR/100/periodsPerYear,2);
+				double principal=Math.Min(payPlan.PayAmt-interest,balance);
+				if(principal<=0) {
+					break;//the payment does not cover the interest
+				}
+				balance-=principal;
+				planPat.ListPayPlanChargesExpected.Add(new PayPlanChargeX { ChargeDate=date,Principal=principal,Interest=interest,Balance=balance });
+				date=payPlan.ChargeFrequency<PayPlanFrequencyX.Monthly ? date.AddDays(payPlan.ChargeFrequency==PayPlanFrequencyX.Weekly ? 7 : 14)
+					: date.AddMonths(12/(int)periodsPerYear);
+			}
 		}
 	}
 }

@@ -96,6 +96,11 @@ namespace Platform {
 			}
 		}
 
+		///<summary>Whether the user name and password are the office user's.</summary>
+		private bool IsUser(string userName,string password) {
+			return userName==UserName && password==UserPassword;
+		}
+
 		///<summary>The office files a document of the patient's under its image category.</summary>
 		public void AddDocument(long patNum,string fileName,string description,byte[] bytes) {
 			lock(this) {
@@ -141,12 +146,12 @@ namespace Platform {
 						ListEServiceLogs.Add((Param<EServiceLogEnumX.eServiceAction>(0),Param<long>(4),logGuid));
 						break;
 					case "ValidateUserForCheckin_19_2_1":
-						result=Param<string>(0)==UserName && Param<string>(1)==UserPassword;
+						result=IsUser(Param<string>(0),Param<string>(1));
 						break;
 					//The staff app's sign-in (ODMobile): the user's number, 0 for a wrong user name or password; its text messages, the newest of each
 					//phone number (none: the codes that the office sends are no conversation).
 					case "ValidateUserForMobileWeb_19_2_1":
-						result=Param<string>(0)==UserName && Param<string>(1)==UserPassword ? 1L : 0L;
+						result=IsUser(Param<string>(0),Param<string>(1)) ? 1L : 0L;
 						break;
 					case "GetNewestMessageByPhoneNumber_19_3_1":
 						result=new List<Tuple<string,SmsX>>();
