@@ -11,49 +11,26 @@ using Xunit;
 namespace Tests.Start {
 	///<summary>The start's jobs, run as on the host: the app on the stand-in platform, a person typing and tapping on the screen, and the HQ login
 	///server's stand-in on this machine, where the setting points.</summary>
-	public class StartTests : IDisposable {
-		private readonly HqServer _hq;
+	public class StartTests : AppOnHost {
 		private readonly OfficeServer _office;
-		private readonly Screen _screen=new Screen();
 		private App _app;
 
 		public StartTests() {
-			TestPlatform.Init();
-			//Other tests run the view models alone, in unit test mode; the start runs as on the host.
-			Injection.IsUnitTesting=false;
-			//A popup that another test left open would stand over the new app's pages.
-			MainLoop.Run(Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopAllAsync());
-			//The app as newly installed: no navigation hooked by an earlier test's app, no preferences in memory.
-			typeof(NavigationManager).GetProperty(nameof(NavigationManager.Inst)).SetValue(null,Activator.CreateInstance(typeof(NavigationManager),true));
-			PritaVia.Shared.eClipboard.Common.PreferenceXamCache.Inst=new PritaVia.Shared.eClipboard.Common.PreferenceXamCache();
-			PersistentProperties.ClearAll().Wait();
-			//The setting that points the app at the HQ login server: its stand-in on this machine.
-			Environment.SetEnvironmentVariable("WEBSERVICEMAINHQ_URL",$"http://localhost:{TestPlatform.FreePort()}/WebServiceMainHQ");
-			_hq=new HqServer(PersistentProperties.WebServiceMainHqURL);
 			//The office's web service, whose address the sign-in gives the app.
 			_office=new OfficeServer($"http://localhost:{TestPlatform.FreePort()}/WebServiceMain");
-			_hq.OfficeURL=_office.URL;
+			Hq.OfficeURL=_office.URL;
 		}
 
-		public void Dispose() {
-			_hq.Dispose();
+		public override void Dispose() {
+			base.Dispose();
 			_office.Dispose();
-			VersionCheckingManager.Inst.StopTimer();
-			//The caches' and signals' managers that the app started stop with it.
-			MainLoop.Run(PritaVia.Shared.ManagerAbs.EndAllManagers());
 		}
 
 		private string Start(string target="eClipboard") {
 			_app=Head.Start(target);
 			MainLoop.Pump();
-			return _screen.Render();
+			return Screen.Render();
 		}
-
-		private int WaitFor(string line) => _screen.WaitFor(line);
-
-		private string Type(string line,string text) => _screen.TypeWhenShown(line,text);
-
-		private string Tap(string line) => _screen.TapWhenShown(line);
 
 		private string SignIn(string userName,string password) {
 			Type("[entry] User Name",userName);
@@ -79,29 +56,29 @@ namespace Tests.Start {
 		public void ForgotUserName_TheCodeFromTheEmail_FillsTheUserName() {
 			Start();
 			Tap("Forgot user name?");
-			Type("[entry] Email",_hq.Email);
+			Type("[entry] Email",Hq.Email);
 			Tap("[button] Next");
 			Type("[entry] Code","000000");
 			Assert.Contains("Incorrect recovery code.",Tap("[button] Next"));
-			Type("[entry] Code",_hq.RecoveryCode);
-			Assert.Contains("User Name: "+_hq.UserName,Tap("[button] Next"));
+			Type("[entry] Code",Hq.RecoveryCode);
+			Assert.Contains("User Name: "+Hq.UserName,Tap("[button] Next"));
 			Tap("[button] Apply");
-			Assert.Equal(_hq.UserName,_app.LoginVMInst.UserName);
+			Assert.Equal(Hq.UserName,_app.LoginVMInst.UserName);
 		}
 
 		[Fact]
 		public void ForgotPassword_SetsTheNewPassword_WhichSignsIn() {
 			Start();
-			Type("[entry] User Name",_hq.UserName);
+			Type("[entry] User Name",Hq.UserName);
 			Tap("Forgot password?");
 			Tap("[button] Next");
 			Tap("Email");
-			Type("[entry] Code",_hq.RecoveryCode);
+			Type("[entry] Code",Hq.RecoveryCode);
 			Tap("[button] Next");
 			Type("[entry password] Password","NewSecret1");
 			Type("[entry password] Re-Enter","NewSecret1");
 			Tap("[button] Next");
-			Assert.Equal("NewSecret1",_hq.Password);
+			Assert.Equal("NewSecret1",Hq.Password);
 		}
 
 		[Fact]
@@ -115,11 +92,11 @@ namespace Tests.Start {
 		[Fact]
 		public void UnhandledError_ShowsTheErrorPage_AndSendsTheBugReport() {
 			Start();
-			SignIn(_hq.UserName,_hq.Password);
+			SignIn(Hq.UserName,Hq.Password);
 			MainLoop.Post(() => throw new InvalidOperationException("Boom"));
 			MainLoop.Pump();
 			Assert.IsType<ExceptionPage>(Application.Current.MainPage);
-			Assert.Contains(_hq.ListBugs,x => x.ExceptionMessageText=="Boom");
+			Assert.Contains(Hq.ListBugs,x => x.ExceptionMessageText=="Boom");
 		}
 
 		[Fact]
@@ -128,7 +105,7 @@ namespace Tests.Start {
 			Type("[entry] User Name","");//a patient's phone: no user name typed
 			string token=_office.SendCheckinLink("Pat","Lee");
 			MainLoop.Post(() => _app.SendOnAppLinkRequestReceived(new Uri("eclipboard://checkin/"+token)));
-			Assert.True(WaitFor("authentication code was sent")>0,_screen.Render());
+			Assert.True(WaitFor("authentication code was sent")>0,Screen.Render());
 			Assert.Equal(token,PersistentProperties.ByodToken);
 			Type("[entry]","111111");
 			Assert.Contains("The entered code is invalid.",Tap("[button] Validate"));
@@ -145,7 +122,7 @@ namespace Tests.Start {
 		[Fact]
 		public void KioskCheckin_TheOfficeAsksForACode_AWrongOneIsRefused_TheCodeItSentChecksThePatientIn() {
 			Start();
-			SignIn(_hq.UserName,_hq.Password);
+			SignIn(Hq.UserName,Hq.Password);
 			_office.SendCheckinLink("Pat","Lee");
 			Type("[entry] First","Pat");
 			Type("[entry] Last","Lee");
@@ -155,11 +132,11 @@ namespace Tests.Start {
 			Tap("Email code to: p**@example.com");
 			Type("[entry] Code","111111");
 			Tap("[button] Submit");
-			Assert.True(WaitFor("Invalid Recovery Code.")>0,_screen.Render());
+			Assert.True(WaitFor("Invalid Recovery Code.")>0,Screen.Render());
 			Assert.Equal((1L,"Your check-in code: "+_office.ByodCode),Assert.Single(_office.ListTexts));
 			Type("[entry] Code",_office.ByodCode);
 			Tap("[button] Submit");
-			Assert.True(WaitFor("[button] Return")>0,_screen.Render());
+			Assert.True(WaitFor("[button] Return")>0,Screen.Render());
 			Assert.Contains((EServiceLogEnumX.eServiceAction.CheckinConfirmed,1L),_office.ListEServiceLogs.Select(x => (x.action,x.patNum)));
 		}
 
@@ -168,7 +145,7 @@ namespace Tests.Start {
 			_office.SendCheckinLink("Pat","Lee");
 			_office.AddDocument(1,"Consent.pdf","Signed consent",System.Text.Encoding.ASCII.GetBytes("%PDF-1.4\n%%EOF\n"));
 			Start("ODMobile");
-			SignIn(_hq.UserName,_hq.Password);
+			SignIn(Hq.UserName,Hq.Password);
 			WaitFor("MeldaRel User Name");
 			Type("[entry password]",_office.UserPassword);
 			Tap("[button] LOGIN");
@@ -177,10 +154,10 @@ namespace Tests.Start {
 			Type("[search]","Lee");
 			Tap("[row] Lee, Pat");
 			Tap("[row] Signed consent");
-			Assert.True(WaitFor("[web] Consent.pdf")>0,_screen.Render());
-			_screen.Back();
+			Assert.True(WaitFor("[web] Consent.pdf")>0,Screen.Render());
+			Screen.Back();
 			Tap("Logout");
-			Assert.True(WaitFor("LOGIN")>0,_screen.Render());
+			Assert.True(WaitFor("LOGIN")>0,Screen.Render());
 			Assert.Contains((SecurityLogX.PermissionXs.ODMobileLogoff,1L,"User: Admin has logged off of OD Mobile"),_office.ListSecurityLogs);
 		}
 
@@ -188,9 +165,9 @@ namespace Tests.Start {
 		public void SignOut_AfterTheOfficeUserConfirms_ReturnsToAFreshSignInPage() {
 			Start();
 			LoginVM loginVM=_app.LoginVMInst;
-			SignIn(_hq.UserName,_hq.Password);
+			SignIn(Hq.UserName,Hq.Password);
 			//The first page, once the office has let the device in.
-			Assert.True(WaitFor("Enter First Name")>0,_screen.Render());
+			Assert.True(WaitFor("Enter First Name")>0,Screen.Render());
 			Assert.True(Assert.Single(_office.ListDevices).IsAllowed);
 			Tap("[menu]");
 			Tap("Logout");
@@ -199,7 +176,7 @@ namespace Tests.Start {
 			Assert.Contains("Invalid Username or password.",Tap("[button] OK"));
 			Type("[entry password]",_office.UserPassword);
 			Tap("[button] OK");
-			Assert.True(WaitFor("LOGIN")>0,_screen.Render());
+			Assert.True(WaitFor("LOGIN")>0,Screen.Render());
 			Assert.NotSame(loginVM,_app.LoginVMInst);
 			Assert.Equal(0,PersistentProperties.RegKeyNum);
 		}
@@ -208,12 +185,12 @@ namespace Tests.Start {
 		public void ValidationFailed_ADeviceThatTheOfficeHasNotEnabled_StopsAtTheFailurePage_TryAgainOnceEnabledOpensCheckin() {
 			_office.AllowNewDevices=false;
 			Start();
-			SignIn(_hq.UserName,_hq.Password);
-			Assert.True(WaitFor("Try Again")>0,_screen.Render());
+			SignIn(Hq.UserName,Hq.Password);
+			Assert.True(WaitFor("Try Again")>0,Screen.Render());
 			Assert.Contains("check 'Enabled' on your device",((ValidationFailedPage)Application.Current.MainPage).GetViewModel<ValidationFailedVM>().Help);
 			_office.ListDevices.Single().IsAllowed=true;
 			Tap("Try Again");
-			Assert.True(WaitFor("Enter First Name")>0,_screen.Render());
+			Assert.True(WaitFor("Enter First Name")>0,Screen.Render());
 		}
 
 		[Fact]
@@ -226,22 +203,22 @@ namespace Tests.Start {
 			Type("[entry password]","Password");
 			Tap("[button] Login");
 			int lineHeader=WaitFor("Create PIN for eClipboard Clinical");
-			_screen.Type(lineHeader+2,"Password");
-			_screen.Type(lineHeader+4,"1234");
-			_screen.Type(lineHeader+6,"1234");
+			Screen.Type(lineHeader+2,"Password");
+			Screen.Type(lineHeader+4,"1234");
+			Screen.Type(lineHeader+6,"1234");
 			Tap("[button] Create");
-			Assert.True(WaitFor("Select Patient")>0,_screen.Render());
+			Assert.True(WaitFor("Select Patient")>0,Screen.Render());
 			Assert.Equal("1234",PritaVia.Shared.eClipboard.Common.PreferenceXamCache.Inst.Pin);
 			Tap("Select Patient");
 			Type("[search]","smith");
 			Tap("Smith, John");
 			//The patient's modules, for the clinician whose sign-in holds.
 			Tap("[button] Perio");
-			Assert.True(WaitFor("Patient was exceptionally receptive.")>0,_screen.Render());
-			_screen.Back();
+			Assert.True(WaitFor("Patient was exceptionally receptive.")>0,Screen.Render());
+			Screen.Back();
 			Tap("[button] Tx Plans");
-			Assert.True(WaitFor("Active Treatment Plan")>0,_screen.Render());
-			_screen.Back();
+			Assert.True(WaitFor("Active Treatment Plan")>0,Screen.Render());
+			Screen.Back();
 			//The demo has no payment plans to serve: the module stops at its error, on the home page.
 			Tap("[button] Pay Plans");
 			Assert.Contains("Select Patient",Tap("[OK]"));
@@ -252,15 +229,15 @@ namespace Tests.Start {
 			Type("[entry password]","Password");
 			Tap("[button] Login");
 			lineHeader=WaitFor("Create PIN for eClipboard Clinical");
-			_screen.Type(lineHeader+2,"Password");
-			_screen.Type(lineHeader+4,"5678");
-			_screen.Type(lineHeader+6,"5678");
+			Screen.Type(lineHeader+2,"Password");
+			Screen.Type(lineHeader+4,"5678");
+			Screen.Type(lineHeader+6,"5678");
 			Tap("[button] Create");
 			Assert.Equal("5678",PritaVia.Shared.eClipboard.Common.PreferenceXamCache.Inst.Pin);
-			_screen.Back();
+			Screen.Back();
 			Tap("[button] Logout");
 			Tap("[OK]");
-			Assert.True(WaitFor("LOGIN")>0,_screen.Render());
+			Assert.True(WaitFor("LOGIN")>0,Screen.Render());
 			Assert.Equal(0,PritaVia.Shared.eClipboard.Common.PreferenceXamCache.Inst.CurUserNum);
 		}
 
@@ -270,42 +247,42 @@ namespace Tests.Start {
 			_office.ChartMedical(1,"Hypertension","Lisinopril","Penicillin");
 			_office.AddDocument(1,"Consent.pdf","Signed consent",System.Text.Encoding.ASCII.GetBytes("%PDF-1.4\n%%EOF\n"));
 			Start("eClipboardClinical");
-			SignIn(_hq.UserName,_hq.Password);
+			SignIn(Hq.UserName,Hq.Password);
 			Type("[entry] :",_office.UserName);
 			Type("[entry password]","wrong");
 			Assert.Contains("Invalid user or password.",Tap("[button] Login"));
 			Type("[entry password]",_office.UserPassword);
 			Tap("[button] Login");
 			int lineHeader=WaitFor("Create PIN for");
-			_screen.Type(lineHeader+2,_office.UserPassword);
-			_screen.Type(lineHeader+4,"1234");
-			_screen.Type(lineHeader+6,"1234");
+			Screen.Type(lineHeader+2,_office.UserPassword);
+			Screen.Type(lineHeader+4,"1234");
+			Screen.Type(lineHeader+6,"1234");
 			Tap("[button] Create");
 			Assert.Equal(PritaVia.Base.EncryptionUtils.HashSHA512("1234"),_office.UserPinHash);
 			Tap("Select Patient");
 			Type("[search]","lee");
 			Tap("Lee, Pat");
 			Tap("[button] Medical");
-			Assert.True(WaitFor("Lisinopril")>0,_screen.Render());
+			Assert.True(WaitFor("Lisinopril")>0,Screen.Render());
 			Type("[editor]","Takes aspirin daily");
 			Assert.Contains("Changes saved.",Tap("Save"));
 			Assert.Equal("Takes aspirin daily",_office.DictMedicalInfos[1].PatientNote.Medical);
 			//The patient's actions (the patient's bubble) open it anew.
 			Tap("P.L.");
 			Tap("[row] Medical Info");
-			Assert.True(WaitFor("[editor] : Takes aspirin daily")>0,_screen.Render());
+			Assert.True(WaitFor("[editor] : Takes aspirin daily")>0,Screen.Render());
 			//Images: the patient's documents that the office keeps.
-			_screen.Back();
+			Screen.Back();
 			Tap("[button] Images");
-			Assert.True(WaitFor("[row] Signed consent")>0,_screen.Render());
+			Assert.True(WaitFor("[row] Signed consent")>0,Screen.Render());
 		}
 
 		[Fact]
 		public void VersionCheck_WhenTheOfficeVersionChanged_SignsInAgainForTheNewVersion() {
 			Start();
-			SignIn(_hq.UserName,_hq.Password);
+			SignIn(Hq.UserName,Hq.Password);
 			Assert.Equal(new Version(22,4,0),PersistentProperties.EConnectorVersion);
-			_hq.EConnectorVersion=new Version(22,3,0);
+			Hq.EConnectorVersion=new Version(22,3,0);
 			MainLoop.Advance(VersionCheckingManager.Inst.TimerInterval);
 			Assert.Equal(new Version(22,3,0),PersistentProperties.EConnectorVersion);
 		}
