@@ -1,0 +1,43 @@
+// Stand-in for the office's unlock codes, a part of the office's web service (OfficeStandIn.cs): when its staff send a patient's treatment plan,
+// payment plan or payment to the kiosk, the office hands out a code, and the kiosk's unlock (IsValidUnlockCode) answers that code with what it
+// unlocks, the document and tag of its action type, as the kiosk's pages read them. A code the office did not hand out unlocks nothing.
+using System;
+using System.Collections.Generic;
+using RenneRen;
+
+namespace Platform {
+	public partial class OfficeServer {
+		///<summary>The unlock codes that the office handed out, with what each unlocks.</summary>
+		public readonly Dictionary<string,MobileDataByteX> DictUnlockCodes=new Dictionary<string,MobileDataByteX>();
+		private readonly Random _random=new Random();
+
+		///<summary>The office hands out a new six-digit code that unlocks the data (its patient, action type, document and tag) on a kiosk; returns the code.</summary>
+		public string HandOutUnlockCode(MobileDataByteX data) {
+			lock(this) {
+				string code;
+				do {
+					code=_random.Next(100000,1000000).ToString();
+				} while(DictUnlockCodes.ContainsKey(code) || code==ByodCode);
+				data.MobileDataByteNum=DictUnlockCodes.Count+1;
+				DictUnlockCodes[code]=data;
+				return code;
+			}
+		}
+
+		///<summary>Answers the kiosk's unlock (false for another method).</summary>
+		private bool AnswerUnlockCodes(string method,List<string> listParams,out object result) {
+			T Param<T>(int index) => XamConvert.DeserializeObject<T>(listParams[index]);
+			result=null;
+			switch(method) {
+				case "IsValidUnlockCode_20_1_1"://rawUnlockCode,targetActionType: what the code unlocks, for the action it was handed out for
+					//A code the office did not hand out, or one for another action, unlocks nothing: the office answers it as unassigned.
+					if(!DictUnlockCodes.TryGetValue(Param<string>(0).Trim(),out MobileDataByteX data) || data.ActionType!=Param<eActionType>(1)) {
+						data=new MobileDataByteX { ActionType=eActionType.Unassigned };
+					}
+					result=data;
+					return true;
+			}
+			return false;
+		}
+	}
+}
