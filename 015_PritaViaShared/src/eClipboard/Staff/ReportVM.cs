@@ -451,7 +451,8 @@ namespace PritaVia.Shared.eClipboard.Staff
 
 	public class ReportParamOptionBindable : ExtendedBindableObject
 	{
-		public SelectableListBindable Parent { get; set; }
+		// Read-only, so the signals' repair of the page's models (it walks the properties that it can write) does not go from an option to its list and back.
+		public SelectableListBindable Parent { get; }
 		public ReportParamOption ParamOption { get; set; }
 
 		public bool IsSelected
