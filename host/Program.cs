@@ -24,6 +24,7 @@ namespace Host {
 				office.AddProduction(1,"Crown",1200);//Pat Lee has a crown done, which a payment plan can take
 				office.ChartMedical(1,"Hypertension","Lisinopril","Penicillin");//and a problem, a medication and an allergy on their medical chart
 				office.AddDocument(1,"Consent.pdf","Signed consent",System.Text.Encoding.ASCII.GetBytes("%PDF-1.4\n%%EOF\n"));
+				office.ListRows.Add(new OfficeServer.Row { SignalType=RenneRen.SignalType.Provider,PrimaryKey=2,XamModel=new RenneRen.ProviderX { ProvNum=2,FName="Hana",LName="Ito" },DateTChanged=DateTime.Now });//and a hygienist, who has no one booked
 			}
 			var screen=new Screen();
 			var app=Head.Start(target);

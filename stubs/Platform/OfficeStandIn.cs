@@ -201,7 +201,7 @@ namespace Platform {
 						break;
 					default:
 						if(AnswerPayPlans(info.MethodName,listParams,out result) || AnswerClinician(info.MethodName,listParams,out result)
-							|| AnswerMedicalInfo(info.MethodName,listParams,out result)) {
+							|| AnswerMedicalInfo(info.MethodName,listParams,out result) || AnswerReports(info.MethodName,listParams,out result)) {
 							break;
 						}
 						return Reply("msg","The office's web service does not serve "+info.ClassName+"."+info.MethodName+".");
