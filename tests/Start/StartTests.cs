@@ -38,6 +38,16 @@ namespace Tests.Start {
 			return Tap("LOGIN");
 		}
 
+		///<summary>ODMobile's sign-in through HQ, then the office's user as staff; shows More Options.</summary>
+		private void SignInStaff() {
+			Start("ODMobile");
+			SignIn(Hq.UserName,Hq.Password);
+			WaitFor("MeldaRel User Name");
+			Type("[entry password]",_office.UserPassword);
+			Tap("[button] LOGIN");
+			Tap("[tab] More Options");
+		}
+
 		[Theory]
 		[InlineData("eClipboard",typeof(MasterPage))]
 		[InlineData("ODMobile",typeof(PritaVia.Shared.eClipboard.Staff.MWLoginPage))]
@@ -144,12 +154,7 @@ namespace Tests.Start {
 		public void StaffSignIn_ThroughTheOffice_OpensAPatientsDocument_AndSigningOffIsInItsSecurityLog() {
 			_office.SendCheckinLink("Pat","Lee");
 			_office.AddDocument(1,"Consent.pdf","Signed consent",System.Text.Encoding.ASCII.GetBytes("%PDF-1.4\n%%EOF\n"));
-			Start("ODMobile");
-			SignIn(Hq.UserName,Hq.Password);
-			WaitFor("MeldaRel User Name");
-			Type("[entry password]",_office.UserPassword);
-			Tap("[button] LOGIN");
-			Tap("[tab] More Options");
+			SignInStaff();
 			Tap("Patient Images");
 			Type("[search]","Lee");
 			Tap("[row] Lee, Pat");
@@ -159,6 +164,40 @@ namespace Tests.Start {
 			Tap("Logout");
 			Assert.True(WaitFor("LOGIN")>0,Screen.Render());
 			Assert.Contains((SecurityLogX.PermissionXs.ODMobileLogoff,1L,"User: Admin has logged off of OD Mobile"),_office.ListSecurityLogs);
+		}
+
+		[Fact]
+		public void Reports_TheOfficeRunsTheAppointmentsReport_ItsRowsFollowTheDatesAndTheProviderPicked() {
+			_office.SendCheckinLink("Pat","Lee");//booked for 9 AM today with the dentist
+			_office.ListRows.Add(new OfficeServer.Row { SignalType=SignalType.Provider,PrimaryKey=2,XamModel=new ProviderX { ProvNum=2,FName="Hana",LName="Ito" } });
+			SignInStaff();
+			Tap("Reports");
+			Tap("Lists");
+			Tap("[row] Appointments");
+			string row="[row] "+DateTime.Today.ToShortDateString()+" | "+DateTime.Today.AddHours(9).ToShortTimeString()+" | Lee, Pat | Dan Hall";
+			//The gear's filters: the dates typed and a provider picked, as the office listed them; then Run.
+			void Run(DateTime date,string provider) {
+				WaitFor("play_solid");
+				Screen.Tap(Screen.Find("[toolbar] +")+1);
+				Type("[date]",date.ToShortDateString());
+				Screen.Type(WaitFor("Date To:")+1,date.ToShortDateString());
+				Tap("Provider(s):");
+				Screen.Tap(Screen.Find(provider)+1);
+				Tap("[button] Done");
+				Tap("play_solid");
+			}
+			Run(DateTime.Today,"Hana Ito");
+			Assert.True(WaitFor("Wireless Phone")>0,Screen.Render());
+			Assert.DoesNotContain("Lee, Pat",Screen.Render());
+			Run(DateTime.Today,"Dan Hall");
+			Assert.True(WaitFor(row)>0,Screen.Render());
+			Run(DateTime.Today.AddDays(1),"All");
+			for(int i=0;i<500 && Screen.Find(row)>0;i++) {
+				System.Threading.Thread.Sleep(20);
+				MainLoop.Pump();
+				Screen.Render();
+			}
+			Assert.DoesNotContain("Lee, Pat",Screen.Render());
 		}
 
 		[Fact]
