@@ -201,7 +201,7 @@ namespace Platform {
 						break;
 					default:
 						if(AnswerPayPlans(info.MethodName,listParams,out result) || AnswerClinician(info.MethodName,listParams,out result)
-							|| AnswerMedicalInfo(info.MethodName,listParams,out result)
+							|| AnswerMedicalInfo(info.MethodName,listParams,out result) || AnswerReports(info.MethodName,listParams,out result)
 							|| AnswerUnlockCodes(info.MethodName,listParams,out result)) {
 							break;
 						}
