@@ -38,12 +38,7 @@ namespace Platform {
 					result=GetPayPlanModuleData(Param<long>(0),0).ListPaymentPlans;
 					return true;
 				case "CreateDynamicPaymentPlan_22_4_1"://patNum,userNum,isTsiPayPlanAndInCollections
-					long patNum=Param<long>(0);
-					plan=new DynamicPaymentPlanModuleDataX { PaymentPlanXSelected=new PaymentPlanX { PayPlanNum=ListPayPlans.Select(x => x.PaymentPlanXSelected.PayPlanNum)
-						.DefaultIfEmpty().Max()+1,PatNum=patNum,Guarantor=patNum,IsNew=true,IsDynamic=true,PlanDate=DateTime.Today,DatePayPlanStart=DateTime.Today,
-						ChargeFrequency=PayPlanFrequencyX.Monthly },PaymentPlanTerms=new PaymentPlanTermsX { GuarantorNum=patNum,Frequency=PayPlanFrequencyX.Monthly,
-						GuarantorName=ListPatients.Find(x => x.PatNum==patNum)?.DisplayFullName,DateInterestStart=DateTime.Today } };
-					ListPayPlans.Add(plan);
+					plan=NewPayPlan(Param<long>(0));
 					break;
 				case "UpdateDynamicPaymentPlan_22_4_1"://userNum,moduleData,isTsiPayPlanAndInCollections
 					PaymentPlanTermsX terms=data.PaymentPlanTerms;
@@ -63,10 +58,11 @@ namespace Platform {
 					plan.ListPayPlanProductionEntries.ForEach(x => x.AmountOverride=(decimal)plan.ListPayPlanLinks.Find(y => y.FKey==x.PriKey).AmountOverride);
 					break;
 				case "GetPaymentPlanMobileDataBytes_22_3_1"://payPlanNum: the plan's document, as the office prints it for the patient to sign
-					plan=ListPayPlans.Find(x => x.PaymentPlanXSelected.PayPlanNum==Param<long>(0));
-					WorkOutCharges(plan);
-					result=new MobileDataByteX { MobileDataByteNum=plan.PaymentPlanXSelected.PayPlanNum,PatNum=plan.PaymentPlanXSelected.PatNum,
-						ActionType=eActionType.PaymentPlan,RawBase64Data=Convert.ToBase64String(PayPlanPdf(plan)) };
+					result=PayPlanDataBytes(ListPayPlans.Find(x => x.PaymentPlanXSelected.PayPlanNum==Param<long>(0)));
+					return true;
+				case "SetPaymentPlanMobileAppDevice_21_3_1"://mobileAppDeviceNum,payPlanNum: the kiosk that shows the plan (0: none)
+					ListPayPlans.Find(x => x.PaymentPlanXSelected.PayPlanNum==Param<long>(1)).PaymentPlanXSelected.MobileAppDeviceNum=Param<long>(0);
+					result=null;
 					return true;
 				case "SignPaymentPlan_21_3_1"://payPlanNum,signature
 					ListPayPlans.Find(x => x.PaymentPlanXSelected.PayPlanNum==Param<long>(0)).PaymentPlanXSelected.SignaturePat=Param<string>(1);
@@ -84,6 +80,42 @@ namespace Platform {
 			}
 			result=GetPayPlanModuleData(plan.PaymentPlanXSelected.PatNum,plan.PaymentPlanXSelected.PayPlanNum);
 			return true;
+		}
+
+		///<summary>The office makes the patient a new dynamic plan (its terms monthly from today, as its staff start one); returns it.</summary>
+		private DynamicPaymentPlanModuleDataX NewPayPlan(long patNum) {
+			var plan=new DynamicPaymentPlanModuleDataX { PaymentPlanXSelected=new PaymentPlanX { PayPlanNum=ListPayPlans.Select(x => x.PaymentPlanXSelected.PayPlanNum)
+				.DefaultIfEmpty().Max()+1,PatNum=patNum,Guarantor=patNum,IsNew=true,IsDynamic=true,PlanDate=DateTime.Today,DatePayPlanStart=DateTime.Today,
+				ChargeFrequency=PayPlanFrequencyX.Monthly },PaymentPlanTerms=new PaymentPlanTermsX { GuarantorNum=patNum,Frequency=PayPlanFrequencyX.Monthly,
+				GuarantorName=ListPatients.Find(x => x.PatNum==patNum)?.DisplayFullName,DateInterestStart=DateTime.Today } };
+			ListPayPlans.Add(plan);
+			return plan;
+		}
+
+		///<summary>The office makes the patient a plan of all their production that no plan has, paid monthly at the amount given, and sends it to
+		///the kiosk for the patient to sign: returns the code that unlocks it there (the plan's document, tagged with its number, date and patient).</summary>
+		public string SendPayPlanToKiosk(long patNum,double payAmt) {
+			lock(this) {
+				List<PayPlanProductionEntryX> listEntries=ListProduction.Where(x => x.patNum==patNum
+					&& !ListPayPlans.Exists(y => y.ListPayPlanProductionEntries.Contains(x.entry))).Select(x => x.entry).ToList();
+				DynamicPaymentPlanModuleDataX plan=NewPayPlan(patNum);
+				PaymentPlanX payPlan=plan.PaymentPlanXSelected;
+				(payPlan.IsNew,payPlan.PayAmt,plan.PaymentPlanTerms.PeriodPayment)=(false,payAmt,(decimal)payAmt);
+				plan.ListPayPlanProductionEntries.AddRange(listEntries);
+				plan.ListPayPlanLinks=listEntries.Select(x => new PayPlanLinkX { PayPlanNum=payPlan.PayPlanNum,LinkType=x.LinkType,FKey=x.PriKey }).ToList();
+				MobileDataByteX data=PayPlanDataBytes(plan);
+				PatientX patient=ListPatients.Find(x => x.PatNum==patNum);
+				string tag=string.Join("###",payPlan.PayPlanNum,payPlan.PlanDate.Ticks,patient.FName+" "+patient.LName);
+				data.RawBase64Tag=Convert.ToBase64String(Encoding.UTF8.GetBytes(tag));
+				return HandOutUnlockCode(data);
+			}
+		}
+
+		///<summary>The plan's document, as the office prints it for the patient to sign.</summary>
+		private MobileDataByteX PayPlanDataBytes(DynamicPaymentPlanModuleDataX plan) {
+			WorkOutCharges(plan);
+			return new MobileDataByteX { MobileDataByteNum=plan.PaymentPlanXSelected.PayPlanNum,PatNum=plan.PaymentPlanXSelected.PatNum,
+				ActionType=eActionType.PaymentPlan,RawBase64Data=Convert.ToBase64String(PayPlanPdf(plan)) };
 		}
 
 		///<summary>The plan as a one-page PDF document: the patient, the terms and each charge, a line each.</summary>

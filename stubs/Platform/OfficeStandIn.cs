@@ -208,7 +208,9 @@ namespace Platform {
 						return Reply("msg","The office's web service does not serve "+info.ClassName+"."+info.MethodName+".");
 				}
 			}
-			return Reply("result",result==null ? "" : XamConvert.SerializeObject(result,result.GetType()));
+			//An answer that is an exception is the office's refusal, whose message the app shows.
+			return result is Exception refusal ? Reply("xamError",JsonConvert.SerializeObject(new { refusal.Message }))
+				: Reply("result",result==null ? "" : XamConvert.SerializeObject(result,result.GetType()));
 		}
 
 		private static string Reply(string nodeName,string text) {

@@ -1,6 +1,7 @@
 // Stand-in for the office's unlock codes, a part of the office's web service (OfficeStandIn.cs): when its staff send a patient's treatment plan,
 // payment plan or payment to the kiosk, the office hands out a code, and the kiosk's unlock (IsValidUnlockCode) answers that code with what it
-// unlocks, the document and tag of its action type, as the kiosk's pages read them. A code the office did not hand out unlocks nothing.
+// unlocks, the document and tag of its action type, as the kiosk's pages read them. The office refuses a code that it did not hand out, or one
+// handed out for another action than the kiosk asks to unlock (the check-in page's code button asks for none: any code of the office's).
 using System;
 using System.Collections.Generic;
 using RenneRen;
@@ -30,9 +31,10 @@ namespace Platform {
 			result=null;
 			switch(method) {
 				case "IsValidUnlockCode_20_1_1"://rawUnlockCode,targetActionType: what the code unlocks, for the action it was handed out for
-					//A code the office did not hand out, or one for another action, unlocks nothing: the office answers it as unassigned.
-					if(!DictUnlockCodes.TryGetValue(Param<string>(0).Trim(),out MobileDataByteX data) || data.ActionType!=Param<eActionType>(1)) {
-						data=new MobileDataByteX { ActionType=eActionType.Unassigned };
+					eActionType actionTarget=Param<eActionType>(1);
+					if(!DictUnlockCodes.TryGetValue(Param<string>(0).Trim(),out MobileDataByteX data) || (actionTarget!=eActionType.None && data.ActionType!=actionTarget)) {
+						result=new XamException("This unlock code is not valid. Please ask the front desk for a new one.");
+						return true;
 					}
 					result=data;
 					return true;

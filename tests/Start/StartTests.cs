@@ -38,6 +38,17 @@ namespace Tests.Start {
 			return Tap("LOGIN");
 		}
 
+		///<summary>Whether the condition holds within 15 seconds, while the app runs on.</summary>
+		private static bool Until(Func<bool> condition) {
+			return System.Threading.SpinWait.SpinUntil(() => { MainLoop.Pump(); return condition(); },15000);
+		}
+
+		///<summary>Whether a tap on the line shows the toast within 15 seconds.</summary>
+		private bool TapShowsToast(string line,string toast) {
+			string screen=Tap(line);
+			return Until(() => (screen+=Screen.Render()).Contains("(toast: "+toast));
+		}
+
 		[Theory]
 		[InlineData("eClipboard",typeof(MasterPage))]
 		[InlineData("ODMobile",typeof(PritaVia.Shared.eClipboard.Staff.MWLoginPage))]
@@ -138,6 +149,36 @@ namespace Tests.Start {
 			Tap("[button] Submit");
 			Assert.True(WaitFor("[button] Return")>0,Screen.Render());
 			Assert.Contains((EServiceLogEnumX.eServiceAction.CheckinConfirmed,1L),_office.ListEServiceLogs.Select(x => (x.action,x.patNum)));
+		}
+
+		[Fact]
+		public void KioskPaymentPlan_TheCodeThatTheOfficeHandedOutShowsThePlan_WhichThePatientSigns_AnotherCodeIsRefused() {
+			_office.SendCheckinLink("Pat","Lee");
+			_office.AddProduction(1,"Crown",1200);
+			string code=_office.SendPayPlanToKiosk(1,100);
+			string codePayment=_office.HandOutUnlockCode(new MobileDataByteX { PatNum=1,ActionType=eActionType.MakePayment });
+			Start();
+			SignIn(Hq.UserName,Hq.Password);
+			//A code that the office did not hand out (at the check-in page's code button), and one for a payment (at the menu's Payment Plans).
+			Tap("qrcode_solid.svg");
+			Type("[entry] :","111111");
+			Assert.True(TapShowsToast("[OK]","error: This unlock code is not valid."));
+			Tap("[menu]");
+			Tap("Payment Plans");
+			Type("[entry] :",codePayment);
+			Assert.True(TapShowsToast("[OK]","error: This unlock code is not valid."));
+			Tap("[menu]");
+			Tap("Payment Plans");
+			Type("[entry] :",code);
+			Tap("[OK]");
+			Assert.True(WaitFor("[row] Payment Plan for Pat Lee")>0,Screen.Render());
+			PaymentPlanX payPlan=_office.ListPayPlans.Single().PaymentPlanXSelected;
+			Assert.Equal((1200d,12),(payPlan.TotalPrincipal,_office.ListPayPlans.Single().ListPayPlanChargesExpected.Count));
+			Tap("[button] Sign");
+			Tap("[signature]");
+			Assert.True(TapShowsToast("[button] OK","Successfully signed Payment Plan."));
+			Assert.True(payPlan.IsSigned);
+			Assert.Equal(_office.ListDevices.Single().MobileAppDeviceNum,payPlan.MobileAppDeviceNum);
 		}
 
 		[Fact]
