@@ -132,6 +132,13 @@ namespace Platform {
 						(device.DeviceName,device.UniqueID,device.ClinicNum,device.IsBYOD)=(Param<string>(0),Param<string>(1),Param<long>(3),Param<bool>(4));
 						result=new ValidationResultX { IsDeviceValid=device.IsAllowed,MobileAppDeviceNum=device.MobileAppDeviceNum,AllowSelfCheckin=AllowSelfCheckin };
 						break;
+					case "UpdateDeviceName_22_2_52"://deviceName,uniqueIdCur,uniqueIdOld,clinicNum: the office renames the device (false for one it lacks)
+						device=FindDevice(Param<string>(1)) ?? FindDevice(Param<string>(2));
+						if(device!=null) {
+							device.DeviceName=Param<string>(0);
+						}
+						result=device!=null;
+						break;
 					case "GetSignalsForDevice_19_3_1":
 						result=GetSignals(Param<SignalRequestX>(0));
 						break;

@@ -182,6 +182,23 @@ namespace Tests.Start {
 		}
 
 		[Fact]
+		public void About_TheDeviceNameTyped_TheOfficeKeeps() {
+			Start();
+			SignIn(Hq.UserName,Hq.Password);
+			Tap("[menu]");
+			Tap("About");
+			Type("[entry] :",_office.UserName);
+			Type("[entry password]",_office.UserPassword);
+			Tap("[button] OK");
+			Type("[entry] Custom Device Name","Front desk");
+			Tap("[menu]");
+			Tap("Check-in");
+			Tap("[OK]");
+			Assert.True(Until(() => PersistentProperties.DeviceName=="Front desk"),Screen.Render());
+			Assert.Equal("Front desk",_office.ListDevices.Single().DeviceName);
+		}
+
+		[Fact]
 		public void StaffSignIn_ThroughTheOffice_OpensAPatientsDocument_AndSigningOffIsInItsSecurityLog() {
 			_office.SendCheckinLink("Pat","Lee");
 			_office.AddDocument(1,"Consent.pdf","Signed consent",System.Text.Encoding.ASCII.GetBytes("%PDF-1.4\n%%EOF\n"));
