@@ -36,6 +36,8 @@ namespace Platform {
 		public bool AllowNewDevices=true;
 		///<summary>The office's eClipboard setting: patients check themselves in at the kiosk.</summary>
 		public bool AllowSelfCheckin=true;
+		///<summary>The office's eClipboard setting: the message that the kiosk shows a patient who has checked in.</summary>
+		public string MessageComplete="Thank you for checking in. Please have a seat; we will be with you shortly.";
 		///<summary>The office's user (its staff sign in with it, e.g. to let a kiosk be signed out).</summary>
 		public string UserName="Admin";
 		public string UserPassword="admin1";
@@ -130,7 +132,8 @@ namespace Platform {
 							ListDevices.Add(device);
 						}
 						(device.DeviceName,device.UniqueID,device.ClinicNum,device.IsBYOD)=(Param<string>(0),Param<string>(1),Param<long>(3),Param<bool>(4));
-						result=new ValidationResultX { IsDeviceValid=device.IsAllowed,MobileAppDeviceNum=device.MobileAppDeviceNum,AllowSelfCheckin=AllowSelfCheckin };
+						result=new ValidationResultX { IsDeviceValid=device.IsAllowed,MobileAppDeviceNum=device.MobileAppDeviceNum,AllowSelfCheckin=AllowSelfCheckin,
+							MessageComplete=MessageComplete };
 						break;
 					case "UpdateDeviceName_22_2_52"://deviceName,uniqueIdCur,uniqueIdOld,clinicNum: the office renames the device (false for one it lacks)
 						device=FindDevice(Param<string>(1)) ?? FindDevice(Param<string>(2));

@@ -131,7 +131,7 @@ namespace Tests.Start {
 		}
 
 		[Fact]
-		public void KioskCheckin_TheOfficeAsksForACode_AWrongOneIsRefused_TheCodeItSentChecksThePatientIn() {
+		public void KioskCheckin_TheOfficeAsksForACode_AWrongOneIsRefused_TheCodeItSentChecksThePatientIn_WithTheOfficesMessage() {
 			Start();
 			SignIn(Hq.UserName,Hq.Password);
 			_office.SendCheckinLink("Pat","Lee");
@@ -147,7 +147,7 @@ namespace Tests.Start {
 			Assert.Equal((1L,"Your check-in code: "+_office.ByodCode),Assert.Single(_office.ListTexts));
 			Type("[entry] Code",_office.ByodCode);
 			Tap("[button] Submit");
-			Assert.True(WaitFor("[button] Return")>0,Screen.Render());
+			Assert.True(WaitFor(_office.MessageComplete)>0,Screen.Render());
 			Assert.Contains((EServiceLogEnumX.eServiceAction.CheckinConfirmed,1L),_office.ListEServiceLogs.Select(x => (x.action,x.patNum)));
 		}
 
