@@ -51,7 +51,8 @@ namespace Platform {
 		///<summary>The BYOD token of each check-in link that the office sent, with the patient it was sent to.</summary>
 		public readonly Dictionary<string,long> DictByodTokens=new Dictionary<string,long>();
 		///<summary>The office's rows that the devices cache (definitions, providers ...), by signal kind: in a new office, its dentist and its image category.</summary>
-		public readonly List<Row> ListRows=new List<Row> { new Row { SignalType=SignalType.Provider,PrimaryKey=1,XamModel=new ProviderX { ProvNum=1,FName="Dan",LName="Hall",IsErxClinician=true },
+		public readonly List<Row> ListRows=new List<Row> { new Row { SignalType=SignalType.Provider,PrimaryKey=1,XamModel=new ProviderX { ProvNum=1,FName="Dan",LName="Hall",Abbreviation="DH",
+			PreferredName="Dr. Hall",IsErxClinician=true },
 			DateTChanged=DateTime.Now },new Row { SignalType=SignalType.Def,PrimaryKey=1,XamModel=new DefX { DefNum=1,Category=DefCat.ImageCats,ItemName="Documents" },
 			DateTChanged=DateTime.Now } };
 		///<summary>The patients' documents (scans, forms ...) that the office keeps: the patient, the document and its file's bytes.</summary>

@@ -199,7 +199,7 @@ namespace Tests.Start {
 		}
 
 		[Fact]
-		public void StaffSignIn_ThroughTheOffice_OpensAPatientsDocument_AndSigningOffIsInItsSecurityLog() {
+		public void StaffSignIn_ThroughTheOffice_FindsTheErxProviderByAnyName_OpensAPatientsDocument_AndSigningOffIsInItsSecurityLog() {
 			_office.SendCheckinLink("Pat","Lee");
 			_office.AddDocument(1,"Consent.pdf","Signed consent",System.Text.Encoding.ASCII.GetBytes("%PDF-1.4\n%%EOF\n"));
 			Start("ODMobile");
@@ -207,6 +207,14 @@ namespace Tests.Start {
 			WaitFor("MeldaRel User Name");
 			Type("[entry password]",_office.UserPassword);
 			Tap("[button] LOGIN");
+			//eRx: the provider to sign in as, searched by any of their names (none matching: no one).
+			Tap("[tab] Patients");
+			Tap("[button] eRx");
+			Type("[search]","zzz");
+			Assert.True(Until(() => Screen.Render().Contains("[search] Search...: zzz") && Screen.Find("[row] Dan Hall")==0),Screen.Render());
+			Type("[search]","dr. h");
+			Assert.True(WaitFor("[row] Dan Hall")>0,Screen.Render());
+			Tap("[button] Cancel");
 			Tap("[tab] More Options");
 			Tap("Patient Images");
 			Type("[search]","Lee");
