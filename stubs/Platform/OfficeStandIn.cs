@@ -36,6 +36,8 @@ namespace Platform {
 		public bool AllowNewDevices=true;
 		///<summary>The office's eClipboard setting: patients check themselves in at the kiosk.</summary>
 		public bool AllowSelfCheckin=true;
+		///<summary>The office's eClipboard setting: the message that the kiosk shows a patient who has checked in.</summary>
+		public string MessageComplete="Thank you for checking in. Please have a seat; we will be with you shortly.";
 		///<summary>The office's user (its staff sign in with it, e.g. to let a kiosk be signed out).</summary>
 		public string UserName="Admin";
 		public string UserPassword="admin1";
@@ -49,7 +51,8 @@ namespace Platform {
 		///<summary>The BYOD token of each check-in link that the office sent, with the patient it was sent to.</summary>
 		public readonly Dictionary<string,long> DictByodTokens=new Dictionary<string,long>();
 		///<summary>The office's rows that the devices cache (definitions, providers ...), by signal kind: in a new office, its dentist and its image category.</summary>
-		public readonly List<Row> ListRows=new List<Row> { new Row { SignalType=SignalType.Provider,PrimaryKey=1,XamModel=new ProviderX { ProvNum=1,FName="Dan",LName="Hall",IsErxClinician=true },
+		public readonly List<Row> ListRows=new List<Row> { new Row { SignalType=SignalType.Provider,PrimaryKey=1,XamModel=new ProviderX { ProvNum=1,FName="Dan",LName="Hall",Abbreviation="DH",
+			PreferredName="Dr. Hall",IsErxClinician=true },
 			DateTChanged=DateTime.Now },new Row { SignalType=SignalType.Def,PrimaryKey=1,XamModel=new DefX { DefNum=1,Category=DefCat.ImageCats,ItemName="Documents" },
 			DateTChanged=DateTime.Now } };
 		///<summary>The patients' documents (scans, forms ...) that the office keeps: the patient, the document and its file's bytes.</summary>
@@ -130,7 +133,15 @@ namespace Platform {
 							ListDevices.Add(device);
 						}
 						(device.DeviceName,device.UniqueID,device.ClinicNum,device.IsBYOD)=(Param<string>(0),Param<string>(1),Param<long>(3),Param<bool>(4));
-						result=new ValidationResultX { IsDeviceValid=device.IsAllowed,MobileAppDeviceNum=device.MobileAppDeviceNum,AllowSelfCheckin=AllowSelfCheckin };
+						result=new ValidationResultX { IsDeviceValid=device.IsAllowed,MobileAppDeviceNum=device.MobileAppDeviceNum,AllowSelfCheckin=AllowSelfCheckin,
+							MessageComplete=MessageComplete };
+						break;
+					case "UpdateDeviceName_22_2_52"://deviceName,uniqueIdCur,uniqueIdOld,clinicNum: the office renames the device (false for one it lacks)
+						device=FindDevice(Param<string>(1)) ?? FindDevice(Param<string>(2));
+						if(device!=null) {
+							device.DeviceName=Param<string>(0);
+						}
+						result=device!=null;
 						break;
 					case "GetSignalsForDevice_19_3_1":
 						result=GetSignals(Param<SignalRequestX>(0));
@@ -208,7 +219,9 @@ namespace Platform {
 						return Reply("msg","The office's web service does not serve "+info.ClassName+"."+info.MethodName+".");
 				}
 			}
-			return Reply("result",result==null ? "" : XamConvert.SerializeObject(result,result.GetType()));
+			//An answer that is an exception is the office's refusal, whose message the app shows.
+			return result is Exception refusal ? Reply("xamError",JsonConvert.SerializeObject(new { refusal.Message }))
+				: Reply("result",result==null ? "" : XamConvert.SerializeObject(result,result.GetType()));
 		}
 
 		private static string Reply(string nodeName,string text) {

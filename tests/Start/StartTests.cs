@@ -38,14 +38,24 @@ namespace Tests.Start {
 			return Tap("LOGIN");
 		}
 
-		///<summary>ODMobile's sign-in through HQ, then the office's user as staff; shows More Options.</summary>
+		///<summary>ODMobile's sign-in through HQ, then the office's user as staff.</summary>
 		private void SignInStaff() {
 			Start("ODMobile");
 			SignIn(Hq.UserName,Hq.Password);
 			WaitFor("MeldaRel User Name");
 			Type("[entry password]",_office.UserPassword);
 			Tap("[button] LOGIN");
-			Tap("[tab] More Options");
+		}
+
+		///<summary>Whether the condition holds within 15 seconds, while the app runs on.</summary>
+		private static bool Until(Func<bool> condition) {
+			return System.Threading.SpinWait.SpinUntil(() => { MainLoop.Pump(); return condition(); },15000);
+		}
+
+		///<summary>Whether a tap on the line shows the toast within 15 seconds.</summary>
+		private bool TapShowsToast(string line,string toast) {
+			string screen=Tap(line);
+			return Until(() => (screen+=Screen.Render()).Contains("(toast: "+toast));
 		}
 
 		[Theory]
@@ -130,7 +140,7 @@ namespace Tests.Start {
 		}
 
 		[Fact]
-		public void KioskCheckin_TheOfficeAsksForACode_AWrongOneIsRefused_TheCodeItSentChecksThePatientIn() {
+		public void KioskCheckin_TheOfficeAsksForACode_AWrongOneIsRefused_TheCodeItSentChecksThePatientIn_WithTheOfficesMessage() {
 			Start();
 			SignIn(Hq.UserName,Hq.Password);
 			_office.SendCheckinLink("Pat","Lee");
@@ -146,15 +156,71 @@ namespace Tests.Start {
 			Assert.Equal((1L,"Your check-in code: "+_office.ByodCode),Assert.Single(_office.ListTexts));
 			Type("[entry] Code",_office.ByodCode);
 			Tap("[button] Submit");
-			Assert.True(WaitFor("[button] Return")>0,Screen.Render());
+			Assert.True(WaitFor(_office.MessageComplete)>0,Screen.Render());
 			Assert.Contains((EServiceLogEnumX.eServiceAction.CheckinConfirmed,1L),_office.ListEServiceLogs.Select(x => (x.action,x.patNum)));
 		}
 
 		[Fact]
-		public void StaffSignIn_ThroughTheOffice_OpensAPatientsDocument_AndSigningOffIsInItsSecurityLog() {
+		public void KioskPaymentPlan_TheCodeThatTheOfficeHandedOutShowsThePlan_WhichThePatientSigns_AnotherCodeIsRefused() {
+			_office.SendCheckinLink("Pat","Lee");
+			_office.AddProduction(1,"Crown",1200);
+			string code=_office.SendPayPlanToKiosk(1,100);
+			string codePayment=_office.HandOutUnlockCode(new MobileDataByteX { PatNum=1,ActionType=eActionType.MakePayment });
+			Start();
+			SignIn(Hq.UserName,Hq.Password);
+			//A code that the office did not hand out (at the check-in page's code button), and one for a payment (at the menu's Payment Plans).
+			Tap("qrcode_solid.svg");
+			Type("[entry] :","111111");
+			Assert.True(TapShowsToast("[OK]","error: This unlock code is not valid."));
+			Tap("[menu]");
+			Tap("Payment Plans");
+			Type("[entry] :",codePayment);
+			Assert.True(TapShowsToast("[OK]","error: This unlock code is not valid."));
+			Tap("[menu]");
+			Tap("Payment Plans");
+			Type("[entry] :",code);
+			Tap("[OK]");
+			Assert.True(WaitFor("[row] Payment Plan for Pat Lee")>0,Screen.Render());
+			PaymentPlanX payPlan=_office.ListPayPlans.Single().PaymentPlanXSelected;
+			Assert.Equal((1200d,12),(payPlan.TotalPrincipal,_office.ListPayPlans.Single().ListPayPlanChargesExpected.Count));
+			Tap("[button] Sign");
+			Tap("[signature]");
+			Assert.True(TapShowsToast("[button] OK","Successfully signed Payment Plan."));
+			Assert.True(payPlan.IsSigned);
+			Assert.Equal(_office.ListDevices.Single().MobileAppDeviceNum,payPlan.MobileAppDeviceNum);
+		}
+
+		[Fact]
+		public void About_TheDeviceNameTyped_TheOfficeKeeps() {
+			Start();
+			SignIn(Hq.UserName,Hq.Password);
+			Tap("[menu]");
+			Tap("About");
+			Type("[entry] :",_office.UserName);
+			Type("[entry password]",_office.UserPassword);
+			Tap("[button] OK");
+			Type("[entry] Custom Device Name","Front desk");
+			Tap("[menu]");
+			Tap("Check-in");
+			Tap("[OK]");
+			Assert.True(Until(() => PersistentProperties.DeviceName=="Front desk"),Screen.Render());
+			Assert.Equal("Front desk",_office.ListDevices.Single().DeviceName);
+		}
+
+		[Fact]
+		public void StaffSignIn_ThroughTheOffice_FindsTheErxProviderByAnyName_OpensAPatientsDocument_AndSigningOffIsInItsSecurityLog() {
 			_office.SendCheckinLink("Pat","Lee");
 			_office.AddDocument(1,"Consent.pdf","Signed consent",System.Text.Encoding.ASCII.GetBytes("%PDF-1.4\n%%EOF\n"));
 			SignInStaff();
+			//eRx: the provider to sign in as, searched by any of their names (none matching: no one).
+			Tap("[tab] Patients");
+			Tap("[button] eRx");
+			Type("[search]","zzz");
+			Assert.True(Until(() => Screen.Render().Contains("[search] Search...: zzz") && Screen.Find("[row] Dan Hall")==0),Screen.Render());
+			Type("[search]","dr. h");
+			Assert.True(WaitFor("[row] Dan Hall")>0,Screen.Render());
+			Tap("[button] Cancel");
+			Tap("[tab] More Options");
 			Tap("Patient Images");
 			Type("[search]","Lee");
 			Tap("[row] Lee, Pat");
@@ -171,6 +237,7 @@ namespace Tests.Start {
 			_office.SendCheckinLink("Pat","Lee");//booked for 9 AM today with the dentist
 			_office.ListRows.Add(new OfficeServer.Row { SignalType=SignalType.Provider,PrimaryKey=2,XamModel=new ProviderX { ProvNum=2,FName="Hana",LName="Ito" } });
 			SignInStaff();
+			Tap("[tab] More Options");
 			Tap("Reports");
 			Tap("Lists");
 			Tap("[row] Appointments");
