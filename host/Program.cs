@@ -25,7 +25,7 @@ namespace Host {
 				Console.WriteLine($"(payment plan unlock code: {office.SendPayPlanToKiosk(1,100)}, her crown's plan at $100 a month, to sign at the kiosk)");
 				office.ChartMedical(1,"Hypertension","Lisinopril","Penicillin");//and a problem, a medication and an allergy on their medical chart
 				office.AddDocument(1,"Consent.pdf","Signed consent",System.Text.Encoding.ASCII.GetBytes("%PDF-1.4\n%%EOF\n"));
-				office.ListRows.Add(new OfficeServer.Row { SignalType=RenneRen.SignalType.Provider,PrimaryKey=2,XamModel=new RenneRen.ProviderX { ProvNum=2,FName="Hana",LName="Ito" },DateTChanged=DateTime.Now });//and a hygienist, who has no one booked
+				office.ListRows.Add(new OfficeServer.Row { SignalType=RenneRen.SignalType.Provider,PrimaryKey=2,XamModel=new RenneRen.ProviderX { ProvNum=2,FName="Hana",LName="Ito",Abbreviation="HI",PreferredName="Hana" },DateTChanged=DateTime.Now });//and a hygienist, who has no one booked
 			}
 			var screen=new Screen();
 			var app=Head.Start(target);
