@@ -1,6 +1,7 @@
 // Stand-in for the Xamarin.Forms platform of the Android head (Forms.Init on a device): the platform services, the screen,
 // the system styles and the animation ticker, for running the app's pages and view models off-device.
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
@@ -22,6 +23,8 @@ namespace Platform {
 
 		///<summary>Sets up Xamarin.Forms for a tablet (or phone) on the calling thread, which becomes the main thread.</summary>
 		public static void Init() {
+			//The device's culture is its region's: en-US, as on a US device (the host's own is the invariant one, whose currency sign is "¤").
+			CultureInfo.DefaultThreadCurrentCulture=CultureInfo.DefaultThreadCurrentUICulture=CultureInfo.CurrentCulture=CultureInfo.CurrentUICulture=new CultureInfo("en-US");
 			MainLoop.Attach();
 			Device.PlatformServices=new PlatformServices();
 			Device.Info=new ScreenInfo();
