@@ -1,11 +1,8 @@
 namespace PritaVia.Shared.Pages.Common
 {
-	using WeldaNex.PritaVia.Models.Common;
-	using WebServiceSerializer;
 	using Xamarin.Forms;
 	using Xamarin.Forms.Xaml;
 	using PritaVia.Base;
-	using xCodeBaseStandard.Common;
 
 	public partial class PatientPaymentPage : PageBase
 	{

@@ -8,12 +8,10 @@ using ZXing.Common;
 using CodeBase;
 using Color = Xamarin.Forms.Color;
 using FFImageLoading.Forms;
-using Shared.Base;
 using Rg.Plugins.Popup.Pages;
 
 namespace PritaVia.Shared.Pages.Common
 {
-	[XamlCompilation (XamlCompilationOptions.Compile)]
 	public partial class PatientPaymentPage : PageBase
 	{
 		///<summary>Builds the templated view that lists the splits of the payment. Items come from the templated parent's BindingContext.ListPaySplits.</summary>
@@ -29,7 +27,7 @@ namespace PritaVia.Shared.Pages.Common
 			stackLayoutPaySplits.SetValue(ODSelectableStackLayout.ShowSelectionArrowProperty,false);
 			stackLayoutPaySplits.SetValue(View.HorizontalOptionsProperty,LayoutOptions.FillAndExpand);
 			// The factory itself is passed, so each split gets its own freshly built view.
-			DataTemplate dataTemplatePaySplit=new DataTemplate(LoadPaySplitItemTemplate);
+			DataTemplate dataTemplatePaySplit=new DataTemplate(LoadPaidForTemplate);
 			stackLayoutPaySplits.SetValue(ODSelectableStackLayout.SelectableItemDataTemplateProperty,dataTemplatePaySplit);
 			return stackLayoutPaySplits;
 		}

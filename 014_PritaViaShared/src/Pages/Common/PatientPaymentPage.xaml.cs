@@ -2,8 +2,6 @@ using WeldaNex;
 using PritaVia.Base;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using PritaVia.Shared.Pages.Family;
-using PritaVia.Shared.Pages.Statement;
 
 namespace PritaVia.Shared.Pages.Common
 {
@@ -27,16 +25,16 @@ namespace PritaVia.Shared.Pages.Common
             Title = isPhone ? "" : "Make Payments and ViewStatements";
             Resources.Add("ToShortDateConverter", new ToShortDateConverter());
             Resources.Add("ToShorterDateConverter", new ToShorterDateConverter());
-            Resources.Add("StatementRow", new ControlTemplate(LoadStatementRowTemplate));
-            Resources.Add("PaymentRow", new ControlTemplate(LoadPaymentRowTemplate));
+            Resources.Add("StatementRow", CreateStatementTemplate());
+            Resources.Add("PaymentRow", new ControlTemplate(LoadPaySplitsTemplate));
             ToolbarItem toolbarItemRefresh = new ToolbarItem { Text = "Refresh" };
-            toolbarItemRefresh.SetBinding(MenuItem.CommandProperty, "RefreshDataCommand");
+            toolbarItemRefresh.SetBinding(Xamarin.Forms.MenuItem.CommandProperty, "RefreshDataCommand");
             ToolbarItems.Add(toolbarItemRefresh);
             ToolbarItem toolbarItemManage = new ToolbarItem { Text = "|     Manage Cards" };
-            toolbarItemManage.SetBinding(MenuItem.CommandProperty, "ManageCommand");
+            toolbarItemManage.SetBinding(Xamarin.Forms.MenuItem.CommandProperty, "ManageCommand");
             ToolbarItems.Add(toolbarItemManage);
             ToolbarItem toolbarItemPay = new ToolbarItem { Text = isPhone ? "|     Pay" : "|     Make Payment" };
-            toolbarItemPay.SetBinding(MenuItem.CommandProperty, "PaymentCommand");
+            toolbarItemPay.SetBinding(Xamarin.Forms.MenuItem.CommandProperty, "PaymentCommand");
             ToolbarItems.Add(toolbarItemPay);
             Grid grid = new Grid
             {

@@ -1,5 +1,4 @@
 using PritaVia.Base;
-using PritaVia.Shared.Helpers;
 using Xamarin.Essentials;
 using WeldaNex;
 using Xamarin.Forms;
@@ -7,7 +6,6 @@ using Xamarin.Forms.Xaml;
    
 namespace PritaVia.Shared.Pages.Common
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PatientPaymentPage : PageBase
     {
         /// <summary>
