@@ -27,7 +27,10 @@ namespace Tests {
 
 		///<summary>Taps the first line that holds the text, once shown, and shows the screen again.</summary>
 		public static string TapWhenShown(this Screen screen,string line) {
-			Assert.True(screen.Tap(screen.WaitFor(line)),line+"\n"+screen.Render());
+			//The screen is shown for the failure alone: shown here, it would take the toasts that the tap shows.
+			if(!screen.Tap(screen.WaitFor(line))) {
+				Assert.Fail(line+"\n"+screen.Render());
+			}
 			MainLoop.Pump();
 			return screen.Render();
 		}
