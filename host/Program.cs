@@ -24,6 +24,7 @@ namespace Host {
 				office.AddProduction(1,"Crown",1200);//Pat Lee has a crown done, which a payment plan can take
 				office.ChartMedical(1,"Hypertension","Lisinopril","Penicillin");//and a problem, a medication and an allergy on their medical chart
 				office.AddDocument(1,"Consent.pdf","Signed consent",System.Text.Encoding.ASCII.GetBytes("%PDF-1.4\n%%EOF\n"));
+				Console.WriteLine($"(Pat Lee has a card on file, {office.AddCreditCard(1,"4111111111111111")}; the office sent her a statement and her account to the kiosk for a payment: unlock code {office.SendAccountForPayment(1)})");
 			}
 			var screen=new Screen();
 			var app=Head.Start(target);

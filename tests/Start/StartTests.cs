@@ -141,6 +141,33 @@ namespace Tests.Start {
 		}
 
 		[Fact]
+		public void PatientPayment_TheOfficesCodeOpensHerAccount_AnEmptyAmountIsRefused_ThePaymentByCardIsKept_AndShowsAfterRefreshWithItsSplit() {
+			_office.SendCheckinLink("Pat","Lee");
+			_office.AddProduction(1,"Crown",1200);
+			_office.AddCreditCard(1,"4111111111111111");
+			string code=_office.SendAccountForPayment(1);
+			Start();
+			SignIn(Hq.UserName,Hq.Password);
+			Tap("[menu]");
+			Tap("Patient Payment");
+			Type("[entry] :",code);
+			Tap("[OK]");
+			//Her account: the statement of her crown's charge (its row), no payment since.
+			Assert.True(WaitFor("Last Statement Balance: $1,200.00")>0,Screen.Render());
+			Assert.Contains(". Statement\n",Screen.Render());
+			Tap("|     Make Payment");
+			Assert.Contains("Please enter a valid dollar amount.",Tap("[button] Make Payment"));
+			Type("[entry] $XX.XX","200");
+			Tap("[button] Make Payment");
+			Tap("Refresh");
+			Assert.True(WaitFor("Payments Since Last Statement: $200.00")>0,Screen.Render());
+			//The payment's row opens to its split, onto her crown.
+			Assert.Contains("Paid For:",Tap("Credit Card"));
+			var payment=Assert.Single(_office.ListPayments);
+			Assert.Equal((200.0,1L,1L),(payment.PaymentX.PayAmt,payment.CreditCardNum,Assert.Single(payment.ListPaySplits).ProcNum));
+		}
+
+		[Fact]
 		public void StaffSignIn_ThroughTheOffice_OpensAPatientsDocument_AndSigningOffIsInItsSecurityLog() {
 			_office.SendCheckinLink("Pat","Lee");
 			_office.AddDocument(1,"Consent.pdf","Signed consent",System.Text.Encoding.ASCII.GetBytes("%PDF-1.4\n%%EOF\n"));
