@@ -26,6 +26,7 @@ namespace Host {
 				office.ChartMedical(1,"Hypertension","Lisinopril","Penicillin");//and a problem, a medication and an allergy on their medical chart
 				office.AddDocument(1,"Consent.pdf","Signed consent",System.Text.Encoding.ASCII.GetBytes("%PDF-1.4\n%%EOF\n"));
 				office.ListRows.Add(new OfficeServer.Row { SignalType=RenneRen.SignalType.Provider,PrimaryKey=2,XamModel=new RenneRen.ProviderX { ProvNum=2,FName="Hana",LName="Ito",Abbreviation="HI",PreferredName="Hana" },DateTChanged=DateTime.Now });//and a hygienist, who has no one booked
+				Console.WriteLine($"(Pat Lee has a card on file, {office.AddCreditCard(1,"4111111111111111")}; the office sent her a statement and her account to the kiosk for a payment: unlock code {office.SendAccountForPayment(1)})");
 			}
 			var screen=new Screen();
 			var app=Head.Start(target);
