@@ -141,7 +141,7 @@ namespace Tests.Start {
 		}
 
 		[Fact]
-		public void StaffSignIn_ThroughTheOffice_OpensAPatientsDocument_AndSigningOffIsInItsSecurityLog() {
+		public void StaffSignIn_ThroughTheOffice_OpensAPatientsDocument_SwitchUserSignsInAgain_AndSigningOffIsInItsSecurityLog() {
 			_office.SendCheckinLink("Pat","Lee");
 			_office.AddDocument(1,"Consent.pdf","Signed consent",System.Text.Encoding.ASCII.GetBytes("%PDF-1.4\n%%EOF\n"));
 			Start("ODMobile");
@@ -156,6 +156,13 @@ namespace Tests.Start {
 			Tap("[row] Signed consent");
 			Assert.True(WaitFor("[web] Consent.pdf")>0,Screen.Render());
 			Screen.Back();
+			//Switch User: the staff sign-in again, the version kept.
+			Tap("Switch User");
+			WaitFor("MeldaRel User Name");
+			Assert.IsType<PritaVia.Shared.eClipboard.Staff.MWLoginPage>(Application.Current.MainPage);
+			Type("[entry password]",_office.UserPassword);
+			Tap("[button] LOGIN");
+			Tap("[tab] More Options");
 			Tap("Logout");
 			Assert.True(WaitFor("LOGIN")>0,Screen.Render());
 			Assert.Contains((SecurityLogX.PermissionXs.ODMobileLogoff,1L,"User: Admin has logged off of OD Mobile"),_office.ListSecurityLogs);

@@ -169,15 +169,15 @@ namespace PritaVia.Shared.eClipboard.Staff
 				});
 			}
 
-			// Switch User and Logout both go through Logout; they differ only in the extra false
-			// argument.
+			// Switch User and Logout both go through Logout; Switch User's true keeps the version
+			// signed in, back at its staff sign-in page.
 			ListMenuItems.Add(new MenuItem()
 			{
 				Title = "Switch User",
 				IconSource = "PritaVia.Base.Resources.user_group_solid.svg",
 				OnSelected = async () =>
 				{
-					await LogoutEvents.Logout(this);
+					await LogoutEvents.Logout(this, true);
 				}
 			});
 
