@@ -16,7 +16,7 @@ namespace Tests.Start.Older {
 		}
 
 		[Fact]
-		public void StaffSignIn_OpensTheOlderTabs_AppointmentsOfTheDay_MenuOfTheUser_Pharmacies() {
+		public void StaffSignIn_OpensTheOlderTabs_AppointmentsOfTheDay_MenuOfTheUser_Pharmacies_SwitchClinicAndUserStayOlder() {
 			string screen=SignInStaff();
 			Assert.IsType<MWMasterPage>(Xamarin.Forms.Application.Current.MainPage);
 			Assert.Contains("Smith, John",Shows("Smith, John"));
@@ -25,6 +25,14 @@ namespace Tests.Start.Older {
 			Tap("Pharmacies");
 			Tap("[row] Rite Aid");
 			Assert.Contains("Phone: (503) 585-7616",Shows("Phone:"));
+			Screen.Back();
+			Tap("Switch Clinic");
+			Tap("[Clinic 2]");
+			Assert.Contains("[tab x] Menu",Shows("Clinic:  C2"));
+			Assert.IsType<MWMasterPage>(Xamarin.Forms.Application.Current.MainPage);
+			Tap("Switch User");
+			WaitFor("MeldaRel User Name");
+			Assert.IsType<MWLoginPage>(Xamarin.Forms.Application.Current.MainPage);
 		}
 
 		[Fact]

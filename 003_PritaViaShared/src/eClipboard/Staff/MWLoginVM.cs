@@ -93,6 +93,10 @@ namespace PritaVia.Shared.eClipboard.Staff
 		private ValidatableString _pin = new ValidatableString();
 		///<summary>The page shown once signed in: this flow's MWMasterPage, or the older mobile web's (with its caches) for its sign-in page.</summary>
 		public Func<Task<Page>> NewMasterPage = () => Task.FromResult<Page>(new MWMasterPage());
+		///<summary>The sign-in page that a switch of user shows: this flow's MWLoginPage, or the older mobile web's.</summary>
+		public Func<Page> NewLoginPage = () => new MWLoginPage(false);
+		///<summary>The NewMasterPage of the sign-in that opened the pages: a switch of clinic builds it anew.</summary>
+		private static Func<Task<Page>> _newMasterPageSignedIn;
 		/// <summary>
 		/// Once PinFailedAttempts reaches this count, PIN login is refused until the user signs in
 		/// with a password; a correct PIN resets the count to zero.
@@ -275,6 +279,7 @@ namespace PritaVia.Shared.eClipboard.Staff
 				// attached twice.
 				UIActions.OnEnteringForeground += UnpauseManagers;
 				UIActions.OnEnteringBackground += PauseManagers;
+				_newMasterPageSignedIn = NewMasterPage;
 				NavigationManager.Inst.MainPage = await NewMasterPage();
 				await PushProcessor.Inst.Init();
 				await ODMSignalProcessor.Inst.Init();
@@ -301,7 +306,7 @@ namespace PritaVia.Shared.eClipboard.Staff
 					if (isVersionedLogoutOnly)
 					{
 						await PreferenceXamCache.Inst.ClearTelbeTixUserPrefs();
-						NavigationManager.Inst.MainPage = new MWLoginPage(false);
+						NavigationManager.Inst.MainPage = NewLoginPage();
 					}
 					else
 					{
@@ -410,6 +415,8 @@ namespace PritaVia.Shared.eClipboard.Staff
 			// The new clinic is saved before the reset, so SoftResetApplication checks access
 			// against the new clinic.
 			PreferenceXamCache.Inst.ClinicNum = clinicNum;
+			// The menu's tab that the switch is made from, which the new pages open on.
+			Enum tabMenu = NavigationManager.Inst.TabCur;
 			await vm.ShowLoadingPage("Switching clinic...");
 			try
 			{
@@ -433,8 +440,8 @@ namespace PritaVia.Shared.eClipboard.Staff
 				{
 					await Injection.Resolve<IDeviceValidation>().RegisterDeviceForPush(); //in this start up process, only register device for push after HydrateAppBeforeAuthentication() succeeds, because the ClinicNum may not have been validated as accessible.
 				});
-				NavigationManager.Inst.MainPage = new MWMasterPage();
-				NavigationManager.Inst.SetCurrentTabbedPage(TabPageTitles.MoreOptions);
+				NavigationManager.Inst.MainPage = await _newMasterPageSignedIn();
+				NavigationManager.Inst.SetCurrentTabbedPage(tabMenu);
 			}
 			finally
 			{
