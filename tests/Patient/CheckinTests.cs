@@ -7,10 +7,10 @@ using Xunit;
 
 namespace Tests.Patient {
 	///<summary>The patient's check-in on the office's device: the Check-in page finds the patient's appointment for today, the patient
-	///confirms it and gets the checklist of the sheets to fill out.</summary>
+	///confirms it and gets the checklist of the sheets to fill out and the plan to sign.</summary>
 	public class CheckinTests : EClipboardAppTest {
 		[Fact]
-		public void Checkin_AnUnknownPatientIsRefused_TheConfirmedAppointmentOpensTheChecklist() {
+		public void Checkin_AnUnknownPatientIsRefused_TheConfirmedAppointmentOpensTheChecklist_WithItsTreatmentPlan() {
 			EClipboardApp.Start();
 			CheckinVM vm=Assert.IsType<CheckinPage>(EClipboardApp.TopPage).GetViewModel<CheckinVM>();
 			Platform.MainLoop.Run(vm.SubmitCommand.ExecuteAsync());
@@ -30,6 +30,7 @@ namespace Tests.Patient {
 			CheckinChecklistVM checklist=Assert.IsType<CheckinChecklistPage>(EClipboardApp.TopPage).GetViewModel<CheckinChecklistVM>();
 			Assert.Equal("Hello, John!\nWelcome to your appointment with Doctor Demo.",checklist.Header);
 			Assert.Equal(new[] { "Patient Info","Medical History","HIPAA" },checklist.ListActionItems.Where(x => x.ActionType==CheckinActionType.Sheet).Select(x => x.Title));
+			Assert.Equal("Patient Treatment Plan",checklist.ListActionItems.Single(x => x.ActionType==CheckinActionType.TreatmentPlan).Title);
 		}
 	}
 }

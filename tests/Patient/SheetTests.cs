@@ -11,7 +11,7 @@ namespace Tests.Patient {
 	///the answers (a medication added, check boxes, radio buttons, text, a choice, signatures) are written into the sheets that the checklist submits.</summary>
 	public class SheetTests : EClipboardAppTest {
 		[Fact]
-		public void Sheets_ARequiredFieldLeftEmptyIsRefused_TheAnswersGoIntoTheSheetsSubmitted() {
+		public void Sheets_ARequiredFieldLeftEmptyIsRefused_TheAnswersGoIntoTheSheetsSubmitted_WithThePlanSigned() {
 			EClipboardApp.Start();
 			//The patient's checklist, as the check-in opens it once the appointment is confirmed.
 			var taskCheckin=Injection.Resolve<ICheckinStart>().CheckinPatient(500,0);
@@ -40,6 +40,11 @@ namespace Tests.Patient {
 			Sign();
 			Tap("[button] Next");
 			Sign();
+			//The check-in's treatment plan, which the checklist lists after the sheets, signed.
+			Tap("[button] Next");
+			Tap("[button] Sign");
+			Sign();
+			Assert.Contains("(toast: Treatment Plan Signed.)",Tap("[button] OK"));
 			//On to the checklist's last item (the patient's photo, where the device has a camera), whose Finish closes the sheets.
 			for(int i=0;i<2 && !_screen.Render().Contains("[button] Submit");i++) {
 				Tap(_screen.Render().Contains("[button] Finish") ? "[button] Finish" : "[button] Next");

@@ -315,8 +315,8 @@ namespace PritaVia.Shared.eClipboard.Patient {
 		public void SetLName(string value) => _listAllSheetFields.Where(x => x is SheetFieldTextBox SFTB && SFTB.IsLastName).ToList().ForEach(x => x.OutputValue = value);
 
 		public void PassTpToViewModel(TreatmentPlanX treatPlan) {
-			// Nothing is added unless the navigation manager reports an open CheckinChecklistVM.
-			if(!NavigationManager.Inst.IsOpen<CheckinChecklistVM>(out _, out var curVm)) { return; }
+			// With no CheckinChecklistVM open (this one is being built), the plan is listed on this one.
+			if(!NavigationManager.Inst.IsOpen<CheckinChecklistVM>(out _, out var curVm)) { curVm = this; }
 			// An existing item with the same plan number on the open instance is replaced. Its
 			// local file is removed and its page closed or refreshed before the new item is added.
 			if(curVm.ListActionItems != null && curVm.ListActionItems.Count > 0 && curVm.ListActionItems.Any(x => x.ActionType == CheckinActionType.TreatmentPlan && x.Tag != null && ((TreatmentPlanX)x.Tag).TreatPlanNum == treatPlan.TreatPlanNum)) {
