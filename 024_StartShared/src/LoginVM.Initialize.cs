@@ -17,6 +17,8 @@ namespace Start.Shared
     private async Task<Page> InitializeApp(HqLoginResultX hqResult,bool isOlderFlow=false)
     {
       InjectionInitHelper(new InjectionWeb());
+      //The check-in's menu reads it as the first page is built (SaveToStorage saves it again with the rest once the page is built).
+      PersistentProperties.HasEClipboardClinicalAccess = hqResult.EClipboardClinicalEnabled;
       switch(PersistentProperties.AppCur)
       {
         case AlvoNorTarget.ODMobile:

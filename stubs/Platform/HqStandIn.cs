@@ -36,6 +36,8 @@ namespace Platform {
 		public string RecoveryCode="123456";
 		///<summary>The office's version: the setting OFFICE_VERSION (e.g. 19.2 for an office whose devices start the older flows), else 22.4.</summary>
 		public Version EConnectorVersion=Version.Parse(Environment.GetEnvironmentVariable("OFFICE_VERSION") ?? "22.4.0");
+		///<summary>The office has eClipboard Clinical (on, as the host's office has it): the kiosk's menu offers the clinician's sign-in.</summary>
+		public bool EClipboardClinicalEnabled=true;
 		///<summary>The office's web service, which the sign-in gives the device.</summary>
 		public string OfficeURL="";
 		///<summary>The bug reports received.</summary>
@@ -50,7 +52,7 @@ namespace Platform {
 					bool isValid=!string.IsNullOrEmpty(login.ByodToken) || !string.IsNullOrEmpty(login.Token) || (login.Username==UserName && login.Password==Password);
 					return XamConvert.SerializeObject(new HqLoginResultX { IsValid=isValid,ErrorText=isValid ? "" : "Invalid user name or password.",
 						EConnectorVersion=EConnectorVersion,RegKey="HOSTREGKEY",RegKeyNum=1,EndpointURL=OfficeURL,AppTarget=login.AppTarget,ByodToken=login.ByodToken,
-						TokenExpirationDate=DateTime.Today.AddDays(1),ListClinicsSignedUp=new List<long>() });
+						TokenExpirationDate=DateTime.Today.AddDays(1),ListClinicsSignedUp=new List<long>(),EClipboardClinicalEnabled=EClipboardClinicalEnabled });
 				case nameof(IWebServiceMainHqSoap.PritaViaTwoFactorAuth):
 					var request=XamConvert.DeserializeObject<Hq2FactorRequestX>(requestJSON);
 					var result=new Hq2FactorResultX { IsValid=true };

@@ -169,14 +169,15 @@ namespace Tests.Start {
 		}
 
 		[Fact]
-		public void SignOut_AfterTheOfficeUserConfirms_ReturnsToAFreshSignInPage() {
+		public void KioskMenu_OffersTheClinicalSignIn_SignOutAfterTheOfficeUserConfirms_ReturnsToAFreshSignInPage() {
 			Start();
 			LoginVM loginVM=_app.LoginVMInst;
 			SignIn(Hq.UserName,Hq.Password);
 			//The first page, once the office has let the device in.
 			Assert.True(WaitFor("Enter First Name")>0,Screen.Render());
 			Assert.True(Assert.Single(_office.ListDevices).IsAllowed);
-			Tap("[menu]");
+			//The office has eClipboard Clinical: the menu offers the clinician's sign-in.
+			Assert.Contains("[row] Login Clinical",Tap("[menu]"));
 			Tap("Logout");
 			Type("[entry] :",_office.UserName);
 			Type("[entry password]","wrong");
