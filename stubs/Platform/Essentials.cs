@@ -14,7 +14,7 @@ namespace Platform {
 	public static class Essentials {
 		private static bool _isHooked;
 		private static string _clipboard;
-		///<summary>The links that Launcher opened (the host prints them).</summary>
+		///<summary>The links that Launcher and Device.OpenUri opened.</summary>
 		public static readonly List<string> Opened=new List<string>();
 
 		public static void Hook() {

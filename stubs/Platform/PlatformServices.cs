@@ -91,8 +91,9 @@ namespace Platform {
 			return new Store();
 		}
 
-		///<summary>Opening a link in the browser: the host prints it.</summary>
+		///<summary>Opening a link in the browser or the phone's dialer: the device keeps it (Essentials.Opened) and the host prints it.</summary>
 		public void OpenUriAction(Uri uri) {
+			Essentials.Opened.Add(uri.ToString());
 			Console.WriteLine($"(open {uri})");
 		}
 

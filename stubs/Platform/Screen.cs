@@ -120,12 +120,14 @@ namespace Platform {
 				case Label label:
 					string text=label.FormattedText?.ToString()??label.Text;
 					if(!inRow && !string.IsNullOrWhiteSpace(text)) {
-						//A tap on a label reaches the nearest view around it that takes taps (a tappable row, as on the device).
+						//A tap on a label reaches its span that takes taps (a link in its text), else the nearest view around it that takes taps (a
+						//tappable row), as on the device.
 						View tapped=label;
-						while(tapped!=null && !tapped.GestureRecognizers.OfType<TapGestureRecognizer>().Any()) {
+						var tapGesture=label.FormattedText?.Spans.SelectMany(x => x.GestureRecognizers.OfType<TapGestureRecognizer>()).FirstOrDefault();
+						while(tapGesture==null && tapped!=null && !tapped.GestureRecognizers.OfType<TapGestureRecognizer>().Any()) {
 							tapped=tapped.Parent as View;
 						}
-						var tapGesture=tapped?.GestureRecognizers.OfType<TapGestureRecognizer>().First();
+						tapGesture??=tapped?.GestureRecognizers.OfType<TapGestureRecognizer>().First();
 						Add(text,tapGesture==null ? (Action)null : () => tapGesture.SendTapped(tapped));
 					}
 					return;

@@ -82,10 +82,12 @@ namespace Tests.Start {
 		}
 
 		[Fact]
-		public void ContactUs_ShowsTheAppVersion_AndDismisses() {
+		public void ContactUs_ShowsTheAppVersion_ItsWebsiteLinkOpens_AndDismisses() {
 			Start();
 			string screen=Tap("Contact Us");
 			Assert.Contains(new ContactUsVM().AppVersion,screen);
+			Tap("Website: ");
+			Assert.Equal("https://www.practice-suite.example/",Essentials.Opened.Last());
 			Assert.Contains("LOGIN",Tap("Dismiss"));
 		}
 
