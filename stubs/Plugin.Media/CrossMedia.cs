@@ -1,6 +1,7 @@
 // Stands in for Plugin.Media's CrossMedia (package not served here): the device's camera. The stand-in camera has a photo
-// when the host or a test sets PhotoPath to an image file; with none, taking a photo is cancelled.
+// when the setting CAMERA_PHOTO names an image file (or a test sets PhotoPath); with none, taking a photo is cancelled.
 using Plugin.Media.Abstractions;
+using System;
 using System.IO;
 using System.Threading.Tasks;
 
@@ -14,7 +15,7 @@ namespace Plugin.Media {
 
 	public class MediaImplementation {
 		///<summary>The image file that the camera gives when a photo is taken; null when the user cancels.</summary>
-		public string PhotoPath { get; set; }
+		public string PhotoPath { get; set; } = Environment.GetEnvironmentVariable("CAMERA_PHOTO");
 
 		public bool IsCameraAvailable => true;
 

@@ -8,10 +8,11 @@ using Xunit;
 
 namespace Tests.Patient {
 	///<summary>The check-in sheets, filled out on the screen as the patient does: a sheet with a required field left empty is refused,
-	///the answers (a medication added, check boxes, radio buttons, text, a choice, signatures) are written into the sheets that the checklist submits.</summary>
+	///the answers (a medication added, check boxes, radio buttons, text, a choice, signatures) are written into the sheets that the checklist submits
+///with the plan signed and the patient's photo.</summary>
 	public class SheetTests : EClipboardAppTest {
 		[Fact]
-		public void Sheets_ARequiredFieldLeftEmptyIsRefused_TheAnswersGoIntoTheSheetsSubmitted_WithThePlanSigned() {
+		public void Sheets_ARequiredFieldLeftEmptyIsRefused_TheAnswersGoIntoTheSheetsSubmitted_WithThePlanSignedAndThePhotoTaken() {
 			EClipboardApp.Start();
 			//The patient's checklist, as the check-in opens it once the appointment is confirmed.
 			var taskCheckin=Injection.Resolve<ICheckinStart>().CheckinPatient(500,0);
@@ -45,15 +46,15 @@ namespace Tests.Patient {
 			Tap("[button] Sign");
 			Sign();
 			Assert.Contains("(toast: Treatment Plan Signed.)",Tap("[button] OK"));
-			//On to the checklist's last item (the patient's photo, where the device has a camera), whose Finish closes the sheets.
-			for(int i=0;i<2 && !_screen.Render().Contains("[button] Submit");i++) {
-				Tap(_screen.Render().Contains("[button] Finish") ? "[button] Finish" : "[button] Next");
+			//The checklist's last item, the patient's photo: the camera takes its picture (a tiny one), and Finish closes the sheets.
+			string photo=System.IO.Path.Combine(System.IO.Path.GetTempPath(),"face.png");
+			using(var bitmap=new SkiaSharp.SKBitmap(2,2)) {
+				System.IO.File.WriteAllBytes(photo,bitmap.Encode(SkiaSharp.SKEncodedImageFormat.Png,100).ToArray());
 			}
-			Tap("[button] Submit");
-			if(_screen.Render().Contains("ALERT Patient Picture")) {
-				Tap("[Submit]");
-			}
-			Assert.Contains("Thank you for checking in with Doctor Demo.",_screen.Render());
+			Plugin.Media.CrossMedia.Current.PhotoPath=photo;
+			Assert.Contains("xmark_solid",Tap("camera_solid"));
+			Tap("[button] Finish");
+			Assert.Contains("Thank you for checking in with Doctor Demo.",Tap("[button] Submit"));
 			SheetX sheet=checkin.Sheets[0];
 			Assert.Equal("X",sheet.ListSheetFields.OfType<SheetFieldRadioButtonGroup>().Single().ListRadioButtons.Single(x => x.RadioButtonName=="Internet").OutputValue);
 			Assert.Equal("Aspirin",sheet.ListSheetFields.OfType<SheetFieldMedInputGroup>().Single().ListMedications[0].OutputValue);
