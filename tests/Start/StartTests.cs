@@ -102,10 +102,12 @@ namespace Tests.Start {
 		}
 
 		[Fact]
-		public void ContactUs_ShowsTheAppVersion_AndDismisses() {
+		public void ContactUs_ShowsTheAppVersion_ItsWebsiteLinkOpens_AndDismisses() {
 			Start();
 			string screen=Tap("Contact Us");
 			Assert.Contains(new ContactUsVM().AppVersion,screen);
+			Tap("Website: ");
+			Assert.Equal("https://www.practice-suite.example/",Essentials.Opened.Last());
 			Assert.Contains("LOGIN",Tap("Dismiss"));
 		}
 
@@ -235,7 +237,7 @@ namespace Tests.Start {
 		}
 
 		[Fact]
-		public void StaffSignIn_ThroughTheOffice_FindsTheErxProviderByAnyName_OpensAPatientsDocument_AndSigningOffIsInItsSecurityLog() {
+		public void StaffSignIn_ThroughTheOffice_FindsTheErxProviderByAnyName_OpensAPatientsDocument_SwitchUserSignsInAgain_AndSigningOffIsInItsSecurityLog() {
 			_office.SendCheckinLink("Pat","Lee");
 			_office.AddDocument(1,"Consent.pdf","Signed consent",System.Text.Encoding.ASCII.GetBytes("%PDF-1.4\n%%EOF\n"));
 			SignInStaff();
@@ -254,6 +256,13 @@ namespace Tests.Start {
 			Tap("[row] Signed consent");
 			Assert.True(WaitFor("[web] Consent.pdf")>0,Screen.Render());
 			Screen.Back();
+			//Switch User: the staff sign-in again, the version kept.
+			Tap("Switch User");
+			WaitFor("MeldaRel User Name");
+			Assert.IsType<PritaVia.Shared.eClipboard.Staff.MWLoginPage>(Application.Current.MainPage);
+			Type("[entry password]",_office.UserPassword);
+			Tap("[button] LOGIN");
+			Tap("[tab] More Options");
 			Tap("Logout");
 			Assert.True(WaitFor("LOGIN")>0,Screen.Render());
 			Assert.Contains((SecurityLogX.PermissionXs.ODMobileLogoff,1L,"User: Admin has logged off of OD Mobile"),_office.ListSecurityLogs);
@@ -295,14 +304,15 @@ namespace Tests.Start {
 		}
 
 		[Fact]
-		public void SignOut_AfterTheOfficeUserConfirms_ReturnsToAFreshSignInPage() {
+		public void KioskMenu_OffersTheClinicalSignIn_SignOutAfterTheOfficeUserConfirms_ReturnsToAFreshSignInPage() {
 			Start();
 			LoginVM loginVM=_app.LoginVMInst;
 			SignIn(Hq.UserName,Hq.Password);
 			//The first page, once the office has let the device in.
 			Assert.True(WaitFor("Enter First Name")>0,Screen.Render());
 			Assert.True(Assert.Single(_office.ListDevices).IsAllowed);
-			Tap("[menu]");
+			//The office has eClipboard Clinical: the menu offers the clinician's sign-in.
+			Assert.Contains("[row] Login Clinical",Tap("[menu]"));
 			Tap("Logout");
 			Type("[entry] :",_office.UserName);
 			Type("[entry password]","wrong");
