@@ -218,6 +218,10 @@ namespace Tests.Start {
 			Screen.Back();
 			Tap("[button] Tx Plans");
 			Assert.True(WaitFor("Active Treatment Plan")>0,Screen.Render());
+			//+: a new plan's edit page, which the list waits on.
+			Assert.Contains("== TreatPlanModuleEditPlanPage ==",Tap("plus_solid"));
+			Screen.Back();
+			Assert.True(WaitFor("Inactive Treatment Plan")>0,Screen.Render());
 			Screen.Back();
 			//The demo has no payment plans to serve: the module stops at its error, on the home page.
 			Tap("[button] Pay Plans");

@@ -44,7 +44,7 @@ namespace PritaVia.Shared.eClipboard.Patient {
 				return SetCommandReentranceBlockAsync(() => NewTreatPlan_Command, async () => {
 					ModuleData = Injection.Resolve<ITreatmentPlan>().CreateNewTreatmentPlan(PreferenceXamCache.Inst.CurPatNum);
 					TreatPlanModuleEditPlanVM modEditVM = new TreatPlanModuleEditPlanVM();
-					await NavigationManager.Inst.PushAsync(new TreatPlanModuleEditPlanPage(modEditVM));
+					await NavigationManager.Inst.PushAsync(new TreatPlanModuleEditPlanPage(modEditVM), true);
 					ModuleData = modEditVM.ModuleData;
 					// The user backed out without saving, so the selection is dropped and the list
 					// is left unchanged.
