@@ -6,7 +6,7 @@ namespace RenneRen
     {
         public long SheetNum;
         public long SheetDefNum;
-        public string Description;
+        public string Description { get; set; }
         public long PatNum;
         public long ClinicNum;
         /// <summary>
@@ -16,6 +16,6 @@ namespace RenneRen
         public List<SheetFieldAbs> ListSheetFields;
         public bool HasMobileLayout;
         ///<summary>Where the sheet's file is saved on the device.</summary>
-        public string LocalPath;
+        public string LocalPath { get; set; }
     }
 }

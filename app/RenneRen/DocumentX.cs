@@ -12,6 +12,7 @@ namespace RenneRen {
 	///<summary>A sheet definition; exam sheets can be filled on the device only when it has a mobile layout.</summary>
 	public class SheetDefX : XamModel {
 		public long SheetDefNum { get; set; }
+		public string Description { get; set; }
 		public bool HasMobileLayout { get; set; }
 	}
 

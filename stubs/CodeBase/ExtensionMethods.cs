@@ -71,12 +71,14 @@ namespace PritaVia.Base {
 			}
 		}
 
-		///<summary>A copy of the object and of all it holds, made through its JSON form; null stays null.</summary>
+		///<summary>A copy of the object and of all it holds, made through its JSON form (which names the type of a value held as its base type, such as
+		///a sheet's fields, so the copy holds the same types); null stays null.</summary>
 		public static T GetDeepCopy<T>(this T obj) {
 			if(obj == null) {
 				return default(T);
 			}
-			return (T)JsonConvert.DeserializeObject(JsonConvert.SerializeObject(obj), obj.GetType());
+			var settings = new JsonSerializerSettings { TypeNameHandling = TypeNameHandling.Auto };
+			return (T)JsonConvert.DeserializeObject(JsonConvert.SerializeObject(obj, settings), obj.GetType(), settings);
 		}
 	}
 }

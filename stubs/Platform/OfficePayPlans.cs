@@ -93,6 +93,11 @@ namespace Platform {
 				$"Principal {payPlan.TotalPrincipal:0.00}, down payment {payPlan.DownPayment:0.00}, APR {payPlan.APR}%",
 				$"{plan.ListPayPlanChargesExpected.Count} payments of {payPlan.PayAmt:0.00}, {payPlan.ChargeFrequency}" };
 			lines.AddRange(plan.ListPayPlanChargesExpected.Select(x => $"{x.ChargeDate:yyyy-MM-dd}  principal {x.Principal:0.00}  interest {x.Interest:0.00}"));
+			return OnePagePdf(lines);
+		}
+
+		///<summary>Lines of text as a one-page PDF document (the office's plans and sheets, as it prints them).</summary>
+		private static byte[] OnePagePdf(List<string> lines) {
 			string text=string.Concat(lines.Select((x,i) => $"BT /F1 11 Tf 50 {760-16*i} Td ({x.Replace("\\","\\\\").Replace("(","\\(").Replace(")","\\)")}) Tj ET\n"));
 			string[] objects={ "<< /Type /Catalog /Pages 2 0 R >>","<< /Type /Pages /Kids [3 0 R] /Count 1 >>",
 				"<< /Type /Page /Parent 2 0 R /MediaBox [0 0 612 792] /Resources << /Font << /F1 4 0 R >> >> /Contents 5 0 R >>",

@@ -202,7 +202,7 @@ namespace Platform {
 					default:
 						if(AnswerPayPlans(info.MethodName,listParams,out result) || AnswerClinician(info.MethodName,listParams,out result)
 							|| AnswerMedicalInfo(info.MethodName,listParams,out result)
-							|| AnswerUnlockCodes(info.MethodName,listParams,out result)) {
+							|| AnswerUnlockCodes(info.MethodName,listParams,out result) || AnswerExamSheets(info.MethodName,listParams,out result)) {
 							break;
 						}
 						return Reply("msg","The office's web service does not serve "+info.ClassName+"."+info.MethodName+".");

@@ -245,11 +245,10 @@ namespace Tests.Start {
 			Assert.Equal(0,PritaVia.Shared.eClipboard.Common.PreferenceXamCache.Inst.CurUserNum);
 		}
 
-		[Fact]
-		public void ClinicalAtTheOffice_TheOfficesUserSignsInAsClinician_SavesThePatientsMedicalNote_WhichTheOfficeKeeps_AndSeesTheirDocuments() {
+		///<summary>eClipboard Clinical through the office: its user signs in as the clinician (a wrong password refused), creates a PIN and picks
+		///Pat Lee, the office's patient; the clinician home shows her modules.</summary>
+		private void ClinicianPicksPatLeeAtTheOffice() {
 			_office.ListPatients.Add(new global::RenneRen.PatientX { PatNum=1,FName="Pat",LName="Lee" });
-			_office.ChartMedical(1,"Hypertension","Lisinopril","Penicillin");
-			_office.AddDocument(1,"Consent.pdf","Signed consent",System.Text.Encoding.ASCII.GetBytes("%PDF-1.4\n%%EOF\n"));
 			Start("eClipboardClinical");
 			SignIn(Hq.UserName,Hq.Password);
 			Type("[entry] :",_office.UserName);
@@ -262,10 +261,17 @@ namespace Tests.Start {
 			Screen.Type(lineHeader+4,"1234");
 			Screen.Type(lineHeader+6,"1234");
 			Tap("[button] Create");
-			Assert.Equal(PritaVia.Base.EncryptionUtils.HashSHA512("1234"),_office.UserPinHash);
 			Tap("Select Patient");
 			Type("[search]","lee");
 			Tap("Lee, Pat");
+		}
+
+		[Fact]
+		public void ClinicalAtTheOffice_TheOfficesUserSignsInAsClinician_SavesThePatientsMedicalNote_WhichTheOfficeKeeps_AndSeesTheirDocuments() {
+			_office.ChartMedical(1,"Hypertension","Lisinopril","Penicillin");
+			_office.AddDocument(1,"Consent.pdf","Signed consent",System.Text.Encoding.ASCII.GetBytes("%PDF-1.4\n%%EOF\n"));
+			ClinicianPicksPatLeeAtTheOffice();
+			Assert.Equal(PritaVia.Base.EncryptionUtils.HashSHA512("1234"),_office.UserPinHash);
 			Tap("[button] Medical");
 			Assert.True(WaitFor("Lisinopril")>0,Screen.Render());
 			Type("[editor]","Takes aspirin daily");
@@ -279,6 +285,29 @@ namespace Tests.Start {
 			Screen.Back();
 			Tap("[button] Images");
 			Assert.True(WaitFor("[row] Signed consent")>0,Screen.Render());
+		}
+
+		[Fact]
+		public void ClinicalAtTheOffice_AnExamSheetAddedAndFilled_IsKeptByTheOffice_AndListedInTheFiltersDateRange() {
+			ClinicianPicksPatLeeAtTheOffice();
+			Tap("[button] Exam Sheets");
+			Tap("plus_solid");
+			Tap("Add Exam Sheet");
+			Type("[picker]","Periodic Exam");
+			Tap("[button] Add");
+			Assert.True(WaitFor("[web] Periodic Exam.pdf")>0,Screen.Render());
+			Tap("pen_solid");
+			Type("[entry]","Sensitive upper left");
+			Assert.Contains("Successfully saved the Exam Sheet.",Tap("[button] Save"));
+			Assert.Equal("Sensitive upper left",_office.ListExamSheets.Single().sheet.ListSheetFields.OfType<SheetFieldTextBox>().Single().OutputValue);
+			//Listed anew from the office: the sheet made today, in the month's range; a range that ends yesterday lists none.
+			Screen.Back();
+			Tap("[button] Exam Sheets");
+			Assert.True(WaitFor("[row] Periodic Exam")>0,Screen.Render());
+			Tap("plus_solid");
+			Tap("Edit Date Range");
+			Screen.Type(WaitFor("End Date")+1,DateTime.Today.AddDays(-1).ToString("d"));
+			Assert.Contains("The selected patient has no associated exam sheets.",Tap("[button] OK"));
 		}
 
 		[Fact]
