@@ -48,7 +48,7 @@ namespace Platform {
 		public readonly List<AppointmentX> ListAppointments=new List<AppointmentX>();
 		///<summary>The BYOD token of each check-in link that the office sent, with the patient it was sent to.</summary>
 		public readonly Dictionary<string,long> DictByodTokens=new Dictionary<string,long>();
-		///<summary>The office's rows that the devices cache (definitions, providers ...), by signal kind: in a new office, its dentist and its image category.</summary>
+		///<summary>The office's rows that the devices cache (definitions, providers ...), by signal kind: in a new office, its dentist, its image category and its treatment priorities.</summary>
 		public readonly List<Row> ListRows=new List<Row> { new Row { SignalType=SignalType.Provider,PrimaryKey=1,XamModel=new ProviderX { ProvNum=1,FName="Dan",LName="Hall",IsErxClinician=true },
 			DateTChanged=DateTime.Now },new Row { SignalType=SignalType.Def,PrimaryKey=1,XamModel=new DefX { DefNum=1,Category=DefCat.ImageCats,ItemName="Documents" },
 			DateTChanged=DateTime.Now } };
@@ -80,6 +80,7 @@ namespace Platform {
 
 		public OfficeServer(string url) : base(url) {
 			URL=url;
+			ListRows.AddRange(TxPriorityRows());
 		}
 
 		///<summary>The office adds a patient (born 1/1/1980, with an email and a phone), books them for 9 AM today with its dentist and sends them a check-in link;
@@ -202,7 +203,8 @@ namespace Platform {
 					default:
 						if(AnswerPayPlans(info.MethodName,listParams,out result) || AnswerClinician(info.MethodName,listParams,out result)
 							|| AnswerMedicalInfo(info.MethodName,listParams,out result)
-							|| AnswerUnlockCodes(info.MethodName,listParams,out result) || AnswerExamSheets(info.MethodName,listParams,out result)) {
+							|| AnswerUnlockCodes(info.MethodName,listParams,out result) || AnswerExamSheets(info.MethodName,listParams,out result)
+							|| AnswerTreatPlans(info.MethodName,listParams,out result)) {
 							break;
 						}
 						return Reply("msg","The office's web service does not serve "+info.ClassName+"."+info.MethodName+".");

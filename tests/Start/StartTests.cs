@@ -311,6 +311,31 @@ namespace Tests.Start {
 		}
 
 		[Fact]
+		public void ClinicalAtTheOffice_TreatPlans_ThePlanOfTheCrownEditedAndANewPlan_AreKeptByTheOffice() {
+			_office.AddProduction(1,"Crown",1200);
+			_office.AddTreatPlan(1);
+			ClinicianPicksPatLeeAtTheOffice();
+			Tap("[button] Tx Plans");
+			Tap("[row] Active Treatment Plan");
+			Assert.True(WaitFor("[row] None | Crown | Fee | ¤1,200.00")>0,Screen.Render());
+			Tap("pen_solid");
+			Tap("[button] Edit");
+			Type("[picker]","Next");
+			Tap("Save");
+			Assert.True(WaitFor("[row] Next | Crown")>0,Screen.Render());
+			Assert.Equal(3,Assert.Single(_office.ListTreatPlanAttaches).Priority);
+			//A new plan, of the crown too.
+			Tap("plus_solid");
+			Type("[editor]","Crown plan B");
+			Tap("plus_solid");
+			Tap("[button] Include");
+			Tap("Manage Procedures");
+			Tap("Save");
+			Assert.True(WaitFor("[row] Crown plan B | Date | Status | Inactive")>0,Screen.Render());
+			Assert.Equal(new long[] { 1,2 },_office.ListTreatPlanAttaches.Select(x => x.TreatPlanNum));
+		}
+
+		[Fact]
 		public void VersionCheck_WhenTheOfficeVersionChanged_SignsInAgainForTheNewVersion() {
 			Start();
 			SignIn(Hq.UserName,Hq.Password);
