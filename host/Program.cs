@@ -22,6 +22,7 @@ namespace Host {
 				office.AllowNewDevices=Environment.GetEnvironmentVariable("OFFICE_ALLOW_NEW_DEVICES")!="false";
 				Console.WriteLine($"(office's web service stand-in at {officeURL}: user {office.UserName}, password {office.UserPassword}; Pat Lee, born 1/1/1980, booked today (a signed consent on file) and sent a check-in link, eclipboard://checkin/{office.SendCheckinLink("Pat","Lee")}; the code it sends: {office.ByodCode})");
 				office.AddProduction(1,"Crown",1200);//Pat Lee has a crown done, which a payment plan can take
+				Console.WriteLine($"(the office sent Pat Lee's treatment plan, made from her crown, to the kiosk: its unlock code {office.HandOutUnlockCode(office.TreatPlanForKiosk(office.AddTreatPlan(1)))})");
 				office.ChartMedical(1,"Hypertension","Lisinopril","Penicillin");//and a problem, a medication and an allergy on their medical chart
 				office.AddDocument(1,"Consent.pdf","Signed consent",System.Text.Encoding.ASCII.GetBytes("%PDF-1.4\n%%EOF\n"));
 			}

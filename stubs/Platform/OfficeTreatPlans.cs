@@ -1,10 +1,12 @@
 // Stand-in for the office's treatment plans, a part of the office's web service (OfficeStandIn.cs): each patient's plans (one active, the others
 // inactive) with the procedures attached and their priorities, the office's treatment priorities (definitions that the devices cache), the rows
 // that a plan shows (its procedures grouped by priority, each group's subtotal and the total; the office's patients have no insurance, so the
-// patient pays the fee), as the treatment plan module's calls (TreatmentPlanModuleDataXs) ask.
+// patient pays the fee), and the patient's signature on a plan, as the treatment plan module's calls (TreatmentPlanModuleDataXs) and the kiosk's
+// (TreatmentPlanXs) ask. A plan sent to a kiosk carries its PDF (its rows) and the tag that the kiosk's plan list reads.
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text;
 using RenneRen;
 
 namespace Platform {
@@ -13,6 +15,8 @@ namespace Platform {
 		public readonly List<TreatmentPlanX> ListTreatPlans=new List<TreatmentPlanX>();
 		///<summary>The procedures attached to the plans, each with its priority (0 for none).</summary>
 		public readonly List<TreatPlanAttachX> ListTreatPlanAttaches=new List<TreatPlanAttachX>();
+		///<summary>The device that shows each plan to its patient (where the staff sent it), by the plan's number.</summary>
+		public readonly Dictionary<long,long> DictTreatPlanDevices=new Dictionary<long,long>();
 
 		///<summary>The office's treatment priorities, as the devices cache them (definitions of the office's, after its image category).</summary>
 		private static List<Row> TxPriorityRows() {
@@ -28,6 +32,17 @@ namespace Platform {
 				ListTreatPlans.Add(plan);
 				ListTreatPlanAttaches.AddRange(TreatPlanProcs(patNum).Select(x => new TreatPlanAttachX { TreatPlanNum=plan.TreatPlanNum,ProcNum=x.ProcNum }));
 				return plan.TreatPlanNum;
+			}
+		}
+
+		///<summary>The plan as the office sends it to a kiosk for the patient to sign: its PDF, and the tag (heading, number, whether the practice
+		///signs too, date) that the kiosk's plan list reads.</summary>
+		public MobileDataByteX TreatPlanForKiosk(long treatPlanNum) {
+			lock(this) {
+				TreatmentPlanX plan=ListTreatPlans.Find(x => x.TreatPlanNum==treatPlanNum);
+				string tag=string.Join("###",plan.Heading,plan.TreatPlanNum,plan.HasPracticeSig,plan.DateTP.Ticks);
+				return new MobileDataByteX { PatNum=plan.PatNum,ActionType=eActionType.Treatplan,RawBase64Data=Convert.ToBase64String(TreatPlanPdf(plan)),
+					RawBase64Tag=Convert.ToBase64String(Encoding.UTF8.GetBytes(tag)) };
 			}
 		}
 
@@ -60,6 +75,13 @@ namespace Platform {
 					ListTreatPlanAttaches.AddRange(data.ListActiveProcForTP.Select(x => new TreatPlanAttachX { TreatPlanNum=plan.TreatPlanNum,ProcNum=x.ProcNum,
 						Priority=data.ListActiveTreatPlanAttaches.Find(y => y.ProcNum==x.ProcNum && y.TreatPlanNum==planEdited.TreatPlanNum)?.Priority??0 }));
 					result=TreatPlanModuleData(patNum,plan.TreatPlanNum);
+					return true;
+				case "SetTreatmentPlanMobileAppDevice_21_2_1"://mobileAppDeviceNum (0: none),treatPlanNum
+					DictTreatPlanDevices[Param<long>(1)]=Param<long>(0);
+					return true;
+				case "SignTreatmentPlan_19_4_1"://treatPlanNum,signaturePatient,signaturePractice
+					plan=ListTreatPlans.Find(x => x.TreatPlanNum==Param<long>(0));
+					(plan.SignaturePatient,plan.SignaturePractice)=(Param<string>(1),Param<string>(2));
 					return true;
 			}
 			return false;
@@ -97,6 +119,13 @@ namespace Platform {
 			decimal total=data.ListActiveProcForTP.Sum(x => (decimal)x.ProcFee);
 			data.ListTPRowX.Add(new TpRowX { RowType=TpRowTypeX.Total,Description="Total",Fee=total,Pat=total });
 			return data;
+		}
+
+		///<summary>The plan as a one-page PDF document: its heading, the patient, the date and its rows.</summary>
+		private byte[] TreatPlanPdf(TreatmentPlanX plan) {
+			var lines=new List<string> { plan.Heading,"Patient: "+ListPatients.Find(x => x.PatNum==plan.PatNum)?.DisplayFullName,"Date: "+plan.DateTP.ToShortDateString() };
+			lines.AddRange(TreatPlanModuleData(plan.PatNum,plan.TreatPlanNum).ListTPRowX.Select(x => $"{x.Priority}  {x.Description}  fee {x.Fee:0.00}  patient {x.Pat:0.00}"));
+			return OnePagePdf(lines);
 		}
 	}
 }

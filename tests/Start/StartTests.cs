@@ -141,6 +141,26 @@ namespace Tests.Start {
 		}
 
 		[Fact]
+		public void KioskTreatmentPlans_TheOfficesUnlockCodeListsThePlan_ThePatientSignsIt_AndTheOfficeKeepsTheSignature() {
+			_office.SendCheckinLink("Pat","Lee");
+			_office.AddProduction(1,"Crown",1200);
+			string code=_office.HandOutUnlockCode(_office.TreatPlanForKiosk(_office.AddTreatPlan(1)));
+			Start();
+			SignIn(Hq.UserName,Hq.Password);
+			WaitFor("Enter First Name");
+			Tap("[menu]");
+			Tap("Treatment Plans");
+			Type("[entry]",code);
+			Tap("[OK]");
+			Assert.True(WaitFor("[row] Active Treatment Plan")>0,Screen.Render());
+			Assert.Equal(1,_office.DictTreatPlanDevices[1]);
+			Tap("[button] Sign");
+			Tap("[signature]");
+			Assert.Contains("Successfully signed Treament Plan: Active Treatment Plan",Tap("[button] OK"));
+			Assert.False(string.IsNullOrEmpty(_office.ListTreatPlans.Single().SignaturePatient));
+		}
+
+		[Fact]
 		public void StaffSignIn_ThroughTheOffice_OpensAPatientsDocument_AndSigningOffIsInItsSecurityLog() {
 			_office.SendCheckinLink("Pat","Lee");
 			_office.AddDocument(1,"Consent.pdf","Signed consent",System.Text.Encoding.ASCII.GetBytes("%PDF-1.4\n%%EOF\n"));
