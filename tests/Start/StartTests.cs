@@ -237,6 +237,26 @@ namespace Tests.Start {
 		}
 
 		[Fact]
+		public void KioskTreatmentPlans_TheOfficesUnlockCodeListsThePlan_ThePatientSignsIt_AndTheOfficeKeepsTheSignature() {
+			_office.SendCheckinLink("Pat","Lee");
+			_office.AddProduction(1,"Crown",1200);
+			string code=_office.HandOutUnlockCode(_office.TreatPlanForKiosk(_office.AddTreatPlan(1)));
+			Start();
+			SignIn(Hq.UserName,Hq.Password);
+			WaitFor("Enter First Name");
+			Tap("[menu]");
+			Tap("Treatment Plans");
+			Type("[entry]",code);
+			Tap("[OK]");
+			Assert.True(WaitFor("[row] Active Treatment Plan")>0,Screen.Render());
+			Assert.Equal(1,_office.DictTreatPlanDevices[1]);
+			Tap("[button] Sign");
+			Tap("[signature]");
+			Assert.Contains("Successfully signed Treament Plan: Active Treatment Plan",Tap("[button] OK"));
+			Assert.False(string.IsNullOrEmpty(_office.ListTreatPlans.Single().SignaturePatient));
+		}
+
+		[Fact]
 		public void StaffSignIn_ThroughTheOffice_FindsTheErxProviderByAnyName_OpensAPatientsDocument_SwitchUserSignsInAgain_AndSigningOffIsInItsSecurityLog() {
 			_office.SendCheckinLink("Pat","Lee");
 			_office.AddDocument(1,"Consent.pdf","Signed consent",System.Text.Encoding.ASCII.GetBytes("%PDF-1.4\n%%EOF\n"));
@@ -361,6 +381,10 @@ namespace Tests.Start {
 			Screen.Back();
 			Tap("[button] Tx Plans");
 			Assert.True(WaitFor("Active Treatment Plan")>0,Screen.Render());
+			//+: a new plan's edit page, which the list waits on.
+			Assert.Contains("== TreatPlanModuleEditPlanPage ==",Tap("plus_solid"));
+			Screen.Back();
+			Assert.True(WaitFor("Inactive Treatment Plan")>0,Screen.Render());
 			Screen.Back();
 			//The demo has no payment plans to serve: the module stops at its error, on the home page.
 			Tap("[button] Pay Plans");
@@ -384,11 +408,10 @@ namespace Tests.Start {
 			Assert.Equal(0,PritaVia.Shared.eClipboard.Common.PreferenceXamCache.Inst.CurUserNum);
 		}
 
-		[Fact]
-		public void ClinicalAtTheOffice_TheOfficesUserSignsInAsClinician_SavesThePatientsMedicalNote_WhichTheOfficeKeeps_AndSeesTheirDocuments() {
+		///<summary>eClipboard Clinical through the office: its user signs in as the clinician (a wrong password refused), creates a PIN and picks
+		///Pat Lee, the office's patient; the clinician home shows her modules.</summary>
+		private void ClinicianPicksPatLeeAtTheOffice() {
 			_office.ListPatients.Add(new global::RenneRen.PatientX { PatNum=1,FName="Pat",LName="Lee" });
-			_office.ChartMedical(1,"Hypertension","Lisinopril","Penicillin");
-			_office.AddDocument(1,"Consent.pdf","Signed consent",System.Text.Encoding.ASCII.GetBytes("%PDF-1.4\n%%EOF\n"));
 			Start("eClipboardClinical");
 			SignIn(Hq.UserName,Hq.Password);
 			Type("[entry] :",_office.UserName);
@@ -401,10 +424,17 @@ namespace Tests.Start {
 			Screen.Type(lineHeader+4,"1234");
 			Screen.Type(lineHeader+6,"1234");
 			Tap("[button] Create");
-			Assert.Equal(PritaVia.Base.EncryptionUtils.HashSHA512("1234"),_office.UserPinHash);
 			Tap("Select Patient");
 			Type("[search]","lee");
 			Tap("Lee, Pat");
+		}
+
+		[Fact]
+		public void ClinicalAtTheOffice_TheOfficesUserSignsInAsClinician_SavesThePatientsMedicalNote_WhichTheOfficeKeeps_AndSeesTheirDocuments() {
+			_office.ChartMedical(1,"Hypertension","Lisinopril","Penicillin");
+			_office.AddDocument(1,"Consent.pdf","Signed consent",System.Text.Encoding.ASCII.GetBytes("%PDF-1.4\n%%EOF\n"));
+			ClinicianPicksPatLeeAtTheOffice();
+			Assert.Equal(PritaVia.Base.EncryptionUtils.HashSHA512("1234"),_office.UserPinHash);
 			Tap("[button] Medical");
 			Assert.True(WaitFor("Lisinopril")>0,Screen.Render());
 			Type("[editor]","Takes aspirin daily");
@@ -418,6 +448,54 @@ namespace Tests.Start {
 			Screen.Back();
 			Tap("[button] Images");
 			Assert.True(WaitFor("[row] Signed consent")>0,Screen.Render());
+		}
+
+		[Fact]
+		public void ClinicalAtTheOffice_AnExamSheetAddedAndFilled_IsKeptByTheOffice_AndListedInTheFiltersDateRange() {
+			ClinicianPicksPatLeeAtTheOffice();
+			Tap("[button] Exam Sheets");
+			Tap("plus_solid");
+			Tap("Add Exam Sheet");
+			Type("[picker]","Periodic Exam");
+			Tap("[button] Add");
+			Assert.True(WaitFor("[web] Periodic Exam.pdf")>0,Screen.Render());
+			Tap("pen_solid");
+			Type("[entry]","Sensitive upper left");
+			Assert.Contains("Successfully saved the Exam Sheet.",Tap("[button] Save"));
+			Assert.Equal("Sensitive upper left",_office.ListExamSheets.Single().sheet.ListSheetFields.OfType<SheetFieldTextBox>().Single().OutputValue);
+			//Listed anew from the office: the sheet made today, in the month's range; a range that ends yesterday lists none.
+			Screen.Back();
+			Tap("[button] Exam Sheets");
+			Assert.True(WaitFor("[row] Periodic Exam")>0,Screen.Render());
+			Tap("plus_solid");
+			Tap("Edit Date Range");
+			Screen.Type(WaitFor("End Date")+1,DateTime.Today.AddDays(-1).ToString("d"));
+			Assert.Contains("The selected patient has no associated exam sheets.",Tap("[button] OK"));
+		}
+
+		[Fact]
+		public void ClinicalAtTheOffice_TreatPlans_ThePlanOfTheCrownEditedAndANewPlan_AreKeptByTheOffice() {
+			_office.AddProduction(1,"Crown",1200);
+			_office.AddTreatPlan(1);
+			ClinicianPicksPatLeeAtTheOffice();
+			Tap("[button] Tx Plans");
+			Tap("[row] Active Treatment Plan");
+			Assert.True(WaitFor("[row] None | Crown | Fee | ¤1,200.00")>0,Screen.Render());
+			Tap("pen_solid");
+			Tap("[button] Edit");
+			Type("[picker]","Next");
+			Tap("Save");
+			Assert.True(WaitFor("[row] Next | Crown")>0,Screen.Render());
+			Assert.Equal(3,Assert.Single(_office.ListTreatPlanAttaches).Priority);
+			//A new plan, of the crown too.
+			Tap("plus_solid");
+			Type("[editor]","Crown plan B");
+			Tap("plus_solid");
+			Tap("[button] Include");
+			Tap("Manage Procedures");
+			Tap("Save");
+			Assert.True(WaitFor("[row] Crown plan B | Date | Status | Inactive")>0,Screen.Render());
+			Assert.Equal(new long[] { 1,2 },_office.ListTreatPlanAttaches.Select(x => x.TreatPlanNum));
 		}
 
 		[Fact]
