@@ -480,7 +480,7 @@ namespace Tests.Start {
 			ClinicianPicksPatLeeAtTheOffice();
 			Tap("[button] Tx Plans");
 			Tap("[row] Active Treatment Plan");
-			Assert.True(WaitFor("[row] None | Crown | Fee | ¤1,200.00")>0,Screen.Render());
+			Assert.True(WaitFor("[row] None | Crown | Fee | $1,200.00")>0,Screen.Render());
 			Tap("pen_solid");
 			Tap("[button] Edit");
 			Type("[picker]","Next");
