@@ -121,13 +121,13 @@ namespace Platform {
 					string text=label.FormattedText?.ToString()??label.Text;
 					if(!inRow && !string.IsNullOrWhiteSpace(text)) {
 						//A tap on a label reaches the nearest view around it that takes taps (a tappable row, as on the device).
-						View tapped=label;
-						while(tapped!=null && !tapped.GestureRecognizers.OfType<TapGestureRecognizer>().Any()) {
-							tapped=tapped.Parent as View;
-						}
-						var tapGesture=tapped?.GestureRecognizers.OfType<TapGestureRecognizer>().First();
-						Add(text,tapGesture==null ? (Action)null : () => tapGesture.SendTapped(tapped));
+						View tapped=Around(label);
+						Add(text,tapped==null ? (Action)null : () => tapped.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(tapped));
 					}
+					return;
+				//An icon alone in a view that takes taps (an icon-only item of a title bar): by its image's name, as that view.
+				case Image icon when !inRow && Around(icon) is View around && around!=icon && !Texts(around).Any():
+					Add($"[{around.GetType().Name}] {Describe(icon.Source)}",() => around.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(around));
 					return;
 				case Entry entry:
 					Add($"[entry{(entry.IsPassword ? " password" : "")}] {entry.Placeholder}: {(entry.IsPassword ? new string('*',entry.Text?.Length??0) : entry.Text)}",
@@ -205,10 +205,33 @@ namespace Platform {
 			}
 		}
 
-		///<summary>An image by the name of its file or resource (for example arrow_left_solid.svg).</summary>
+		///<summary>The nearest view, the view itself or one around it, that takes taps, or null.</summary>
+		private static View Around(View view) {
+			while(view!=null && !view.GestureRecognizers.OfType<TapGestureRecognizer>().Any()) {
+				view=view.Parent as View;
+			}
+			return view;
+		}
+
+		///<summary>The texts of the visible labels in the element.</summary>
+		private static IEnumerable<string> Texts(Element element) {
+			if(element is VisualElement visual && !visual.IsVisible) {
+				return new string[0];
+			}
+			return ((IElementController)element).LogicalChildren.SelectMany(Texts)
+				.Concat(new[] { element is Label label ? label.FormattedText?.ToString()??label.Text : null }.Where(x => !string.IsNullOrWhiteSpace(x)));
+		}
+
+		///<summary>An image by the name of its file or resource (for example arrow_left_solid.svg; an embedded resource's stream by the name that it reads).</summary>
 		private static string Describe(ImageSource source) {
-			string name=(source as FFImageLoading.Svg.Forms.SvgImageSource)?.Resource??(source as FileImageSource)?.File;
+			string name=(source as FFImageLoading.Svg.Forms.SvgImageSource)?.Resource??(source as FileImageSource)?.File??ReadName((source as StreamImageSource)?.Stream);
 			return name==null ? source?.ToString() : string.Join(".",name.Split('.').TakeLast(2));
+		}
+
+		///<summary>The name that a stream's reader holds (the resource it opens), through the readers it wraps; null for none.</summary>
+		private static string ReadName(Delegate reader) {
+			var fields=reader?.Target?.GetType().GetFields().Select(x => x.GetValue(reader.Target)).ToList();
+			return fields?.OfType<string>().FirstOrDefault()??fields?.OfType<Delegate>().Select(ReadName).FirstOrDefault(x => x!=null);
 		}
 
 		private static string Display(Picker picker,object item) {

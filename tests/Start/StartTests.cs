@@ -219,6 +219,11 @@ namespace Tests.Start {
 			Tap("[button] Tx Plans");
 			Assert.True(WaitFor("Active Treatment Plan")>0,Screen.Render());
 			Screen.Back();
+			//The appointments' title bar: its icon-only items by their icon's name; the next day's shows that day.
+			Tap("[button] Appts");
+			Tap("[ODToolBarItem] ic_right_arrow_white.png");
+			Assert.True(WaitFor(DateTime.Today.AddDays(1).ToString("MM/dd/yyyy"))>0,Screen.Render());
+			Screen.Back();
 			//The demo has no payment plans to serve: the module stops at its error, on the home page.
 			Tap("[button] Pay Plans");
 			Assert.Contains("Select Patient",Tap("[OK]"));
