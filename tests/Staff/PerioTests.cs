@@ -6,6 +6,7 @@ using PritaVia.Shared.eClipboard;
 using PritaVia.Shared.eClipboard.Staff;
 using RenneRen;
 using Rg.Plugins.Popup.Services;
+using Xamarin.Forms;
 using Xunit;
 
 namespace Tests.Staff {
@@ -65,6 +66,18 @@ namespace Tests.Staff {
 			PerioToothBindable tooth=vm.ToothBindableCur;
 			Assert.True(screen.Tap(Line(screen.Render(),"3")));
 			Platform.MainLoop.Pump();
+			//The chart's cells: tooth 1 shows its three values, tooth 2 the next three (5) red from the office's limit (4) on, its first with a
+			//bleeding mark; the cell entered next (tooth 3's first) has a dark border.
+			Injection.ResolveCache<MobileCacheX>().PerioRedProbe=4;
+			Assert.True(screen.Tap(Line(screen.Render(),"5")));
+			Platform.MainLoop.Pump();
+			vm.ListPerioToothBindables[1].SetBleedingFlag(BleedingFlags.Blood,PerioDirection.TopLeft);
+			List<Frame> Cells(int toothNum) => ((Grid)((StackLayout)new PerioToothTop { Tooth=vm.ListPerioToothBindables[toothNum-1] }.Content).Children[2]).Children.Cast<Frame>().ToList();
+			Label Value(Frame cell) => (Label)((StackLayout)cell.Content).Children[0];
+			Assert.Equal(new[] { "3","3","3","","","" },Cells(1).Select(x => Value(x).Text));
+			Assert.Equal(new[] { Color.Black,Color.Red },new[] { Value(Cells(1)[0]).TextColor,Value(Cells(2)[0]).TextColor });
+			Assert.Equal(new[] { true,false },Cells(2).Take(2).Select(x => ((StackLayout)((StackLayout)x.Content).Children[1]).Children[0].IsVisible));
+			Assert.Equal(new[] { Color.Black,Color.Gray },Cells(3).Take(2).Select(x => x.BorderColor));
 			Platform.MainLoop.Run(NavigationManager.Inst.PopAsync());
 			Platform.MainLoop.Pump();
 			PerioMeasureX measure=perio.DictSaved[2].Single(x => x.IntTooth==tooth.ToothNum);
