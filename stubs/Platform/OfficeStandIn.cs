@@ -80,6 +80,7 @@ namespace Platform {
 
 		public OfficeServer(string url) : base(url) {
 			URL=url;
+			AddPerioColors();
 		}
 
 		///<summary>The office adds a patient (born 1/1/1980, with an email and a phone), books them for 9 AM today with its dentist and sends them a check-in link;
@@ -201,7 +202,7 @@ namespace Platform {
 						break;
 					default:
 						if(AnswerPayPlans(info.MethodName,listParams,out result) || AnswerClinician(info.MethodName,listParams,out result)
-							|| AnswerMedicalInfo(info.MethodName,listParams,out result)) {
+							|| AnswerMedicalInfo(info.MethodName,listParams,out result) || AnswerPerio(info.MethodName,listParams,out result)) {
 							break;
 						}
 						return Reply("msg","The office's web service does not serve "+info.ClassName+"."+info.MethodName+".");
@@ -226,6 +227,7 @@ namespace Platform {
 			MobileCacheResultX cache=new MobileCacheResultX { MobileCache=new MobileCacheX { DateTimeServerOnInit=DateTime.Now,TimeRefreshed=DateTime.Now,
 				ListAvailableClinicNums=new List<long>() { 0 },SignalIntervalSeconds=7,SignalRestartHours=12,IsErxEnabled=true,IsCurUserEmployee=request.UserNum==1,
 				UserCur=request.UserNum==1 ? new UserOdX { UserNum=1,UserName=UserName,EmployeeNum=1 } : null } };
+			CachePerioLimits(cache.MobileCache);
 			foreach(IGrouping<SignalType,Tuple<SignalType,DateTime>> group in request.ListSignalTypes.GroupBy(x => x.Item1)) {
 				DateTime dateSince=group.Min(x => x.Item2);
 				List<Row> listRows=ListRows.FindAll(x => x.SignalType==group.Key);

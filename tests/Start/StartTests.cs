@@ -247,7 +247,7 @@ namespace Tests.Start {
 		}
 
 		[Fact]
-		public void ClinicalAtTheOffice_TheOfficesUserSignsInAsClinician_SavesThePatientsMedicalNote_WhichTheOfficeKeeps_AndSeesTheirDocuments() {
+		public void ClinicalAtTheOffice_TheOfficesUserSignsInAsClinician_SavesThePatientsMedicalNote_WhichTheOfficeKeeps_SeesTheirDocuments_AndChartsTheirPerio() {
 			_office.ListPatients.Add(new global::RenneRen.PatientX { PatNum=1,FName="Pat",LName="Lee" });
 			_office.ChartMedical(1,"Hypertension","Lisinopril","Penicillin");
 			_office.AddDocument(1,"Consent.pdf","Signed consent",System.Text.Encoding.ASCII.GetBytes("%PDF-1.4\n%%EOF\n"));
@@ -280,6 +280,26 @@ namespace Tests.Start {
 			Screen.Back();
 			Tap("[button] Images");
 			Assert.True(WaitFor("[row] Signed consent")>0,Screen.Render());
+			//Perio: a new exam, whose values typed (3, then 5: the pad's keys follow its marks' names) show in their cells; its settings and overview open
+			//from More Options; leaving it saves it at the office, and the values show again on reopening.
+			Screen.Back();
+			Tap("[button] Perio");
+			Tap("plus_solid.svg");
+			Tap("[row] "+DateTime.Today.ToString("MM/dd/yyyy"));
+			Screen.Tap(WaitFor("Suppuration")+3);
+			Screen.Tap(WaitFor("Suppuration")+5);
+			Assert.True(WaitFor("[row] Tooth: 1 | 1 | 3 | 5")>0,Screen.Render());
+			Tap("ic_more_options_white_48dp.png");
+			Tap("[button] Settings");
+			Assert.True(WaitFor("Auto Triplets")>0,Screen.Render());
+			Tap("Settings");
+			Tap("[button] Summary");
+			Assert.True(WaitFor("Counts")>0,Screen.Render());
+			Screen.Back();
+			Screen.Back();
+			Assert.True(System.Threading.SpinWait.SpinUntil(() => { MainLoop.Pump(); return _office.DictPerioMeasures.ContainsKey(1); },5000));
+			Tap("[row] "+DateTime.Today.ToString("MM/dd/yyyy"));
+			Assert.True(WaitFor("[row] Tooth: 1 | 1 | 3 | 5")>0,Screen.Render());
 		}
 
 		[Fact]
