@@ -128,7 +128,7 @@ namespace Platform {
 			return OnePagePdf(lines);
 		}
 
-		///<summary>Lines of text as a one-page PDF document (the office's plans and sheets, as it prints them).</summary>
+		///<summary>Lines of text as a one-page PDF document (the office's plans, sheets and statements, as it prints them).</summary>
 		private static byte[] OnePagePdf(List<string> lines) {
 			string text=string.Concat(lines.Select((x,i) => $"BT /F1 11 Tf 50 {760-16*i} Td ({x.Replace("\\","\\\\").Replace("(","\\(").Replace(")","\\)")}) Tj ET\n"));
 			string[] objects={ "<< /Type /Catalog /Pages 2 0 R >>","<< /Type /Pages /Kids [3 0 R] /Count 1 >>",

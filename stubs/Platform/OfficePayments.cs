@@ -3,10 +3,8 @@
 // cards, each split onto the patient's charges (their production, OfficePayPlans.cs), as the kiosk's patient payment page asks.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using RenneRen;
-using SkiaSharp;
 
 namespace Platform {
 	public partial class OfficeServer {
@@ -53,18 +51,8 @@ namespace Platform {
 
 		///<summary>The statement as the office prints it: a page with the patient, the date and the account's balance.</summary>
 		private static byte[] StatementPdf(StatementX statement) {
-			using var stream=new MemoryStream();
-			using(SKDocument document=SKDocument.CreatePdf(stream))
-			using(var paint=new SKPaint { TextSize=12 }) {
-				SKCanvas canvas=document.BeginPage(612,792);
-				string[] lines={ "Statement "+statement.StatementNum,statement.PatName,$"Sent {statement.DateSent:yyyy-MM-dd}",$"Balance {statement.BalTotal:0.00}",
-					$"Insurance estimate {statement.InsEst:0.00}",$"Amount due {statement.BalanceEst:0.00}" };
-				for(int i=0;i<lines.Length;i++) {
-					canvas.DrawText(lines[i],50,50+16*i,paint);
-				}
-				document.EndPage();
-			}
-			return stream.ToArray();
+			return OnePagePdf(new List<string> { "Statement "+statement.StatementNum,statement.PatName,$"Sent {statement.DateSent:yyyy-MM-dd}",
+				$"Balance {statement.BalTotal:0.00}",$"Insurance estimate {statement.InsEst:0.00}",$"Amount due {statement.BalanceEst:0.00}" });
 		}
 
 		///<summary>Answers the patient payment page's calls (false for another method): the patient's account, a payment by a card on file, a card
