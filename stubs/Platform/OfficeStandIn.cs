@@ -184,7 +184,8 @@ namespace Platform {
 						break;
 					case "SendByod2FactorAuth_20_3_1":
 						if(!DictByodTokens.TryGetValue(Param<string>(0),out long patNum)) {
-							return Reply("xamError",JsonConvert.SerializeObject(new { Message="This check-in link is not valid. Please contact your office." }));
+							result=new XamException("This check-in link is not valid. Please contact your office.");
+							break;
 						}
 						ListTexts.Add((patNum,"Your check-in code: "+ByodCode));
 						result=Tuple.Create(patNum,ByodCode);
