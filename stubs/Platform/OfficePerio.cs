@@ -44,7 +44,7 @@ namespace Platform {
 				case "CreateExamForPatient_19_4_1"://userNum,patNum
 					ProviderX dentist=(ProviderX)ListRows.Find(x => x.SignalType==SignalType.Provider).XamModel;
 					PerioExamX exam=new PerioExamX { PerioExamNum=ListPerioExams.Select(x => x.PerioExamNum).DefaultIfEmpty().Max()+1,PatNum=Param<long>(1),ExamDate=DateTime.Today,ProvNum=dentist.ProvNum,
-						Provider=dentist,ProvDesc=dentist.FName+" "+dentist.LName };
+						Provider=dentist,ProvDesc=dentist.DisplayName };
 					ListPerioExams.Add(exam);
 					result=exam;
 					return true;

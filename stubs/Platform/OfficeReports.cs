@@ -42,7 +42,7 @@ namespace Platform {
 			switch(paramType) {
 				case ReportParamType.ListProvNums://All: -1, the key that ReportXParams reads as all
 					return ListRows.Where(x => x.SignalType==SignalType.Provider).Select(x => (ProviderX)x.XamModel)
-						.Select(x => new ReportParamOption { Key=x.ProvNum,UiLabel=x.FName+" "+x.LName }).Prepend(new ReportParamOption { Key=-1,UiLabel="All",IsSelected=true }).ToList();
+						.Select(x => new ReportParamOption { Key=x.ProvNum,UiLabel=x.DisplayName }).Prepend(new ReportParamOption { Key=-1,UiLabel="All",IsSelected=true }).ToList();
 				case ReportParamType.SortBy:
 					return new List<ReportParamOption> { new ReportParamOption { Key=0,UiLabel="Time",IsSelected=true },new ReportParamOption { Key=1,UiLabel="Patient" } };
 			}
@@ -59,8 +59,7 @@ namespace Platform {
 			reportParams.TryGetSelectableListKeys(ReportParamType.ListClinicNums,out List<long> listClinicNums);
 			List<AppointmentX> listApts=ListAppointments.FindAll(x => x.AptDateTime.Date>=dateFrom.Date && x.AptDateTime.Date<=dateTo.Date
 				&& (listProvNums.Count==0 || listProvNums.Contains(x.ProvNum)) && (listClinicNums.Count==0 || listClinicNums.Contains(x.ClinicNum)));
-			string ProvName(long provNum) => ListRows.Find(x => x.SignalType==SignalType.Provider && x.PrimaryKey==provNum)?.XamModel is ProviderX prov
-				? prov.FName+" "+prov.LName : "";
+			string ProvName(long provNum) => (ListRows.Find(x => x.SignalType==SignalType.Provider && x.PrimaryKey==provNum)?.XamModel as ProviderX)?.DisplayName??"";
 			var table=new DataTable(request.InternalType.GetDescription());
 			if(request.InternalType==InternalReportType.RpActivePatients) {
 				table.Columns.AddRange(new[] { "Name","Provider","Address","Wireless Phone","Email" }.Select(x => new DataColumn(x)).ToArray());
