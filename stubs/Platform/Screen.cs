@@ -123,13 +123,13 @@ namespace Platform {
 						//A tap on a label reaches its span that takes taps (a link in its text), else the nearest view around it that takes taps (a
 						//tappable row), as on the device.
 						var tapGesture=label.FormattedText?.Spans.SelectMany(x => x.GestureRecognizers.OfType<TapGestureRecognizer>()).FirstOrDefault();
-						View tapped=tapGesture==null ? Around(label) : label;
+						View tapped=tapGesture==null ? Around<TapGestureRecognizer>(label) : label;
 						tapGesture??=tapped?.GestureRecognizers.OfType<TapGestureRecognizer>().First();
 						Add(text,tapGesture==null ? (Action)null : () => tapGesture.SendTapped(tapped));
 					}
 					return;
 				//An icon alone in a view that takes taps (an icon-only item of a title bar): by its image's name, as that view.
-				case Image icon when !inRow && Around(icon) is View around && around!=icon && !Texts(around).Any():
+				case Image icon when !inRow && Around<TapGestureRecognizer>(icon) is View around && around!=icon && Texts(around).All(string.IsNullOrWhiteSpace):
 					Add($"[{around.GetType().Name}] {Describe(icon.Source)}",() => around.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(around));
 					return;
 				case Entry entry:
@@ -208,21 +208,23 @@ namespace Platform {
 			}
 		}
 
-		///<summary>The nearest view, the view itself or one around it, that takes taps, or null.</summary>
-		private static View Around(View view) {
-			while(view!=null && !view.GestureRecognizers.OfType<TapGestureRecognizer>().Any()) {
+		///<summary>The nearest view, the view itself or one around it, that has a recognizer of the kind (that takes taps, drags or drops), or null.</summary>
+		private static View Around<T>(View view) where T : GestureRecognizer {
+			while(view!=null && !view.GestureRecognizers.OfType<T>().Any()) {
 				view=view.Parent as View;
 			}
 			return view;
 		}
 
-		///<summary>The texts of the visible labels in the element.</summary>
+		///<summary>The texts of the visible labels and text cells in the element, in their order (empty ones too).</summary>
 		private static IEnumerable<string> Texts(Element element) {
-			if(element is VisualElement visual && !visual.IsVisible) {
-				return new string[0];
+			switch(element) {
+				case VisualElement visual when !visual.IsVisible: return new string[0];
+				case ViewCell viewCell: return Texts(viewCell.View);
 			}
-			return ((IElementController)element).LogicalChildren.SelectMany(Texts)
-				.Concat(new[] { element is Label label ? label.FormattedText?.ToString()??label.Text : null }.Where(x => !string.IsNullOrWhiteSpace(x)));
+			IEnumerable<string> texts=element is Label label ? new[] { label.FormattedText?.ToString()??label.Text }
+				: element is TextCell textCell ? new[] { textCell.Text,textCell.Detail } : new string[0];
+			return texts.Concat(((IElementController)element).LogicalChildren.SelectMany(Texts));
 		}
 
 		///<summary>An image by the name of its file or resource (for example arrow_left_solid.svg; an embedded resource's stream by the name that it reads).</summary>
@@ -247,21 +249,7 @@ namespace Platform {
 
 		///<summary>A list row: the texts of its labels on one line (a tap selects it), then what else it holds.</summary>
 		private void Row(Element row,Action tap) {
-			var texts=new List<string>();
-			void collect(Element element) {
-				if(element is VisualElement visual && !visual.IsVisible) {
-					return;
-				}
-				switch(element) {
-					case Label label: texts.Add(label.FormattedText?.ToString()??label.Text); break;
-					case TextCell textCell: texts.Add(textCell.Text); texts.Add(textCell.Detail); break;
-					case ViewCell viewCell: collect(viewCell.View); return;
-				}
-				foreach(Element child in ((IElementController)element).LogicalChildren) {
-					collect(child);
-				}
-			}
-			collect(row);
+			List<string> texts=Texts(row).ToList();
 			//A row whose content takes taps itself (a tappable grid in the cell) gets them, as on the device.
 			View tapped=Tappable(row is ViewCell viewCell ? viewCell.View : row);
 			if(tapped!=null) {
@@ -314,10 +302,7 @@ namespace Platform {
 
 		///<summary>The recognizer of the kind on line n's element or the nearest view around it that has one, or null.</summary>
 		private T Recognizer<T>(int n,out View view) where T : GestureRecognizer {
-			view=(n>=1 && n<=_items.Count ? _items[n-1].Element : null) as View;
-			while(view!=null && !view.GestureRecognizers.OfType<T>().Any()) {
-				view=view.Parent as View;
-			}
+			view=Around<T>((n>=1 && n<=_items.Count ? _items[n-1].Element : null) as View);
 			return view?.GestureRecognizers.OfType<T>().First();
 		}
 
