@@ -7,10 +7,10 @@ using Xunit;
 
 namespace Tests.Patient {
 	///<summary>The patient's check-in on the office's device: the Check-in page finds the patient's appointment for today, the patient
-	///confirms it and gets the checklist of the sheets to fill out and the plan to sign.</summary>
+	///confirms it and gets the checklist of the sheets to fill out and the plan to sign, each step under its own title.</summary>
 	public class CheckinTests : EClipboardAppTest {
 		[Fact]
-		public void Checkin_AnUnknownPatientIsRefused_TheConfirmedAppointmentOpensTheChecklist_WithItsTreatmentPlan() {
+		public void Checkin_AnUnknownPatientIsRefused_TheConfirmedAppointmentOpensTheChecklist_WithItsTreatmentPlan_EachStepUnderItsOwnTitle() {
 			EClipboardApp.Start();
 			CheckinVM vm=Assert.IsType<CheckinPage>(EClipboardApp.TopPage).GetViewModel<CheckinVM>();
 			Platform.MainLoop.Run(vm.SubmitCommand.ExecuteAsync());
@@ -31,6 +31,8 @@ namespace Tests.Patient {
 			Assert.Equal("Hello, John!\nWelcome to your appointment with Doctor Demo.",checklist.Header);
 			Assert.Equal(new[] { "Patient Info","Medical History","HIPAA" },checklist.ListActionItems.Where(x => x.ActionType==CheckinActionType.Sheet).Select(x => x.Title));
 			Assert.Equal("Patient Treatment Plan",checklist.ListActionItems.Single(x => x.ActionType==CheckinActionType.TreatmentPlan).Title);
+			Assert.Contains("== Patient Treatment Plan ==",Tap("[row] Patient Treatment Plan"));
+			Assert.Contains("== Patient Photo ==",Tap("[button] Next"));
 		}
 	}
 }

@@ -371,6 +371,7 @@ namespace Tests.Start {
 			Screen.Type(lineHeader+6,"1234");
 			Tap("[button] Create");
 			Assert.True(WaitFor("Select Patient")>0,Screen.Render());
+			Assert.Contains("== Alan Porter ==",Screen.Render());
 			Assert.Equal("1234",PritaVia.Shared.eClipboard.Common.PreferenceXamCache.Inst.Pin);
 			Tap("Select Patient");
 			Type("[search]","smith");
