@@ -28,7 +28,7 @@ namespace Platform {
 		public long AddTreatPlan(long patNum) {
 			lock(this) {
 				var plan=new TreatmentPlanX { TreatPlanNum=ListTreatPlans.Count+1,PatNum=patNum,Heading="Active Treatment Plan",DateTP=DateTime.Today,
-					TPStatus=TreatPlanStatusX.Active,TPType=TreatPlanTypeX.TreatmentPlanner };
+					TreatPlanDate=DateTime.Today,TPStatus=TreatPlanStatusX.Active,TPType=TreatPlanTypeX.TreatmentPlanner };
 				ListTreatPlans.Add(plan);
 				ListTreatPlanAttaches.AddRange(TreatPlanProcs(patNum).Select(x => new TreatPlanAttachX { TreatPlanNum=plan.TreatPlanNum,ProcNum=x.ProcNum }));
 				return plan.TreatPlanNum;
@@ -59,10 +59,11 @@ namespace Platform {
 					long patNum=Param<long>(0);
 					var data=Param<TreatmentPlanModuleDataX>(1);
 					TreatmentPlanX planEdited=data.TreatPlanXSelected;
+					long treatPlanNumEdited=planEdited.TreatPlanNum;//the plan's number that its procedures' links carry (0 for a new plan)
 					TreatmentPlanX plan=ListTreatPlans.Find(x => x.TreatPlanNum==planEdited.TreatPlanNum && x.PatNum==patNum);
 					if(plan==null) {
 						plan=planEdited;
-						(plan.TreatPlanNum,plan.PatNum,plan.DateTP)=(ListTreatPlans.Count+1,patNum,DateTime.Today);
+						(plan.TreatPlanNum,plan.PatNum,plan.DateTP,plan.TreatPlanDate)=(ListTreatPlans.Count+1,patNum,DateTime.Today,DateTime.Today);
 						ListTreatPlans.Add(plan);
 					}
 					(plan.Heading,plan.Note,plan.TPStatus)=(planEdited.Heading,planEdited.Note,planEdited.TPStatus);
@@ -73,7 +74,7 @@ namespace Platform {
 					}
 					ListTreatPlanAttaches.RemoveAll(x => x.TreatPlanNum==plan.TreatPlanNum);
 					ListTreatPlanAttaches.AddRange(data.ListActiveProcForTP.Select(x => new TreatPlanAttachX { TreatPlanNum=plan.TreatPlanNum,ProcNum=x.ProcNum,
-						Priority=data.ListActiveTreatPlanAttaches.Find(y => y.ProcNum==x.ProcNum && y.TreatPlanNum==planEdited.TreatPlanNum)?.Priority??0 }));
+						Priority=data.ListActiveTreatPlanAttaches.Find(y => y.ProcNum==x.ProcNum && y.TreatPlanNum==treatPlanNumEdited)?.Priority??0 }));
 					result=TreatPlanModuleData(patNum,plan.TreatPlanNum);
 					return true;
 				case "SetTreatmentPlanMobileAppDevice_21_2_1"://mobileAppDeviceNum (0: none),treatPlanNum

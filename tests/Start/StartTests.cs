@@ -518,9 +518,11 @@ namespace Tests.Start {
 			Tap("plus_solid");
 			Tap("[button] Include");
 			Tap("Manage Procedures");
+			Type("[picker]","Later");
 			Tap("Save");
-			Assert.True(WaitFor("[row] Crown plan B | Date | Status | Inactive")>0,Screen.Render());
+			Assert.True(WaitFor("[row] Later | Crown")>0,Screen.Render());
 			Assert.Equal(new long[] { 1,2 },_office.ListTreatPlanAttaches.Select(x => x.TreatPlanNum));
+			Assert.True(WaitFor("[row] Crown plan B | Date | "+DateTime.Today.ToShortDateString()+" | Status | Inactive")>0,Screen.Render());
 		}
 
 		[Fact]
