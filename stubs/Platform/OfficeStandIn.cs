@@ -218,7 +218,7 @@ namespace Platform {
 							|| AnswerMedicalInfo(info.MethodName,listParams,out result) || AnswerReports(info.MethodName,listParams,out result)
 							|| AnswerUnlockCodes(info.MethodName,listParams,out result) || AnswerPayments(info.MethodName,listParams,out result)
 							|| AnswerExamSheets(info.MethodName,listParams,out result) || AnswerTreatPlans(info.MethodName,listParams,out result)
-							|| AnswerPerio(info.MethodName,listParams,out result)) {
+							|| AnswerPerio(info.MethodName,listParams,out result) || AnswerPatients(info.MethodName,listParams,out result)) {
 							break;
 						}
 						return Reply("msg","The office's web service does not serve "+info.ClassName+"."+info.MethodName+".");

@@ -289,6 +289,25 @@ namespace Tests.Start {
 		}
 
 		[Fact]
+		public void StaffPatientEdit_TheOfficeKeepsTheNewPhoneAndEmail_WhichThePatientsViewAndANewEditShow() {
+			_office.SendCheckinLink("Pat","Lee");
+			SignInStaff();
+			Tap("[tab] Patients");
+			Type("[search]","lee");
+			Tap("[row] Lee, Pat");
+			Tap("[button] Edit");
+			Screen.Type(WaitFor("Mobile Phone:")+1,"5035550111");
+			Type("[entry] : pat@example.com","pat.lee@example.com");
+			Tap("[button] Save");
+			Assert.True(WaitFor("[button] Call")>0,Screen.Render());
+			Assert.Equal(("5035550111","pat.lee@example.com"),(_office.ListPatients[0].WirelessPhone,_office.ListPatients[0].Email));
+			Assert.Contains("[Mobile: 5035550111]",Tap("[button] Call"));
+			Tap("[Cancel]");
+			Tap("[button] Edit");
+			Assert.True(WaitFor("[entry] : pat.lee@example.com")>0,Screen.Render());
+		}
+
+		[Fact]
 		public void Reports_TheOfficeRunsTheAppointmentsReport_ItsRowsFollowTheDatesAndTheProviderPicked() {
 			_office.SendCheckinLink("Pat","Lee");//booked for 9 AM today with the dentist
 			_office.ListRows.Add(new OfficeServer.Row { SignalType=SignalType.Provider,PrimaryKey=2,XamModel=new ProviderX { ProvNum=2,FName="Hana",LName="Ito" } });
