@@ -190,16 +190,12 @@ namespace Platform {
 						ListTexts.Add((patNum,"Your check-in code: "+ByodCode));
 						result=Tuple.Create(patNum,ByodCode);
 						break;
-					case "GetCheckinForPatientBYOD_21_2_1"://patNum,mobileAppDeviceNum
-						//The patient's check-in: the forms and pictures that the office asks for (a new office has none set up).
-						result=new CheckinX { Patient=ListPatients.Find(x => x.PatNum==Param<long>(0)),Appointments=new List<AppointmentX>() };
-						break;
 					case "GetCheckinForPatient_21_4_1"://fName,lName,birthdate,aptDate,mobileAppDeviceNum,patNum
 						//The patient of that name and birthdate with their appointments of the day (none for a patient the office lacks).
 						PatientX patient=ListPatients.Find(x => x.FName.ToLower()==Param<string>(0).ToLower() && x.LName.ToLower()==Param<string>(1).ToLower()
 							&& x.Birthdate.Date==Param<DateTime>(2).Date);
 						result=new CheckinX { Patient=patient,Appointments=ListAppointments.FindAll(x => x.PatNum==patient?.PatNum && x.AptDateTime.Date==Param<DateTime>(3).Date),
-							Clinics=new List<ClinicX> { new ClinicX() },DoTwoFactorAuth=DoTwoFactorAuth,
+							Clinics=new List<ClinicX> { new ClinicX() },DoTwoFactorAuth=DoTwoFactorAuth,DoTakePicture=DoTakePicture,ListTreatmentPlans=CheckinTreatPlans(patient?.PatNum??0),
 							TwoFactorAuthOptions=(string.IsNullOrEmpty(patient?.Email) ? 0 : AvailableTwoFactorMethods.EmailAvailable)
 								|(string.IsNullOrEmpty(patient?.WirelessPhone) ? 0 : AvailableTwoFactorMethods.SmsAvailable) };
 						break;
@@ -209,16 +205,12 @@ namespace Platform {
 						ListTexts.Add((patient.PatNum,"Your check-in code: "+ByodCode));
 						result=ByodCode;
 						break;
-					case "MarkPatientInWaitingRoom_19_2_1"://aptNum,patNum,mobileAppDeviceNum,wasPatientPushed
-						//The sheets that the office asks the patient to fill out at check-in: a new office has none set up.
-						result=new List<SheetX>();
-						break;
 					default:
 						if(AnswerPayPlans(info.MethodName,listParams,out result) || AnswerClinician(info.MethodName,listParams,out result)
 							|| AnswerMedicalInfo(info.MethodName,listParams,out result) || AnswerReports(info.MethodName,listParams,out result)
 							|| AnswerUnlockCodes(info.MethodName,listParams,out result) || AnswerPayments(info.MethodName,listParams,out result)
 							|| AnswerExamSheets(info.MethodName,listParams,out result) || AnswerTreatPlans(info.MethodName,listParams,out result)
-							|| AnswerPerio(info.MethodName,listParams,out result)) {
+							|| AnswerPerio(info.MethodName,listParams,out result) || AnswerCheckin(info.MethodName,listParams,out result)) {
 							break;
 						}
 						return Reply("msg","The office's web service does not serve "+info.ClassName+"."+info.MethodName+".");

@@ -134,18 +134,19 @@ namespace Tests.Start {
 			Tap("[Ok]");
 			Assert.Equal((1L,"Your check-in code: "+_office.ByodCode),Assert.Single(_office.ListTexts));
 			Type("[entry]",_office.ByodCode);
-			//The office has no forms set up for the patient: the check-in ends and the phone is signed out.
-			Assert.Contains("No items need completed at this time.",Tap("[button] Validate"));
-			Tap("[Ok]");
-			Assert.True(WaitFor("LOGIN")>0);
-			Assert.False(PersistentProperties.IsByodSession);
+			//The patient's checklist: the office's check-in form and her picture.
+			Tap("[button] Validate");
+			Assert.True(WaitFor("[row] Patient Photo")>0,Screen.Render());
+			Assert.Contains("[row] Patient Check-in",Screen.Render());
 		}
 
 		[Fact]
-		public void KioskCheckin_TheOfficeAsksForACode_AWrongOneIsRefused_TheCodeItSentChecksThePatientIn_WithTheOfficesMessage() {
+		public void KioskCheckin_TheOfficeAsksForACode_AWrongOneIsRefused_TheCodeItSentOpensTheChecklist_WhichTheOfficeKeeps_WithItsMessage() {
 			Start();
 			SignIn(Hq.UserName,Hq.Password);
 			_office.SendCheckinLink("Pat","Lee");
+			_office.AddProduction(1,"Crown",1200);
+			_office.AddTreatPlan(1);
 			Type("[entry] First","Pat");
 			Type("[entry] Last","Lee");
 			Type("[date]","1/1/1980");
@@ -158,8 +159,32 @@ namespace Tests.Start {
 			Assert.Equal((1L,"Your check-in code: "+_office.ByodCode),Assert.Single(_office.ListTexts));
 			Type("[entry] Code",_office.ByodCode);
 			Tap("[button] Submit");
+			//The checklist: the office's check-in form filled out, her treatment plan signed and her picture taken (a tiny one).
+			Tap("[row] Patient Check-in");
+			Type("[entry] :","Cleaning");
+			Tap("[switch]");
+			Tap("[signature]");
+			Tap("[button] Next");
+			Tap("[button] Sign");
+			Tap("[signature]");
+			Tap("[button] OK");
+			string photo=System.IO.Path.Combine(System.IO.Path.GetTempPath(),"face.png");
+			using(var bitmap=new SkiaSharp.SKBitmap(2,2)) {
+				System.IO.File.WriteAllBytes(photo,bitmap.Encode(SkiaSharp.SKEncodedImageFormat.Png,100).ToArray());
+			}
+			Plugin.Media.CrossMedia.Current.PhotoPath=photo;
+			Tap("camera_solid");
+			WaitFor("xmark_solid");
+			Tap("[button] Finish");
+			Tap("[button] Submit");
 			Assert.True(WaitFor(_office.MessageComplete)>0,Screen.Render());
 			Assert.Contains((EServiceLogEnumX.eServiceAction.CheckinConfirmed,1L),_office.ListEServiceLogs.Select(x => (x.action,x.patNum)));
+			(SheetX sheet,bool isSubmitted)=Assert.Single(_office.ListCheckinSheets);
+			Assert.True(isSubmitted);
+			Assert.Equal(new[] { "Cleaning","X" },sheet.ListSheetFields.Where(x => x is SheetFieldTextBox || x is SheetFieldCheckBox).Select(x => x.OutputValue));
+			Assert.False(string.IsNullOrEmpty(sheet.ListSheetFields.OfType<SheetFieldSignatureBox>().Single().OutputValue));
+			Assert.Equal(System.IO.File.ReadAllBytes(photo),_office.ListDocuments.Single(x => x.doc.Description=="Patient picture").bytes);
+			Assert.False(string.IsNullOrEmpty(_office.ListTreatPlans.Single().SignaturePatient));
 		}
 
 		[Fact]
