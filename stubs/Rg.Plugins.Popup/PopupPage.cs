@@ -28,6 +28,11 @@ namespace Rg.Plugins.Popup.Pages {
 			}
 		}
 
+		///<summary>Returns whether the device's back button keeps the popup: by default it does not, and back closes it.</summary>
+		protected override bool OnBackButtonPressed() {
+			return false;
+		}
+
 		///<summary>Returns whether a tap on the background closes the popup.</summary>
 		protected virtual bool OnBackgroundClicked() {
 			return CloseWhenBackgroundIsClicked;

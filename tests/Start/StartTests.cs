@@ -476,6 +476,21 @@ namespace Tests.Start {
 		}
 
 		[Fact]
+		public void Back_ClosesThePopupInFront_ThePerioSettingsThenItsMoreOptions() {
+			ClinicianPicksPatLeeAtTheOffice();
+			Tap("[button] Perio");
+			Tap("plus_solid.svg");
+			Tap("[row] "+DateTime.Today.ToString("MM/dd/yyyy"));
+			Tap("ic_more_options_white_48dp.png");
+			Tap("[button] Settings");
+			Assert.True(WaitFor("Auto Triplets")>0,Screen.Render());
+			Screen.Back();
+			Assert.Contains("== PerioExamEditMoreOptionsPopup ==",Screen.Render());
+			Screen.Back();
+			Assert.Empty(Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack);
+		}
+
+		[Fact]
 		public void ClinicalAtTheOffice_AnExamSheetAddedAndFilled_IsKeptByTheOffice_AndListedInTheFiltersDateRange() {
 			ClinicianPicksPatLeeAtTheOffice();
 			Tap("[button] Exam Sheets");
