@@ -36,7 +36,7 @@ namespace Tests.Start.Older {
 		}
 
 		[Fact]
-		public void SecuritySettings_SetAPin_TheAppLocksInTheBackground_AWrongPinRefused() {
+		public void SecuritySettings_SetAPin_TheAppLocksInTheBackground_OnTheOlderSignInPage_AWrongPinRefused() {
 			//The office's own sign-in (the demo's saves no user to lock the app for): through HQ to an office of version 19.2.
 			using var office=new OfficeServer($"http://localhost:{TestPlatform.FreePort()}/WebServiceMain");
 			(Hq.OfficeURL,Hq.EConnectorVersion)=(office.URL,new System.Version(19,2,0));
@@ -58,6 +58,10 @@ namespace Tests.Start.Older {
 			app.SendSleep();
 			Head.Resume(app);
 			Assert.Contains("MeldaRel is locked.",Shows("Enter PIN"));
+			Assert.IsType<MWLoginPage>(PageShown);
+			//Locked again before it is unlocked: the one sign-in page stays (the unlock leaves no other).
+			app.SendSleep();
+			Head.Resume(app);
 			Type("Enter PIN","9999");
 			Assert.Contains("Invalid pin.",Shows("Invalid pin."));
 			Type("Enter PIN","1234");

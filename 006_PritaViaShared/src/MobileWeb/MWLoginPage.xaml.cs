@@ -15,7 +15,7 @@ namespace PritaVia.Shared.MobileWeb {
 				await CacheManager.Inst.Init();
 				await SmsManager.Inst.Init();
 				return new MWMasterPage();
-			}, NewLoginPage = () => new MWLoginPage(false) };
+			}, NewLoginPage = (isReauthentication) => new MWLoginPage(isReauthentication) };
 		}
 		
 		protected override bool OnBackButtonPressed() {

@@ -52,10 +52,10 @@ namespace PritaVia.Shared.eClipboard.Staff
 			{
 				// Skips the push when a login page is already on the modal stack, so repeated
 				// foreground events do not stack duplicate login pages.
-				if (!NavigationManager.Inst.GetModalStack().Any(x => x.GetType() == typeof(MWLoginPage)))
+				if (!NavigationManager.Inst.GetModalStack().Any(x => x.BindingContext is MWLoginVM))
 				{
 					// The push is not awaited, so the foreground event handler returns at once.
-					TaskEx.FireAndForget(NavigationManager.Inst.PushModalAsync(new MWLoginPage(true),false));
+					TaskEx.FireAndForget(NavigationManager.Inst.PushModalAsync(MWLoginVM.NewLoginPageSignedIn(true),false));
 				}
 			}
 		}

@@ -93,10 +93,12 @@ namespace PritaVia.Shared.eClipboard.Staff
 		private ValidatableString _pin = new ValidatableString();
 		///<summary>The page shown once signed in: this flow's MWMasterPage, or the older mobile web's (with its caches) for its sign-in page.</summary>
 		public Func<Task<Page>> NewMasterPage = () => Task.FromResult<Page>(new MWMasterPage());
-		///<summary>The sign-in page that a switch of user shows: this flow's MWLoginPage, or the older mobile web's.</summary>
-		public Func<Page> NewLoginPage = () => new MWLoginPage(false);
+		///<summary>The sign-in page that a switch of user (false) or the re-sign-in after a timed-out session (true) shows: this flow's MWLoginPage, or the older mobile web's.</summary>
+		public Func<bool,Page> NewLoginPage = (isReauthentication) => new MWLoginPage(isReauthentication);
 		///<summary>The NewMasterPage of the sign-in that opened the pages: a switch of clinic builds it anew.</summary>
 		private static Func<Task<Page>> _newMasterPageSignedIn;
+		///<summary>The NewLoginPage of the sign-in that opened the pages: the re-sign-in after a timed-out session builds it.</summary>
+		public static Func<bool,Page> NewLoginPageSignedIn;
 		/// <summary>
 		/// Once PinFailedAttempts reaches this count, PIN login is refused until the user signs in
 		/// with a password; a correct PIN resets the count to zero.
@@ -280,6 +282,7 @@ namespace PritaVia.Shared.eClipboard.Staff
 				UIActions.OnEnteringForeground += UnpauseManagers;
 				UIActions.OnEnteringBackground += PauseManagers;
 				_newMasterPageSignedIn = NewMasterPage;
+				NewLoginPageSignedIn = NewLoginPage;
 				NavigationManager.Inst.MainPage = await NewMasterPage();
 				await PushProcessor.Inst.Init();
 				await ODMSignalProcessor.Inst.Init();
@@ -306,7 +309,7 @@ namespace PritaVia.Shared.eClipboard.Staff
 					if (isVersionedLogoutOnly)
 					{
 						await PreferenceXamCache.Inst.ClearTelbeTixUserPrefs();
-						NavigationManager.Inst.MainPage = NewLoginPage();
+						NavigationManager.Inst.MainPage = NewLoginPage(false);
 					}
 					else
 					{
