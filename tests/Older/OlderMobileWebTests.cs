@@ -36,6 +36,17 @@ namespace Tests.Start.Older {
 		}
 
 		[Fact]
+		public void SwitchClinic_ToOneWithFewerOperatoriesThanTheScreenFits_AppointmentsShowsThem() {
+			SignInStaff();
+			Tap("[tab] Menu");
+			Tap("Switch Clinic");
+			Tap("[Clinic 2]");
+			WaitFor("Clinic:  C2");
+			Tap("[tab] Appointments");
+			Assert.Contains("[picker] : Op 3 (Op 3 | Op 6 | Op 9)",Shows("[picker] : Op 3"));
+		}
+
+		[Fact]
 		public void SecuritySettings_SetAPin_TheAppLocksInTheBackground_AWrongPinRefused() {
 			//The office's own sign-in (the demo's saves no user to lock the app for): through HQ to an office of version 19.2.
 			using var office=new OfficeServer($"http://localhost:{TestPlatform.FreePort()}/WebServiceMain");

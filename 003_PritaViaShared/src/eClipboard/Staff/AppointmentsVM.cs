@@ -162,7 +162,7 @@ namespace PritaVia.Shared.eClipboard.Staff
             // The window is first anchored to the current selection. Shrinking walks up from the
             // lowest selected index. Growing walks down from the far end of the window, so it
             // extends backward when the list runs out at the end.
-            if (listSelectedOps.Count != MaxAllowedOpsToShow) {
+            if (listSelectedOps.Count != Math.Min(MaxAllowedOpsToShow, ListOperatories.Count)) {
                 int maxOpIdx = SelectedOpIndexes.Min();
                 int minOpIdx = SelectedOpIndexes.Max() - Math.Max(MaxAllowedOpsToShow, SelectedOps.Count) + 1;
 
