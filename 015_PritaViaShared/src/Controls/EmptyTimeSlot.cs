@@ -41,11 +41,6 @@ namespace PritaVia.Shared.Controls
 
         public string DateHeader => StartTime.ToLongDateString();
 
-        /// <summary>
-        /// Minutes between listed start times; must stay above zero.
-        /// </summary>
-        public int TimeIncrementAmt { get; set; } = 5;
-
         public EmptyTimeSlot()
         {
         }
