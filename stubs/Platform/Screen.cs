@@ -127,6 +127,10 @@ namespace Platform {
 						tapGesture??=tapped?.GestureRecognizers.OfType<TapGestureRecognizer>().First();
 						Add(text,tapGesture==null ? (Action)null : () => tapGesture.SendTapped(tapped));
 					}
+					//A blank label alone in a view that takes taps (an empty time slot of the appointments): by that view, which a tap or drop reaches.
+					else if(!inRow && label.Parent is View blank && blank.GestureRecognizers.OfType<TapGestureRecognizer>().Any() && Texts(blank).All(string.IsNullOrWhiteSpace)) {
+						Add($"[{blank.GetType().Name}]",() => blank.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(blank));
+					}
 					return;
 				//An icon alone in a view that takes taps (an icon-only item of a title bar): by its image's name, as that view.
 				case Image icon when !inRow && Around<TapGestureRecognizer>(icon) is View around && around!=icon && Texts(around).All(string.IsNullOrWhiteSpace):
