@@ -84,17 +84,20 @@ namespace Platform {
 		public OfficeServer(string url) : base(url) {
 			URL=url;
 			ListRows.AddRange(TxPriorityRows());
+			ListRows.AddRange(OperatoryRows());
 			AddPerioColors();
 		}
 
-		///<summary>The office adds a patient (born 1/1/1980, with an email and a phone), books them for 9 AM today with its dentist and sends them a check-in link;
+		///<summary>The office adds a patient (born 1/1/1980, with an email and a phone), books them for an hour at 9 AM today with its dentist in its first
+		///operatory and sends them a check-in link;
 		///returns the link's token.</summary>
 		public string SendCheckinLink(string fName,string lName) {
 			lock(this) {
 				PatientX patient=new PatientX { PatNum=ListPatients.Count+1,FName=fName,LName=lName,Birthdate=new DateTime(1980,1,1),
 					Email=fName.ToLower()+"@example.com",WirelessPhone="5035550100" };
 				ListPatients.Add(patient);
-				ListAppointments.Add(new AppointmentX { AptNum=ListAppointments.Count+1,PatNum=patient.PatNum,AptDateTime=DateTime.Today.AddHours(9),ProvNum=1 });
+				ListAppointments.Add(new AppointmentX { AptNum=ListAppointments.Count+1,PatNum=patient.PatNum,AptDateTime=DateTime.Today.AddHours(9),ProvNum=1,
+					OperatoryNum=1,Pattern="XXXXXXXXXXXX" });
 				string token=Guid.NewGuid().ToString("N");
 				DictByodTokens[token]=patient.PatNum;
 				return token;
@@ -218,7 +221,7 @@ namespace Platform {
 							|| AnswerMedicalInfo(info.MethodName,listParams,out result) || AnswerReports(info.MethodName,listParams,out result)
 							|| AnswerUnlockCodes(info.MethodName,listParams,out result) || AnswerPayments(info.MethodName,listParams,out result)
 							|| AnswerExamSheets(info.MethodName,listParams,out result) || AnswerTreatPlans(info.MethodName,listParams,out result)
-							|| AnswerPerio(info.MethodName,listParams,out result)) {
+							|| AnswerPerio(info.MethodName,listParams,out result) || AnswerAppointments(info.MethodName,listParams,out result)) {
 							break;
 						}
 						return Reply("msg","The office's web service does not serve "+info.ClassName+"."+info.MethodName+".");
@@ -241,9 +244,9 @@ namespace Platform {
 		///the device gave.</summary>
 		private MobileCacheResultX GetSignals(SignalRequestX request) {
 			//An office without clinics (the practice is clinic 0), whose devices poll every 7 seconds and start anew after 12 hours, with eRx (its dentist
-			//prescribes); its user, when asked: an employee, who sends eRx as one of the office's eRx clinicians.
+			//prescribes), whose schedule steps by 10 minutes; its user, when asked: an employee, who sends eRx as one of the office's eRx clinicians.
 			MobileCacheResultX cache=new MobileCacheResultX { MobileCache=new MobileCacheX { DateTimeServerOnInit=DateTime.Now,TimeRefreshed=DateTime.Now,
-				ListAvailableClinicNums=new List<long>() { 0 },SignalIntervalSeconds=7,SignalRestartHours=12,IsErxEnabled=true,IsCurUserEmployee=request.UserNum==1,
+				ListAvailableClinicNums=new List<long>() { 0 },SignalIntervalSeconds=7,SignalRestartHours=12,IsErxEnabled=true,AppointmentTimeIncrement=10,IsCurUserEmployee=request.UserNum==1,
 				UserCur=request.UserNum==1 ? new UserOdX { UserNum=1,UserName=UserName,EmployeeNum=1 } : null } };
 			CachePerioLimits(cache.MobileCache);
 			foreach(IGrouping<SignalType,Tuple<SignalType,DateTime>> group in request.ListSignalTypes.GroupBy(x => x.Item1)) {

@@ -324,6 +324,31 @@ namespace Tests.Start {
 		}
 
 		[Fact]
+		public void Appointments_TheOfficesDay_TheAppointmentsLengthSaved_MovedByDragToAnotherOperatory_AndDeleted_AsTheOfficeKeepsThem() {
+			_office.SendCheckinLink("Pat","Lee");//booked for an hour at 9 AM today in the first of its three operatories
+			SignInStaff();
+			Tap("Lee, Pat");
+			Tap("[button] Edit");
+			Type("[entry] :","90");
+			Tap("[button] Save");
+			WaitFor("[button] Edit");
+			Screen.Back();
+			Tap("rotate_solid");
+			Tap("Lee, Pat");
+			Assert.True(WaitFor("[entry] : 90")>0,Screen.Render());
+			Screen.Back();
+			//Dropped on the last operatory's last hour (the last empty slot, above the day's bar), at its first time offered.
+			Assert.True(Screen.Drag(WaitFor("Lee, Pat"),(WaitFor("calendar_day_solid")-1).ToString()));
+			Assert.DoesNotContain("[11:05",Screen.Render());//the office's 10-minute steps
+			Tap("[11:00");
+			Assert.True(Until(() => _office.ListAppointments.Single().OperatoryNum==3),Screen.Render());
+			Assert.Equal((DateTime.Today.AddHours(23),18),(_office.ListAppointments[0].AptDateTime,_office.ListAppointments[0].Pattern.Length));
+			Assert.True(Screen.Drag(WaitFor("Lee, Pat"),"trash_solid"));
+			Tap("[OK]");
+			Assert.True(Until(() => _office.ListAppointments.Count==0),Screen.Render());
+		}
+
+		[Fact]
 		public void KioskMenu_OffersTheClinicalSignIn_SignOutAfterTheOfficeUserConfirms_ReturnsToAFreshSignInPage() {
 			Start();
 			LoginVM loginVM=_app.LoginVMInst;
