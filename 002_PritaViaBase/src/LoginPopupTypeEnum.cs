@@ -23,10 +23,10 @@ namespace PritaVia.Base
         //the PIN (the user's login, then a new PIN).
         WebRequest = None,
         ValidatePIN = CreatePin,
-        //The names that the eClipboard pages give the check of the signed-in clinician before a clinical page or action: the PIN while
-        //a user is stored, else the login.
-        PatientSearch = PIN,
-        LoginPatient = PIN,
+        //The names that the eClipboard pages give the check of the signed-in clinician before a clinical page or action (validate the
+        //signed-in user).
+        PatientSearch = None,
+        LoginPatient = None,
         //The clinician home's modules: none while the clinician's sign-in holds, else the PIN (the login when no user is stored).
         OnConfirm = None
     }

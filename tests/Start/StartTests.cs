@@ -413,12 +413,16 @@ namespace Tests.Start {
 			Assert.Equal(0,PritaVia.Shared.eClipboard.Common.PreferenceXamCache.Inst.CurUserNum);
 		}
 
-		///<summary>eClipboard Clinical through the office: its user signs in as the clinician (a wrong password refused), creates a PIN and picks
-		///Pat Lee, the office's patient; the clinician home shows her modules.</summary>
-		private void ClinicianPicksPatLeeAtTheOffice() {
+		///<summary>eClipboard Clinical (or eClipboard's menu, Login Clinical) through the office: its user signs in as the clinician (a wrong
+		///password refused), creates a PIN and picks Pat Lee, the office's patient; the clinician home shows her modules.</summary>
+		private void ClinicianPicksPatLeeAtTheOffice(string target="eClipboardClinical") {
 			_office.ListPatients.Add(new global::RenneRen.PatientX { PatNum=1,FName="Pat",LName="Lee" });
-			Start("eClipboardClinical");
+			Start(target);
 			SignIn(Hq.UserName,Hq.Password);
+			if(target=="eClipboard") {
+				Tap("[menu]");
+				Tap("Login Clinical");
+			}
 			Type("[entry] :",_office.UserName);
 			Type("[entry password]","wrong");
 			Assert.Contains("Invalid user or password.",Tap("[button] Login"));
@@ -473,6 +477,16 @@ namespace Tests.Start {
 			Assert.True(System.Threading.SpinWait.SpinUntil(() => { MainLoop.Pump(); return _office.DictPerioMeasures.ContainsKey(1); },5000));
 			Tap("[row] "+DateTime.Today.ToString("MM/dd/yyyy"));
 			Assert.True(WaitFor("[row] Tooth: 1 | 1 | 3 | 5")>0,Screen.Render());
+		}
+
+		[Fact]
+		public void KioskMenu_LoginClinical_ThePatientPickedOpensOnTheClinicianHome_AsDoesTheMenusClinicalHome() {
+			ClinicianPicksPatLeeAtTheOffice("eClipboard");
+			Assert.True(WaitFor("[button] Medical")>0,Screen.Render());
+			Tap("[button] Perio");
+			Tap("[menu]");
+			Tap("Clinical Home");
+			Assert.True(WaitFor("[button] Select Patient")>0,Screen.Render());
 		}
 
 		[Fact]
