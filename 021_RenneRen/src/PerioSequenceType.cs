@@ -17,12 +17,13 @@ public enum PerioSequenceType {
 	Bleeding,
 	///<summary>7=CAL</summary>
 	CAL,
-	//The same sequences under the names that the perio pages use. CAL is the sum of probing and gingival margin.
+	//The same sequences under the names that the perio pages use. CAL is the sum of probing and gingival margin; the bleeding points are marked
+	//on the probing points.
 	GingalMargin=GingMargin,
 	GingMarg=GingMargin,
 	Probe=Probing,
 	SumAll=CAL,
-	BleedingPoints=Bleeding
+	BleedingPoints=Probing
 }
 
 

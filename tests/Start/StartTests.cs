@@ -457,13 +457,14 @@ namespace Tests.Start {
 			Screen.Back();
 			Tap("[button] Images");
 			Assert.True(WaitFor("[row] Signed consent")>0,Screen.Render());
-			//Perio: a new exam, whose values typed (3, then 5: the pad's keys follow its marks' names) show in their cells; its settings and overview open
-			//from More Options; leaving it saves it at the office, and the values show again on reopening.
+			//Perio: a new exam, whose values typed (3, Bleeding, then 5: the pad's keys follow its marks' names) show in their cells; its settings and overview
+			//open from More Options; leaving it saves it at the office, and the values and the 3's bleeding mark show again on reopening.
 			Screen.Back();
 			Tap("[button] Perio");
 			Tap("plus_solid.svg");
 			Tap("[row] "+DateTime.Today.ToString("MM/dd/yyyy"));
 			Screen.Tap(WaitFor("Suppuration")+3);
+			Tap("Bleeding");
 			Screen.Tap(WaitFor("Suppuration")+5);
 			Assert.True(WaitFor("[row] Tooth: 1 | 1 | 3 | 5")>0,Screen.Render());
 			Tap("ic_more_options_white_48dp.png");
@@ -477,6 +478,10 @@ namespace Tests.Start {
 			Assert.True(System.Threading.SpinWait.SpinUntil(() => { MainLoop.Pump(); return _office.DictPerioMeasures.ContainsKey(1); },5000));
 			Tap("[row] "+DateTime.Today.ToString("MM/dd/yyyy"));
 			Assert.True(WaitFor("[row] Tooth: 1 | 1 | 3 | 5")>0,Screen.Render());
+			//The Bleeding key marked the 3: its cell's first mark shows.
+			var tooth=new PritaVia.Shared.eClipboard.Staff.PerioToothTop { Tooth=((PritaVia.Shared.eClipboard.Staff.PerioExamEditVM)NavigationManager.Inst.GetTopPage().BindingContext).ListPerioToothBindables[0] };
+			Frame cell=(Frame)((Grid)((StackLayout)tooth.Content).Children[2]).Children[0];
+			Assert.True(((StackLayout)((StackLayout)cell.Content).Children[1]).Children[0].IsVisible);
 		}
 
 		[Fact]
