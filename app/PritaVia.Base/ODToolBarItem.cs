@@ -2,7 +2,8 @@ using System.Windows.Input;
 using Xamarin.Forms;
 
 namespace PritaVia.Base {
-	///<summary>One item of the ODToolBar: its icon (when ShowIcon) or its text; a tap runs TapCommand with TapCommandParameter.</summary>
+	///<summary>One item of the ODToolBar: its icon (when ShowIcon) or its text; a tap activates the toolbar item that it shows (its binding context's
+	///item) as a toolbar item's tap does: its command (TapCommand with TapCommandParameter), then its Clicked.</summary>
 	public class ODToolBarItem : ContentView {
 		public static readonly BindableProperty DisplayTextProperty=BindableProperty.Create(nameof(DisplayText),typeof(string),typeof(ODToolBarItem),null);
 		public static readonly BindableProperty IconSourceProperty=BindableProperty.Create(nameof(IconSource),typeof(ImageSource),typeof(ODToolBarItem),null);
@@ -24,8 +25,7 @@ namespace PritaVia.Base {
 			image.SetBinding(Image.SourceProperty,new Binding(nameof(IconSource),source:this));
 			image.SetBinding(IsVisibleProperty,new Binding(nameof(ShowIcon),source:this));
 			TapGestureRecognizer tap=new TapGestureRecognizer();
-			tap.SetBinding(TapGestureRecognizer.CommandProperty,new Binding(nameof(TapCommand),source:this));
-			tap.SetBinding(TapGestureRecognizer.CommandParameterProperty,new Binding(nameof(TapCommandParameter),source:this));
+			tap.Tapped+=(sender,e) => ((IMenuItemController)((ODToolbarItem)BindingContext).item).Activate();
 			GestureRecognizers.Add(tap);
 			Padding=new Thickness(8,0);
 			Content=new StackLayout { Orientation=StackOrientation.Horizontal,Children={ image,label } };

@@ -458,7 +458,7 @@ namespace Tests.Start {
 			Tap("[button] Images");
 			Assert.True(WaitFor("[row] Signed consent")>0,Screen.Render());
 			//Perio: a new exam, whose values typed (3, Bleeding, then 5: the pad's keys follow its marks' names) show in their cells; its settings and overview
-			//open from More Options; leaving it saves it at the office, and the values and the 3's bleeding mark show again on reopening.
+			//(its counts) open from More Options; leaving it saves it at the office, and the values and the 3's bleeding mark show again on reopening.
 			Screen.Back();
 			Tap("[button] Perio");
 			Tap("plus_solid.svg");
@@ -472,7 +472,9 @@ namespace Tests.Start {
 			Assert.True(WaitFor("Auto Triplets")>0,Screen.Render());
 			Tap("Settings");
 			Tap("[button] Summary");
-			Assert.True(WaitFor("Counts")>0,Screen.Render());
+			//The title bar's Counts shows the counts of red values (the 5).
+			Tap("Counts");
+			Assert.True(WaitFor("Probing: 1")>0,Screen.Render());
 			Screen.Back();
 			Screen.Back();
 			Assert.True(System.Threading.SpinWait.SpinUntil(() => { MainLoop.Pump(); return _office.DictPerioMeasures.ContainsKey(1); },5000));
