@@ -483,12 +483,16 @@ namespace Tests.Start {
 			Assert.Equal(0,PritaVia.Shared.eClipboard.Common.PreferenceXamCache.Inst.CurUserNum);
 		}
 
-		///<summary>eClipboard Clinical through the office: its user signs in as the clinician (a wrong password refused), creates a PIN and picks
-		///Pat Lee, the office's patient; the clinician home shows her modules.</summary>
-		private void ClinicianPicksPatLeeAtTheOffice() {
+		///<summary>eClipboard Clinical (or eClipboard's menu, Login Clinical) through the office: its user signs in as the clinician (a wrong
+		///password refused), creates a PIN and picks Pat Lee, the office's patient; the clinician home shows her modules.</summary>
+		private void ClinicianPicksPatLeeAtTheOffice(string target="eClipboardClinical") {
 			_office.ListPatients.Add(new global::RenneRen.PatientX { PatNum=1,FName="Pat",LName="Lee" });
-			Start("eClipboardClinical");
+			Start(target);
 			SignIn(Hq.UserName,Hq.Password);
+			if(target=="eClipboard") {
+				Tap("[menu]");
+				Tap("Login Clinical");
+			}
 			Type("[entry] :",_office.UserName);
 			Type("[entry password]","wrong");
 			Assert.Contains("Invalid user or password.",Tap("[button] Login"));
@@ -523,13 +527,14 @@ namespace Tests.Start {
 			Screen.Back();
 			Tap("[button] Images");
 			Assert.True(WaitFor("[row] Signed consent")>0,Screen.Render());
-			//Perio: a new exam, whose values typed (3, then 5: the pad's keys follow its marks' names) show in their cells; its settings and overview open
-			//from More Options; leaving it saves it at the office, and the values show again on reopening.
+			//Perio: a new exam, whose values typed (3, Bleeding, then 5: the pad's keys follow its marks' names) show in their cells; its settings and overview
+			//(its counts) open from More Options; leaving it saves it at the office, and the values and the 3's bleeding mark show again on reopening.
 			Screen.Back();
 			Tap("[button] Perio");
 			Tap("plus_solid.svg");
 			Tap("[row] "+DateTime.Today.ToString("MM/dd/yyyy"));
 			Screen.Tap(WaitFor("Suppuration")+3);
+			Tap("Bleeding");
 			Screen.Tap(WaitFor("Suppuration")+5);
 			Assert.True(WaitFor("[row] Tooth: 1 | 1 | 3 | 5")>0,Screen.Render());
 			Tap("ic_more_options_white_48dp.png");
@@ -537,12 +542,28 @@ namespace Tests.Start {
 			Assert.True(WaitFor("Auto Triplets")>0,Screen.Render());
 			Tap("Settings");
 			Tap("[button] Summary");
-			Assert.True(WaitFor("Counts")>0,Screen.Render());
+			//The title bar's Counts shows the counts of red values (the 5).
+			Tap("Counts");
+			Assert.True(WaitFor("Probing: 1")>0,Screen.Render());
 			Screen.Back();
 			Screen.Back();
 			Assert.True(System.Threading.SpinWait.SpinUntil(() => { MainLoop.Pump(); return _office.DictPerioMeasures.ContainsKey(1); },5000));
 			Tap("[row] "+DateTime.Today.ToString("MM/dd/yyyy"));
 			Assert.True(WaitFor("[row] Tooth: 1 | 1 | 3 | 5")>0,Screen.Render());
+			//The Bleeding key marked the 3: its cell's first mark shows.
+			var tooth=new PritaVia.Shared.eClipboard.Staff.PerioToothTop { Tooth=((PritaVia.Shared.eClipboard.Staff.PerioExamEditVM)NavigationManager.Inst.GetTopPage().BindingContext).ListPerioToothBindables[0] };
+			Frame cell=(Frame)((Grid)((StackLayout)tooth.Content).Children[2]).Children[0];
+			Assert.True(((StackLayout)((StackLayout)cell.Content).Children[1]).Children[0].IsVisible);
+		}
+
+		[Fact]
+		public void KioskMenu_LoginClinical_ThePatientPickedOpensOnTheClinicianHome_AsDoesTheMenusClinicalHome() {
+			ClinicianPicksPatLeeAtTheOffice("eClipboard");
+			Assert.True(WaitFor("[button] Medical")>0,Screen.Render());
+			Tap("[button] Perio");
+			Tap("[menu]");
+			Tap("Clinical Home");
+			Assert.True(WaitFor("[button] Select Patient")>0,Screen.Render());
 		}
 
 		[Fact]
