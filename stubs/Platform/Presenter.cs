@@ -36,6 +36,11 @@ namespace Platform {
 			}
 		}
 
+		///<summary>Whether the page is on the screen.</summary>
+		public static bool IsShown(Page page) {
+			return _shown.Contains(page);
+		}
+
 		///<summary>The page on top: the top popup, else the top modal page, else the shown page of MainPage.</summary>
 		public static Page CurrentPage {
 			get {

@@ -30,9 +30,21 @@ namespace Platform {
 		private string _answer;
 
 		public Screen() {
-			MessagingCenter.Subscribe<Page,AlertArguments>(this,Page.AlertSignalName,(page,args) => _dialog=args);
-			MessagingCenter.Subscribe<Page,ActionSheetArguments>(this,Page.ActionSheetSignalName,(page,args) => _dialog=args);
-			MessagingCenter.Subscribe<Page,PromptArguments>(this,Page.PromptSignalName,(page,args) => _dialog=args);
+			MessagingCenter.Subscribe<Page,AlertArguments>(this,Page.AlertSignalName,(page,args) => Show(page,args));
+			MessagingCenter.Subscribe<Page,ActionSheetArguments>(this,Page.ActionSheetSignalName,(page,args) => Show(page,args));
+			MessagingCenter.Subscribe<Page,PromptArguments>(this,Page.PromptSignalName,(page,args) => Show(page,args));
+		}
+
+		///<summary>Shows the dialog of a page in the app that runs, as a device does: a page gone from it (popped, or of an app installed anew since)
+		///shows none.</summary>
+		private void Show(Page page,object dialog) {
+			Element top=page;
+			while(top.Parent!=null) {
+				top=top.Parent;
+			}
+			if(top==Application.Current || Presenter.IsShown(page)) {
+				_dialog=dialog;
+			}
 		}
 
 		///<summary>Shows the current page again as text and numbers its lines.</summary>
