@@ -160,8 +160,9 @@ namespace Platform {
 					return;
 				case Picker picker:
 					IList<string> names=picker.ItemsSource?.Cast<object>().Select(x => picker.ItemDisplayBinding==null ? x?.ToString() : Display(picker,x)).ToList()??picker.Items;
-					Add($"[picker] {picker.Title}: {(picker.SelectedIndex>=0 && picker.SelectedIndex<names.Count ? names[picker.SelectedIndex] : "")} ({string.Join(" | ",names)})",
-						null,text => picker.SelectedIndex=names.IndexOf(text));
+					//A disabled picker does not open: it takes no typing.
+					Add($"[picker{(picker.IsEnabled ? "" : " disabled")}] {picker.Title}: {(picker.SelectedIndex>=0 && picker.SelectedIndex<names.Count ? names[picker.SelectedIndex] : "")} ({string.Join(" | ",names)})",
+						null,picker.IsEnabled ? text => picker.SelectedIndex=names.IndexOf(text) : (Action<string>)null);
 					return;
 				case DatePicker datePicker:
 					Add($"[date] {datePicker.Date:d}",null,text => datePicker.Date=DateTime.Parse(text));
