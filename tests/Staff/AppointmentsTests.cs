@@ -1,10 +1,13 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using PritaVia.Base;
+using PritaVia.Shared;
 using PritaVia.Shared.Controls;
 using PritaVia.Shared.eClipboard.Staff;
 using PritaVia.Shared.Pages.Staff;
 using Rg.Plugins.Popup.Services;
+using RenneRen;
 using Xamarin.Forms;
 using Tests.ODMobile;
 using Xunit;
@@ -129,6 +132,47 @@ namespace Tests.Staff {
 			Assert.Equal(90,ODMobileApp.Run(Injection.Resolve<IAppointments>().GetAppt(slot.ApptCur.AptNum,0)).Item1.Pattern.Length*5);
 		}
 	
+		[Fact]
+		public void AppointmentView_TheDemosNewAppointmentForJohnSmith_ShowsInItsSlot_ATypeSetsItsLength_AndItsPickedConfirmationShowsOnReopening() {
+			AppointmentsVM vm=OpenAppointments(TargetIdiom.Tablet);
+			//A type whose pattern is 45 minutes long (the demo's have none).
+			Injection.ResolveCache<AppointmentTypeCache>().Sync(new SignalX { SignalType=SignalType.AppointmentType,ListPrimaryKeys=new List<long> { 1 },TimeRefreshed=DateTime.Now,
+				ListTags=new List<XamModel> { new AppointmentTypeX { AppointmentTypeNum=1,AppointmentTypeName="Prophy",Pattern="/XXXXXXX/" } } });
+			var screen=new Platform.Screen();
+			screen.Render();
+			screen.Tap(screen.Find("[EmptyTimeSlotItem]"));
+			Platform.MainLoop.Pump();
+			screen.Render();
+			screen.Tap(1);
+			Platform.MainLoop.Pump();
+			AppointmentViewVM vmView=(AppointmentViewVM)NavigationManager.Inst.GetTopPage().BindingContext;
+			screen.TapWhenShown("[button] Select Patient");
+			screen.TypeWhenShown("[search]","smith");
+			screen.TapWhenShown("Smith, John");
+			screen.TypeWhenShown("[picker] Provider","WALSH");
+			Assert.Contains("[entry] : 45",screen.TypeWhenShown("[picker] Type","Prophy"));
+			screen.TapWhenShown("[button] Save");
+			Assert.False(vmView.IsNewAppointment);
+			//The schedule shows it in the operatory and at the time of the slot.
+			screen.Back();
+			Platform.MainLoop.Pump();
+			AppointmentX apt=vm.ListOperatories.SelectMany(x => TimeSlotBindable.GetAllAppointmentTimeSlotsFromList(x.ListTimeSlots)).Select(x => x.ApptCur)
+				.Single(x => x.AptNum==vmView.Appointment.AptNum);
+			Assert.Equal((vmView.Appointment.OperatoryNum,vmView.Appointment.AptDateTime,1L,2L,45),(apt.OperatoryNum,apt.AptDateTime,apt.PatNum,apt.ProvNum,apt.AppointmentDuration));
+			//A confirmation picked and saved shows on reopening, with the provider and type.
+			screen.Render();
+			screen.TapWhenShown("Smith, John");
+			screen.TapWhenShown("[button] Edit");
+			screen.TypeWhenShown("[picker] Confirmed","Called");
+			screen.TapWhenShown("[button] Save");
+			screen.Back();
+			Platform.MainLoop.Pump();
+			string shown=screen.TapWhenShown("Smith, John");
+			Assert.Contains("[picker disabled] Confirmed: Called",shown);
+			Assert.Contains("[picker disabled] Provider: WALSH",shown);
+			Assert.Contains("[picker disabled] Type: Prophy",shown);
+		}
+
 		[Fact]
 		public void EClipboardAppointments_StepTheDay_AndAnAppointmentViewShowsItsOperatories() {
 			StaffApp.Start();

@@ -393,6 +393,51 @@ namespace Tests.Start {
 		}
 
 		[Fact]
+		public void AppointmentView_ANewOneForPatLeeWithAProviderAndALength_AndAnExistingOnesNewProvider_AreKeptByTheOffice_ANewOnesCancelAddsNothing() {
+			_office.SendCheckinLink("Pat","Lee");//booked at 9 AM today in Op 1 with Dr. Hall
+			_office.ListRows.Add(new OfficeServer.Row { SignalType=SignalType.Provider,PrimaryKey=2,XamModel=new ProviderX { ProvNum=2,FName="Hana",LName="Ito",Abbreviation="HI" },
+				DateTChanged=DateTime.Now });
+			SignInStaff();
+			//The last empty slot (Hyg 1's last hour, above the day's bar), at its first time: Pat Lee, Dr. Hall and 30 minutes.
+			Screen.Tap(WaitFor("calendar_day_solid")-1);
+			Tap("[11:00");
+			Tap("[button] Select Patient");
+			Type("[search]","lee");
+			Tap("Lee, Pat");
+			Type("[picker] Provider","DH");
+			Type("[entry] :","30");
+			Tap("[button] Save");
+			Assert.True(WaitFor("[button] Edit")>0,Screen.Render());
+			AppointmentX apt=_office.ListAppointments.Last();
+			Assert.Equal((2,1L,1L,3L,DateTime.Today.AddHours(23),6),(_office.ListAppointments.Count,apt.PatNum,apt.ProvNum,apt.OperatoryNum,apt.AptDateTime,apt.Pattern.Length));
+			//The schedule, reloaded, shows it in that operatory's column (the last), where it opens with its time and provider.
+			Screen.Back();
+			Tap("rotate_solid");
+			string lineNew=Screen.Render().Split('\n').Last(x => x.Contains(". Lee, Pat"));
+			Assert.True(int.Parse(lineNew.Split('.')[0])>Screen.Find("Lee, Pat"),Screen.Render());
+			Screen.Tap(int.Parse(lineNew.Split('.')[0]));
+			Assert.True(WaitFor("[picker disabled] Provider: DH")>0,Screen.Render());
+			Assert.Contains(DateTime.Today.AddHours(23).ToString("g"),Screen.Render());
+			//A new appointment's Cancel returns to the schedule, with nothing added.
+			Screen.Back();
+			Screen.Tap(WaitFor("[EmptyTimeSlotItem]"));
+			Tap("[12:00");
+			Assert.Contains("== Appointments ==",Tap("[button] Cancel"));
+			Assert.Equal(2,_office.ListAppointments.Count);
+			//Her appointment shows Dr. Hall; a new provider picked and saved is kept by the office and shows on reopening.
+			Tap("Lee, Pat");
+			Tap("[button] Edit");
+			Assert.Contains("[picker] Provider: DH",Screen.Render());
+			Type("[picker] Provider","HI");
+			Tap("[button] Save");
+			Assert.True(Until(() => _office.ListAppointments[0].ProvNum==2),Screen.Render());
+			Screen.Back();
+			Tap("rotate_solid");
+			Tap("Lee, Pat");
+			Assert.True(WaitFor("[picker disabled] Provider: HI")>0,Screen.Render());
+		}
+
+		[Fact]
 		public void KioskMenu_OffersTheClinicalSignIn_SignOutAfterTheOfficeUserConfirms_ReturnsToAFreshSignInPage() {
 			Start();
 			LoginVM loginVM=_app.LoginVMInst;

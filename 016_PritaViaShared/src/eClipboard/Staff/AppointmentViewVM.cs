@@ -65,10 +65,12 @@ namespace PritaVia.Shared.eClipboard.Staff
         {
             get
             {
-                // When there is no edit copy or no def is set, this falls back to the first
-                // ApptConfirmed def in cache order. The list getter, by contrast, sorts by
+                // The edit copy (a deep copy, which leaves out the ignored ConfirmedDef) gets the def of
+                // its ConfirmedDefNum. When there is no edit copy or no def is set, this falls back to
+                // the first ApptConfirmed def in cache order. The list getter, by contrast, sorts by
                 // ItemOrder.
-                return AppointmentEditted?.ConfirmedDef ?? Injection.ResolveCache<DefCache>().GetAllForCategory(DefCat.ApptConfirmed).FirstOrDefault();
+                return AppointmentEditted?.ConfirmedDef ?? Injection.ResolveCache<DefCache>().GetOneByPK(AppointmentEditted?.ConfirmedDefNum ?? 0, false)
+                    ?? Injection.ResolveCache<DefCache>().GetAllForCategory(DefCat.ApptConfirmed).FirstOrDefault();
             }
             set
             {

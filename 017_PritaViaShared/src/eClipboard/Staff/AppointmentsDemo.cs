@@ -197,7 +197,8 @@ namespace PritaVia.Shared.eClipboard.Staff
                 AptDateTime = apptDateTime,
                 PatNum = (pat ?? new PatientX()).PatNum,
                 ClinicNum = clinicNum,
-                Clinic = Injection.ResolveCache<ClinicCache>().GetOneByPK(clinicNum)
+                Clinic = Injection.ResolveCache<ClinicCache>().GetOneByPK(clinicNum),
+                ListProceduresOnThisAppointment = new List<ProcedureX>()
             };
         }
 
