@@ -46,5 +46,6 @@ namespace PritaVia.Base
         Payment_Plan = PaymentPlans,
         Temp = eClipboardTemporary,
         Temporary = eClipboardTemporary,
+        Cache = Cached,
     }
 }

@@ -6,4 +6,10 @@ namespace PritaVia.Shared {
 			public const int TwoFactorAuth=45;
 		}
 	}
+
+	///<summary>Page indexes by name, as 003's PaymentPlanVM gives its own. No file holds it: the payment plan page's is 11, as the other copies of that
+	///view model give it.</summary>
+	public enum ePage {
+		PaymentPlan=11,
+	}
 }

@@ -215,6 +215,8 @@ namespace Tests.Start {
 			Assert.True(TapShowsToast("[button] OK","Successfully signed Payment Plan."));
 			Assert.True(payPlan.IsSigned);
 			Assert.Equal(_office.ListDevices.Single().MobileAppDeviceNum,payPlan.MobileAppDeviceNum);
+			//The kiosk returns to Check-in.
+			Assert.True(WaitFor("Enter First Name")>0,Screen.Render());
 		}
 
 		[Fact]
@@ -599,6 +601,22 @@ namespace Tests.Start {
 			var tooth=new PritaVia.Shared.eClipboard.Staff.PerioToothTop { Tooth=((PritaVia.Shared.eClipboard.Staff.PerioExamEditVM)NavigationManager.Inst.GetTopPage().BindingContext).ListPerioToothBindables[0] };
 			Frame cell=(Frame)((Grid)((StackLayout)tooth.Content).Children[2]).Children[0];
 			Assert.True(((StackLayout)((StackLayout)cell.Content).Children[1]).Children[0].IsVisible);
+		}
+
+		[Fact]
+		public void ClinicalAtTheOffice_PayPlans_TheClinicianSignsThePatientsPlan_AndReturnsToTheirHomeWithThePatient() {
+			ClinicianPicksPatLeeAtTheOffice();
+			_office.AddProduction(1,"Crown",1200);
+			_office.SendPayPlanToKiosk(1,100);
+			Tap("[button] Pay Plans");
+			Tap("[button] Sign Plans");
+			Tap("Payment Plan 1");
+			Tap("[button] Sign");
+			Tap("[signature]");
+			Assert.True(TapShowsToast("[button] OK","Successfully signed Payment Plan."));
+			Assert.True(_office.ListPayPlans.Single().PaymentPlanXSelected.IsSigned);
+			Assert.True(WaitFor("[button] Tx Plans")>0,Screen.Render());
+			Assert.Contains("Lee, Pat",Screen.Render());
 		}
 
 		[Fact]
