@@ -19,6 +19,8 @@ namespace Tests.Patient {
 			PersistentProperties.AppCur=AlvoNorTarget.eClipboard;
 			PersistentProperties.EConnectorVersion=new System.Version(22,4);
 			PersistentProperties.ByodToken="";
+			//No clinician signed in on the kiosk (an earlier test's stays signed in in the device's preferences: a plan signed would return to their home).
+			PritaVia.Shared.eClipboard.Common.PreferenceXamCache.Inst.CurUserNum=0;
 			MasterPage page=new MasterPage();
 			NavigationManager.Inst.MainPage=page;
 			Platform.MainLoop.Pump();
