@@ -16,6 +16,8 @@ namespace Platform {
 		public readonly (SheetDefX def,List<SheetFieldAbs> listFields) CheckinSheetDef=(new SheetDefX { SheetDefNum=2,Description="Patient Check-in" },
 			new List<SheetFieldAbs> { new SheetFieldHeader { UiLabel="Patient Check-in" },new SheetFieldTextBox { UiLabel="Reason for visit",FieldName="misc" },
 				new SheetFieldCheckBox { UiLabel="My medical history has not changed",FieldName="misc" },new SheetFieldSignatureBox { UiLabel="Please sign",IsRequired=true } });
+		///<summary>The description under which a patient's picture taken at check-in is filed among their documents.</summary>
+		public const string PatientPictureDescription="Patient picture";
 		///<summary>The patients' check-in sheets, each as submitted (as made until then).</summary>
 		public readonly List<(SheetX sheet,bool isSubmitted)> ListCheckinSheets=new List<(SheetX,bool)>();
 
@@ -47,7 +49,7 @@ namespace Platform {
 					}
 					byte[] picture=Param<byte[]>(2);
 					if(picture!=null) {
-						AddDocument(patNum,"PatientPicture.jpg","Patient picture",picture);
+						AddDocument(patNum,"PatientPicture.jpg",PatientPictureDescription,picture);
 					}
 					foreach(TreatmentPlanX planSigned in Param<List<TreatmentPlanX>>(3)) {
 						TreatmentPlanX plan=ListTreatPlans.Find(x => x.TreatPlanNum==planSigned.TreatPlanNum && x.PatNum==patNum);

@@ -35,8 +35,6 @@ namespace Platform {
 				case "ClearPatientFromDevice_19_2_1"://mobileAppDeviceNum
 					DictDevicePatNums[Param<long>(0)]=listParams.Count>1 ? Param<long>(1) : 0;
 					return true;
-				case "GetPatientImage_19_3_1"://patNum,previous picture's name: the office keeps no pictures of its patients
-					return true;
 				case "GetPatient_21_4_1"://patNum
 					result=ListPatients.Find(x => x.PatNum==Param<long>(0));
 					return true;

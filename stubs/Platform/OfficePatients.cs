@@ -1,7 +1,9 @@
 // Stand-in for the office's patients as the staff app's patient view and edit page ask for them, a part of the office's web service
 // (OfficeStandIn.cs): a patient's info (the patient, their appointments, their active allergies as charted, no prescriptions: the office
-// keeps none) and the patient's phones and email as edited, which the office keeps.
+// keeps none), the patient's picture as filed among their documents, and the patient's phones and email as edited, which the office keeps.
+using System;
 using System.Collections.Generic;
+using System.Linq;
 using RenneRen;
 
 namespace Platform {
@@ -16,6 +18,10 @@ namespace Platform {
 					DictMedicalInfos.TryGetValue(patNum,out MedicalInfoModuleDataX info);
 					result=new PatientInfoX { Patient=ListPatients.Find(x => x.PatNum==patNum),ListAppointments=ListAppointments.FindAll(x => x.PatNum==patNum),
 						ListAllergies=info?.ListAllergyXs.FindAll(x => x.IsActive)??new List<AllergyX>(),ListPrescriptions=new List<RxPatX>() };
+					return true;
+				case "GetPatientImage_19_3_1"://patNum,previous picture's name: the patient's picture (filed at check-in) with its file name, none without one
+					var picture=ListDocuments.LastOrDefault(x => x.patNum==Param<long>(0) && x.doc.Description==PatientPictureDescription);
+					result=picture.doc==null ? null : Tuple.Create(picture.bytes,picture.doc.FileName);
 					return true;
 				case "UpdatePatient_22_1_1"://patientUpdated,patientOld,userNum: the edit page's phones and email kept
 					PatientX patientUpdated=Param<PatientX>(0);

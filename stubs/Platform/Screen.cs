@@ -148,6 +148,10 @@ namespace Platform {
 				case Image icon when !inRow && Around<TapGestureRecognizer>(icon) is View around && around!=icon && Texts(around).All(string.IsNullOrWhiteSpace):
 					Add($"[{around.GetType().Name}] {Describe(icon.Source)}",() => around.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(around));
 					return;
+				//A picture from bytes (a patient's photo), which no tap reaches: by what it shows.
+				case Image picture when !inRow && !picture.GestureRecognizers.Any() && picture.Source is StreamImageSource pictureSource && ReadName(pictureSource.Stream)==null:
+					Add($"[image] {Describe(picture.Source)}",null);
+					return;
 				case Entry entry:
 					Add($"[entry{(entry.IsPassword ? " password" : "")}] {entry.Placeholder}: {(entry.IsPassword ? new string('*',entry.Text?.Length??0) : entry.Text)}",
 						() => entry.SendCompleted(),text => entry.Text=text);
@@ -243,10 +247,23 @@ namespace Platform {
 			return texts.Concat(((IElementController)element).LogicalChildren.SelectMany(Texts));
 		}
 
-		///<summary>An image by the name of its file or resource (for example arrow_left_solid.svg; an embedded resource's stream by the name that it reads).</summary>
+		///<summary>An image by the name of its file or resource (for example arrow_left_solid.svg; an embedded resource's stream by the name that it reads);
+		///a picture from bytes, which has none, by its size (for example picture 4x4).</summary>
 		private static string Describe(ImageSource source) {
 			string name=(source as FFImageLoading.Svg.Forms.SvgImageSource)?.Resource??(source as FileImageSource)?.File??ReadName((source as StreamImageSource)?.Stream);
-			return name==null ? source?.ToString() : string.Join(".",name.Split('.').TakeLast(2));
+			return name!=null ? string.Join(".",name.Split('.').TakeLast(2)) : source is StreamImageSource picture ? DescribePicture(picture) : source?.ToString();
+		}
+
+		///<summary>A picture from bytes by its size as its stream reads (from its start; the stream's position is put back for the next reader).</summary>
+		private static string DescribePicture(StreamImageSource source) {
+			System.IO.Stream stream=source.Stream(System.Threading.CancellationToken.None).Result;
+			long position=stream.Position;
+			stream.Position=0;
+			var bytes=new System.IO.MemoryStream();
+			stream.CopyTo(bytes);
+			stream.Position=position;
+			SkiaSharp.SKImageInfo info=SkiaSharp.SKBitmap.DecodeBounds(bytes.ToArray());
+			return $"picture {info.Width}x{info.Height}";
 		}
 
 		///<summary>The name that a stream's reader holds (the resource it opens), through the readers it wraps; null for none.</summary>

@@ -32,10 +32,11 @@ namespace Tests.Start {
 		}
 
 		///<summary>One app a process on a device, installed anew for each test: the pages that an app registered for navigation (its menu or its
-		///tabs) are gone, and the device's preferences (each sign-in makes a new device database; their cache stays in memory), and what a sign-in
-		///hooked to the app's moves to the background and back.</summary>
+		///tabs) are gone, and the device's preferences (each sign-in makes a new device database; their cache stays in memory), what a sign-in
+		///hooked to the app's moves to the background and back, and the clinician's patient bubble that it kept.</summary>
 		private static void Reinstall() {
 			UIActions.OnEnteringForeground=UIActions.OnEnteringBackground=null;
+			PritaVia.Shared.eClipboard.ViewManager.CachedPatientSelectedBubble=null;
 			typeof(NavigationManager).GetProperty(nameof(NavigationManager.Inst)).SetValue(null,Activator.CreateInstance(typeof(NavigationManager),true));
 			PritaVia.Shared.PreferenceXamCache.Inst=new PritaVia.Shared.eClipboard.Common.PreferenceXamCache();
 		}

@@ -556,6 +556,26 @@ namespace Tests.Start {
 			Assert.True(((StackLayout)((StackLayout)cell.Content).Children[1]).Children[0].IsVisible);
 		}
 
+		[Theory]
+		[InlineData("eClipboardClinical","[CachedImage] picture 2x2")]
+		[InlineData("ODMobile","[image] picture 2x2")]
+		public void PatientPicture_TheOneFiledAtHerCheckin_ShowsOnTheClinicianHome_AndOnTheStaffAppsPatientView(string target,string linePicture) {
+			using(var bitmap=new SkiaSharp.SKBitmap(2,2)) {
+				_office.AddDocument(1,"PatientPicture.jpg",OfficeServer.PatientPictureDescription,bitmap.Encode(SkiaSharp.SKEncodedImageFormat.Png,100).ToArray());
+			}
+			if(target=="ODMobile") {
+				_office.SendCheckinLink("Pat","Lee");
+				SignInStaff();
+				Tap("[tab] Patients");
+				Type("[search]","lee");
+				Tap("[row] Lee, Pat");
+			}
+			else {
+				ClinicianPicksPatLeeAtTheOffice(target);
+			}
+			Assert.True(WaitFor(linePicture)>0,Screen.Render());
+		}
+
 		[Fact]
 		public void KioskMenu_LoginClinical_ThePatientPickedOpensOnTheClinicianHome_AsDoesTheMenusClinicalHome() {
 			ClinicianPicksPatLeeAtTheOffice("eClipboard");
