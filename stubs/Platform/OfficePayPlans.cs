@@ -82,11 +82,12 @@ namespace Platform {
 			return true;
 		}
 
-		///<summary>The office makes the patient a new dynamic plan (its terms monthly from today, as its staff start one); returns it.</summary>
+		///<summary>The office makes the patient a new dynamic plan (its terms monthly from today, as its staff start one; its provider the dentist, who
+		///treats its patients); returns it.</summary>
 		private DynamicPaymentPlanModuleDataX NewPayPlan(long patNum) {
 			var plan=new DynamicPaymentPlanModuleDataX { PaymentPlanXSelected=new PaymentPlanX { PayPlanNum=ListPayPlans.Select(x => x.PaymentPlanXSelected.PayPlanNum)
 				.DefaultIfEmpty().Max()+1,PatNum=patNum,Guarantor=patNum,IsNew=true,IsDynamic=true,PlanDate=DateTime.Today,DatePayPlanStart=DateTime.Today,
-				ChargeFrequency=PayPlanFrequencyX.Monthly },PaymentPlanTerms=new PaymentPlanTermsX { GuarantorNum=patNum,Frequency=PayPlanFrequencyX.Monthly,
+				ChargeFrequency=PayPlanFrequencyX.Monthly,ProvName=Dentist().DisplayName },PaymentPlanTerms=new PaymentPlanTermsX { GuarantorNum=patNum,Frequency=PayPlanFrequencyX.Monthly,
 				GuarantorName=ListPatients.Find(x => x.PatNum==patNum)?.DisplayFullName,DateInterestStart=DateTime.Today } };
 			ListPayPlans.Add(plan);
 			return plan;

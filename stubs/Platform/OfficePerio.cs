@@ -33,6 +33,11 @@ namespace Platform {
 			(cache.PerioRedProbe,cache.PerioRedGing,cache.PerioRedMGJ,cache.PerioRedCal,cache.PerioRedFurc,cache.PerioRedMobility)=(4,4,2,6,2,2);
 		}
 
+		///<summary>The office's dentist, its first provider (who examines and treats its patients).</summary>
+		private ProviderX Dentist() {
+			return (ProviderX)ListRows.Find(x => x.SignalType==SignalType.Provider).XamModel;
+		}
+
 		///<summary>Answers the perio module's calls (false for another method).</summary>
 		private bool AnswerPerio(string method,List<string> listParams,out object result) {
 			T Param<T>(int index) => XamConvert.DeserializeObject<T>(listParams[index]);
@@ -42,7 +47,7 @@ namespace Platform {
 					result=ListPerioExams.FindAll(x => x.PatNum==Param<long>(0));
 					return true;
 				case "CreateExamForPatient_19_4_1"://userNum,patNum
-					ProviderX dentist=(ProviderX)ListRows.Find(x => x.SignalType==SignalType.Provider).XamModel;
+					ProviderX dentist=Dentist();
 					PerioExamX exam=new PerioExamX { PerioExamNum=ListPerioExams.Select(x => x.PerioExamNum).DefaultIfEmpty().Max()+1,PatNum=Param<long>(1),ExamDate=DateTime.Today,ProvNum=dentist.ProvNum,
 						Provider=dentist,ProvDesc=dentist.DisplayName };
 					ListPerioExams.Add(exam);

@@ -577,6 +577,19 @@ namespace Tests.Start {
 		}
 
 		[Fact]
+		public void ClinicalAtTheOffice_PayPlans_HerPlanAndANewOne_ShowTheirProvider() {
+			ClinicianPicksPatLeeAtTheOffice();
+			_office.AddProduction(1,"Crown",1200);
+			_office.SendPayPlanToKiosk(1,100);
+			Tap("[button] Pay Plans");
+			Assert.True(WaitFor("[row] Dan Hall")>0,Screen.Render());
+			Tap("plus_solid.svg");
+			Tap("Save");
+			Assert.True(WaitFor("Monthly: $0.00")>0,Screen.Render());
+			Assert.Equal(2,Screen.Render().Split('\n').Count(x => x.EndsWith("[row] Dan Hall")));
+		}
+
+		[Fact]
 		public void KioskMenu_LoginClinical_ThePatientPickedOpensOnTheClinicianHome_AsDoesTheMenusClinicalHome() {
 			ClinicianPicksPatLeeAtTheOffice("eClipboard");
 			Assert.True(WaitFor("[button] Medical")>0,Screen.Render());
