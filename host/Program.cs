@@ -23,7 +23,9 @@ namespace Host {
 				Console.WriteLine($"(office's web service stand-in at {officeURL}: user {office.UserName}, password {office.UserPassword}; Pat Lee, born 1/1/1980, booked today (a signed consent on file) and sent a check-in link, eclipboard://checkin/{office.SendCheckinLink("Pat","Lee")}; the code it sends: {office.ByodCode})");
 				office.AddProduction(1,"Crown",1200);//Pat Lee has a crown done, which a payment plan can take
 				Console.WriteLine($"(payment plan unlock code: {office.SendPayPlanToKiosk(1,100)}, her crown's plan at $100 a month, to sign at the kiosk)");
-				Console.WriteLine($"(the office sent Pat Lee's treatment plan, made from her crown, to the kiosk: its unlock code {office.HandOutUnlockCode(office.TreatPlanForKiosk(office.AddTreatPlan(1)))})");
+				long treatPlanNum=office.AddTreatPlan(1);
+				office.SaveTreatPlan(treatPlanNum,"Crown");//and saved it for her to sign (the clinician's Tx Plans, Sign Plans)
+				Console.WriteLine($"(the office sent Pat Lee's treatment plan, made from her crown, to the kiosk: its unlock code {office.HandOutUnlockCode(office.TreatPlanForKiosk(treatPlanNum))})");
 				office.ChartMedical(1,"Hypertension","Lisinopril","Penicillin");//and a problem, a medication and an allergy on their medical chart
 				office.AddDocument(1,"Consent.pdf","Signed consent",System.Text.Encoding.ASCII.GetBytes("%PDF-1.4\n%%EOF\n"));
 				office.ListRows.Add(new OfficeServer.Row { SignalType=RenneRen.SignalType.Provider,PrimaryKey=2,XamModel=new RenneRen.ProviderX { ProvNum=2,FName="Hana",LName="Ito",Abbreviation="HI",PreferredName="Hana" },DateTChanged=DateTime.Now });//and a hygienist, who has no one booked

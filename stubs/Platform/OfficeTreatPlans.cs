@@ -2,7 +2,8 @@
 // inactive) with the procedures attached and their priorities, the office's treatment priorities (definitions that the devices cache), the rows
 // that a plan shows (its procedures grouped by priority, each group's subtotal and the total; the office's patients have no insurance, so the
 // patient pays the fee), and the patient's signature on a plan, as the treatment plan module's calls (TreatmentPlanModuleDataXs) and the kiosk's
-// (TreatmentPlanXs) ask. A plan sent to a kiosk carries its PDF (its rows) and the tag that the kiosk's plan list reads.
+// (TreatmentPlanXs) ask. A plan sent to a kiosk carries its PDF (its rows) and the tag that the kiosk's plan list reads; the plans that the
+// office saved for their patients to sign are served as their PDFs, for the clinician's Sign Plans.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -32,6 +33,20 @@ namespace Platform {
 				ListTreatPlans.Add(plan);
 				ListTreatPlanAttaches.AddRange(TreatPlanProcs(patNum).Select(x => new TreatPlanAttachX { TreatPlanNum=plan.TreatPlanNum,ProcNum=x.ProcNum }));
 				return plan.TreatPlanNum;
+			}
+		}
+
+		///<summary>The office saves the plan for its patient to sign: a saved copy of it under the heading given (dated today, its procedures at their
+		///priorities); returns the saved plan's number.</summary>
+		public long SaveTreatPlan(long treatPlanNum,string heading) {
+			lock(this) {
+				TreatmentPlanX plan=ListTreatPlans.Find(x => x.TreatPlanNum==treatPlanNum);
+				var planSaved=new TreatmentPlanX { TreatPlanNum=ListTreatPlans.Count+1,PatNum=plan.PatNum,Heading=heading,DateTP=DateTime.Today,TreatPlanDate=DateTime.Today,
+					TPStatus=TreatPlanStatusX.Saved,TPType=plan.TPType };
+				ListTreatPlans.Add(planSaved);
+				ListTreatPlanAttaches.AddRange(ListTreatPlanAttaches.FindAll(x => x.TreatPlanNum==treatPlanNum).Select(x => new TreatPlanAttachX {
+					TreatPlanNum=planSaved.TreatPlanNum,ProcNum=x.ProcNum,Priority=x.Priority }));
+				return planSaved.TreatPlanNum;
 			}
 		}
 
@@ -76,6 +91,12 @@ namespace Platform {
 					ListTreatPlanAttaches.AddRange(data.ListActiveProcForTP.Select(x => new TreatPlanAttachX { TreatPlanNum=plan.TreatPlanNum,ProcNum=x.ProcNum,
 						Priority=data.ListActiveTreatPlanAttaches.Find(y => y.ProcNum==x.ProcNum && y.TreatPlanNum==treatPlanNumEdited)?.Priority??0 }));
 					result=TreatPlanModuleData(patNum,plan.TreatPlanNum);
+					return true;
+				case "GetPDFForTreatmentPlans_22_3_1"://patNum,listTreatmentPlans: each of the patient's plans as its PDF, tagged with the plan's number
+					patNum=Param<long>(0);
+					result=Param<List<TreatmentPlanX>>(1).Select(x => ListTreatPlans.Find(y => y.TreatPlanNum==x.TreatPlanNum && y.PatNum==patNum)).Where(x => x!=null)
+						.Select(x => new MobileDataByteX { PatNum=patNum,ActionType=eActionType.Treatplan,RawBase64Data=Convert.ToBase64String(TreatPlanPdf(x)),
+						RawBase64Tag=x.TreatPlanNum.ToString() }).ToList();
 					return true;
 				case "SetTreatmentPlanMobileAppDevice_21_2_1"://mobileAppDeviceNum (0: none),treatPlanNum
 					DictTreatPlanDevices[Param<long>(1)]=Param<long>(0);

@@ -146,7 +146,7 @@ namespace Tests.Start {
 			SignIn(Hq.UserName,Hq.Password);
 			_office.SendCheckinLink("Pat","Lee");
 			_office.AddProduction(1,"Crown",1200);
-			_office.AddTreatPlan(1);
+			_office.SaveTreatPlan(_office.AddTreatPlan(1),"Crown");//her active plan, and one saved for her to sign (which the check-in does not ask for)
 			Type("[entry] First","Pat");
 			Type("[entry] Last","Lee");
 			Type("[date]","1/1/1980");
@@ -184,7 +184,7 @@ namespace Tests.Start {
 			Assert.Equal(new[] { "Cleaning","X" },sheet.ListSheetFields.Where(x => x is SheetFieldTextBox || x is SheetFieldCheckBox).Select(x => x.OutputValue));
 			Assert.False(string.IsNullOrEmpty(sheet.ListSheetFields.OfType<SheetFieldSignatureBox>().Single().OutputValue));
 			Assert.Equal(System.IO.File.ReadAllBytes(photo),_office.ListDocuments.Single(x => x.doc.Description=="Patient picture").bytes);
-			Assert.False(string.IsNullOrEmpty(_office.ListTreatPlans.Single().SignaturePatient));
+			Assert.Equal(new[] { true,false },_office.ListTreatPlans.Select(x => !string.IsNullOrEmpty(x.SignaturePatient)));
 		}
 
 		[Fact]
@@ -662,6 +662,21 @@ namespace Tests.Start {
 			Assert.True(WaitFor("[row] Later | Crown")>0,Screen.Render());
 			Assert.Equal(new long[] { 1,2 },_office.ListTreatPlanAttaches.Select(x => x.TreatPlanNum));
 			Assert.True(WaitFor("[row] Crown plan B | Date | "+DateTime.Today.ToShortDateString()+" | Status | Inactive")>0,Screen.Render());
+		}
+
+		[Fact]
+		public void ClinicalAtTheOffice_TxPlansSignPlans_ThePlanThatTheOfficeSavedForHerToSign_ShowsAsItsPdf_AndHerSignatureIsKept() {
+			_office.AddProduction(1,"Crown",1200);
+			long treatPlanNumSaved=_office.SaveTreatPlan(_office.AddTreatPlan(1),"Crown");
+			ClinicianPicksPatLeeAtTheOffice();
+			Tap("[button] Tx Plans");
+			Tap("[button] Sign Plans");
+			Tap("[row] Crown");
+			Assert.True(WaitFor($"[web] {treatPlanNumSaved}.pdf")>0,Screen.Render());
+			Tap("[button] Sign");
+			Tap("[signature]");
+			Assert.Contains("Successfully signed Treament Plan: Crown",Tap("[button] OK"));
+			Assert.Equal(new[] { false,true },_office.ListTreatPlans.Select(x => !string.IsNullOrEmpty(x.SignaturePatient)));
 		}
 
 		[Fact]
