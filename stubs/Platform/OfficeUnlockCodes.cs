@@ -19,10 +19,15 @@ namespace Platform {
 				do {
 					code=_random.Next(100000,1000000).ToString();
 				} while(DictUnlockCodes.ContainsKey(code) || code==ByodCode);
-				data.MobileDataByteNum=DictUnlockCodes.Count+1;
+				data.MobileDataByteNum=NewMobileDataByteNum();
 				DictUnlockCodes[code]=data;
 				return code;
 			}
+		}
+
+		///<summary>A new number of the data that the office keeps for its devices (what its unlock codes unlock, the perio charts' PDFs).</summary>
+		private long NewMobileDataByteNum() {
+			return DictUnlockCodes.Count+ListPerioChartPdfs.Count+1;
 		}
 
 		///<summary>Answers the kiosk's unlock (false for another method).</summary>

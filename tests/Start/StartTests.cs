@@ -590,6 +590,21 @@ namespace Tests.Start {
 		}
 
 		[Fact]
+		public void ClinicalAtTheOffice_PerioGraphical_ShowsTheExamsChart_AsTheOfficeMadeIt_FromItsValuesLastSaved() {
+			_office.ListPerioExams.Add(new PerioExamX { PerioExamNum=1,PatNum=1,ExamDate=DateTime.Today,ProvDesc="Dan Hall" });
+			_office.DictPerioMeasures[1]=new System.Collections.Generic.List<PerioMeasureX> { new PerioMeasureX(1,PerioSequenceType.Probing,1,-1,-1,5,3),
+				new PerioMeasureX(1,PerioSequenceType.Bleeding,1,-1,-1,-1,(int)BleedingFlags.Blood) };
+			ClinicianPicksPatLeeAtTheOffice();
+			Tap("[button] Perio");
+			Tap("[row] "+DateTime.Today.ToString("MM/dd/yyyy"));
+			WaitFor("[row] Tooth: 1 | 1 | 3 | 5");
+			Tap("ic_more_options_white_48dp.png");
+			Tap("[button] Graphical");
+			Assert.True(WaitFor("[web] 1.pdf")>0,Screen.Render());
+			Assert.Contains("(Tooth 1: Probing - 5 3 - - -; Bleeding - - B - - -)",System.IO.File.ReadAllText(System.IO.Path.Combine(StorageManager.GetDirectory(DirectoryType.Temp),"1.pdf")));
+		}
+
+		[Fact]
 		public void KioskMenu_LoginClinical_ThePatientPickedOpensOnTheClinicianHome_AsDoesTheMenusClinicalHome() {
 			ClinicianPicksPatLeeAtTheOffice("eClipboard");
 			Assert.True(WaitFor("[button] Medical")>0,Screen.Render());
