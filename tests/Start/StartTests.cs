@@ -146,7 +146,7 @@ namespace Tests.Start {
 			SignIn(Hq.UserName,Hq.Password);
 			_office.SendCheckinLink("Pat","Lee");
 			_office.AddProduction(1,"Crown",1200);
-			_office.AddTreatPlan(1);
+			_office.SaveTreatPlan(_office.AddTreatPlan(1),"Crown");//her active plan, and one saved for her to sign (which the check-in does not ask for)
 			Type("[entry] First","Pat");
 			Type("[entry] Last","Lee");
 			Type("[date]","1/1/1980");
@@ -184,7 +184,7 @@ namespace Tests.Start {
 			Assert.Equal(new[] { "Cleaning","X" },sheet.ListSheetFields.Where(x => x is SheetFieldTextBox || x is SheetFieldCheckBox).Select(x => x.OutputValue));
 			Assert.False(string.IsNullOrEmpty(sheet.ListSheetFields.OfType<SheetFieldSignatureBox>().Single().OutputValue));
 			Assert.Equal(System.IO.File.ReadAllBytes(photo),_office.ListDocuments.Single(x => x.doc.Description=="Patient picture").bytes);
-			Assert.False(string.IsNullOrEmpty(_office.ListTreatPlans.Single().SignaturePatient));
+			Assert.Equal(new[] { true,false },_office.ListTreatPlans.Select(x => !string.IsNullOrEmpty(x.SignaturePatient)));
 		}
 
 		[Fact]
@@ -603,6 +603,54 @@ namespace Tests.Start {
 			Assert.True(((StackLayout)((StackLayout)cell.Content).Children[1]).Children[0].IsVisible);
 		}
 
+		[Theory]
+		[InlineData("eClipboardClinical","[CachedImage] picture 2x2")]
+		[InlineData("ODMobile","[image] picture 2x2")]
+		public void PatientPicture_TheOneFiledAtHerCheckin_ShowsOnTheClinicianHome_AndOnTheStaffAppsPatientView(string target,string linePicture) {
+			using(var bitmap=new SkiaSharp.SKBitmap(2,2)) {
+				_office.AddDocument(1,"PatientPicture.jpg",OfficeServer.PatientPictureDescription,bitmap.Encode(SkiaSharp.SKEncodedImageFormat.Png,100).ToArray());
+			}
+			if(target=="ODMobile") {
+				_office.SendCheckinLink("Pat","Lee");
+				SignInStaff();
+				Tap("[tab] Patients");
+				Type("[search]","lee");
+				Tap("[row] Lee, Pat");
+			}
+			else {
+				ClinicianPicksPatLeeAtTheOffice(target);
+			}
+			Assert.True(WaitFor(linePicture)>0,Screen.Render());
+		}
+
+		[Fact]
+		public void ClinicalAtTheOffice_PayPlans_HerPlanAndANewOne_ShowTheirProvider() {
+			ClinicianPicksPatLeeAtTheOffice();
+			_office.AddProduction(1,"Crown",1200);
+			_office.SendPayPlanToKiosk(1,100);
+			Tap("[button] Pay Plans");
+			Assert.True(WaitFor("[row] Dan Hall")>0,Screen.Render());
+			Tap("plus_solid.svg");
+			Tap("Save");
+			Assert.True(WaitFor("Monthly: $0.00")>0,Screen.Render());
+			Assert.Equal(2,Screen.Render().Split('\n').Count(x => x.EndsWith("[row] Dan Hall")));
+		}
+
+		[Fact]
+		public void ClinicalAtTheOffice_PerioGraphical_ShowsTheExamsChart_AsTheOfficeMadeIt_FromItsValuesLastSaved() {
+			_office.ListPerioExams.Add(new PerioExamX { PerioExamNum=1,PatNum=1,ExamDate=DateTime.Today,ProvDesc="Dan Hall" });
+			_office.DictPerioMeasures[1]=new System.Collections.Generic.List<PerioMeasureX> { new PerioMeasureX(1,PerioSequenceType.Probing,1,-1,-1,5,3),
+				new PerioMeasureX(1,PerioSequenceType.Bleeding,1,-1,-1,-1,(int)BleedingFlags.Blood) };
+			ClinicianPicksPatLeeAtTheOffice();
+			Tap("[button] Perio");
+			Tap("[row] "+DateTime.Today.ToString("MM/dd/yyyy"));
+			WaitFor("[row] Tooth: 1 | 1 | 3 | 5");
+			Tap("ic_more_options_white_48dp.png");
+			Tap("[button] Graphical");
+			Assert.True(WaitFor("[web] 1.pdf")>0,Screen.Render());
+			Assert.Contains("(Tooth 1: Probing - 5 3 - - -; Bleeding - - B - - -)",System.IO.File.ReadAllText(System.IO.Path.Combine(StorageManager.GetDirectory(DirectoryType.Temp),"1.pdf")));
+		}
+
 		[Fact]
 		public void ClinicalAtTheOffice_PayPlans_TheClinicianSignsThePatientsPlan_AndReturnsToTheirHomeWithThePatient() {
 			ClinicianPicksPatLeeAtTheOffice();
@@ -692,6 +740,21 @@ namespace Tests.Start {
 			Assert.True(WaitFor("[row] Later | Crown")>0,Screen.Render());
 			Assert.Equal(new long[] { 1,2 },_office.ListTreatPlanAttaches.Select(x => x.TreatPlanNum));
 			Assert.True(WaitFor("[row] Crown plan B | Date | "+DateTime.Today.ToShortDateString()+" | Status | Inactive")>0,Screen.Render());
+		}
+
+		[Fact]
+		public void ClinicalAtTheOffice_TxPlansSignPlans_ThePlanThatTheOfficeSavedForHerToSign_ShowsAsItsPdf_AndHerSignatureIsKept() {
+			_office.AddProduction(1,"Crown",1200);
+			long treatPlanNumSaved=_office.SaveTreatPlan(_office.AddTreatPlan(1),"Crown");
+			ClinicianPicksPatLeeAtTheOffice();
+			Tap("[button] Tx Plans");
+			Tap("[button] Sign Plans");
+			Tap("[row] Crown");
+			Assert.True(WaitFor($"[web] {treatPlanNumSaved}.pdf")>0,Screen.Render());
+			Tap("[button] Sign");
+			Tap("[signature]");
+			Assert.Contains("Successfully signed Treament Plan: Crown",Tap("[button] OK"));
+			Assert.Equal(new[] { false,true },_office.ListTreatPlans.Select(x => !string.IsNullOrEmpty(x.SignaturePatient)));
 		}
 
 		[Fact]
