@@ -743,7 +743,7 @@ namespace Tests.Start {
 		}
 
 		[Fact]
-		public void ClinicalAtTheOffice_TxPlansSignPlans_ThePlanThatTheOfficeSavedForHerToSign_ShowsAsItsPdf_AndHerSignatureIsKept() {
+		public void ClinicalAtTheOffice_TxPlansSignPlans_ThePlanThatTheOfficeSavedForHerToSign_ShowsAsItsPdf_AndHerSignatureIsKept_TheClinicianReturnsHomeWithHer() {
 			_office.AddProduction(1,"Crown",1200);
 			long treatPlanNumSaved=_office.SaveTreatPlan(_office.AddTreatPlan(1),"Crown");
 			ClinicianPicksPatLeeAtTheOffice();
@@ -755,6 +755,8 @@ namespace Tests.Start {
 			Tap("[signature]");
 			Assert.Contains("Successfully signed Treament Plan: Crown",Tap("[button] OK"));
 			Assert.Equal(new[] { false,true },_office.ListTreatPlans.Select(x => !string.IsNullOrEmpty(x.SignaturePatient)));
+			Assert.True(WaitFor("[button] Tx Plans")>0,Screen.Render());
+			Assert.Contains("Lee, Pat",Screen.Render());
 		}
 
 		[Fact]
