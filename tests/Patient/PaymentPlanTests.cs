@@ -2,8 +2,8 @@ using System.Linq;
 using System.Threading.Tasks;
 using Platform;
 using PritaVia.Base;
+using PritaVia.Shared;
 using PritaVia.Shared.eClipboard.Patient;
-using PritaVia.Shared.eClipboard.Staff;
 using Rg.Plugins.Popup.Services;
 using RenneRen;
 using Tests.ODMobile;
@@ -15,11 +15,8 @@ namespace Tests.Patient {
 	public class PaymentPlanTests {
 		[Fact]
 		public void PatientsPaymentPlans_ListTheOfficesPlans_TheSignatureGoesToTheOffice() {
-			//The real services, against the office's web service stand-in, which holds the patient's plan.
-			ODMobileApp.Start(container => {
-				container.Register<IPaymentPlans,PaymentPlans>();
-				container.Register<ICheckinStart,CheckinStart>();
-			});
+			//The real services that the app registers (InjectionWeb), against the office's web service stand-in, which holds the patient's plan.
+			ODMobileApp.Start(container => new InjectionWeb().Register(false,container));
 			using var office=new OfficeServer($"http://localhost:{TestPlatform.FreePort()}/WebServiceMain");
 			PersistentProperties.WebServiceMainURL=office.URL;
 			office.SendCheckinLink("Pat","Lee");
