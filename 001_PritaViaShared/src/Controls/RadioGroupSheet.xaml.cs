@@ -93,9 +93,9 @@ namespace PritaVia.Shared.Controls
             private void ExecuteClick()
             {
                 // Capture the prior state before deselecting, because DeselectAllButtons resets
-                // WasSelected through IsSelectedPropertyChanged; tapping an already selected
+                // IsSelected on every option; tapping an already selected
                 // option therefore leaves every option cleared.
-                var wasSelected = WasSelected;
+                var wasSelected = IsSelected;
 
                 Parent?.DeselectAllButtons();
 
