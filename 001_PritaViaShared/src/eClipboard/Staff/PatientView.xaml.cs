@@ -98,19 +98,21 @@ namespace PritaVia.Shared.eClipboard.Staff {
 		}
 
 		public override void DoLaunchLoad() {
+			long patNum=CurPatNum;
 			Model=new PatientModel();
 			// Zero means no patient was chosen, so the model is created but left unloaded.
-			if(CurPatNum!=0) {
-				Model.Load(CurPatNum);
+			if(patNum!=0) {
+				Model.Load(patNum);
 			}
 		}
 
 		public override void Refresh() {
+			long patNum=CurPatNum;
 			if(Model==null) {
 				Model=new PatientModel();
 			}
 			// Loads even when CurPatNum is zero, unlike DoLaunchLoad.
-			Model.Load(CurPatNum);
+			Model.Load(patNum);
 			hasLaunchLoaded=true;
 			// Bind only after Load so the page reads the freshly loaded patient, plans and family.
 			this.BindingContext=Model;
