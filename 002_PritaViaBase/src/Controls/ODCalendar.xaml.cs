@@ -78,7 +78,13 @@ namespace PritaVia.Base.Controls
 					button.BorderColor = Color.Black;
 					button.BorderWidth = 3;
 				}
+				else
+				{
+					button.BorderColor = Color.Transparent;
+					button.BorderWidth = 0;
+				}
 
+				button.IsVisible = true;
 				button.Text = dayNumberLabel.ToString();
 				dayNumberLabel++;
 			} );
