@@ -159,7 +159,7 @@ namespace PritaVia.Base {
 			foreach (var table in _listTableTypes) {
 				await SQLiteConnection.CreateTableAsync(table);
 			}
-			SetEConnectorVersion(_versionEConnector);
+			await SetEConnectorVersion(_versionEConnector);
 		}
 
 		protected async Task<List<SQLiteTable>> GetSQLiteTablesAsync() {
@@ -251,7 +251,7 @@ namespace PritaVia.Base {
 			return await SQLiteConnection.ExecuteScalarAsync<int>("PRAGMA user_version;");
         }
 
-		private async void SetEConnectorVersion(Version version) {
+		private async Task SetEConnectorVersion(Version version) {
 			var command = $"PRAGMA user_version={ToUserVersion(version)};";
 			await SQLiteConnection.ExecuteAsync(command);
 		}
