@@ -161,7 +161,7 @@ namespace PritaVia.Base
 				FirePagePopped(page);
 
 				// The semaphore is null for non-blocking pushes, hence the null-conditional.
-				tupleOnTop.Item2?.Release();
+				tupleOnTop?.Item2?.Release();
 			}
 
 		}
