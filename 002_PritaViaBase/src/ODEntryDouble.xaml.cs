@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -102,7 +103,7 @@ namespace PritaVia.Base
                 numDigits = numDigits.Insert(0, "0");
             }
 
-            if (double.TryParse(numDigits, out double newDoubleValue))
+            if (double.TryParse(numDigits, NumberStyles.Float, CultureInfo.InvariantCulture, out double newDoubleValue))
             {
                 IsValidDouble = true;
                 DoubleValue = newDoubleValue;
