@@ -56,6 +56,8 @@ namespace PritaVia.Base
         public static readonly BindableProperty OnIntChangedProperty =
             BindableProperty.Create("OnIntChanged", typeof(Action<bool>), typeof(ODEntryInt), default(Action<bool>), BindingMode.TwoWay);
 
+        private Color? _validTextColor;
+
         public ODEntryInt()
         {
             InitializeComponent();
@@ -82,17 +84,24 @@ namespace PritaVia.Base
             // Non-digits are dropped, so the leading character added on the previous pass does not
             // reach the parse.
             var numDigits = new string(newValue.Where(x => Char.IsDigit(x)).ToArray());
-            numDigits = numDigits.TrimStart('0');
+            numDigits = numDigits.Length > 0 ? numDigits.TrimStart('0').PadLeft(1, '0') : numDigits;
 
             if (int.TryParse(numDigits, out int newIntValue))
             {
                 IsValidInt = true;
+                if (_validTextColor.HasValue)
+                {
+                    entry.TextColor = _validTextColor.Value;
+                    _validTextColor = null;
+                }
                 IntValue = newIntValue;
                 OnIntChanged?.Invoke(false);
             }
             else
             {
                 IsValidInt = false;
+                if (!_validTextColor.HasValue)
+                    _validTextColor = entry.TextColor;
                 entry.TextColor = Color.Red;
             }
 
