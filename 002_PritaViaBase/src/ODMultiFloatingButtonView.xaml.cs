@@ -19,16 +19,16 @@ namespace PritaVia.Base
             "ViewData",
             typeof(ObservableCollection<FloatingButtonData>),
             typeof(ObservableCollection<FloatingButtonData>),
-            new ObservableCollection<FloatingButtonData>()
+            null,
+            defaultValueCreator: bindable => new ObservableCollection<FloatingButtonData>()
             );
 
         public ODMultiFloatingButtonView()
         {
             InitializeComponent();
 
-            // The default collection from ViewDataProperty is one object shared by every view that
-            // doesn't set its own, so clearing it here also empties items another view added to
-            // it.
+            // The default collection from ViewDataProperty is created per view, so clearing it here
+            // empties only this view's items.
             if (ViewData != null)
                 ViewData.Clear();
         }
