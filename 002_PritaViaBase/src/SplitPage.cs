@@ -50,9 +50,9 @@ namespace PritaVia.Base {
 		public IAsyncCommand ToggleFullScreen => SetCommandReentranceBlockAsync(() => ToggleFullScreen, async () => {
 			if (IsFullScreen) {
 				SplitPageAttribute attr = (SplitPageAttribute)Attribute.GetCustomAttribute(ViewModelSecondary.GetType(), typeof(SplitPageAttribute));
-				if (attr != null) {
-					// Restores the attribute's width as is; unlike the constructor, an override of
-					// 0 is not replaced by 2 here.
+				if (attr != null && attr.PrimaryGridWidthOverride != 0) {
+					// Restores the attribute's width; as in the constructor, an override of
+					// 0 falls back to the default of 2.
 					PrimaryGridWidth = new GridLength(attr.PrimaryGridWidthOverride, GridUnitType.Star);
 				} else {
 					PrimaryGridWidth = new GridLength(2, GridUnitType.Star);
