@@ -155,7 +155,7 @@ namespace PritaVia.Base
 			// Buttons are keyed by display text. Tags with the same text collapse into one button,
 			// and the later tag wins.
 			var dictDisplayToTags = new Dictionary<string, T>();
-			foreach (var tag in tags)
+			foreach (var tag in tags ?? new List<T>())
 			{
 				if (displayProperty == null)
 				{ dictDisplayToTags[tag.ToString()] = tag; }
