@@ -27,18 +27,23 @@ namespace PritaVia.Base
 					SetBindableProperty(() => SelectedItem, value);
 					TaskEx.FireAndForget(async () =>
 					{
-						bool doClearSelection = false;
-						if (OnItemSelected != null)
+						try
 						{
-							await OnItemSelected(value);
+							bool doClearSelection = false;
+							if (OnItemSelected != null)
+							{
+								await OnItemSelected(value);
+							}
+							else
+							{ doClearSelection = await ViewController.OpenSecondaryPage(value); }
+
+							if (doClearSelection)
+								SetBindableProperty(() => SelectedItem, default(T1));
 						}
-						else
-						{ doClearSelection = await ViewController.OpenSecondaryPage(value); }
-
-						if (doClearSelection)
-							SetBindableProperty(() => SelectedItem, default(T1));
-
-						_isitemOpening = false;
+						finally
+						{
+							_isitemOpening = false;
+						}
 					});
 				}
 			}
