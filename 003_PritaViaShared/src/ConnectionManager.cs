@@ -53,8 +53,12 @@ namespace PritaVia.Shared {
 		protected override async Task OnEnd() {
 			Injection.Resolve<IConnectivity>().UnregisterForConnectionChange();
 			lock(_lockList) {
-				// Replacing the list drops queued tasks without releasing their semaphores, so
-				// their callers keep waiting.
+				// Queued tasks fail with a WebException, as when their retries run out, and their
+				// semaphores are released, so their callers stop waiting.
+				foreach(RetryTaskItem retryTask in _listFailedTasks) {
+					retryTask.Exception=new WebException("The connection manager ended before the task completed.");
+					retryTask.LockFinish.Release();
+				}
 				_listFailedTasks = new List<RetryTaskItem>();
 			}
 		}
