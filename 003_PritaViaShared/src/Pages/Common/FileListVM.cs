@@ -168,7 +168,7 @@ namespace PritaVia.Shared.Pages.Common
 
 			async Task getDocuments()
 			{
-                listDocsRefreshed = await Injection.Resolve<IDocument>().GetDocumentsForPatient(PatNum);
+                listDocsRefreshed = await Injection.Resolve<IDocument>().GetDocumentsForPatient(PatNum) ?? new List<DocumentX>();
 			}
 
 			async Task webErr(WebException webEx)
