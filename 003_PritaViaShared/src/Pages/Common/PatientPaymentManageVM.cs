@@ -62,9 +62,9 @@ namespace PritaVia.Shared.Pages.Common
                 return;
             }
 
-            // Any non-empty reply confirms the delete; the typed text is not compared to "Yes".
-            // Cancelling or leaving it blank aborts.
-            if ((await NavigationManager.Inst.ShowInputBox("Are you sure you would like to delete the selected card? Please type \"Yes\" to confirm.")).IsNullOrEmpty())
+            // Only a reply of "Yes" confirms the delete.
+            // Cancelling, leaving it blank or typing anything else aborts.
+            if (!string.Equals((await NavigationManager.Inst.ShowInputBox("Are you sure you would like to delete the selected card? Please type \"Yes\" to confirm."))?.Trim(), "Yes", StringComparison.OrdinalIgnoreCase))
             {
                 return;
             }
