@@ -167,12 +167,13 @@ namespace PritaVia.Shared.Pages.Common {
 		);
 
 		private async Task<bool> TryRefreshData() {
-			// On a failed load AccountData becomes null and stays that way until the next
+			// On a failed load AccountData keeps its previous value until the next
 			// successful refresh.
-			AccountData = await TryGetAccountPaymentData(PatNum, PersistentProperties.GetClinicNumCur());
-			if (AccountData == null) {
+			AccountPaymentDataX accountData = await TryGetAccountPaymentData(PatNum, PersistentProperties.GetClinicNumCur());
+			if (accountData == null) {
 				return false;
 			}
+			AccountData = accountData;
 			// Returning false here also makes OnPagePushed log a validation failure and go to the
 			// home page.
 			if (!AccountData.IsPaymentAllowed) {
