@@ -68,7 +68,7 @@ namespace PritaVia.Shared.Pages.Common
         {
             // Falls back to the option at indexOptions, so with the starting index of 1 an
             // untouched view model shows "Option 2".
-            get => GetBindableProperty(() => SelectedOption, ListOptions[indexOptions]);
+            get => GetBindableProperty(() => SelectedOption, indexOptions >= 0 ? ListOptions[indexOptions] : null);
             // The index is updated before the value is stored, so the getter's fallback points at
             // the same entry as the last selection. The match uses string equality.
             set { indexOptions = ListOptions.FindIndex(x => x == value); SetBindableProperty(() => SelectedOption, value); }
