@@ -257,6 +257,7 @@ namespace PritaVia.Shared.Pages.Staff {
 			this.PaymentPlanTerms.PrincipalAmount = (double) this.ListPayPlanProductionEntries
 				.Where(x => this.DoChargeTxPlanned || x.ProductionStatus == "Completed")
 				.Sum(x => x.AmountOverride == 0 ? x.AmountOriginal : x.AmountOverride);
+			this.PaymentPlanTerms.Frequency = (PayPlanFrequencyX) this.SelectedFrequency;
 			// With no payment count, the period payment is not recalculated and keeps its previous
 			// value.
 			if (this.PaymentPlan.NumberOfPayments > 0) {
@@ -268,7 +269,6 @@ namespace PritaVia.Shared.Pages.Staff {
 					this.PaymentPlanTerms.DownPayment
 				);
 			}
-			this.PaymentPlanTerms.Frequency = (PayPlanFrequencyX) this.SelectedFrequency;
 
 			// "None" matches no category name, so choosing it leaves DefNumPlanCategory as it was.
 			var index = listPayplanCategories.FindIndex(x => x.ItemName == this.PlanCategories[this.SelectedCategory]);
