@@ -148,6 +148,7 @@ namespace PritaVia.Shared.Pages.Staff
             vm.OnItemSelected = async (paymentPlan)=>
             {
                 await vm.ShowLoadingPage("Loading payment plan...");
+                await ConnectionManager.Inst.RunWebMethod(async () => {
                 // A null plan is sent as plan number zero. The refreshed data is stored in the
                 // captured moduleData, so later calls and the tablet auto-open see the latest
                 // selection.
@@ -158,6 +159,19 @@ namespace PritaVia.Shared.Pages.Staff
                     return new PaymentPlanModuleSummaryVM();
                 };
                 await PaymentPlanClinicalVC.OpenSecondaryPage(moduleData.PaymentPlanXSelected);
+                },
+                    async (webEx) =>
+                    {
+                        Injection.Resolve<IToast>().ShowToastError(webEx.Message);
+                    },
+                    async (xamEx) =>
+                    {
+                        Injection.Resolve<IToast>().ShowToastError(xamEx.Message);
+                    },
+                    async (ex) =>
+                    {
+                        Injection.Resolve<IToast>().ShowToastError(ex.Message);
+                    }, true);
                 await vm.HideLoadingPage();
             };
             // Closed plans are listed only while ShowClosed is true; every other plan is always
