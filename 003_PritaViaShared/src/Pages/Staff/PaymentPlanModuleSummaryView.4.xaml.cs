@@ -40,7 +40,7 @@ namespace PritaVia.Shared.Pages.Staff {
 		/// The setter ignores the assigned value and always stores the plan selected in ModuleData,
 		/// or an empty plan when none is selected.
 		/// </summary>
-		public PaymentPlanX SelectedItem { get { return GetBindableProperty<PaymentPlanX>(() => SelectedItem, null); } set { SetBindableProperty<PaymentPlanX>(() => SelectedItem, ModuleData?.PaymentPlanXSelected ?? new PaymentPlanX()); } }
+		public PaymentPlanX SelectedItem { get { return ModuleData?.PaymentPlanXSelected ?? new PaymentPlanX(); } set { SetBindableProperty<PaymentPlanX>(() => SelectedItem, ModuleData?.PaymentPlanXSelected ?? new PaymentPlanX()); } }
 		public PaymentPlanTermsX PaymentPlanTerms { get { return ModuleData?.PaymentPlanTerms ?? new PaymentPlanTermsX(); } }
 		/// <summary>
 		/// A charge counts as still due unless its payment equals principal plus interest within
