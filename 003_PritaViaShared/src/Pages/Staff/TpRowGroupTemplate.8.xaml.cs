@@ -10,6 +10,7 @@ namespace PritaVia.Shared.Pages.Staff {
 
     private View CreateRowLayout() {
       StackLayout stackLayout=new StackLayout();
+      stackLayout.Orientation=StackOrientation.Horizontal;
       // Child order sets the on-screen order of the columns.
       stackLayout.Children.Add(CreateBoundLabel("Description"));
       stackLayout.Children.Add(CreateBoundLabel("Code"));
