@@ -128,9 +128,9 @@ namespace PritaVia.Shared.Pages.Staff {
 				// return.
 				await ShowLoadingPage("Archiving treatment plan...");
 				if (TreatmentPlanClinicalVC.IsOpen(out Page foundPage, out TreatmentPlanListVM treatmentPlanListVM) || TreatmentPlanClinicalVC.GetPrimaryContext(out foundPage, out treatmentPlanListVM)) {
-					// Archiving is a change of status to Inactive. The list view model gets the
+					// Archiving is a change of status to Saved. The list view model gets the
 					// returned data.
-					ModuleData = await Injection.Resolve<ITreatmentPlan>().ChangePlanStatus(TreatPlanStatusX.Inactive);
+					ModuleData = await Injection.Resolve<ITreatmentPlan>().ChangePlanStatus(TreatPlanStatusX.Saved);
 					TreatmentPlanListVM.PassModuleDataToViewModel(treatmentPlanListVM, PreferenceXamCache.Inst.CurPatNum, ModuleData);
 				}
 
