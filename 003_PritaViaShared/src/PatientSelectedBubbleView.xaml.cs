@@ -52,7 +52,7 @@ namespace PritaVia.Shared
                 SetValue(PatientProperty, value);
                 // Only the Patient setter recomputes the initials and all three colours; binding
                 // Patient through the bindable property without this setter leaves them stale.
-                DisplayInitials = Patient == null ? "" : $"{Patient.FName[0]}.{Patient.LName[0]}.";
+                DisplayInitials = Patient == null ? "" : $"{(string.IsNullOrEmpty(Patient.FName) ? "" : Patient.FName.Substring(0, 1))}.{(string.IsNullOrEmpty(Patient.LName) ? "" : Patient.LName.Substring(0, 1))}.";
                 PatientColor = ColorHash(DisplayInitials);
 
                 var accentColor = PatientColor;
