@@ -98,10 +98,10 @@ namespace UnitTests.PritaVia {
 				}
 				else if(tPStatus == TreatPlanStatusX.Saved) {
 					// Saving leaves the selected plan as it is and adds a timestamped copy with
-					// the Saved status. The copy's number is the list count plus one, so with the
+					// the Saved status. The copy's number is the highest plan number plus one, so with the
 					// two seeded plans the first copy gets 3.
 					TreatmentPlanX treatPlanArchived = Inst.TreatPlanXSelected.GetDeepCopy();
-					treatPlanArchived.TreatPlanNum = Inst.ListTreatPlans.Count() + 1;
+					treatPlanArchived.TreatPlanNum = Inst.ListTreatPlans.Select(x => x.TreatPlanNum).DefaultIfEmpty(0).Max() + 1;
 					treatPlanArchived.Heading += (" (Archived - " + DateTime.Now.ToString() + ")");
 					treatPlanArchived.TPStatus = tPStatus;
 					Inst.ListTreatPlans.Add(treatPlanArchived);
@@ -200,9 +200,9 @@ namespace UnitTests.PritaVia {
 			SynchModuleDataMock = (patNum) => {
 				if(Inst.TreatPlanXSelected!=null) {
 					// Number 0 marks a plan made by CreateNewTreatmentPlan. It is numbered as
-					// count plus one and stored.
+					// the highest plan number plus one and stored.
 					if(Inst.TreatPlanXSelected.TreatPlanNum==0) {
-						Inst.TreatPlanXSelected.TreatPlanNum = ListTreatPlans.Count() + 1;
+						Inst.TreatPlanXSelected.TreatPlanNum = ListTreatPlans.Select(x => x.TreatPlanNum).DefaultIfEmpty(0).Max() + 1;
 						ListTreatPlans.Add(Inst.TreatPlanXSelected);
 					}
 					var treatPlanX = ListTreatPlans.FirstOrDefault(x=>x.TreatPlanNum==Inst.TreatPlanXSelected.TreatPlanNum);
