@@ -455,7 +455,7 @@ namespace PritaVia.Shared.eClipboard.Patient
 		/// </summary>
 		async void StartLoggingSession()
 		{
-			PersistentProperties.LogSessionGuid = await Injection.Resolve<IEServiceLogger>().MakeEServiceLogEntry(PersistentProperties.IsByodSession ? eServiceAction.ServiceMainQuestionaireLaunchInClinic : eServiceAction.ServiceMainQuestionaireLaunchInClinicByod, eServiceType.CheckInClinic, FKeyType.None, PersistentProperties.GetClinicNumCur(), 0, 0, "", "");
+			PersistentProperties.LogSessionGuid = await Injection.Resolve<IEServiceLogger>().MakeEServiceLogEntry(PersistentProperties.IsByodSession ? eServiceAction.ServiceMainQuestionaireLaunchInClinicByod : eServiceAction.ServiceMainQuestionaireLaunchInClinic, eServiceType.CheckInClinic, FKeyType.None, PersistentProperties.GetClinicNumCur(), 0, 0, "", "");
 		}
 
 		/// <summary>Runs the return command after AutoReturnSeconds unless the status has changed in the meantime.</summary>
@@ -485,10 +485,15 @@ namespace PritaVia.Shared.eClipboard.Patient
 				// Forces the single-page state, so Submit validates both names together whatever
 				// HasMultiPageCheckin says.
 				CurCheckinStatus = CheckinStatus.QuestionInit;
-				// This flag is never reset here, so later confirmations on this instance also skip
-				// two-factor verification.
+				// This flag is reset once this check-in finishes, so later self check-ins on this
+				// instance still use two-factor verification.
 				_isCheckinFromPush = true;
-				await SubmitAndConfirm();
+				try {
+					await SubmitAndConfirm();
+				}
+				finally {
+					_isCheckinFromPush = false;
+				}
 			}
 		}
 		#endregion Helpers
