@@ -73,6 +73,7 @@ namespace PritaVia.Shared.eClipboard.Patient
 		/// </summary>
 		async Task SetLocalPathForPaymentPlanPDF( long paymentPlanNum ) {
 			await ShowLoadingPage("Loading...");
+			try {
 
 			string localFilePath = "";
 			byte[] imageBytes = eClipCacheManager.Inst.PayPlanImageCache.GetImageBytes( paymentPlanNum );
@@ -98,7 +99,9 @@ namespace PritaVia.Shared.eClipboard.Patient
 			// LocalPath is set on the existing object, so the change notice is raised by hand for
 			// views bound to SelectedItem to reload.
 			RaisePropertyChanged( () => SelectedItem );
-			await HideLoadingPage();
+			} finally {
+				await HideLoadingPage();
+			}
 		}
 
 		public IAsyncCommand<string> OpenPdfExternal {
