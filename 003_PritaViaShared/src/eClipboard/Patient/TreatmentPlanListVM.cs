@@ -54,8 +54,8 @@ namespace PritaVia.Shared.eClipboard.Patient
 		});
 		public IAsyncCommand DateTimeSelected_Command => SetCommandReentranceBlockAsync(() => DateTimeSelected_Command, async () =>
 		{
-			// Every plan takes the picked date, not just the selected one.
-			ModuleData.ListTreatPlans.ForEach(x => x.DateTP = SelectedDateTime);
+			// Only the selected plan takes the picked date.
+			ModuleData.ListTreatPlans.Where(x => x.TreatPlanNum == ModuleData.TreatPlanXSelected?.TreatPlanNum).ToList().ForEach(x => x.DateTP = SelectedDateTime);
 			if (ModuleData.TreatPlanXSelected != null)
 			{
 				ModuleData.TreatPlanXSelected.DateTP = SelectedDateTime;
@@ -178,12 +178,12 @@ namespace PritaVia.Shared.eClipboard.Patient
 				vm.AddItem(x, false);
 			});
 			// This check runs after the plans have been added, so it is true only when ListItems
-			// is empty. The invoke then passes the current TreatPlanXSelected, which may be null.
-			bool doSelectItem = Device.Idiom.In(TargetIdiom.Desktop, TargetIdiom.TV) && (vm.ListItems == null || vm.ListItems.Count == 0);
+			// has plans. The invoke then passes the current TreatPlanXSelected, or the first plan.
+			bool doSelectItem = Device.Idiom.In(TargetIdiom.Desktop, TargetIdiom.TV) && (vm.ListItems != null && vm.ListItems.Count > 0);
 			if (doSelectItem)
 			{
 				// The returned task is not awaited, so this method returns before the page opens.
-				vm.OnItemSelected.Invoke(moduleData?.TreatPlanXSelected);
+				vm.OnItemSelected.Invoke(moduleData?.TreatPlanXSelected ?? vm.ListItems.ElementAt(0));
 			}
 
 		}
