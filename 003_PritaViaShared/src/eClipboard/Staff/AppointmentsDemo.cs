@@ -150,7 +150,7 @@ namespace PritaVia.Shared.eClipboard.Staff
 			PatientX patCur = PatientInfoDemo.GetDemoPats().FirstOrDefault(x => x.PatNum == apptNew.PatNum);
 			apptNew.ListApptViewDisplayItems = new List<string>
 			{
-				patCur.LName + ", " + patCur.FName,
+				patCur == null ? "" : patCur.LName + ", " + patCur.FName,
 				AptStatus.Scheduled.ToString(),
 				(Injection.ResolveCache<DefCache>().GetAllForCategory(DefCat.ApptConfirmed)?.FirstOrDefault()?.ItemName)??""
 			};
