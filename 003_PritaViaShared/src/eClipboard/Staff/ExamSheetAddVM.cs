@@ -49,7 +49,7 @@ namespace PritaVia.Shared.eClipboard.Staff {
 		public IAsyncCommand CancelCommand {
 			get => SetCommandReentranceBlockAsync(()=>CancelCommand,async ()=> {
 				SheetXNew=null;
-				await NavigationManager.Inst.PopPopupAsync((PopupPage)null);
+				await NavigationManager.Inst.PopModalAsync();
 			});
 		}
 
