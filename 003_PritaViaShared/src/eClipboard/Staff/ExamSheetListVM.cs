@@ -224,7 +224,7 @@ namespace PritaVia.Shared.eClipboard.Staff
             }
 
             // The sheet can still be missing after a refresh when it falls outside the date range.
-            SheetX sheet = ListItems.FirstOrDefault(x => x.SheetNum == sheetNum);
+            SheetX sheet = ListItems?.FirstOrDefault(x => x.SheetNum == sheetNum);
             if(sheet == null)
             {
                 return false;
