@@ -139,7 +139,7 @@ namespace PritaVia.Shared.eClipboard.Staff
 				// Demo-unsupported errors are not written to the service log.
 				if (exc.EServiceActionUsed == EServiceLogEnumX.eServiceAction.DemoModeUnsupported)
 				{
-					return new Task<string>(() => "");//done before an instance of EServiceLoggerClip is available. Hard coded.
+					return Task.FromResult("");//done before an instance of EServiceLoggerClip is available. Hard coded.
 				}
 				// The log message is cut to at most 255 characters. A 300-character message keeps
 				// its first 255, and a shorter one is kept whole.
