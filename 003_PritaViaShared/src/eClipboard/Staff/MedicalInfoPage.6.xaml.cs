@@ -100,10 +100,12 @@ namespace PritaVia.Shared.eClipboard.Staff
 				return;
 			}
 			await ShowLoadingPage("Loading...");
+			bool isSaved = false;
 			await ConnectionManager.Inst.RunWebMethod(
 				async () =>
 				{
 					MedicalInfoModuleData = await Injection.Resolve<IMedicalInfo>().SaveMedicalInfoModuleData(MedicalInfoModuleData);
+					isSaved = true;
 				},
 				async (WebException webEx) => { await DisplayAlert("Error", "A connection error occurred while saving the patient's medical info. Make sure your device is connected to the Internet.", "OK"); },
 				async (XamException xamEx) => { await DisplayAlert("Error", xamEx.Message, "OK"); },
@@ -115,6 +117,11 @@ namespace PritaVia.Shared.eClipboard.Staff
 			{
 				await HideLoadingPage();
 				await NavigationManager.Inst.PopAsync();
+				return;
+			}
+			if (!isSaved)
+			{
+				await HideLoadingPage();
 				return;
 			}
 			// The save replaced MedicalInfoModuleData, so the lists are rebuilt from the returned
@@ -138,17 +145,22 @@ namespace PritaVia.Shared.eClipboard.Staff
 			if (await DisplayYesNo("Changes were made.", "Changes to the patient's medical charting have been detected. Save changes?"))
 			{
 				await ShowLoadingPage("Loading...");
+				bool isSaved = false;
 				await ConnectionManager.Inst.RunWebMethod(
 					async () =>
 					{
 						await Injection.Resolve<IMedicalInfo>().SaveMedicalInfoModuleData(MedicalInfoModuleData);
+						isSaved = true;
 					},
 					async (WebException webEx) => { await DisplayAlert("Error", "A connection error occurred while saving the patient's medical info. Make sure your device is connected to the Internet.", "OK"); },
 					async (XamException xamEx) => { await DisplayAlert("Error", xamEx.Message, "OK"); },
 					async (Exception ex) => { await DisplayAlert("Error", "An unknown error occurred while saving the patient's medical info.", "OK"); }, true
 				);
 				await HideLoadingPage();
-				Injection.Resolve<IToast>().ShowToastSuccess("Changes saved.", ToastLength.Long);
+				if (isSaved)
+				{
+					Injection.Resolve<IToast>().ShowToastSuccess("Changes saved.", ToastLength.Long);
+				}
 			}
 		}
 
