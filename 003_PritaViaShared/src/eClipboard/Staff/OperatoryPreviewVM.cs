@@ -22,9 +22,14 @@ namespace PritaVia.Shared.eClipboard.Staff {
 			set => SetBindableProperty<DateTime>( () => CurrentDate, value );
 		}
 
+		private OperatoryVM _operatoryVMLast;
+
 		public IAsyncCommand<DateTime> OnNewDateSelection
 			=> SetCommandReentranceBlockAsync<DateTime>( () => OnNewDateSelection, async ( date ) => {
 				await ShowLoadingPage( "Loading..." );
+				if( OperatoryVM != null ) {
+					_operatoryVMLast = OperatoryVM;
+				}
 				AppointmentsVM.DateCur = date;
 				// The old-date argument is always DateTime.MinValue; only the new date is taken
 				// from the selection.
@@ -33,7 +38,7 @@ namespace PritaVia.Shared.eClipboard.Staff {
 				// entry with the same OperatoryNum; this gives null if that room is absent on the
 				// new date.
 				OperatoryVM = AppointmentsVM.ListOperatories
-					.FirstOrDefault( x => x.Operatory.OperatoryNum == OperatoryVM.Operatory.OperatoryNum );
+					.FirstOrDefault( x => x.Operatory.OperatoryNum == _operatoryVMLast?.Operatory.OperatoryNum );
 				await HideLoadingPage();
 			} );
 
