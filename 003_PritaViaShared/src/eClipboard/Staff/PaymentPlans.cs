@@ -211,8 +211,8 @@ namespace PritaVia.Shared.eClipboard.Staff {
 				case PayPlanFrequencyX.Monthly:
 					return APR / 100 / 12;
 			  case PayPlanFrequencyX.EveryOtherMonth:
-					// Every-other-month uses the same twelve-per-year rate as monthly.
-					return APR / 100 / 12;
+					// Every-other-month uses six periods a year.
+					return APR / 100 / 6;
 				case PayPlanFrequencyX.Quarterly:
 				// Quarterly and any other frequency use four periods a year, e.g. 8% APR gives
 				// 0.02 per period.
