@@ -272,8 +272,8 @@ namespace PritaVia.Shared.eClipboard.Staff {
                         // The surface is mapped through a screen direction rather than copied. The
                         // same direction corresponds to a different surface on a different tooth.
                         var newSurfaceType = PerioToothBindable.GetSurfaceForDirection(tooth.ToothNum, PerioToothBindable.GetDirectionForSurface(ToothBindableCur.ToothNum, ToothBindableCur.SurfaceCur));
-                        await tooth.SetSelectedCell(newSequenceType, newSurfaceType, false, isTopOnUI != (!tooth.IsToothMandible && tooth.IsFrontalSurface) ||
-                                tooth.IsToothMandible && !tooth.IsFrontalSurface, false);
+                        await tooth.SetSelectedCell(newSequenceType, newSurfaceType, false, isTopOnUI != ((!tooth.IsToothMandible && tooth.IsFrontalSurface) ||
+                                (tooth.IsToothMandible && !tooth.IsFrontalSurface)), false);
                         // MGJ is not kept on an upper tooth's non-frontal side; the row there
                         // falls back to gingival margin.
                         if (newSequenceType == PerioSequenceType.MGJ && !tooth.IsFrontalSurface && !tooth.IsToothMandible) {
