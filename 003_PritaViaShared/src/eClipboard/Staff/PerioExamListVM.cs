@@ -90,6 +90,10 @@ namespace PritaVia.Shared.eClipboard.Staff
 			{
 				// Inserting at index 0 keeps the newest-first order set in OnPagePushed only when
 				// the new exam's date is the latest; the list is not re-sorted here.
+				if (ListPerioExams == null)
+				{
+					ListPerioExams = new CustomObservableCollection<PerioExamX>(new List<PerioExamX>());
+				}
 				ListPerioExams.Insert(0, exam);//Insert new perio exams at the very top since that's usually the most recent date.
 				// Opening the new exam right away means the user goes straight from creating to
 				// editing; this runs inside the reentrance-blocked create command.
