@@ -275,8 +275,8 @@ namespace PritaVia.Shared.eClipboard.Staff
 				if (Report == null || Report.DataSet == null) return new Dictionary<string, List<DataRow>>();
 				foreach (var kvp in Report.DictTableColumns)
 				{
-					// Each access rewrites the modified columns in place, so reading this property
-					// twice converts a column twice.
+					// Each access rewrites the modified columns in place. Columns already rewritten
+					// on an earlier access are skipped.
 					var columnsToChange = kvp.Value.FindAll(x => x.ValueModification != ColumnLogicType.Basic);
 					foreach (var column in columnsToChange)
 					{
@@ -284,10 +284,12 @@ namespace PritaVia.Shared.eClipboard.Staff
 						var source =
 							dsTable.Columns.OfType<DataColumn>()
 								.FirstOrDefault(x => x.ColumnName.In(column.Title, column.PropertyName));
+						if (source.ExtendedProperties.ContainsKey("ValueModified")) continue;
 						// A temporary column with a trailing underscore receives the string
 						// values. The source column is then removed and the new column takes its
 						// name, which changes the column type to string.
 						var dest = new DataColumn(source.ColumnName + "_", typeof(string));
+						dest.ExtendedProperties["ValueModified"] = true;
 						dsTable.Columns.Add(dest);
 						foreach (var row in dsTable.Rows.OfType<DataRow>())
 						{
@@ -295,12 +297,13 @@ namespace PritaVia.Shared.eClipboard.Staff
 							{
 								case ColumnLogicType.Age:
 									var val = 0;
-									// Ages are computed by year only. For example, born 2000-12-31
-									// gives 24 on 2024-01-01. Non-date values and MinValue give
-									// "0".
+									// Ages are whole years since the birth date. For example, born
+									// 2000-12-31 gives 23 on 2024-01-01. Non-date values and
+									// MinValue give "0".
 									if (row[source] is DateTime dt && dt != DateTime.MinValue)
 									{
 										val = DateTime.Today.Year - dt.Year;
+										if (dt.Date > DateTime.Today.AddYears(-val)) val--;
 									}
 
 									row[dest] = val.ToString();
