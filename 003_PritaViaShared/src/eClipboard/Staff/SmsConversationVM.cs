@@ -94,7 +94,7 @@ namespace PritaVia.Shared.eClipboard.Staff
 		public IAsyncCommand<SmsOutgoingX> FailedTappedCommand => SetCommandReentranceBlockAsync<SmsOutgoingX>(() => FailedTappedCommand, async (SmsOutgoingX sms) =>
 		{
 			if (sms==null) return;
-			if (sms.Status == SendStatus.Failed)
+			if (sms.Status != SendStatus.Failed)
 			{
 				Injection.Resolve<IToast>().ShowToastError("This message cannot be retried or deleted");
 				return;
@@ -125,10 +125,10 @@ namespace PritaVia.Shared.eClipboard.Staff
 		public void SetConversation(List<SmsX> listMessages, ConversationItem conversationItem, bool canClearHistoricMessage = false)
 		{
 			// A conversation number that differs from the current one (a missing selection counts
-			// as 0) clears the draft and fires OnConversationSet. Loaded messages are kept and
-			// merged.
+			// as 0) clears the draft and the loaded messages and fires OnConversationSet.
 			if (conversationItem.ConversationItemNum != (SelectedItem?.ConversationItemNum ?? 0))
 			{
+				ListMessages = new CustomObservableCollection<SmsX>();
 				ComposeText = "";
 				OnConversationSet?.Invoke();
 			}
