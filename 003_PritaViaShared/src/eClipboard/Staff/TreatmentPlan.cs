@@ -158,11 +158,10 @@ namespace PritaVia.Shared.eClipboard.Staff
 		public async Task<TreatmentPlanModuleDataX> DeleteTreatmentPlan(long patNum, TreatmentPlanX treatmentPlanX)
 		{
 			if (treatmentPlanX != null) {
-				// Stamps the deleting user on the passed plan, but the delete call sends the
-				// selected plan instead.
+				// Stamps the deleting user on the passed plan, which the delete call sends.
 				treatmentPlanX.SecUserNumEntry = PreferenceXamCache.Inst.CurUserNum;
 				try {
-					Inst =await TreatmentPlanModuleDataXsDto.DeleteTreatmentPlan_22_3_1(Inst.TreatPlanXSelected.PatNum, Inst.TreatPlanXSelected);
+					Inst =await TreatmentPlanModuleDataXsDto.DeleteTreatmentPlan_22_3_1(treatmentPlanX.PatNum, treatmentPlanX);
 				}
 				catch (Exception e) {
 					Injection.Resolve<IToast>().ShowToastError(e.Message, ToastLength.Long);
