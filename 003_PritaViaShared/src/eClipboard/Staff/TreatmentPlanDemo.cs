@@ -196,9 +196,9 @@ namespace PritaVia.Shared.eClipboard.Staff
             else if (tPStatus == TreatPlanStatusX.Saved)
             {
                 // Archiving copies the selected plan rather than changing it. The archive is
-                // numbered one past the module's current plan count.
+                // numbered one past the highest plan number in the module.
                 TreatmentPlanX treatPlanArchived = Inst.TreatPlanXSelected.GetDeepCopy();
-                treatPlanArchived.TreatPlanNum = Inst.ListTreatPlans.Count + 1;
+                treatPlanArchived.TreatPlanNum = Inst.ListTreatPlans.Select(x => x.TreatPlanNum).DefaultIfEmpty(0).Max() + 1;
                 treatPlanArchived.Heading = $"{treatPlanArchived.Heading} (Archived - {DateTime.Now.ToString()})";
                 treatPlanArchived.TPStatus = tPStatus;
 
@@ -215,9 +215,9 @@ namespace PritaVia.Shared.eClipboard.Staff
                 ListTreatPlanAttachXs.AddRange(listTreatPlanAttachsArchived);
 
                 Inst.TreatPlanXSelected = treatPlanArchived;
-                // The archived copy becomes the selection, and the current module data is returned
-                // without reloading.
-                return Task.FromResult(Inst);
+                // The archived copy becomes the selection, and the module data is reloaded for
+                // it.
+                return GetModuleData(treatPlanArchived.PatNum, treatPlanArchived);
             }
             else
             {
@@ -312,9 +312,9 @@ namespace PritaVia.Shared.eClipboard.Staff
                 retVal.ListActiveTreatPlanAttaches =
                     ListTreatPlanAttachXs.FindAll(x => x.TreatPlanNum == treatmentPlanX.TreatPlanNum);
                 // The selection is taken from the demo list so that later edits change the stored
-                // plan. A plan number that is not in the list throws.
+                // plan. A plan number that is not in the list keeps the given plan.
                 retVal.TreatPlanXSelected =
-                    ListTreatPlans.First(x => x.TreatPlanNum == treatmentPlanX.TreatPlanNum);
+                    ListTreatPlans.FirstOrDefault(x => x.TreatPlanNum == treatmentPlanX.TreatPlanNum) ?? treatmentPlanX;
                 retVal.ListActiveProcForTP =
                     ListAvailableProcs.FindAll(x =>
                         retVal.ListActiveTreatPlanAttaches.Exists(y => y.ProcNum == x.ProcNum));
@@ -350,10 +350,10 @@ namespace PritaVia.Shared.eClipboard.Staff
             if (Inst.TreatPlanXSelected != null)
             {
                 // A plan with number 0 has not been stored yet. It gets the next number after the
-                // current count and is added to the demo list.
+                // highest plan number and is added to the demo list.
                 if (Inst.TreatPlanXSelected.TreatPlanNum == 0)
                 {
-                    Inst.TreatPlanXSelected.TreatPlanNum = ListTreatPlans.Count + 1;
+                    Inst.TreatPlanXSelected.TreatPlanNum = ListTreatPlans.Select(x => x.TreatPlanNum).DefaultIfEmpty(0).Max() + 1;
                     ListTreatPlans.Add(Inst.TreatPlanXSelected);
                 }
                 TreatmentPlanX treatPlanX = ListTreatPlans.FirstOrDefault(x => x.TreatPlanNum == Inst.TreatPlanXSelected.TreatPlanNum);
