@@ -751,22 +751,21 @@ namespace PritaVia.Shared.eClipboard
                                                 .Split(new string[] { "###" }, StringSplitOptions.RemoveEmptyEntries).ToList();
                 string fileName = "";
                 string fileType = "";
-                // Name and type come from the first tag field split on '.', and docX.FileName is
-                // the fallback. For "scan.final.pdf", this gives the name "scan" and the type
-                // "final".
+                // Name and type come from the first tag field split at its last '.', and
+                // docX.FileName is the fallback. For "scan.final.pdf", this gives the name
+                // "scan.final" and the type "pdf".
                 try
                 {
                     string[] splitNames = listVals[0].Split('.');
-                    fileName = splitNames[0];
-                    fileType = splitNames[1];
+                    fileName = string.Join(".", splitNames, 0, splitNames.Length - 1);
+                    fileType = splitNames[Math.Max(1, splitNames.Length - 1)];
                 }
                 catch
                 {
-                    // If the fallback name has no dot, splitNames[1] throws out of this method
-                    // while the loading page is still shown.
+                    // If the fallback name has no dot, the whole name is used with an empty type.
                     string[] splitNames = docX.FileName.Split('.');
-                    fileName = splitNames[0];
-                    fileType = splitNames[1];
+                    fileName = splitNames.Length > 1 ? string.Join(".", splitNames, 0, splitNames.Length - 1) : splitNames[0];
+                    fileType = splitNames.Length > 1 ? splitNames[splitNames.Length - 1] : "";
                 }
 
                 string path = await StorageManager.TrySaveFileAsync(fileName, fileType, bytes, DirectoryType.Documents);
@@ -789,13 +788,14 @@ namespace PritaVia.Shared.eClipboard
                 // longer exists on disk.
                 if (!File.Exists(filePath))
                 {
-                    string path = await StorageManager.TrySaveFileAsync(Path.GetFileName(filePath), Path.GetExtension(filePath), imageCached.ToArray(), DirectoryType.Documents);
+                    string path = await StorageManager.TrySaveFileAsync(Path.GetFileNameWithoutExtension(filePath), Path.GetExtension(filePath).TrimStart('.'), imageCached.ToArray(), DirectoryType.Documents);
                     if (path.IsNullOrEmpty())
                     {
                         await vm.HideLoadingPage();
                         Injection.Resolve<IToast>().ShowToastError("Document could not be found.", ToastLength.Long);
                         return;
                     }
+                    Injection.ResolveCache<ImageCache<long, string>>().StoreImage(docX.DocNum, imageCached.ToArray(), path);
                 }
             }
             #endregion
