@@ -38,9 +38,13 @@ namespace PritaVia.Shared {
 
         protected override async Task OnEnd() {
             Injection.Resolve<IConnectivity>().UnregisterForConnectionChange();
-            // Pending retries are dropped on end, so callers still waiting on them are never
-            // released.
+            // Pending retries are dropped on end, and callers still waiting on them are
+            // released with an exception.
             lock (_lockList) {
+                foreach (RetryTaskItem retryTask in _listFailedTasks) {
+                    retryTask.Exception = new WebException("The connection manager ended before the task completed.");
+                    retryTask.LockFinish.Release();
+                }
                 _listFailedTasks = new List<RetryTaskItem>();
             }
         }
