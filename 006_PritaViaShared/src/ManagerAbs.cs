@@ -58,7 +58,11 @@ namespace PritaVia.Shared {
 			await OnEnd();
 			// Waits on a copy, because finishing tasks remove themselves from the list while this
 			// waits.
-			await TaskEx.WhenAll(new List<Task>(_listTasksToWaitOn));//Wait for all of this manager's async tasks to finish.
+			List<Task> listTasksToWaitOn;
+			lock(_lockListTasks) {
+				listTasksToWaitOn=new List<Task>(_listTasksToWaitOn);
+			}
+			await TaskEx.WhenAll(listTasksToWaitOn);//Wait for all of this manager's async tasks to finish.
 			lock(_lockListRunningManagers) {
 				_listRunningManager.Remove(this);
 			}
