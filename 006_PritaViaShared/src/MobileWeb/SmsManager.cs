@@ -375,7 +375,7 @@ namespace PritaVia.Shared.MobileWeb {
 					else {
 						//Find the messages that exist to determine if we need to update the SQLite table
 						SmsX smsExisting=FindExistingSmsByODPK(sms,listExistingOutgoingXs,listExistingIncomingXs);
-						if(!AreSmsMessagesEqual(sms,smsExisting)) {
+						if(!AreSmsMessagesEqual(sms,smsExisting) || smsExisting.ConversationItemNum!=existingConversation.ConversationItemNum) {
 							//Assign each field from new Sms to old Sms
 							smsExisting.ClinicNum=sms.ClinicNum;
 							smsExisting.ConversationItemNum=existingConversation.ConversationItemNum;
