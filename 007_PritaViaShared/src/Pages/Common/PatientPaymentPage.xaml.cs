@@ -59,7 +59,7 @@ return statementRows;
 					"PaymentRow",
 					new global::Xamarin.Forms.ControlTemplate (() => {
         var paymentRows = new global::Xamarin.Forms.Grid {  Padding = new global::Xamarin.Forms.Thickness (15d, 15d),
-  HorizontalOptions = global::Xamarin.Forms.LayoutOptions.Fill }; var rowDefinition1 = new global::Xamarin.Forms.RowDefinition { Height = (GridLength)new global::Xamarin.Forms.GridLengthTypeConverter ().ConvertFromInvariantString ("3") };
+  HorizontalOptions = global::Xamarin.Forms.LayoutOptions.Fill }; var rowDefinition1 = new global::Xamarin.Forms.RowDefinition { Height = (GridLength)new global::Xamarin.Forms.GridLengthTypeConverter ().ConvertFromInvariantString ("Auto") };
 paymentRows.RowDefinitions.Add (rowDefinition1); var rowDefinition2 = new global::Xamarin.Forms.RowDefinition { Height = (GridLength)new global::Xamarin.Forms.GridLengthTypeConverter ().ConvertFromInvariantString ("4*") };
 paymentRows.RowDefinitions.Add (rowDefinition2); var rowDefinition3 = new global::Xamarin.Forms.RowDefinition { Height = (GridLength)new global::Xamarin.Forms.GridLengthTypeConverter ().ConvertFromInvariantString ("2.5*") };
 paymentRows.RowDefinitions.Add (rowDefinition3); var rowDefinition4 = new global::Xamarin.Forms.RowDefinition { Height = (GridLength)new global::Xamarin.Forms.GridLengthTypeConverter ().ConvertFromInvariantString ("2.5*") };
