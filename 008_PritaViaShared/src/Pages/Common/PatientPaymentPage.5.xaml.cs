@@ -33,7 +33,7 @@ namespace PritaVia.Shared.Pages.Common
                 // Appended after the size parameters with no separator, so this text must begin
                 // with "&".
                 var parentValues = sender.GetUriParams();
-                await Shell.Current.GoToAsync($"{nameof(SignaturePadPopup)}?{signRoute}=" +
+                await Shell.Current.GoToAsync($"{nameof(SignaturePadPopup)}?" +
                     $"{nameof(SignaturePadPopup.ReturnSignatureTo)}={nameof(SignatureVM.PaymentSig)}" +
                     $"&{SignaturePadPopup.HEIGHT}=400" +
                     $"&{SignaturePadPopup.WIDTH}=400" + parentValues).ConfigureAwait(false);
