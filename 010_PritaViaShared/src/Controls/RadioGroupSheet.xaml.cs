@@ -74,17 +74,15 @@ namespace PritaVia.Shared.Controls
 				if (odRadioButton != null)
 				{
 					odRadioButton.IsSelected = (bool)newValue;
-					// WasSelected keeps the value IsSelected held before this change, and
-					// ClickCommand uses it to choose between selecting and clearing.
+					// WasSelected keeps the value IsSelected held before this change.
 					odRadioButton.WasSelected = (bool)oldValue;
 				}
 			}
 
 			public IAsyncCommand ClickCommand => SetCommand(() => ClickCommand, () =>
 			{
-				// Read WasSelected before clearing the group, because setting IsSelected to false
-				// runs IsSelectedPropertyChanged, which overwrites WasSelected with the old value.
-				bool wasSelected = WasSelected;
+				// Read IsSelected before clearing the group, because clearing sets it to false.
+				bool wasSelected = IsSelected;
 
 				// Every choice is cleared first, so at most one stays selected after the tap.
 				Parent?.DeselectAllButtons();
