@@ -9,7 +9,6 @@ namespace PritaVia.Shared.Pages.Common
     
     
     [XamlFilePathAttribute("Pages\\Common\\PatientPayment\\PatientPaymentPage.xaml")]
-    [XamlCompilationAttribute(XamlCompilationOptions.Compile)]
     public partial class PatientPaymentPage : PageBase
     {
         ///<summary>Builds the statement summary: the three totals, the button that opens the statement and the statement note.</summary>
