@@ -87,10 +87,9 @@ namespace PritaVia.Shared.Controls
 			public IAsyncCommand ClickCommand => SetCommand(
 				() => ClickCommand, () =>
 				{
-					// WasSelected must be read before DeselectAllButtons, which sets every
-					// IsSelected false and so overwrites WasSelected through
-					// IsSelectedPropertyChanged.
-					bool wasSelected = WasSelected;
+					// IsSelected must be read before DeselectAllButtons, which sets every
+					// IsSelected false.
+					bool wasSelected = IsSelected;
 					Parent?.DeselectAllButtons();
 					// A tap on an already selected option leaves the whole group cleared, so a
 					// single-choice answer can be unset.
