@@ -104,8 +104,7 @@ namespace PritaVia.Shared.Controls {
 				var odRadioButtonCur = (bindable as OdRadioButton);
 				if( odRadioButtonCur!=null) {
 					odRadioButtonCur.IsSelected = (bool)newValue;
-					// Keeps the prior state so the next click can tell whether this button was
-					// already chosen.
+					// Keeps the prior state.
 					odRadioButtonCur.WasSelected = (bool)oldValue;
 				}
 			}
@@ -113,9 +112,8 @@ namespace PritaVia.Shared.Controls {
 			public IAsyncCommand ClickCommand {
 				get {
 					return SetCommand( () => ClickCommand, () => {
-						// Read before deselecting, because DeselectAllButtons changes IsSelected,
-						// and each change rewrites WasSelected with the prior value.
-						bool wasSelectedBeforeDeselect = WasSelected;
+						// Read before deselecting, because DeselectAllButtons changes IsSelected.
+						bool wasSelectedBeforeDeselect = IsSelected;
 						Parent?.DeselectAllButtons();
 						// Picking the button that was already chosen leaves the whole group
 						// cleared.
