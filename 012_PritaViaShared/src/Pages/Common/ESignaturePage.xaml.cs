@@ -91,6 +91,9 @@ namespace PritaVia.Shared.Pages.Common {
 			UpdateTextEntry(canvasInitial.Signature);
 			UpdateTextEntry(canvasPatient.Signature);
 			UpdateTextEntry(canvasStaff.Signature);
+			entryInitial.InsertedString = string.Empty;
+			entryPatient.InsertedString = string.Empty;
+			entryStaff.InsertedString = string.Empty;
 			GestureRecorderService.Init();
 		}
 
@@ -164,9 +167,9 @@ namespace PritaVia.Shared.Pages.Common {
 		private void GetGestureSignatureHistory(ESignatureMode signatureMode) {
 			var realmBankRepo = new RealmManager();
 			// Records are first made distinct to the second of their timestamp, so two saved
-			// within the same second show once. The filter then keeps a record that matches either
-			// the mode or the current clinic.
-			List<ESignature> signatureList = realmBankRepo.RealmInstance().All<ESignature>().DistinctBy(tbl => new { tbl.DateTimeStamp.Year, tbl.DateTimeStamp.Month, tbl.DateTimeStamp.Day, tbl.DateTimeStamp.Hour, tbl.DateTimeStamp.Minute, tbl.DateTimeStamp.Second }).ToList().FindAll(tbl => tbl.Mode == signatureMode || tbl.ClinicNum == Settings.ClinicId).ToList();
+			// within the same second show once. The filter then keeps a record that matches both
+			// the mode and the current clinic.
+			List<ESignature> signatureList = realmBankRepo.RealmInstance().All<ESignature>().DistinctBy(tbl => new { tbl.DateTimeStamp.Year, tbl.DateTimeStamp.Month, tbl.DateTimeStamp.Day, tbl.DateTimeStamp.Hour, tbl.DateTimeStamp.Minute, tbl.DateTimeStamp.Second }).ToList().FindAll(tbl => tbl.Mode == signatureMode && tbl.ClinicNum == Settings.ClinicId).ToList();
 			signaturePage_CarouselView.ItemsSource = new List<ESignature>(signatureList);
 		}
 		#endregion
