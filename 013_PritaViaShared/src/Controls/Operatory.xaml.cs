@@ -48,7 +48,7 @@ namespace PritaVia.Shared.Controls
         }
 
         public static readonly BindableProperty AppointmentDragStartCommandProperty = BindableProperty.Create(
-            propertyName: "AppointmentDropCommand",
+            propertyName: "AppointmentDragStartCommand",
             returnType: typeof(IAsyncCommand),
             declaringType: typeof(Operatory),
             defaultValue: null,
@@ -64,7 +64,7 @@ namespace PritaVia.Shared.Controls
         }
 
         public static readonly BindableProperty AppointmentDragCompletedCommandProperty = BindableProperty.Create(
-            propertyName: "AppointmentDragCompletedCommandProperty",
+            propertyName: "AppointmentDragCompletedCommand",
             returnType: typeof(IAsyncCommand),
             declaringType: typeof(Operatory),
             defaultValue: null,
