@@ -8,9 +8,9 @@ namespace PritaVia.Shared.eClipboard.Staff
 {
     public partial class AppointmentsPage : PageBase
     {
-        public double HourHeight { get; set; }
-        public double TotalHeight { get; set; }
-        public double OpWidth { get; set; }
+        public double HourHeight { get => (double)GetValue(HourHeightProperty); set => SetValue(HourHeightProperty, value); }
+        public double TotalHeight { get => (double)GetValue(TotalHeightProperty); set => SetValue(TotalHeightProperty, value); }
+        public double OpWidth { get => (double)GetValue(OpWidthProperty); set => SetValue(OpWidthProperty, value); }
 
         public static readonly BindableProperty OpWidthProperty =
             BindableProperty.Create(
