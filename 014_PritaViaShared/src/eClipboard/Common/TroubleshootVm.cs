@@ -40,6 +40,7 @@ namespace PritaVia.Shared.eClipboard.Common{
 				// Cancel any probes still running from an earlier press before starting a new run.
 				tokenSource.Cancel();
 				tokenSource = new CancellationTokenSource();
+				var runTokenSource = tokenSource;
 
 				ListPushNetworkResults = new List<PushNetworkHostResult>();
 				var listEnpoints = new List<string>();
@@ -91,7 +92,7 @@ namespace PritaVia.Shared.eClipboard.Common{
 				Task.Delay(TimeSpan.FromSeconds(30)).ContinueWith((T)=>{
 					// Cancelling closes every open client, and rows still running are marked as
 					// not running.
-					tokenSource.Cancel();
+					runTokenSource.Cancel();
 					listRequest.Where(r=>r.IsRunning).ToList().ForEach(r=>{
 						r.IsRunning = false;
 					});
