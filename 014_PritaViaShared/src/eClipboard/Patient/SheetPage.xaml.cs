@@ -152,7 +152,7 @@ namespace PritaVia.Shared.eClipboard.Patient
 			imageCaptureContent.Children.Add (Photo);
 			imageCaptureStack.Children.Add (imageCaptureContent);
 			// The sheet and image capture sections scroll together in ScrollViewMain. The
-			// treatment and payment plan views sit outside it and size themselves to RootView.
+			// treatment and payment plan views sit outside it and expand into the space left in RootView.
 			StackLayout scrollContent = new StackLayout ();
 			scrollContent.Children.Add (sheetStack);
 			scrollContent.Children.Add (imageCaptureStack);
@@ -166,10 +166,11 @@ namespace PritaVia.Shared.eClipboard.Patient
 			TreatmentPlanView treatmentPlanView = new TreatmentPlanView {
 				WidthRequest = 1000
 			};
-			// The plan views request RootView's height, so they fill the page instead of
-			// collapsing inside the StackLayout. The WidthRequest of 1000 asks for more width than
-			// most screens provide.
-			treatmentPlanView.SetBinding (VisualElement.HeightRequestProperty, new Binding ("Height", source: RootView));
+			// The plan views expand into the space above the separator and navigation, so they
+			// fill the page instead of collapsing inside the StackLayout. The WidthRequest of 1000
+			// asks for more width than most screens provide.
+			treatmentPlanStack.VerticalOptions = LayoutOptions.FillAndExpand;
+			treatmentPlanView.VerticalOptions = LayoutOptions.FillAndExpand;
 			treatmentPlanStack.Children.Add (treatmentPlanView);
 			RootView.Children.Add (treatmentPlanStack);
 			//Payment plan
@@ -178,7 +179,8 @@ namespace PritaVia.Shared.eClipboard.Patient
 			PaymentPlanView paymentPlanView = new PaymentPlanView {
 				WidthRequest = 1000
 			};
-			paymentPlanView.SetBinding (VisualElement.HeightRequestProperty, new Binding ("Height", source: RootView));
+			paymentPlanStack.VerticalOptions = LayoutOptions.FillAndExpand;
+			paymentPlanView.VerticalOptions = LayoutOptions.FillAndExpand;
 			paymentPlanStack.Children.Add (paymentPlanView);
 			RootView.Children.Add (paymentPlanStack);
 			BoxView separator = new BoxView {
