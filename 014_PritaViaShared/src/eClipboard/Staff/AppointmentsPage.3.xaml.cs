@@ -5,7 +5,6 @@ using Xamarin.Forms;
 
 namespace PritaVia.Shared.eClipboard.Staff {
     /**Appointments page shows all appointments Provider/Hygienists and allows to go into the details of each appointment.*/
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AppointmentsPage : PageBase {
     }
 }
