@@ -43,8 +43,13 @@ namespace PritaVia.Shared
             Injection.Resolve<IConnectivity>().UnregisterForConnectionChange();
             lock (_lockList)
             {
-                // Dropped items are never released, so any caller still awaiting
-                // RunUntilCompletion stays blocked.
+                // Dropped items are released with a WebException, so any caller still awaiting
+                // RunUntilCompletion is not left blocked.
+                foreach (RetryTaskItem retryItem in _listFailedTasks)
+                {
+                    retryItem.Exception = new WebException("The connection manager ended before the task completed.");
+                    retryItem.LockFinish.Release();
+                }
                 _listFailedTasks = new List<RetryTaskItem>();
             }
         }
