@@ -43,7 +43,7 @@ namespace PritaVia.Shared.Controls {
 		/// and blockout slots never receive it.
 		/// </summary>
 		public static readonly BindableProperty AppointmentDragStartCommandProperty =
-			BindableProperty.Create(nameof(AppointmentDropCommand),
+			BindableProperty.Create(nameof(AppointmentDragStartCommand),
 						typeof(IAsyncCommand),
 						typeof(Operatory),
 						defaultBindingMode: BindingMode.TwoWay);
@@ -59,7 +59,7 @@ namespace PritaVia.Shared.Controls {
 		/// Also passed only to appointment templates.
 		/// </summary>
 		public static readonly BindableProperty AppointmentDragCompletedCommandProperty =
-			BindableProperty.Create(nameof(AppointmentDragCompletedCommandProperty),
+			BindableProperty.Create(nameof(AppointmentDragCompletedCommand),
 						typeof(IAsyncCommand),
 						typeof(Operatory),
 						defaultBindingMode: BindingMode.TwoWay);
