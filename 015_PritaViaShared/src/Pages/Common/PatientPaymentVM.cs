@@ -190,12 +190,13 @@ namespace PritaVia.Shared.Pages.Common
 
 		private async Task<bool> TryRefreshData()
 		{
-			AccountData = await TryGetAccountPaymentData(PatNum, PersistentProperties.GetClinicNumCur());
-			// A failed load leaves AccountData null, and no rows are rebuilt.
-			if (AccountData == null)
+			AccountPaymentDataX accountData = await TryGetAccountPaymentData(PatNum, PersistentProperties.GetClinicNumCur());
+			// A failed load keeps the previous AccountData, and no rows are rebuilt.
+			if (accountData == null)
 			{
 				return false;
 			}
+			AccountData = accountData;
 			if (!AccountData.IsPaymentAllowed)//This page shouldn't have allowed the user to navigate here, but in the event that the practice didn't cleanup clinic the patient is associated to, it's possible the practice didn't have payments enabled.
 			{
 				Injection.Resolve<IToast>().ShowToastError("Payments aren't enabled.", ToastLength.Long);
