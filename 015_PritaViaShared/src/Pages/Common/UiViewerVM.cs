@@ -139,7 +139,9 @@ namespace PritaVia.Shared.Pages.Common
             {
                 // The second argument is the fallback when nothing has been stored yet, taken from
                 // ListOptions at the current index.
-                return GetBindableProperty(() => SelectedOption, ListOptions[indexOptions]);
+                var options = ListOptions;
+                return GetBindableProperty(() => SelectedOption,
+                    indexOptions >= 0 && indexOptions < options.Count ? options[indexOptions] : null);
             }
             set
             {
@@ -151,7 +153,7 @@ namespace PritaVia.Shared.Pages.Common
         }
         /// <summary>
         /// Index into ListOptions used for the default SelectedOption, so 1 selects "Option 2" from
-        /// the default list. It must stay within ListOptions' range, or the getter throws.
+        /// the default list. Outside ListOptions' range, the getter falls back to null.
         /// </summary>
         private int indexOptions = 1;
 
