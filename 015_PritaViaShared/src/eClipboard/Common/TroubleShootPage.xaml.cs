@@ -88,9 +88,10 @@ namespace PritaVia.Shared.eClipboard.Common
 
 				// After 30 seconds, cancelling closes any client still connecting; rows still
 				// running stop with DidConnect left false.
+				var runTokenSource = tokenSource;
 				_ = Task.Delay(30000).ContinueWith(T =>
 				{
-					tokenSource.Cancel();
+					runTokenSource.Cancel();
 					listRequest.Where(r => r.IsRunning).ToList().ForEach(r => r.IsRunning = false);
 				});
 
@@ -125,7 +126,16 @@ namespace PritaVia.Shared.eClipboard.Common
 		{
 			var listEnpoints = new List<string>();
 			for (var i = 1; i <= 10; i++)
-				Dns.GetHostAddresses($"{i}-courier.push.apple.com").ToList().ForEach(ip => listEnpoints.Add(ip.MapToIPv4().ToString()));
+			{
+				try
+				{
+					Dns.GetHostAddresses($"{i}-courier.push.apple.com").ToList().ForEach(ip => listEnpoints.Add(ip.MapToIPv4().ToString()));
+				}
+				catch (SocketException)
+				{
+					// name did not resolve; skip it
+				}
+			}
 			return listEnpoints;
 		}
 
