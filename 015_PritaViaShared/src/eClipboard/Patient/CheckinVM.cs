@@ -171,6 +171,8 @@ namespace PritaVia.Shared.eClipboard.Patient
             FName = "";
             LName = "";
             Birthdate = DateTime.Today;
+            PatNumFromCheckinPush = 0;
+            _isCheckinFromPush = false;
             CurCheckinStatus = HasMultiPageCheckin ? CheckinStatus.EnterPatient : CheckinStatus.Noop;
             // Call the ICheckinStart method to clear the patient 
             await ODException.SwallowAnyException(async () => await Injection.Resolve<ICheckinStart>().ClearPatientFromDevice());
@@ -428,6 +430,8 @@ namespace PritaVia.Shared.eClipboard.Patient
             FName = "";
             LName = "";
             Birthdate = DateTime.Today;
+            PatNumFromCheckinPush = 0;
+            _isCheckinFromPush = false;
         }
 
         #endregion
@@ -468,14 +472,14 @@ namespace PritaVia.Shared.eClipboard.Patient
                 // The third tag holds the birth date as DateTime ticks, not as a formatted date.
                 // Tags that are missing or not numeric throw here, before any state is submitted.
                 Birthdate = new DateTime(long.Parse(action.ListTags[2]));
-                // The value is kept for every later Submit on this instance and is sent along with
+                // The value is kept until ReturnCommand or Reinitialize clears it, and is sent along with
                 // the name and birth date in the appointment lookup.
                 PatNumFromCheckinPush = long.Parse(action.ListTags[3]);
                 // The status is set to Noop before the silent submit, so the screen does not stay
                 // on a partly entered manual step.
                 CurCheckinStatus = CheckinStatus.Noop;
                 // When this is set, Confirmed skips the on-device two-factor step. The flag is
-                // never cleared again in this class.
+                // cleared by ReturnCommand and Reinitialize.
                 _isCheckinFromPush = true;
                 await SubmitAndConfirm();
             }
