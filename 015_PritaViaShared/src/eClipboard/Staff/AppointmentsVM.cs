@@ -301,9 +301,9 @@ namespace PritaVia.Shared.eClipboard.Staff
 					UpdatePinboardAppts(appt);
 					foreach (OperatoryVM op in ListOperatories)
 					{
-						// The deleted appointment is matched by reference, so only the instance
-						// that was dropped is removed from each operatory's rebuild.
-						MakeTimeSlotBindables(op, TimeSlotBindable.GetAllAppointmentTimeSlotsFromList(op.ListTimeSlots).FindAll(x => x.ApptCur != appt.ApptCur).Select(x => x.ApptCur).ToList());
+						// The deleted appointment is matched by AptNum, so any instance of it is
+						// removed from each operatory's rebuild.
+						MakeTimeSlotBindables(op, TimeSlotBindable.GetAllAppointmentTimeSlotsFromList(op.ListTimeSlots).FindAll(x => x.ApptCur.AptNum != appt.ApptCur.AptNum).Select(x => x.ApptCur).ToList());
 					}
 				});
 			}
