@@ -228,10 +228,10 @@ namespace PritaVia.Shared.eClipboard.Staff
 
         private async Task RefreshPatientInfo()
         {
+            PatientInfoX tempInfo = PatientInfo;
             try
             {
                 PatientInfoX infoLocal = null;
-                PatientInfoX tempInfo = PatientInfo;
                 // Clearing PatientInfo makes IsLoading true for the duration of the fetch, because
                 // IsLoading is derived from PatientInfo being null.
                 PatientInfo = null;
@@ -263,6 +263,11 @@ namespace PritaVia.Shared.eClipboard.Staff
             }
             catch (Exception)
             {
+                PatientInfo = tempInfo;
+                if (!_cancellationTokenVM.IsCancellationRequested)
+                {
+                    await DisplayAlert("Error", "Unable to load patient information.", "OK");
+                }
             }
         }
 
