@@ -49,16 +49,19 @@ namespace PritaVia.Shared.eClipboard.Staff
                     // again by OperatoryNum. If it is absent on the new date, OperatoryVM becomes
                     // null.
                     OperatoryVM = AppointmentsVM.ListOperatories.FirstOrDefault(x =>
-                        x.Operatory.OperatoryNum == OperatoryVM.Operatory.OperatoryNum);
+                        x.Operatory.OperatoryNum == _operatoryVMOrig.Operatory.OperatoryNum);
                     await HideLoadingPage();
                 });
             }
         }
 
+        private OperatoryVM _operatoryVMOrig;
+
         public OperatoryPreviewVM(AppointmentsVM apptVm, OperatoryVM op, DateTime date)
         {
             AppointmentsVM = apptVm;
             OperatoryVM = op;
+            _operatoryVMOrig = op;
             CurrentDate = date;
         }
     }
