@@ -36,9 +36,8 @@ namespace PritaVia.Shared.eClipboard.Staff {
 		}
 
 		public Task<Tuple<byte[],string>> GetPatientPicture(long patNum,string previousPatPicName) {
-			// Returns a null Task, not a Task holding null, so awaiting it throws
-			// NullReferenceException.
-			return null;
+			// Returns a completed Task holding null, so awaiting it yields no picture.
+			return Task.FromResult<Tuple<byte[],string>>(null);
 		}
 
 		public async Task<List<PatientX>> GetPatientsForSearch(string searchText,int amount,int offset) {
