@@ -6,12 +6,12 @@ using RenneRen;
 
 namespace PritaVia.Shared.eClipboard.Staff {
 	/// <summary>
-	/// Demo perio service. Every Task here is created with new Task and never started, so awaiting
-	/// one never completes unless the caller starts it.
+	/// Demo perio service. Every Task here is started with Task.Run, so awaiting
+	/// one completes without the caller starting it.
 	/// </summary>
 	public class PerioDemo:IPerio {
 		public Task<PerioExamX> CreateCopyExam(long existingExamNum) {
-			return new Task<PerioExamX>(()=>new PerioExamX {
+			return Task.Run<PerioExamX>(()=>new PerioExamX {
 				PatNum = 1,
 				ExamDate = DateTime.Today.AddMonths(-6),
 				ProvNum = 1,
@@ -28,7 +28,7 @@ namespace PritaVia.Shared.eClipboard.Staff {
 		}
 		public Task<PerioExamX> CreateNewExam(long patNum,long userNumOverride) {
 			// patNum is ignored; the exam always belongs to patient 1 with number 1.
-			return new Task<PerioExamX>(()=> new PerioExamX {
+			return Task.Run<PerioExamX>(()=> new PerioExamX {
 				PatNum = 1,
 				ExamDate = DateTime.Today.AddMonths(-6),
 				ProvNum=1,
@@ -45,16 +45,16 @@ namespace PritaVia.Shared.eClipboard.Staff {
 		}
 
 		public Task DeleteExam(long perioExamNum,long userNumOverride) {
-			return new Task(()=>{});
+			return Task.Run(()=>{});
 		}
 
 		public Task<List<PerioMeasureX>> GetMeasurementsForExam(long perioExamNum) {
-			return new Task<List<PerioMeasureX>>(()=>new List<PerioMeasureX>());
+			return Task.Run<List<PerioMeasureX>>(()=>new List<PerioMeasureX>());
 		}
 
 		public Task<List<PerioExamX>> GetPerioExamsForPatient(long patNum) {
 			// The same two exams, dated six months ago and today, come back for any patNum.
-			return new Task<List<PerioExamX>>(()=>new List<PerioExamX> {
+			return Task.Run<List<PerioExamX>>(()=>new List<PerioExamX> {
 				new PerioExamX {
 					PatNum = 1,
 					ExamDate = DateTime.Today.AddMonths(-6),
@@ -87,7 +87,7 @@ namespace PritaVia.Shared.eClipboard.Staff {
 		}
 
 		public Task SaveMeasurementsForExam(long perioExamNum,List<PerioMeasureX> listMeasurements) {
-			return new Task(()=>{ });
+			return Task.Run(()=>{ });
 		}
 
 		public Task<long> CreatePerioChartPdf(long patNum, long perioExam) {
@@ -97,7 +97,7 @@ namespace PritaVia.Shared.eClipboard.Staff {
 
 		public Task<PerioExamXAndMeasureX> GetPerioExamXAndMeasureX(long perioExamNum) {
 			// Holds exam 2 from the list above with no measurements.
-			return new Task<PerioExamXAndMeasureX>(()=>new PerioExamXAndMeasureX(new PerioExamX {
+			return Task.Run<PerioExamXAndMeasureX>(()=>new PerioExamXAndMeasureX(new PerioExamX {
 				PatNum = 1,
 				ExamDate = DateTime.Today,
 				ProvNum = 1,
