@@ -415,9 +415,10 @@ namespace PritaVia.Shared.eClipboard.Staff
 			// not answered by speech.
 			if(!_hasBeenPromptedForGraphical && perioToothNumOld == ToothBindableCur.ToothNum && perioSurfaceOld == ToothBindableCur.SurfaceCur) {
 				if(IsVoiceControlActive) {
-					// Clearing the flag before the toggle makes ActivateSpeech4 take its stop
-					// path, since recording is still on.
+					// Marking recording as on before the toggle makes ActivateSpeech4 take its
+					// stop path, even when a voice result has already cleared it.
 					IsVoiceControlActive = false;
+					IsRecording = true;
 					await ActivateSpeech4.ExecuteAsync();
 				}
 				_hasBeenPromptedForGraphical = true;
