@@ -93,6 +93,9 @@ namespace PritaVia.Shared.eClipboard.Staff {
 					if(exam != null) {
 						// ListPerioExams can still be null here if the load failed, since IsLoaded
 						// is set regardless of the result.
+						if(ListPerioExams == null) {
+							ListPerioExams = new CustomObservableCollection<PerioExamX>(new List<PerioExamX>());
+						}
 						ListPerioExams.Insert(0, exam);
 					}
 				});;
