@@ -89,7 +89,7 @@ namespace PritaVia.Shared.eClipboard.Staff
                 16,
                 250,
                 null,
-                (d, b) => _countView.IsVisible = true,
+                (d, b) => _countView.IsVisible = false,
                 null);
         }
     }
