@@ -264,20 +264,24 @@ namespace PritaVia.Shared.eClipboard.Staff
 					return new Dictionary<string, List<DataRow>>();
 				}
 
-				// This getter changes Report.DataSet in place each time it runs. On a second call
-				// the source column is already the converted string copy, so the DateTime test
-				// fails and every age becomes 0.
+				// This getter changes Report.DataSet in place. A column that was already converted
+				// on an earlier call is marked and left as it is.
 				foreach (var kvp in Report.DictTableColumns)
 				{
 					foreach (var column in kvp.Value.FindAll(x => x.ValueModification != ColumnLogicType.None))
 					{
 						var srcTable = Report.DataSet.Tables[kvp.Key];
 						var srcCol = srcTable.Columns.OfType<DataColumn>().FirstOrDefault(x => x.ColumnName.In(new[] { column.Title, column.PropertyName }));
+						if (srcCol.ExtendedProperties.ContainsKey("ValueModified"))
+						{
+							continue;
+						}
 						// The derived column gets a temporary "_" suffix because the table already
 						// holds a column with the source name. Once the source is removed, the
 						// suffix is dropped, so grid bindings by name still resolve to the new
 						// string column.
 						var dstCol = new DataColumn($"{srcCol.ColumnName}_", typeof(string));
+						dstCol.ExtendedProperties["ValueModified"] = true;
 						srcTable.Columns.Add(dstCol);
 						foreach (DataRow row in srcTable.Rows)
 						{
