@@ -148,17 +148,17 @@ namespace PritaVia.Shared.eClipboard.Staff {
 			// Copy the current messages before ListMessages is replaced, so the new collection
 			// holds both old and new messages.
 			List<SmsX> listAllMessages = ListMessages.Select(x => x).ToList();
-			// The scroll target is the last message loaded before this merge. For example, with 10
-			// shown and 20 older ones prepended, the target is index 9, keeping the same message
-			// in view.
-			int scrollIndex = ListMessages.Count - 1;
+			// The scroll target is the last of the messages loaded by this merge. For example, with 10
+			// shown and 20 older ones prepended, the target is index 19, keeping the previously shown
+			// messages just below it in view.
+			int scrollIndex = listMessages.Count - 1;
 			listAllMessages.AddRange(listMessages);
 			ListMessages = new CustomObservableCollection<SmsX>(listAllMessages.OrderBy(x => x.DateTimeMessageTicks).ToList());
 			SelectedItem = conversationItem;
 			IsConversationLoaded = true;
 			// With one or no earlier messages there is no position to keep, so jump to the newest
 			// message. For example, 0 shown plus 5 loaded gives index 4.
-			if(scrollIndex <= 0 && ListMessages.Count > 0) {
+			if(listAllMessages.Count - listMessages.Count <= 1 && ListMessages.Count > 0) {
 				scrollIndex = ListMessages.Count - 1;
 			}
 			// An empty list leaves -1 here, so clamp to 0 before raising OnScroll.
