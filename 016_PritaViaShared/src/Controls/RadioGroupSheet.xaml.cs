@@ -107,9 +107,9 @@ namespace PritaVia.Shared.Controls
 				if (bindable is OdRadioButton curObject)
 				{
 					curObject.IsSelected = (bool)newValue;
-					// Keep the prior selection here because ClickCommand reads it to decide
+					// Mirror the selection here because ClickCommand reads it to decide
 					// whether a tap selects or clears.
-					curObject.WasSelected = (bool)oldValue;
+					curObject.WasSelected = (bool)newValue;
 				}
 			}
 		}
@@ -129,7 +129,7 @@ namespace PritaVia.Shared.Controls
 		private static void HeaderPropertyChanged(BindableObject bindable, object oldValue, object newValue)
 		{
 			var curGrid = (RadioGroupSheet)bindable;
-			curGrid.Header = newValue.ToString();
+			curGrid.Header = newValue?.ToString();
 		}
 
 		private static void ListRadioButtonsPropertyChanged(BindableObject bindable, object oldValue, object newValue)
