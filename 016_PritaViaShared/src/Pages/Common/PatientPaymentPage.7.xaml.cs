@@ -108,7 +108,7 @@ namespace PritaVia.Shared.Pages.Common
             gridPhone.Children.Add(CreateAmountLabel(5, 2));
 
             // Both grids are built, but OnIdiom returns just the one for the current device.
-            var headerView = new OnIdiom<View> { Tablet = gridTablet, Phone = gridPhone };
+            var headerView = new OnIdiom<View> { Tablet = gridTablet, Phone = gridPhone, Desktop = gridTablet };
 
             var stackDetails = new StackLayout
             {
