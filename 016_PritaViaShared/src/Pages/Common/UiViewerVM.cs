@@ -34,9 +34,9 @@ namespace PritaVia.Shared.Pages.Common
 		public DateTime DatePickerDate { get => GetBindableProperty(() => ODDatePickerDateTime); set => SetBindableProperty(() => ODDatePickerDateTime, value); }
 		public string ODEditorText { get => GetBindableProperty(() => ODEditorTextLocal); set => SetBindableProperty(() => ODEditorTextLocal, value); }
 		/// <summary>
-		/// The getter reads the ODEntryText slot while the setter writes the ODEntryTextLocal slot.
+		/// The getter and setter both use the ODEntryText slot, starting from ODEntryTextLocal.
 		/// </summary>
-		public string ODEntryText { get => GetBindableProperty(() => ODEntryText,ODEntryTextLocal); set => SetBindableProperty(() => ODEntryTextLocal, value); }
+		public string ODEntryText { get => GetBindableProperty(() => ODEntryText,ODEntryTextLocal); set => SetBindableProperty(() => ODEntryText, value); }
 		public List<String> Errors { get => GetBindableProperty(() => errorsLocal); set => SetBindableProperty(() => errorsLocal, value); }
 		public bool IsLoadingModule { get => GetBindableProperty(() => isLoadingLocal); set => SetBindableProperty(() => isLoadingLocal, value); }
 		public List<String> ListOptions
@@ -62,9 +62,9 @@ namespace PritaVia.Shared.Pages.Common
 			}
 		}
 		/// <summary>
-		/// The getter reads the ODSearchBarText slot while the setter writes the SearchText slot.
+		/// The getter and setter both use the ODSearchBarText slot, starting from SearchText.
 		/// </summary>
-		public string ODSearchBarText { get => GetBindableProperty(() => ODSearchBarText, SearchText); set => SetBindableProperty(() => SearchText, value); }
+		public string ODSearchBarText { get => GetBindableProperty(() => ODSearchBarText, SearchText); set => SetBindableProperty(() => ODSearchBarText, value); }
 		#endregion Bindable Properties
 		#region Commands
 		public IAsyncCommand ButtonViewCommand => SetCommandReentranceBlockAsync(() => ButtonViewCommand, async()=> 
