@@ -55,13 +55,14 @@ namespace PritaVia.Shared.eClipboard.Common
             // then gives this run a token the earlier timeout cannot reach.
             tokenSource.Cancel();
             tokenSource = new CancellationTokenSource();
+            var runTokenSource = tokenSource;
             ListPushNetworkResults = new List<PushNetworkHostResult>();
             var listEndpoints = new List<string>();
             var listPorts = new List<int>();
             switch (Device.RuntimePlatform)
             {
                 case Device.iOS:
-                    listEndpoints = GetEndpoints().ToList();
+                    listEndpoints = await Task.Run(() => GetEndpoints());
                     listPorts = new List<int>() { 5223, 443 };
                     break;
                 case Device.Android:
@@ -97,7 +98,7 @@ namespace PritaVia.Shared.eClipboard.Common
             // reports false. Flags still set are cleared here as well.
             Task.Delay(30000).ContinueWith(T =>
             {
-                tokenSource.Cancel();
+                runTokenSource.Cancel();
                 listRequest.Where(r => r.IsRunning).ToList().ForEach(r => r.IsRunning = false);
             });
             // The list is published after all tests have started, and each row's properties update
@@ -113,7 +114,11 @@ namespace PritaVia.Shared.eClipboard.Common
             {
                 // Each gateway name can resolve to several addresses, and every address becomes
                 // its own endpoint.
-                Dns.GetHostAddresses($"{i}-courier.push.apple.com").ToList().ForEach(ip => listEnpoints.Add(ip.MapToIPv4().ToString()));
+                try
+                {
+                    Dns.GetHostAddresses($"{i}-courier.push.apple.com").ToList().ForEach(ip => listEnpoints.Add(ip.MapToIPv4().ToString()));
+                }
+                catch (SocketException) { }
             }
             return listEnpoints;
         }
