@@ -459,7 +459,7 @@ namespace PritaVia.Shared.eClipboard.Patient
 		public void PassTpToViewModel(TreatmentPlanX treatPlan)
 		{
 			//This functionality is now a loop that handles multiple TPs
-			if (!NavigationManager.Inst.IsOpen<CheckinChecklistVM>(out Page? page, out var viewModel)) return;
+			if (!NavigationManager.Inst.IsOpen<CheckinChecklistVM>(out Page? page, out var viewModel)) viewModel = this;
 
 			//Replace the current tp if it already exists
 			if (viewModel.ListActionItems != null && viewModel.ListActionItems.Count > 0 && viewModel.ListActionItems.Any(x => x.ActionType == CheckinActionType.TreatmentPlan && x.Tag != null && ((TreatmentPlanX)x.Tag).TreatPlanNum == treatPlan.TreatPlanNum))
@@ -603,6 +603,7 @@ namespace PritaVia.Shared.eClipboard.Patient
 				// Title, Description and ActionType; two items sharing all three would both map to
 				// the first match.
 				var actionX = ListActionItems.FirstOrDefault(y => y.Title == x.Title && y.Description == x.Description && y.ActionType == x.ActionType);
+				if (actionX == null) return;
 				actionX.IsActionNeeded = false;
 				// Carries the old Tag over so a taken photo or a viewed payment keeps its data
 				// after the rebuild.
