@@ -10,7 +10,7 @@ namespace PritaVia.Shared.eClipboard.Staff {
 			// The factory runs once per row, so each row gets its own grid and controls.
 			return new DataTemplate(() => {
 				Grid grid=new Grid {
-					HorizontalOptions=LayoutOptions.End
+					HorizontalOptions=LayoutOptions.FillAndExpand
 				};
 				grid.ColumnDefinitions.Add(new ColumnDefinition { Width=new GridLength(1,GridUnitType.Star) });
 				grid.ColumnDefinitions.Add(new ColumnDefinition { Width=new GridLength(1,GridUnitType.Star) });
