@@ -37,9 +37,9 @@ namespace PritaVia.Shared.eClipboard.Staff
 					ProviderX hygUse = Injection.ResolveCache<ProviderCache>().GetRandomItem();
 					ProviderX provInit = Injection.ResolveCache<ProviderCache>().GetRandomItem();
 					OperatoryX op = listOps[_rand.Next(0,listOps.Count)];
-					// One slot per hour from midnight of the start date, so at most 24 base
-					// appointments, all on that single day.
-					DateTime dtAppt = dateStart.Date.AddHours(i);
+					// One slot per hour from midnight of the start date (today when the start is the
+					// minimum date), so at most 24 base appointments, all on that single day.
+					DateTime dtAppt = (dateStart.Date==DateTime.MinValue.Date ? DateTime.Today : dateStart.Date).AddHours(i);
 					AppointmentX apptX = new AppointmentX()
 					{
 						AptDateTime = dtAppt,
