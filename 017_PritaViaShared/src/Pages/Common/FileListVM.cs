@@ -126,6 +126,8 @@ namespace PritaVia.Shared.Pages.Common
 				return;
 			}
 
+			listDocsRefreshed = listDocsRefreshed ?? new List<DocumentX>();
+
 			if (ListDocuments.IsNullOrEmpty())
 			{
 				Injection.Resolve<IToast>().ShowToastMessage("Patient doesn't have any documents or images.");
