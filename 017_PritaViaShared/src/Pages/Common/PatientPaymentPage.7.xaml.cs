@@ -56,6 +56,7 @@ namespace PritaVia.Shared.Pages.Common {
 			OnIdiom<View> headerView=new OnIdiom<View>() {
 				Tablet=gridTablet,
 				Phone=gridPhone,
+				Desktop=gridTablet,
 			};
 			//Expanded content
 			ContentView contentViewStatement=new ContentView() {
