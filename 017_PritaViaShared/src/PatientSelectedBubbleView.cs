@@ -1,6 +1,7 @@
 using PritaVia.Base;
 using RenneRen;
 using System;
+using System.Globalization;
 using System.IO;
 using System.Runtime.CompilerServices;
 using Xamarin.Forms;
@@ -145,10 +146,7 @@ namespace PritaVia.Shared {
             Patient = patientSelectedBubbleView.Patient;
             PatientImageRaw = patientSelectedBubbleView.PatientImageRaw;
             if (patientSelectedBubbleView.PatientImageRaw != null) {
-                MemoryStream stream = new MemoryStream (PatientImageRaw);
-                // The stream is created once, and the factory hands back that same instance each
-                // time it is called.
-                PatientImage = ImageSource.FromStream (() => { return stream; });
+                PatientImage = ImageSource.FromStream (() => { return new MemoryStream (PatientImageRaw); });
             }
             DoDisplayText = patientSelectedBubbleView.PatientImage == default;
             DoDisplayImage = !patientSelectedBubbleView.DoDisplayText;
@@ -162,8 +160,7 @@ namespace PritaVia.Shared {
             Patient = patient;
             PatientImageRaw = patientImage;
             if (patientImage != null) {
-                MemoryStream stream = new MemoryStream (patientImage);
-                PatientImage = ImageSource.FromStream (() => { return stream; });
+                PatientImage = ImageSource.FromStream (() => { return new MemoryStream (patientImage); });
             }
             // The initials show only when there is no photo. The next line makes the image visible
             // in exactly the opposite case.
@@ -184,9 +181,9 @@ namespace PritaVia.Shared {
             // Each channel takes the digits from position 6 onward of the sine's string form and
             // reads them as a fraction in [0,1). If parsing fails, the channel stays 0. The +1, +2
             // and +3 offsets keep the three channels apart for the same sum.
-            double.TryParse ("0." + Math.Sin (sum + 1).ToString ().Substring (6), out double r);
-            double.TryParse ("0." + Math.Sin (sum + 2).ToString ().Substring (6), out double g);
-            double.TryParse ("0." + Math.Sin (sum + 3).ToString ().Substring (6), out double b);
+            double.TryParse ("0." + Math.Sin (sum + 1).ToString (CultureInfo.InvariantCulture).Substring (6), NumberStyles.Float, CultureInfo.InvariantCulture, out double r);
+            double.TryParse ("0." + Math.Sin (sum + 2).ToString (CultureInfo.InvariantCulture).Substring (6), NumberStyles.Float, CultureInfo.InvariantCulture, out double g);
+            double.TryParse ("0." + Math.Sin (sum + 3).ToString (CultureInfo.InvariantCulture).Substring (6), NumberStyles.Float, CultureInfo.InvariantCulture, out double b);
             // Scales each channel to a whole step from 0 to 255. Dividing by 256 below keeps every
             // component under 1.0.
             r = Math.Floor ((r * 256) % 256);
