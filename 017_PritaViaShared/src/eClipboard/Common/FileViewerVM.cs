@@ -99,11 +99,16 @@ namespace PritaVia.Shared.eClipboard.Common
 						LocalFilePath = Injection.ResolveCache<ImageCache<long, string>>().
 							GetInformation(value.DocNum);
 					}
+					if(!LocalFilePath.IsNullOrEmpty())
+					{
+						IsDocument = IsLocalFilePathDocument();
+						RefreshSKBitmap();
+					}
 				}
 				else
 				{
 					LocalFilePath = "";
-					// This is called only when the selection is cleared, and LoadBitmap returns
+					// Here the selection is cleared, and LoadBitmap returns
 					// early on an empty path, so the last bitmap stays in memory.
 					RefreshSKBitmap();
 				}
