@@ -91,8 +91,9 @@ namespace PritaVia.Shared.eClipboard.Common {
 					}
 					// This is not awaited, so the command returns at once. After 30 seconds,
 					// pending connects are cancelled and any row still running is marked finished.
+					var runTokenSource = tokenSource;
 					Task.Delay(30000).ContinueWith(T => {
-						tokenSource.Cancel();
+						runTokenSource.Cancel();
 						listRequest.Where(r => r.IsRunning).ToList().ForEach(r => r.IsRunning = false);
 					});
 
