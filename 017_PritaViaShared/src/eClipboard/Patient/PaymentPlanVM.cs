@@ -72,6 +72,7 @@ namespace PritaVia.Shared.eClipboard.Patient {
 		}
 		private async Task SetLocalPathForPaymentPlanPDF(long paymentPlanNum) {
 			await ShowLoadingPage("Loading...");
+			try {
 			string path="";
 			byte[] imageBytes=CacheManagerAbs<eClipCacheManager>.Inst.PayPlanImageCache.GetImageBytes(paymentPlanNum);
 			// A null or zero-length cache entry counts as not cached, so an empty stored entry is
@@ -95,7 +96,10 @@ namespace PritaVia.Shared.eClipboard.Patient {
 			// LocalPath is a member of the item, so changing it alone raises no change for
 			// SelectedItem; this notifies the page to rebind.
 			RaisePropertyChanged(()=>SelectedItem);
-			await HideLoadingPage();
+			}
+			finally {
+				await HideLoadingPage();
+			}
 		}
 		public IAsyncCommand<string> OpenPdfExternal {
 			get { return SetCommandReentranceBlockAsync(()=>OpenPdfExternal,async (string path) => {
