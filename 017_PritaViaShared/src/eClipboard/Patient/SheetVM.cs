@@ -255,6 +255,10 @@ namespace PritaVia.Shared.eClipboard.Patient
                     }
                     );
 
+                    if (!successfulRequest)
+                    {
+                        return;
+                    }
                     await NavigationManager.Inst.PopAsync();
                     // If the exam sheet list is not the page now on top, one more page is popped
                     // to reach it before the sheet is removed from the list.
