@@ -62,9 +62,8 @@ namespace PritaVia.Shared.eClipboard.Patient {
 		public IAsyncCommand DateTimeSelected_Command {
 			get {
 				return SetCommandReentranceBlockAsync(() => DateTimeSelected_Command, async () => {
-					// The chosen date is applied to every plan in the module, not only to the
-					// selected one.
-					ModuleData.ListTreatPlans.ForEach((x)=> { x.DateTP = SelectedDateTime; });
+					// The chosen date is applied only to the selected plan in the module.
+					ModuleData.ListTreatPlans.ForEach((x)=> { if(x.TreatPlanNum == ModuleData.TreatPlanXSelected?.TreatPlanNum) { x.DateTP = SelectedDateTime; } });
 					if(ModuleData.TreatPlanXSelected != null) {
 						ModuleData.TreatPlanXSelected.DateTP = SelectedDateTime;
 						// Only tablet and desktop layouts show the selected plan beside the list,
@@ -209,7 +208,7 @@ namespace PritaVia.Shared.eClipboard.Patient {
 			vm.IsModule = true;
 			vm.OnItemSelected = async (treatPlan) => {
 				if(treatPlan != null) {
-					moduleData.TreatPlanXSelected = treatPlan;
+					vm.ModuleData.TreatPlanXSelected = treatPlan;
 				}
 				// Only the local variable is reassigned, not vm.ModuleData, so the list keeps the
 				// items it was filled with.
