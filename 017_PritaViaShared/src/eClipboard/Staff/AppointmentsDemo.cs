@@ -163,6 +163,10 @@ namespace PritaVia.Shared.eClipboard.Staff
         /// </summary>
         public async Task<AppointmentX> SaveAppt(AppointmentX apptNew, Dictionary<string, YNU> dictPromptResponses, bool isNewAppointment = false)
         {
+            if (apptNew.AptNum == 0)
+            {
+                apptNew.AptNum = _listApptsCur.Count == 0 ? 1 : _listApptsCur.Max(x => x.AptNum) + 1;
+            }
             var apptOld = _listApptsCur.FirstOrDefault(x => x.AptNum == apptNew.AptNum);
             var pat = PatientInfoDemo.GetDemoPats().FirstOrDefault(x => x.PatNum == apptNew.PatNum);
             // Display items are rebuilt so the schedule text follows the saved patient; status
