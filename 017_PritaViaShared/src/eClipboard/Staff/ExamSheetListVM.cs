@@ -157,6 +157,10 @@ namespace PritaVia.Shared.eClipboard.Staff
 			&& sheet.SheetNum != 0
 			))//And the Sheet Num isn't invalid...
 			{
+				if (ListSheets == null)
+				{
+					ListSheets = new CustomObservableCollection<SheetX>(new List<SheetX>());
+				}
 				//Get the matching sheet
 				SheetX existingSheet = ListSheets.FirstOrDefault(x => x.SheetNum == sheet.SheetNum);
 				//If we find a match, remove it
@@ -179,6 +183,7 @@ namespace PritaVia.Shared.eClipboard.Staff
 			if ((ViewManager.ExamSheetVC.IsOpen(out var _, out var _)	//If the Exam Sheet page IS open
 			&& sheet != null			                                //And the passed in sheet ISN'T null
 			&& sheet.SheetNum != 0                                      //And the Sheet Num isn't invalid...
+			&& ListSheets != null
 			))
 			{
 				//Get the matching sheet
@@ -207,7 +212,7 @@ namespace PritaVia.Shared.eClipboard.Staff
 				PageAlreadyPushed = true;
 				await Refresh();
 			}
-			SheetX foundSheet = ListSheets.FirstOrDefault(x => x.SheetNum == sheetNum);
+			SheetX foundSheet = ListSheets?.FirstOrDefault(x => x.SheetNum == sheetNum);
 			if (foundSheet == null)
 			{
 				return false;
