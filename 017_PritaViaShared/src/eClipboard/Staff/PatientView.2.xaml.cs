@@ -6,7 +6,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace PritaVia.Shared.eClipboard.Staff {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class PatientView : ContentViewBase {
 
 		///<summary>Row layout for one allergy: its description beside its reaction.</summary>
