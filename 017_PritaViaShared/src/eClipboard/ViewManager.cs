@@ -309,9 +309,9 @@ namespace PritaVia.Shared.eClipboard
                 case eActionType.Clinician:
                     {
                         List<string> splitStringClinician = Encoding.UTF8.GetString(Convert.FromBase64String(dataBytes.RawBase64Tag)).Split(new[] { "###" }, StringSplitOptions.RemoveEmptyEntries).ToList<string>();
-                        // This only guards against fewer than two fields, but index 2 (sheetNum)
+                        // This guards against fewer than three fields, since index 2 (sheetNum)
                         // is also read below.
-                        if (splitStringClinician.Count < 2)
+                        if (splitStringClinician.Count < 3)
                         {
                             return;
                         }
@@ -372,9 +372,9 @@ namespace PritaVia.Shared.eClipboard
                 return;
             }
 
-            // The error callbacks only show alerts, and the outcome of RunWebMethod is not
-            // checked, so on failure rawBase64 stays an empty string.
-            await ConnectionManager.Inst.RunWebMethod(
+            // The error callbacks only show alerts, and on failure the sheet is neither saved nor
+            // opened.
+            if (!await ConnectionManager.Inst.RunWebMethod(
                 async () =>
                 {
                     rawBase64 = await Injection.Resolve<ICheckinStart>().GetPdfForSheet(sheet.SheetNum);
@@ -391,7 +391,10 @@ namespace PritaVia.Shared.eClipboard
                 {
                     await vm.DisplayAlert("Error", "An unknown error occurred while getting the PDF for the patient's exam sheets.", "OK");
                 }
-            );
+            ))
+            {
+                return;
+            }
 
             // The file is named after the sheet Description, so sheets that share a description
             // save to the same name.
@@ -786,21 +789,20 @@ namespace PritaVia.Shared.eClipboard
                 string fileExtension = "";
                 try
                 {
-                    // The first tag field is split on '.' into a name and an extension. A name
-                    // containing extra dots loses everything after its first part. If this throws,
-                    // the name is split from docX.FileName the same way.
-                    var splitFileInfo = splitString[0].Split('.');
-
-                    fileName = splitFileInfo[0];
-                    fileExtension = splitFileInfo[1];
+                    // The first tag field is split at its last '.' into a name and an extension.
+                    // If this throws, the name is split from docX.FileName the same way.
+                    var splitFileInfo = splitString[0];
+                    int lastDot = splitFileInfo.LastIndexOf('.');
+                    fileName = splitFileInfo.Substring(0, lastDot);
+                    fileExtension = splitFileInfo.Substring(lastDot + 1);
 
                 }
                 catch
                 {
-                    var splitFileInfo = docX.FileName.Split('.');
-
-                    fileName = splitFileInfo[0];
-                    fileExtension = splitFileInfo[1];
+                    var splitFileInfo = docX.FileName;
+                    int lastDot = splitFileInfo.LastIndexOf('.');
+                    fileName = splitFileInfo.Substring(0, lastDot);
+                    fileExtension = splitFileInfo.Substring(lastDot + 1);
                 }
 
                 var storedFilePath = await StorageManager.TrySaveFileAsync(fileName, fileExtension, rawBytes, DirectoryType.SecurePublicFolder);
@@ -822,8 +824,8 @@ namespace PritaVia.Shared.eClipboard
                 // gone.
                 if (!File.Exists(filePath))
                 {
-                    var docName = Path.GetFileName(filePath);
-                    var docExtension = Path.GetExtension(filePath);
+                    var docName = Path.GetFileNameWithoutExtension(filePath);
+                    var docExtension = Path.GetExtension(filePath).TrimStart('.');
                     var memStreamBytes = memoryStream.ToArray();
                     var storedFilePath = await StorageManager.TrySaveFileAsync(docName, docExtension, memStreamBytes, DirectoryType.SecurePublicFolder);
                     if (storedFilePath.IsNullOrEmpty())
@@ -832,6 +834,7 @@ namespace PritaVia.Shared.eClipboard
                         Injection.Resolve<IToast>().ShowToastError($"Document could not be found.", ToastLength.Short);
                         return;
                     }
+                    Injection.ResolveCache<ImageCache<long, string>>().StoreImage(docX.DocNum, memStreamBytes, storedFilePath);
                 }
             }
             await FileViewerVC.OpenSecondaryPage(docX, false);
