@@ -54,9 +54,8 @@ namespace PritaVia.Shared.Controls{
 
 			private void OdRadioButtonOnClickMethod() {
 				// Read before deselecting: DeselectAllButtons sets the chosen button's IsSelected
-				// to false, and the changed callback then overwrites WasSelected with the old
-				// value.
-				var wasSelect = WasSelected;
+				// to false.
+				var wasSelect = IsSelected;
 				Parent?.DeselectAllButtons();
 				// A button that was already chosen stays cleared, so choosing it again empties the
 				// group. WasSelected is set by hand because the callback stored the old value,
@@ -88,8 +87,7 @@ namespace PritaVia.Shared.Controls{
 				var odRadio = bindable as OdRadioButton;
 				if(odRadio!=null) {
 					odRadio.IsSelected = (bool)newValue;
-					// Keeps the previous value, which the click handler reads to tell a repeat
-					// choice from a new one.
+					// Keeps the previous value.
 					odRadio.WasSelected = (bool)oldValue;
 				}
 			}
