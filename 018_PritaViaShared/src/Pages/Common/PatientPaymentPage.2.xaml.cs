@@ -11,6 +11,7 @@ namespace PritaVia.Shared.Pages.Common
 
 		public PatientPaymentPage ()
 		{
+			InitializeComponent ();
 			// The field holds this same instance as a PageBase from construction on.
 			_patientPaymentPage = this;
 		}
