@@ -27,9 +27,9 @@ namespace PritaVia.Shared.Pages.Common
 				Grid grdRow = new Grid();
 				grdRow.Padding = Device.OnIdiom<Thickness>(new Thickness(3), new Thickness(15));
 
-				grdRow.RowDefinitions.Add(new RowDefinition { Height = Device.OnIdiom<GridLength>(0, 0) });
+				grdRow.RowDefinitions.Add(new RowDefinition { Height = Device.OnIdiom<GridLength>(GridLength.Auto, GridLength.Auto) });
 
-				grdRow.RowDefinitions.Add(new RowDefinition { Height = Device.OnIdiom<GridLength>(0, 0) });
+				grdRow.RowDefinitions.Add(new RowDefinition { Height = Device.OnIdiom<GridLength>(GridLength.Auto, GridLength.Auto) });
 
 				grdRow.RowDefinitions.Add(new RowDefinition { Height = (GridLength)new GridLengthTypeConverter().ConvertFromInvariantString("3") });
 
@@ -107,9 +107,9 @@ namespace PritaVia.Shared.Pages.Common
 					Grid grdRow = new Grid();
 					grdRow.Padding = Device.OnIdiom<Thickness>(new Thickness(3), new Thickness(15));
 
-					grdRow.RowDefinitions.Add(new RowDefinition { Height = Device.OnIdiom<GridLength>(0, 0) });
+					grdRow.RowDefinitions.Add(new RowDefinition { Height = Device.OnIdiom<GridLength>(GridLength.Auto, GridLength.Auto) });
 
-					grdRow.RowDefinitions.Add(new RowDefinition { Height = Device.OnIdiom<GridLength>(0, 0) });
+					grdRow.RowDefinitions.Add(new RowDefinition { Height = Device.OnIdiom<GridLength>(GridLength.Auto, GridLength.Auto) });
 
 					grdRow.RowDefinitions.Add(new RowDefinition { Height = (GridLength)new GridLengthTypeConverter().ConvertFromInvariantString("3") });
 
@@ -401,9 +401,9 @@ namespace PritaVia.Shared.Pages.Common
 				Grid grdRow = new Grid();
 				grdRow.Padding = Device.OnIdiom<Thickness>(new Thickness(3), new Thickness(15));
 
-				grdRow.RowDefinitions.Add(new RowDefinition { Height = Device.OnIdiom<GridLength>(0,0) });
+				grdRow.RowDefinitions.Add(new RowDefinition { Height = Device.OnIdiom<GridLength>(GridLength.Auto, GridLength.Auto) });
 
-				grdRow.RowDefinitions.Add(new RowDefinition { Height = Device.OnIdiom<GridLength>(0,0) });
+				grdRow.RowDefinitions.Add(new RowDefinition { Height = Device.OnIdiom<GridLength>(GridLength.Auto, GridLength.Auto) });
 
 				grdRow.RowDefinitions.Add(new RowDefinition { Height = (GridLength)new GridLengthTypeConverter().ConvertFromInvariantString("3") });
 
