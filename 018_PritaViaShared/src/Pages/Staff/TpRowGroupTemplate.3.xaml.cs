@@ -4,7 +4,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 namespace PritaVia.Shared.Pages.Staff {
     [Xamarin.Forms.Xaml.XamlFilePath("Pages\\Staff\\TxPlanModule\\TpRowGroupTemplate.xaml")]
-    [Xamarin.Forms.Xaml.XamlCompilation(Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
     public partial class TpRowGroupTemplate : ContentViewBase {
         /// <summary>
         /// Builds the card in code: a header in the first row and Fee, Ins and Pat amounts in the
