@@ -40,8 +40,16 @@ namespace PritaVia.Shared.Pages.Staff
 		#endregion
 
 		#region Properties
-		public List<TpRowX> TpRows { get; set; }
-		public System.Drawing.Color TpRowsColor { get; set; }
+		public List<TpRowX> TpRows
+		{
+			get => (List<TpRowX>)GetValue(TpRowsProperty);
+			set => SetValue(TpRowsProperty, value);
+		}
+		public System.Drawing.Color TpRowsColor
+		{
+			get => (System.Drawing.Color)GetValue(TpRowsColorProperty);
+			set => SetValue(TpRowsColorProperty, value);
+		}
 		#endregion
 	}
 }
