@@ -316,6 +316,8 @@ namespace PritaVia.Shared.eClipboard.Patient
 				// description and type. The old tag is copied back so a captured MediaFile is not
 				// lost.
 				ActionItem item = ListActionItems.FirstOrDefault(y => y.Title == x.Title && y.Description == x.Description && y.ActionType == x.ActionType);
+				if (item == null)
+					return;
 				item.IsActionNeeded = false;
 				item.Tag = x.Tag;
 			});
