@@ -39,7 +39,7 @@ namespace RenneRen {
 				// TryParse writes straight into the AppVersion field, so a successful parse needs
 				// no separate assignment.
 				if(!Version.TryParse(value, out AppVersion)) {
-					AppVersion = new Version("");
+					AppVersion = new Version();
 				}
 			}
 		}
