@@ -25,7 +25,7 @@ namespace RenneRen {
 			set {
 				// On a successful parse TryParse has already stored the value in AppVersion.
 				if(!Version.TryParse(value, out AppVersion)) {
-					AppVersion = new Version("");
+					AppVersion = new Version();
 				}
 			}
 		}
