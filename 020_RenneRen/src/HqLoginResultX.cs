@@ -55,7 +55,7 @@ namespace RenneRen {
 			set {
 				// On success TryParse has already assigned EConnectorVersion.
 				if(!Version.TryParse(value,out EConnectorVersion)) {
-					EConnectorVersion=new Version("");
+					EConnectorVersion=new Version();
 				}
 			}
 		}
