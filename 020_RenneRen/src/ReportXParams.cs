@@ -62,7 +62,7 @@ namespace RenneRen {
 					listKeys.RemoveAll(x => x==-1);
 				}
 			}
-			return false;
+			return listKeys!=null;
 		}
 
 		public void InitReportParams(InternalReportType internalType) {
