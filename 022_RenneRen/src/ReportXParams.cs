@@ -54,7 +54,7 @@ namespace RenneRen {
 				}
 			}
 
-			return false;
+			return listKeys!=null;
 		}
 
 		///<Summary>Spin up the params required to run the given report.</Summary>
