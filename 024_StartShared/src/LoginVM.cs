@@ -305,18 +305,27 @@ namespace Start.Shared
 
       async void tryAgain()
       {
-        hqResult = await Injection.Resolve<IWebServiceMainHq>().PritaViaValidateLogin(hqRequest);
+        try
+        {
+          hqResult = await Injection.Resolve<IWebServiceMainHq>().PritaViaValidateLogin(hqRequest);
+        }
+        catch (Exception)
+        {
+          // The login server could not be reached; check again when the timer next runs out.
+          VersionCheckingManager.Inst.StartTimer();
+          return;
+        }
         Version eConnectorVersion = await DatabaseAbs.Inst.GetEConnectorVersion();
         Version hqEConnectorVersion = hqResult.EConnectorVersion;
-        if (hqEConnectorVersion.Major == eConnectorVersion.Major && hqEConnectorVersion.Minor == eConnectorVersion.Minor &&
+        if (hqEConnectorVersion != null && hqEConnectorVersion.Major == eConnectorVersion.Major && hqEConnectorVersion.Minor == eConnectorVersion.Minor &&
           hqEConnectorVersion.Build == eConnectorVersion.Build)
         {
           VersionCheckingManager.Inst.StartTimer();
           return;
         }
-        // On a version mismatch the session is torn down and an automatic login is run.
-        // TryLogin(true) then sends HqRequest, which a successful login left as the request it
-        // used.
+        // On a version mismatch, or no version (the server rejected the token), the session is torn
+        // down and an automatic login is run. TryLogin(true) then sends HqRequest, which a
+        // successful login left as the request it used.
         await Logout();
         await TryLogin(true);
       }
