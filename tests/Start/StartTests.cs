@@ -768,5 +768,16 @@ namespace Tests.Start {
 			MainLoop.Advance(VersionCheckingManager.Inst.TimerInterval);
 			Assert.Equal(new Version(22,3,0),PersistentProperties.EConnectorVersion);
 		}
+
+		[Fact]
+		public void VersionCheck_WhenTheLoginServerIsDown_KeepsTheSession() {
+			Start();
+			SignIn(Hq.UserName,Hq.Password);
+			Hq.Dispose();
+			MainLoop.Advance(VersionCheckingManager.Inst.TimerInterval);
+			MainLoop.Pump(1000);
+			Assert.IsNotType<ExceptionPage>(Application.Current.MainPage);
+			Assert.Equal(new Version(22,4,0),PersistentProperties.EConnectorVersion);
+		}
 	}
 }
