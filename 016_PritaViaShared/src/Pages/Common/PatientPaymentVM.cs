@@ -186,13 +186,13 @@ namespace PritaVia.Shared.Pages.Common
 		/// </summary>
 		private async Task<bool> TryRefreshData()
 		{
-			// On failure this stores null in AccountData, and the list properties that read it are
-			// not guarded after this method returns false.
-			AccountData = await TryGetAccountPaymentData(PatNum, PersistentProperties.GetClinicNumCur());
-			if (AccountData == null)
+			// On failure AccountData keeps its previous value.
+			AccountPaymentDataX accountData = await TryGetAccountPaymentData(PatNum, PersistentProperties.GetClinicNumCur());
+			if (accountData == null)
 			{
 				return false;
 			}
+			AccountData = accountData;
 			// When payments aren't allowed, the grid is not rebuilt, and the caller treats this as
 			// a failed load.
 			if (!AccountData.IsPaymentAllowed)
