@@ -48,9 +48,8 @@ namespace PritaVia.Shared.Pages.Common {
 				PritaVia.Base.Injection.Resolve<PritaVia.Base.IToast>().ShowToastWarning("No card selected.", PritaVia.Base.ToastLength.Short);
 				return;
 			}
-			// Only an empty or null reply cancels; any non-empty text, not just "Yes", goes on to
-			// delete the card.
-			if(((await PritaVia.Base.NavigationManager.Inst.ShowInputBox("Are you sure you would like to delete the selected card? Please type \"Yes\" to confirm.", PritaVia.Base.InputBoxMode.Text))).IsNullOrEmpty()){
+			// Only a reply of "Yes" goes on to delete the card.
+			if(!string.Equals((await PritaVia.Base.NavigationManager.Inst.ShowInputBox("Are you sure you would like to delete the selected card? Please type \"Yes\" to confirm.", PritaVia.Base.InputBoxMode.Text))?.Trim(), "Yes", System.StringComparison.OrdinalIgnoreCase)){
 				return;
 			}
 			string error = null;
