@@ -33,7 +33,7 @@ namespace PritaVia.Shared.Pages.Common
         public string ODEntryText
         {
             get => GetBindableProperty(() => ODEntryText, ODEntryTextLocal);
-            set => SetBindableProperty(() => ODEntryTextLocal, value);
+            set => SetBindableProperty(() => ODEntryText, value);
         }
         public IAsyncCommand ButtonViewCommand => SetCommandReentranceBlockAsync(() => ButtonViewCommand, async () =>
         {
@@ -79,7 +79,7 @@ namespace PritaVia.Shared.Pages.Common
         public string ODSearchBarText
         {
             get => GetBindableProperty(() => ODSearchBarText, SearchText);
-            set => SetBindableProperty(() => SearchText, value);
+            set => SetBindableProperty(() => ODSearchBarText, value);
         }
 
         public IAsyncCommand ODSearchBarCommand => SetCommandReentranceAllowAsync(() => ODSearchBarCommand, async () =>
