@@ -60,14 +60,13 @@ namespace PritaVia.Shared.Pages.Common
         {
             get
             {
-                // Unlike the other properties, the getter keys on ODEntryText and uses
-                // ODEntryTextLocal only as the fallback value, while the setter keys on
-                // ODEntryTextLocal.
+                // Unlike the other properties, this keys on ODEntryText and uses
+                // ODEntryTextLocal only as the fallback value.
                 return GetBindableProperty(() => ODEntryText, ODEntryTextLocal);
             }
             set
             {
-                SetBindableProperty(() => ODEntryTextLocal, value);
+                SetBindableProperty(() => ODEntryText, value);
             }
         }
         public string ODEntryTextLocal = "Text";
@@ -161,13 +160,12 @@ namespace PritaVia.Shared.Pages.Common
         {
             get
             {
-                // The getter keys on ODSearchBarText with SearchText as the fallback, while the
-                // setter keys on SearchText.
+                // Keys on ODSearchBarText with SearchText as the fallback.
                 return GetBindableProperty(() => ODSearchBarText, SearchText);
             }
             set
             {
-                SetBindableProperty(() => SearchText, value);
+                SetBindableProperty(() => ODSearchBarText, value);
             }
         }
         public string SearchText = "Search";
