@@ -56,7 +56,8 @@ namespace PritaVia.Shared.Pages.Common {
 				// and tablets should match.
 				var headerView = new global::Xamarin.Forms.OnIdiom<global::Xamarin.Forms.View> {
 					Tablet = tabletGrid,
-					Phone = phoneGrid
+					Phone = phoneGrid,
+					Desktop = tabletGrid
 				};
 				// The cast converts the OnIdiom to the View for the current idiom before it is
 				// stored, so the header is fixed when the template loads.
