@@ -57,6 +57,30 @@ namespace Tests.ODMobile {
 			Assert.Equal(2,vm.ListCreditCardXs.Count);
 		}
 
+		[Fact]
+		public void Manage_ACardIsKept_WhenTheConfirmationIsNotYes() {
+			ODMobileApp.Start(container => {
+				container.Register<ICheckinStart,CheckinStartDemo>();
+				container.Register<IEServiceLogger,EServiceLoggerDemo>();
+			});
+			var page=new PatientPaymentPage(1);
+			var vm=(PatientPaymentVM)page.BindingContext;
+			Platform.MainLoop.Run(NavigationManager.Inst.PushAsync(page));
+			int countCards=vm.ListCreditCardXs.Count;
+			Task taskManage=vm.ManageCommand.ExecuteAsync();
+			Platform.MainLoop.Pump();
+			var vmManage=(PatientPaymentManageVM)PopupNavigation.Instance.PopupStack.Last().BindingContext;
+			Task taskDelete=vmManage.DeleteCardCommand.ExecuteAsync();
+			Platform.MainLoop.Pump();
+			var vmConfirm=(InputBoxVM)PopupNavigation.Instance.PopupStack.Last().BindingContext;
+			vmConfirm.InputText="No";
+			Platform.MainLoop.Run(vmConfirm.OkCommand.ExecuteAsync());
+			Platform.MainLoop.Run(taskDelete);
+			Platform.MainLoop.Run(vmManage.DoneCommand.ExecuteAsync());
+			Platform.MainLoop.Run(taskManage);
+			Assert.Equal(countCards,vm.ListCreditCardXs.Count);
+		}
+
 		private static Picker FindPicker(Element element) {
 			return element as Picker??((IElementController)element).LogicalChildren.Select(FindPicker).FirstOrDefault(x => x!=null);
 		}
