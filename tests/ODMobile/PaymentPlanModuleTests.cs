@@ -71,5 +71,39 @@ namespace Tests.ODMobile {
 			Assert.Equal(300,office.ListPayPlans.Single().PaymentPlanXSelected.DownPayment);
 			Assert.Equal(Enumerable.Repeat(75.0,12),vmSummary.ModuleData.ListPayPlanChargesExpected.Select(x => x.Principal));
 		}
+
+		[Fact]
+		public void NewPlan_SavedWithAnotherFrequency_KeepsThePaymentOfThatFrequency() {
+			ODMobileApp.Start(container => container.Register<IPaymentPlans,PaymentPlans>());
+			using var office=new OfficeServer($"http://localhost:{TestPlatform.FreePort()}/WebServiceMain");
+			PersistentProperties.WebServiceMainURL=office.URL;
+			office.SendCheckinLink("Pat","Lee");
+			office.AddProduction(1,"Crown",1200);
+			PritaVia.Shared.eClipboard.Common.PreferenceXamCache.Inst.CurPatNum=1;
+			PritaVia.Shared.eClipboard.Common.PreferenceXamCache.Inst.CurUserNum=1;
+			Injection.RegisterCaches(new DefCache());
+			DynamicPaymentPlanModuleDataX moduleData=ODMobileApp.Run(Injection.Resolve<IPaymentPlans>().RefreshPaymentPlanModuleDataX(0));
+			Page page=ViewManager.PaymentPlanClinicalVC.GetPrimaryPage(out PaymentPlanModuleListVM vm,null,false);
+			PaymentPlanModuleListVM.PassModuleDataToViewModel(vm,1,moduleData);
+			Platform.MainLoop.Run(NavigationManager.Inst.PushAsync(page,false));
+			Task taskNew=vm.NewPaymentPlan_Command.ExecuteAsync();
+			Platform.MainLoop.Pump();
+			var vmEdit=(PaymentPlanModuleEditVM)NavigationManager.Inst.GetTopPage().BindingContext;
+			Task taskProduction=vmEdit.ManageProduction_Command.ExecuteAsync();
+			Platform.MainLoop.Pump();
+			var vmProduction=(PaymentPlanModuleManagerProdVM)PopupNavigation.Instance.PopupStack.Last().BindingContext;
+			vmProduction.ListProductionEntriesAll[0].AddToPlan=true;
+			Platform.MainLoop.Run(vmProduction.CloseCommand.ExecuteAsync());
+			Platform.MainLoop.Run(taskProduction);
+			//Twelve payments at 12% APR, weekly as picked just before Save: $101.51 each (monthly would be $106.62).
+			vmEdit.PaymentPlan.NumberOfPayments=12;
+			vmEdit.PaymentPlanTerms.APR=12;
+			vmEdit.SelectedFrequency=(int)PayPlanFrequencyX.Weekly;
+			Platform.MainLoop.Run(vmEdit.SavePayPlan_Command.ExecuteAsync());
+			Platform.MainLoop.Run(taskNew);
+			PaymentPlanTermsX terms=office.ListPayPlans.Single().PaymentPlanTerms;
+			Assert.Equal(PayPlanFrequencyX.Weekly,terms.Frequency);
+			Assert.Equal(101.51,(double)terms.PeriodPayment,2);
+		}
 	}
 }
