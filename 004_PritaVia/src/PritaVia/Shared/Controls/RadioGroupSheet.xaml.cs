@@ -49,9 +49,8 @@ namespace PritaVia.Shared.Controls
 
             public IAsyncCommand ClickCommand => SetCommand(() => ClickCommand,
             () => {
-                // Captured before DeselectAllButtons, because that call sets IsSelected false and
-                // the IsSelected callback then overwrites WasSelected with the old value.
-                bool wasSelected = WasSelected; 
+                // Captured before DeselectAllButtons, because that call sets IsSelected false.
+                bool wasSelected = IsSelected; 
                 Parent?.DeselectAllButtons();
 
                 // A click on the already selected option leaves the whole group cleared, so
