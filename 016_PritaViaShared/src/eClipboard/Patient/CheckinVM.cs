@@ -432,7 +432,13 @@ namespace PritaVia.Shared.eClipboard.Patient {
 				// Set before SubmitAndConfirm so Confirmed sees it and skips the two-factor modal
 				// for pushed patients.
 				_isCheckinFromPush=true;
-				await SubmitAndConfirm();
+				try {
+					await SubmitAndConfirm();
+				}
+				finally {
+					_isCheckinFromPush=false;
+					PatNumFromCheckinPush=0;
+				}
 			}
 			//We do not act on the other addresses because we don't have an appointment yet.
 		}
