@@ -493,6 +493,7 @@ namespace PritaVia.Shared.eClipboard.Patient
 				}
 				finally {
 					_isCheckinFromPush = false;
+					PatNumFromCheckinPush = 0;
 				}
 			}
 		}
