@@ -164,7 +164,7 @@ namespace PritaVia.Shared.eClipboard.Patient
 			{
 				if (treatPlan != null)
 				{
-					moduleData.TreatPlanXSelected = treatPlan;
+					vm.ModuleData.TreatPlanXSelected = treatPlan;
 				}
 				// This reassigns only the captured moduleData local, so the list and vm.ModuleData
 				// keep the earlier object. The selection set above is written to that earlier
