@@ -134,7 +134,8 @@ namespace PritaVia.Shared.eClipboard.Patient
             stackTreatmentPlan.SetBinding(VisualElement.IsVisibleProperty,GetActionTypeBinding("TreatmentPlan"));
             TreatmentPlanView treatmentPlanView=new TreatmentPlanView();
             treatmentPlanView.WidthRequest=1000;
-            treatmentPlanView.SetBinding(VisualElement.HeightRequestProperty,new Binding("Height",source:RootView));
+            stackTreatmentPlan.VerticalOptions=LayoutOptions.FillAndExpand;
+            treatmentPlanView.VerticalOptions=LayoutOptions.FillAndExpand;
             stackTreatmentPlan.Children.Add(treatmentPlanView);
             RootView.Children.Add(stackTreatmentPlan);
             //Payment plan
@@ -142,7 +143,8 @@ namespace PritaVia.Shared.eClipboard.Patient
             stackPaymentPlan.SetBinding(VisualElement.IsVisibleProperty,GetActionTypeBinding("PaymentPlan"));
             PaymentPlanView paymentPlanView=new PaymentPlanView();
             paymentPlanView.WidthRequest=1000;
-            paymentPlanView.SetBinding(VisualElement.HeightRequestProperty,new Binding("Height",source:RootView));
+            stackPaymentPlan.VerticalOptions=LayoutOptions.FillAndExpand;
+            paymentPlanView.VerticalOptions=LayoutOptions.FillAndExpand;
             stackPaymentPlan.Children.Add(paymentPlanView);
             RootView.Children.Add(stackPaymentPlan);
             BoxView boxSeparator=new BoxView();
