@@ -462,10 +462,9 @@ namespace PritaVia.Shared.eClipboard.Patient
 
 		public void PassTpToViewModel(TreatmentPlanX treatPlan)
 		{
-			// Does nothing unless a checklist view model is open, so during the constructor it
-			// depends on what the navigation manager reports.
+			// With no checklist view model open (this one is being built), the plan is listed on this one.
 			if (!NavigationManager.Inst.IsOpen<CheckinChecklistVM>(out _, out CheckinChecklistVM viewModel))
-				return;
+				viewModel = this;
 
 			if (viewModel.ListActionItems != null
 				&& viewModel.ListActionItems.Count > 0
