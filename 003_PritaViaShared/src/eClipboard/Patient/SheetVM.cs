@@ -413,7 +413,7 @@ namespace PritaVia.Shared.eClipboard.Patient
                 return;
             }
 
-            await ConnectionManager.Inst.RunWebMethod(async () =>
+            bool isDeleted = await ConnectionManager.Inst.RunWebMethod(async () =>
             {
                 await Injection.Resolve<IExamSheet>().DeleteOneSheet(examSheet.SheetNum);
             }, async webEx =>
@@ -427,8 +427,8 @@ namespace PritaVia.Shared.eClipboard.Patient
             {
                 await DisplayAlert("Error", "An unknown error occurred while deleting the exam sheet.", "OK");
             }, true);
+            if (!isDeleted) { return; }
 
-            // Closes this page whether or not the server delete succeeded.
             await NavigationManager.Inst.PopAsync();
 
             // If the exam sheet list is not the page now showing, one more page is popped and the
