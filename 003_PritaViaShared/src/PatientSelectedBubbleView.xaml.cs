@@ -2,6 +2,7 @@ using Newtonsoft.Json;
 using PritaVia.Base;
 using RenneRen;
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Xamarin.Essentials;
@@ -109,10 +110,7 @@ namespace PritaVia.Shared
 
             if (patientSelectedBubbleView.PatientImageRaw != null)
             {
-                var stream = new MemoryStream(PatientImageRaw);
-                // The factory returns one captured stream, so a second read from the same
-                // ImageSource finds it already at its end.
-                PatientImage = ImageSource.FromStream(() => stream);
+                PatientImage = ImageSource.FromStream(() => new MemoryStream(PatientImageRaw));
             }
         }
 
@@ -125,8 +123,7 @@ namespace PritaVia.Shared
 
             if (patientImage != null)
             {
-                var stream = new MemoryStream(patientImage);
-                PatientImage = ImageSource.FromStream(() => stream);
+                PatientImage = ImageSource.FromStream(() => new MemoryStream(patientImage));
             }
         }
 
@@ -140,8 +137,7 @@ namespace PritaVia.Shared
             // A null image only clears PatientImageRaw; the photo already shown stays.
             if (patientImage != null)
             {
-                var stream = new MemoryStream(patientImage);
-                PatientImage = ImageSource.FromStream(() => stream);
+                PatientImage = ImageSource.FromStream(() => new MemoryStream(patientImage));
             }
         }
 
@@ -159,9 +155,9 @@ namespace PritaVia.Shared
             // Each channel takes the digits of a sine after its first six characters as a
             // fraction; Substring throws if that text is shorter than seven characters, and a
             // failed parse leaves the channel at 0.
-            double.TryParse("0." + Math.Sin(seed + 1).ToString().Substring(6), out double r);
-            double.TryParse("0." + Math.Sin(seed + 2).ToString().Substring(6), out double g);
-            double.TryParse("0." + Math.Sin(seed + 3).ToString().Substring(6), out double b);
+            double.TryParse("0." + Math.Sin(seed + 1).ToString().Substring(6), NumberStyles.Float, CultureInfo.InvariantCulture, out double r);
+            double.TryParse("0." + Math.Sin(seed + 2).ToString().Substring(6), NumberStyles.Float, CultureInfo.InvariantCulture, out double g);
+            double.TryParse("0." + Math.Sin(seed + 3).ToString().Substring(6), NumberStyles.Float, CultureInfo.InvariantCulture, out double b);
 
             // A parsed fraction lies in [0, 1), so r * 256 is below 256 and the modulo leaves it
             // unchanged; flooring gives a whole level from 0 to 255.
