@@ -291,11 +291,14 @@ namespace PritaVia.Shared.eClipboard.Staff
 								var value = row[srcCol];
 								if (value is DateTime date && date != DateTime.MinValue)
 								{
-									// Age counts only calendar years and ignores month and day: a
-									// birth date of 2000-12-31 viewed on 2024-01-01 gives 24, not
-									// 23. A non-DateTime value such as DBNull, or
-									// DateTime.MinValue, gives 0.
+									// Age counts whole years since the birth date: a birth date
+									// of 2000-12-31 viewed on 2024-01-01 gives 23. A non-DateTime
+									// value such as DBNull, or DateTime.MinValue, gives 0.
 									age = DateTime.Today.Year - date.Year;
+									if (date.Date > DateTime.Today.AddYears(-age))
+									{
+										age--;
+									}
 								}
 
 
