@@ -110,9 +110,8 @@ namespace UnitTests.PritaVia {
 					listTpAttach.ForEach(x => x.TreatPlanNum = treatPlanArchived.TreatPlanNum);
 					ListTreatPlanAttachXs.AddRange(listTpAttach);
 					Inst.TreatPlanXSelected = treatPlanArchived;
-					// This returns without reloading, so the saved copy becomes the selection
-					// without rebuilding fee rows.
-					return Task.FromResult(Inst);
+					// The saved copy becomes the selection, and the data is reloaded for it.
+					return GetModuleDataMock(treatPlanArchived.PatNum, treatPlanArchived);
 				}
 				else {
 					Inst.TreatPlanXSelected.TPStatus = tPStatus;
@@ -179,9 +178,9 @@ namespace UnitTests.PritaVia {
 					// FindAll returns a new list, so changes to ListActiveTreatPlanAttaches reach
 					// the stored attaches only through SynchModuleData.
 					retVal.ListActiveTreatPlanAttaches = ListTreatPlanAttachXs.FindAll(x => x.TreatPlanNum == treatmentPlanX.TreatPlanNum);
-					// First throws if the plan is not stored, for example an unsynched plan with
-					// number 0.
-					retVal.TreatPlanXSelected = (ListTreatPlans.First(x => x.TreatPlanNum == treatmentPlanX.TreatPlanNum));
+					// A plan that is not stored, for example an unsynched plan with number 0, stays
+					// selected as given.
+					retVal.TreatPlanXSelected = (ListTreatPlans.FirstOrDefault(x => x.TreatPlanNum == treatmentPlanX.TreatPlanNum) ?? treatmentPlanX);
 					retVal.ListActiveProcForTP = ListAvailableProcs.FindAll(x => retVal.ListActiveTreatPlanAttaches.Exists(y => y.ProcNum == x.ProcNum));
 					retVal.ListTPRowX = GetMockRows(retVal.ListActiveProcForTP, retVal.ListActiveTreatPlanAttaches);
 					retVal.ListProcTps = new List<ProcTPX>();
