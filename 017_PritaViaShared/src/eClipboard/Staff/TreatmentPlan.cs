@@ -104,8 +104,8 @@ namespace PritaVia.Shared.eClipboard.Staff {
 		}
 
 		public async Task<TreatmentPlanModuleDataX> DeleteTreatmentPlan(long patNum, TreatmentPlanX treatmentPlanX) {
-			// Deletes the currently selected plan; the patNum and plan arguments are not used.
-			Inst = await TreatmentPlanModuleDataXsDto.DeleteTreatmentPlan_22_3_1(Inst.TreatPlanXSelected.PatNum, Inst.TreatPlanXSelected);
+			// Deletes the given plan; the patNum argument is not used.
+			Inst = await TreatmentPlanModuleDataXsDto.DeleteTreatmentPlan_22_3_1(treatmentPlanX.PatNum, treatmentPlanX);
 			return Inst;
 		}
 
