@@ -70,6 +70,14 @@ namespace Tests.ODMobile {
 			Platform.MainLoop.Run(taskEdit);
 			Assert.Equal(300,office.ListPayPlans.Single().PaymentPlanXSelected.DownPayment);
 			Assert.Equal(Enumerable.Repeat(75.0,12),vmSummary.ModuleData.ListPayPlanChargesExpected.Select(x => x.Principal));
+			//Every other month at 12% a year: each payment takes two months' interest, so the twelve payments pay the plan off.
+			taskEdit=vmSummary.MoreOptionsEdit_Command.ExecuteAsync();
+			Platform.MainLoop.Pump();
+			vmEdit=(PaymentPlanModuleEditVM)NavigationManager.Inst.GetTopPage().BindingContext;
+			(vmEdit.PaymentPlanTerms.APR,vmEdit.SelectedFrequency)=(12,(int)PayPlanFrequencyX.EveryOtherMonth);
+			Platform.MainLoop.Run(vmEdit.SavePayPlan_Command.ExecuteAsync());
+			Platform.MainLoop.Run(taskEdit);
+			Assert.Equal(12,vmSummary.ModuleData.ListPayPlanChargesExpected.Count);
 		}
 
 		[Fact]
