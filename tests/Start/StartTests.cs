@@ -698,6 +698,10 @@ namespace Tests.Start {
 			Tap("[button] Exam Sheets");
 			Tap("plus_solid");
 			Tap("Add Exam Sheet");
+			//Cancel closes the add page; it opens again.
+			Tap("[button] Cancel");
+			Tap("plus_solid");
+			Tap("Add Exam Sheet");
 			Type("[picker]","Periodic Exam");
 			Tap("[button] Add");
 			Assert.True(WaitFor("[web] Periodic Exam.pdf")>0,Screen.Render());
