@@ -425,7 +425,7 @@ namespace PritaVia.Shared.eClipboard.Staff
             {
                 // The deleted appointment is left out of every operatory's row. Blockouts are kept
                 // through the two-argument overload.
-                MakeTimeSlotBindables(opCur, TimeSlotBindable.GetAllAppointmentTimeSlotsFromList(opCur.ListTimeSlots).FindAll(x => x.ApptCur != appt.ApptCur).Select(x => x.ApptCur).ToList());
+                MakeTimeSlotBindables(opCur, TimeSlotBindable.GetAllAppointmentTimeSlotsFromList(opCur.ListTimeSlots).FindAll(x => x.ApptCur.AptNum != appt.ApptCur.AptNum).Select(x => x.ApptCur).ToList());
             }
         });
 
