@@ -476,9 +476,10 @@ namespace PritaVia.Shared.eClipboard.Staff {
                 //We're on the last cell
                 //Close Voice
                 if (IsVoiceControlActive) {
-                    // Voice is turned off before the prompt. ActivateSpeech4 then takes its stop
-                    // path, because IsRecording is still set.
+                    // Voice is turned off before the prompt. Recording is marked on so that
+                    // ActivateSpeech4 takes its stop path, even when a voice result has cleared it.
                     IsVoiceControlActive = false;
+                    IsRecording = true;
                     await ActivateSpeech4.ExecuteAsync();
                 }
 
