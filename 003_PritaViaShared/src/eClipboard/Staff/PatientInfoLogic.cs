@@ -125,11 +125,10 @@ namespace PritaVia.Shared.eClipboard.Staff {
 		}
 
 		/// <summary>
-		/// Returns a null task rather than a completed one, so a caller awaiting it directly gets a
-		/// NullReferenceException.
+		/// Returns a completed task holding null, so awaiting it yields no picture.
 		/// </summary>
 		public Task<Tuple<byte[], string>> GetPatientPicture(long patNum, string previousPatPicName) {
-			return null;
+			return Task.FromResult<Tuple<byte[], string>>(null);
 		}
 
 		public async Task<List<PatientX>> GetPatientsForSearch(string searchText, int amount, int offset) {
