@@ -9,10 +9,10 @@ using Tuple=System.Tuple;
 namespace PritaVia.Shared.MobileWeb {
 	public partial class PatientInfoDemo:DemoAbs,IPatientInfo,IInjectionWeb,IInjection {
 		/// <summary>
-		/// Returns a null task, not a task holding null, so awaiting the result throws.
+		/// Returns a completed task holding null, so awaiting it yields no picture.
 		/// </summary>
 		public Task<Tuple<byte[],string>> GetPatientPicture(long patNum,string previousPatPicName) {
-			return null;
+			return Task.FromResult<Tuple<byte[],string>>(null);
 		}
 		
 		public Task<string> GetDoseSpotUrlForPat(long patNum) {
