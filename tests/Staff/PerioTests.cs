@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
 using System.Threading.Tasks;
 using PritaVia.Base;
 using PritaVia.Shared.eClipboard;
@@ -11,11 +12,12 @@ using Xunit;
 
 namespace Tests.Staff {
 	public class PerioTests {
-		///<summary>The demo's perio service, keeping what is saved (the demo's save keeps nothing).</summary>
+		///<summary>The demo's perio service, keeping what is saved (the demo's save keeps nothing); its exam list's load fails while IsListFailing.</summary>
 		private class PerioSaved : IPerio {
 			private readonly PerioDemo _demo=new PerioDemo();
 			public readonly Dictionary<long,List<PerioMeasureX>> DictSaved=new Dictionary<long,List<PerioMeasureX>>();
-			public Task<List<PerioExamX>> GetPerioExamsForPatient(long patNum) => _demo.GetPerioExamsForPatient(patNum);
+			public bool IsListFailing;
+			public Task<List<PerioExamX>> GetPerioExamsForPatient(long patNum) => IsListFailing ? throw new WebException() : _demo.GetPerioExamsForPatient(patNum);
 			public Task DeleteExam(long perioExamNum,long userNumOverride=0) => _demo.DeleteExam(perioExamNum,userNumOverride);
 			public Task<List<PerioMeasureX>> GetMeasurementsForExam(long perioExamNum) => _demo.GetMeasurementsForExam(perioExamNum);
 			public Task<PerioExamX> CreateNewExam(long patNum,long userNumOverride=0) => _demo.CreateNewExam(patNum,userNumOverride);
@@ -83,6 +85,17 @@ namespace Tests.Staff {
 			PerioMeasureX measure=perio.DictSaved[2].Single(x => x.IntTooth==tooth.ToothNum);
 			Assert.Equal(PerioSequenceType.Probing,measure.SequenceType);
 			Assert.Equal(new[] { 3,3,3,-1,-1,-1 },new[] { measure.MBvalue,measure.Bvalue,measure.DBvalue,measure.MLvalue,measure.Lvalue,measure.DLvalue });
+		}
+
+		[Fact]
+		public void PerioList_WhoseLoadFailed_ListsTheExamAddedNext() {
+			StaffApp.Start(container => container.Register<IPerio>(new PerioSaved { IsListFailing=true }));
+			var screen=new Platform.Screen();
+			Platform.MainLoop.Run(ViewManager.ShowPerioList(PatientInfoDemo.GetDemoPats().First()));
+			PerioExamListVM vm=(PerioExamListVM)NavigationManager.Inst.GetTopPage().BindingContext;
+			screen.TapWhenShown("[Ok]");//The load's connection error.
+			Platform.MainLoop.Run(vm.NewExamCommand.ExecuteAsync());
+			Assert.Equal(new long[] { 1 },vm.ListPerioExams.Select(x => x.PerioExamNum));
 		}
 	}
 }
