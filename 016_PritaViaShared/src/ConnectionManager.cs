@@ -39,7 +39,12 @@ namespace PritaVia.Shared {
 			Injection.Resolve<IConnectivity>().UnregisterForConnectionChange();
 			lock(_lockList) {
 				// The list is replaced rather than cleared, so a RetryTaskList pass already
-				// holding the old list is not affected.
+				// holding the old list is not affected. Queued tasks fail with a WebException, as when
+				// their retries run out, and their callers stop waiting.
+				foreach(RetryTaskItem retryTask in _listFailedTasks) {
+					retryTask.Exception=new WebException("The connection manager ended before the task completed.");
+					retryTask.LockFinish.Release();
+				}
 				_listFailedTasks=new List<RetryTaskItem>();
 			}
 		}
