@@ -60,7 +60,10 @@ namespace PritaVia.Shared {
 			await OnEnd();
 			//If the manager is individually ended, it's possible that there are still processes running that rely on that manager.
 			//In order to avoid calling ClearInstance() during those running processes, we need to wait for them to end.
-			List<Task> listTasksToWaitOn=new List<Task>(_listTasksToWaitOn);
+			List<Task> listTasksToWaitOn;
+			lock(_lockListTasks) {
+				listTasksToWaitOn=new List<Task>(_listTasksToWaitOn);
+			}
 			// Tasks fired after this copy is taken are not waited on.
 			await TaskEx.WhenAll(listTasksToWaitOn);
 
