@@ -72,7 +72,11 @@ namespace PritaVia.Shared
 
 			// A snapshot is awaited because tracked tasks remove themselves when they finish.
 			// Tasks added after this point are not awaited.
-			await TaskEx.WhenAll(new List<Task>(_listTasksToWaitOn));
+			List<Task> listTasksToWaitOn;
+			lock (_lockListTasks) {
+				listTasksToWaitOn = new List<Task>(_listTasksToWaitOn);
+			}
+			await TaskEx.WhenAll(listTasksToWaitOn);
 
 			lock (_lockListRunningManagers) {
 				_listRunningManager.Remove(this);
