@@ -363,7 +363,7 @@ namespace PritaVia.Shared.eClipboard.Staff {
             SmsX smsExisting = FindExistingSmsByODPK(sms, listExistingOutgoingXs, listExistingIncomingXs);
             //Only need to update this message if its different. Mainly
             //need to check SendStatus only.
-            if(!AreSmsMessagesEqual(sms, smsExisting)) {
+            if(!AreSmsMessagesEqual(sms, smsExisting) || smsExisting.ConversationItemNum != existingConversation.ConversationItemNum) {
               //Edit current message.
               smsExisting.ClinicNum = sms.ClinicNum;
               smsExisting.ConversationItemNum = existingConversation.ConversationItemNum;
