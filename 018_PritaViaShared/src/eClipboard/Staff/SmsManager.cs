@@ -433,7 +433,7 @@ namespace PritaVia.Shared.eClipboard.Staff {
 						// We want to update the records if a new message was received, or if we just found out this incoming message was received
 						SmsX smsExisting = FindExistingSmsByODPK(sms, listExistingOutgoingXs, listExistingIncomingXs);
 						// The data about the sms was updated, so copy the new values onto the cached object.
-						if (!AreSmsMessagesEqual(sms, smsExisting)) {
+						if (!AreSmsMessagesEqual(sms, smsExisting) || smsExisting.ConversationItemNum != existingConversation.ConversationItemNum) {
 							smsExisting.ClinicNum = sms.ClinicNum;
 							smsExisting.ConversationItemNum = existingConversation.ConversationItemNum;
 							smsExisting.DateTimeMessage = sms.DateTimeMessage;
