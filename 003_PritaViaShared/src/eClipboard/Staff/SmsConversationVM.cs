@@ -140,9 +140,9 @@ namespace PritaVia.Shared.eClipboard.Staff
 				ComposeText = "";
 			}
 			List<SmsX> conversation = ListMessages.Select(x => x).ToList();
-			// The scroll target is the last message that was already loaded. When paging back, the
-			// older messages are placed ahead of it once sorted.
-			int initPosition = ListMessages.Count - 1;
+			// The scroll target is the last of the older messages loaded now, which are placed ahead
+			// of the loaded ones once sorted, so those stay just below it in view.
+			int initPosition = listMessages.Count - 1;
 			conversation.AddRange(listMessages);
 
 			// The merged list is sorted by ticks, oldest first. Duplicates that arrive in both
@@ -152,7 +152,7 @@ namespace PritaVia.Shared.eClipboard.Staff
 			IsConversationLoaded = true;
 			// With 0 or 1 messages loaded before, this scrolls to the newest message instead. For
 			// example, 0 loaded plus 20 new gives 19.
-			if (initPosition <= 0 && ListMessages.Count > 0)
+			if (conversation.Count - listMessages.Count <= 1 && ListMessages.Count > 0)
 			{
 				initPosition = ListMessages.Count - 1;
 			}
