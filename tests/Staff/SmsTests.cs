@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using PritaVia.Base;
 using PritaVia.Shared;
@@ -50,6 +51,26 @@ namespace Tests.Staff {
 			Platform.MainLoop.Run(vmCompose.ItemSelectedCommand.ExecuteAsync(result));
 			Assert.Empty(NavigationManager.Inst.GetModalStack());
 			Assert.Equal(result.ConversationItem?.PhoneNumber??PhoneNumberUtils.FormatPhoneNumber(result.PhoneNumber,true),vm.SelectedItem.PhoneNumber);
+		}
+
+		[Fact]
+		public void Sms_AMessageSignalledForAnOpenConversation_ShowsInIt() {
+			ODMobileApp.Start(container => container.Register<ISms,SmsDemo>());
+			Injection.RegisterCaches(new MobileCacheX { HasTextingEnabled=true,UserCur=new UserOdX() });
+			DatabaseAbs.Inst=new TelbeTixDatabase("SmsTests"+Guid.NewGuid().ToString("N"),0,new Version(22,4),"");
+			Platform.MainLoop.Run(DatabaseAbs.Inst.Initialize());
+			Platform.MainLoop.Run(SmsManager.Inst.End());
+			Platform.MainLoop.Run(SmsManager.Inst.Init());
+			Page page=PritaVia.Shared.eClipboard.ViewManager.SmsMessagesVC.GetPrimaryPage(out SmsConversationListVM vmList);
+			Platform.MainLoop.Run(NavigationManager.Inst.PushAsync(page));
+			ConversationItem conversation=vmList.ListItems[0];
+			Platform.MainLoop.Run(vmList.OnSelectedConversationCommand.ExecuteAsync(conversation));
+			//The office signals a new text from the patient of the open conversation.
+			SmsIncomingX sms=new SmsIncomingX { SmsIncomingNum=9001,PatNum=conversation.PatNum,PatPhoneNumber=conversation.PhoneNumber,
+				DateTimeMessage=DateTime.Now,Message="Running late" };
+			Platform.MainLoop.Run(SmsManager.Inst.HandleSmsSignal(new SignalX { SignalType=SignalType.SmsMessage,ListTags=new List<XamModel> { sms },TimeRefreshed=DateTime.Now }));
+			Platform.MainLoop.Pump();
+			Assert.Equal("Running late",SmsManager.Inst.ConversationVM.ListMessages.Last().Message);
 		}
 	}
 }
