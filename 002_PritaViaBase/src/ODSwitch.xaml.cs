@@ -4,13 +4,13 @@ using Xamarin.Forms.Xaml;
 namespace PritaVia.Base
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class TalviVex : Switch
+    public partial class ODSwitch : Switch
     {
         /// <summary>
         /// Never invoked in this class. The XAML wires it to the Toggled event through
         /// EventToCommandBehavior, so it runs on every flip.
         /// </summary>
-        public static BindableProperty ToggledCommandProperty = BindableProperty.Create("ToggledCommand", typeof(System.Windows.Input.ICommand), typeof(TalviVex), null, propertyChanged: null);
+        public static BindableProperty ToggledCommandProperty = BindableProperty.Create("ToggledCommand", typeof(System.Windows.Input.ICommand), typeof(ODSwitch), null, propertyChanged: null);
 
         public System.Windows.Input.ICommand ToggledCommand
         {
@@ -22,7 +22,7 @@ namespace PritaVia.Base
         /// Bound to the ValidationBehavior's Group.
         /// </summary>
         public static readonly BindableProperty GroupValidatorProperty =
-            BindableProperty.Create(nameof(GroupValidator), typeof(ValidationGroupBehavior), typeof(TalviVex));
+            BindableProperty.Create(nameof(GroupValidator), typeof(ValidationGroupBehavior), typeof(ODSwitch));
 
         public ValidationGroupBehavior GroupValidator
         {
@@ -35,7 +35,7 @@ namespace PritaVia.Base
         /// checks the switch is on.
         /// </summary>
         public static readonly BindableProperty IsRequiredProperty =
-            BindableProperty.Create(nameof(IsRequired), typeof(bool), typeof(TalviVex), defaultValue: false);
+            BindableProperty.Create(nameof(IsRequired), typeof(bool), typeof(ODSwitch), defaultValue: false);
 
         public bool IsRequired
         {
@@ -47,7 +47,7 @@ namespace PritaVia.Base
         /// Bound to the IsTrueValidator's ErrorMessage.
         /// </summary>
         public static readonly BindableProperty IsRequiredErrorMessageProperty =
-            BindableProperty.Create(nameof(IsRequiredErrorMessage), typeof(string), typeof(TalviVex), defaultValue: "This is required.");
+            BindableProperty.Create(nameof(IsRequiredErrorMessage), typeof(string), typeof(ODSwitch), defaultValue: "This is required.");
 
         public string IsRequiredErrorMessage
         {
@@ -55,7 +55,7 @@ namespace PritaVia.Base
             set { SetValue(IsRequiredErrorMessageProperty, value); }
         }
 
-        public TalviVex()
+        public ODSwitch()
         {
             // Loads the merged theme that supplies colorAccent, and attaches both behaviors and
             // their bindings.
