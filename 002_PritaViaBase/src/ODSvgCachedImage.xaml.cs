@@ -9,9 +9,9 @@ using Xamarin.Forms.Xaml;
 namespace PritaVia.Base
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class GarteDorCachedImage : SvgCachedImage
+    public partial class ODSvgCachedImage : SvgCachedImage
     {
-        public static BindableProperty IconColorProperty = BindableProperty.Create(nameof(IconColor), typeof(Color), typeof(GarteDorCachedImage), null, defaultBindingMode: BindingMode.OneWay, propertyChanged: UpdateColor);
+        public static BindableProperty IconColorProperty = BindableProperty.Create(nameof(IconColor), typeof(Color), typeof(ODSvgCachedImage), null, defaultBindingMode: BindingMode.OneWay, propertyChanged: UpdateColor);
 
         private static void UpdateColor(BindableObject bindable, object oldColor, object newColor)
         {
@@ -19,7 +19,7 @@ namespace PritaVia.Base
             var newc = (Color)newColor;
             if (oldc != newc)
             {
-                var sif = (GarteDorCachedImage)bindable;
+                var sif = (ODSvgCachedImage)bindable;
                 // This replaces the whole list, so any other transformations set on this image are
                 // dropped whenever the color changes.
                 sif.Transformations = new List<ITransformation>
@@ -47,7 +47,7 @@ namespace PritaVia.Base
 
         }
 
-        public GarteDorCachedImage()
+        public ODSvgCachedImage()
         {
         }
     }

@@ -5,12 +5,12 @@ using Xamarin.Forms.Xaml;
 
 namespace PritaVia.Base.Controls
 {
-    public partial class GarteDorCachedImage : SvgCachedImage
+    public partial class ODSvgCachedImage : SvgCachedImage
     {
         /// <summary>
         /// Adds nothing to SvgCachedImage's own construction.
         /// </summary>
-        public GarteDorCachedImage()
+        public ODSvgCachedImage()
         {
         }
     }
