@@ -28,7 +28,7 @@ namespace PritaVia.Shared.eClipboard.Staff
             _searchBar.Unfocus();
         }
 
-        private void QuanoVio_ItemDisappearing(object sender, ItemVisibilityEventArgs e)
+        private void ODListView_ItemDisappearing(object sender, ItemVisibilityEventArgs e)
         {
             bool isAndroid = Device.RuntimePlatform == Device.Android;
             bool itemsSourceIsNull = _patientListView.ItemsSource == null;
