@@ -6,13 +6,13 @@ namespace PritaVia.Shared.Pages.Common
 
     public partial class PatientPaymentPage : PageBase
     {
-		private sealed partial class fs
+		private sealed partial class PaySplitsTemplate
 		{
 			internal object[] parentValues;
 
 			internal PatientPaymentPage root;
 
-			public fs()
+			public PaySplitsTemplate()
 			{
 			}
 
@@ -28,7 +28,7 @@ namespace PritaVia.Shared.Pages.Common
 				buyersListStackLayout.SetValue(ODSelectableStackLayout.IsSelectionEnabledProperty, false);
 				buyersListStackLayout.SetValue(ODSelectableStackLayout.ShowSelectionArrowProperty, false);
 				buyersListStackLayout.SetValue(View.HorizontalOptionsProperty, LayoutOptions.FillAndExpand);
-				PatientPaymentPage.fs.ft paySplitTemplateLoader = new PatientPaymentPage.fs.ft();
+				PatientPaymentPage.PaySplitsTemplate.PaySplitItemTemplate paySplitTemplateLoader = new PatientPaymentPage.PaySplitsTemplate.PaySplitItemTemplate();
 				DataTemplate paySplitTemplate = new DataTemplate(paySplitTemplateLoader.LoadDataTemplate);
 				// Child parent chain, innermost first: slot 0 holds the split template and slot 1
 				// this layout, followed by this template's own parents. FindStaticResource walks
@@ -71,11 +71,11 @@ namespace PritaVia.Shared.Pages.Common
 				throw new KeyNotFoundException("StaticResource not found for key " + key);
 			}
 
-			internal sealed partial class ft
+			internal sealed partial class PaySplitItemTemplate
 			{
 				internal object[] parentValues;
 				internal PatientPaymentPage root;
-				public ft()
+				public PaySplitItemTemplate()
 				{
 				}
 			}

@@ -6,9 +6,9 @@ namespace PritaVia.Shared.Pages.Common
 {
 	public partial class PatientPaymentPage : PageBase
     {
-        private sealed partial class fs
+        private sealed partial class PaySplitsTemplate
         {
-            internal sealed partial class ft
+            internal sealed partial class PaySplitItemTemplate
             {
                 /// <summary>
                 /// Builds a fresh row tree on every call, as a data template needs; the binding
@@ -16,34 +16,34 @@ namespace PritaVia.Shared.Pages.Common
                 /// </summary>
                 internal object LoadDataTemplate()
                 {
-                    var mb = new Grid();
+                    var grid = new Grid();
                     // Each row gets its own name scope, so every instance this template creates
                     // keeps its element names apart from the page and from the other rows.
-                    NameScope.SetNameScope(mb, new NameScope());
-                    mb.SetValue(Xamarin.Forms.Layout.PaddingProperty, new Xamarin.Forms.Thickness(15.0));
+                    NameScope.SetNameScope(grid, new NameScope());
+                    grid.SetValue(Xamarin.Forms.Layout.PaddingProperty, new Xamarin.Forms.Thickness(15.0));
                     // Five equal star columns, each a fifth of the width inside the 15-unit
                     // padding. Only columns 0, 2 and 4 hold labels, so 1 and 3 act as spacers.
-                    mb.ColumnDefinitions.Add(new ColumnDefinition
+                    grid.ColumnDefinitions.Add(new ColumnDefinition
                         {
                             Width =
                                 ((Xamarin.Forms.GridLength)new Xamarin. Forms.GridLengthTypeConverter().ConvertFromInvariantString("*"))
                         });
-                    mb.ColumnDefinitions.Add(new ColumnDefinition
+                    grid.ColumnDefinitions.Add(new ColumnDefinition
                         {
                             Width =
                                 ((Xamarin.Forms.GridLength)new Xamarin. Forms.GridLengthTypeConverter().ConvertFromInvariantString("*"))
                         });
-                    mb.ColumnDefinitions.Add(new ColumnDefinition
+                    grid.ColumnDefinitions.Add(new ColumnDefinition
                         {
                             Width =
                                 ((Xamarin.Forms.GridLength)new Xamarin. Forms.GridLengthTypeConverter().ConvertFromInvariantString("*"))
                         });
-                    mb.ColumnDefinitions.Add(new ColumnDefinition
+                    grid.ColumnDefinitions.Add(new ColumnDefinition
                         {
                             Width =
                                 ((Xamarin.Forms.GridLength)new Xamarin. Forms.GridLengthTypeConverter().ConvertFromInvariantString("*"))
                         });
-                    mb.ColumnDefinitions.Add(new ColumnDefinition
+                    grid.ColumnDefinitions.Add(new ColumnDefinition
                         {
                             Width =
                                 ((Xamarin.Forms.GridLength)new Xamarin. Forms.GridLengthTypeConverter().ConvertFromInvariantString("*"))
@@ -64,7 +64,7 @@ namespace PritaVia.Shared.Pages.Common
                     // A dynamic resource, so a theme change at runtime recolors existing rows; if
                     // the key is not found, the label keeps its default color.
                     paidForLabel.SetDynamicResource(Label.TextColorProperty, "colorLabelDark");
-                    mb.Children.Add(paidForLabel);
+                    grid.Children.Add(paidForLabel);
 
                     var displayNameLabel = new Label
                     {
@@ -80,7 +80,7 @@ namespace PritaVia.Shared.Pages.Common
                     displayNameLabel.SetBinding(Label.TextProperty, new Binding("PatSplitDisplayName"));
                     Grid.SetColumn(displayNameLabel, 2);
                     displayNameLabel.SetDynamicResource(Label.TextColorProperty, "colorLabelDark");
-                    mb.Children.Add(displayNameLabel);
+                    grid.Children.Add(displayNameLabel);
 
                     var amountLabel = new Label
                     {
@@ -97,8 +97,8 @@ namespace PritaVia.Shared.Pages.Common
                     amountLabel.SetBinding(Label.TextProperty, new Binding("SplitAmt", stringFormat: "{0:C}"));
                     Grid.SetColumn(amountLabel, 4);
                     amountLabel.SetDynamicResource(Label.TextColorProperty, "colorLabelDark");
-                    mb.Children.Add(amountLabel);
-                    return mb;
+                    grid.Children.Add(amountLabel);
+                    return grid;
                 }
             }
         }
