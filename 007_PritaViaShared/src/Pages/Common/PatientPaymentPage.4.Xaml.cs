@@ -3,7 +3,7 @@ using Xamarin.Forms;
 
 namespace PritaVia.Shared.Pages.Common {
 	public partial class PatientPaymentPage : PageBase {
-		private sealed partial class fp {
+		private sealed partial class AccountRowTabletTemplate {
 			/// <summary>
 			/// Builds the row template: a five-column header that stays visible and a details panel
 			/// shown when the row expands. Returned as object so the caller can use it as the

@@ -6,7 +6,7 @@ using PritaVia.Base;
 namespace PritaVia.Shared.Pages.Common {
 	public partial class PatientPaymentPage : PageBase {
 
-		private sealed partial class hm {
+		private sealed partial class AccountRowTemplate {
 
 			/// <summary>
 			/// Builds one list row: a header chosen by device idiom and a collapsed body holding

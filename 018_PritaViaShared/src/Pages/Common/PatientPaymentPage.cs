@@ -1,7 +1,7 @@
 #pragma warning disable
 namespace PritaVia.Shared.Pages.Common {
 	public partial class PatientPaymentPage : global::PritaVia.Base.PageBase {
-		private sealed partial class pq {
+		private sealed partial class AccountRowTemplate {
 			internal object LoadDataTemplate() {
 				var collapsableView = new global::PritaVia.Base.ODCollapsableView();
 				// A fresh name scope per row keeps names inside each templated row from clashing
