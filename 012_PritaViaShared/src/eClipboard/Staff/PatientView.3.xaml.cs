@@ -3,7 +3,7 @@ using Xamarin.Forms;
 
 namespace PritaVia.Shared.eClipboard.Staff {
     public partial class PatientView : PritaVia.Base.ContentViewBase {
-        private sealed partial class tr {
+        private sealed partial class PrescriptionTemplate {
             internal object LoadDataTemplate() {
                 Grid gridPrescription = new Grid();
                 gridPrescription.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
