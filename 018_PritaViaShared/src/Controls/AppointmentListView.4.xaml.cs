@@ -8,13 +8,13 @@ namespace PritaVia.Shared.Controls
 {
 	public partial class AppointmentListView : ContentViewBase
 	{		
-		private sealed class tb
+		private sealed class HiddenItemTemplate
 		{
 			internal object[] parentValues;
 
 			internal AppointmentListView root;
 
-			public tb()
+			public HiddenItemTemplate()
 			{
 			
 			}
@@ -33,13 +33,13 @@ namespace PritaVia.Shared.Controls
 			}
 		}
 
-		private sealed partial class tc
+		private sealed partial class EmptyTemplateLoader
 		{
 			internal object[] parentValues;
 
 			internal AppointmentListView root;
 
-			public tc()
+			public EmptyTemplateLoader()
 			{
 			}
 		}
