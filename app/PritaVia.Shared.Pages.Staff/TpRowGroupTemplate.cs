@@ -4,7 +4,7 @@ using Xamarin.Forms;
 
 namespace PritaVia.Shared.Pages.Staff {
 	///<summary>What the rows view of a priority group lacks in its pieces: the two properties that its static constructor registers, the
-	///fields of its row loaders, and the loaders that its code build names. A procedure row is the card of loader mq (description, the
+	///fields of its row loaders, and the loaders that its code build names. A procedure row is the card of loader ProcRowCardLoader (description, the
 	///group's color and the code over the amounts), a subtotal or total row the card of TpRowTemplateLoader (description over the amounts).</summary>
 	public partial class TpRowGroupTemplate {
 		public static readonly BindableProperty TpRowsProperty;
@@ -20,7 +20,7 @@ namespace PritaVia.Shared.Pages.Staff {
 			internal TpRowGroupTemplate root;
 		}
 
-		private sealed partial class mq {
+		private sealed partial class ProcRowCardLoader {
 			internal object[] parentValues;
 			internal TpRowGroupTemplate root;
 		}
@@ -28,7 +28,7 @@ namespace PritaVia.Shared.Pages.Staff {
 		private class ProcRowLoader {
 			internal object[] parentValues;
 			internal TpRowGroupTemplate root;
-			internal object LoadDataTemplate() => new mq { parentValues=parentValues,root=root }.LoadDataTemplate();
+			internal object LoadDataTemplate() => new ProcRowCardLoader { parentValues=parentValues,root=root }.LoadDataTemplate();
 		}
 
 		private class TotalRowLoader {

@@ -10,11 +10,11 @@ namespace PritaVia.Shared.Pages.Staff {
 			internal object[] parentValues;
 		}
 
-		private sealed partial class mo {
+		private sealed partial class ProcRowCardClippedLoader {
 			internal object[] parentValues;
 		}
 
-		private sealed partial class mp {
+		private sealed partial class ProcRowCardGridLoader {
 			internal object[] parentValues;
 		}
 	}

@@ -8,7 +8,7 @@ namespace PritaVia.Shared.Pages.Staff
 {
 	public partial class TpRowGroupTemplate : ContentViewBase
 	{
-		private sealed partial class mq
+		private sealed partial class ProcRowCardLoader
 		{
 			internal object LoadDataTemplate()
 			{

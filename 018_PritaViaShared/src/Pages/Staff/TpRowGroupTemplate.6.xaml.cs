@@ -16,7 +16,7 @@ namespace PritaVia.Shared.Pages.Staff
 {
     public partial class TpRowGroupTemplate : ContentViewBase
 	{
-		private sealed partial class mo {
+		private sealed partial class ProcRowCardClippedLoader {
 			internal object LoadDataTemplate() {
 				Frame frameGroup=new Frame();
 				frameGroup.Margin=new Thickness(5);

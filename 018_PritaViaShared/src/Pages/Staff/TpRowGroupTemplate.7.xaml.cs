@@ -8,7 +8,7 @@ using Xamarin.Forms.Xaml;
 
 namespace PritaVia.Shared.Pages.Staff {
 	public partial class TpRowGroupTemplate : ContentViewBase {
-		private sealed partial class mp {
+		private sealed partial class ProcRowCardGridLoader {
 			/// <summary>
 			/// Builds the visual tree in code: a header with description, colour marker and code,
 			/// then a two-row, three-column grid of amounts. All other bindings resolve against the
