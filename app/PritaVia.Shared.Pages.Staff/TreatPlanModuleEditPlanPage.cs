@@ -1,11 +1,11 @@
 namespace PritaVia.Shared.Pages.Staff {
 	///<summary>What the edit page's layout in code (piece .2) names and no part holds: the page under the name that its layout registers
-	///(the cards' bindings reach the page's commands through it), and the loaders of the procedure card templates, for a tablet (nb) and a
-	///phone (nc), each building the card that piece .4 lays out.</summary>
+	///(the cards' bindings reach the page's commands through it), and the loaders of the procedure card templates, for a tablet (ProcTabletLoader) and a
+	///phone (ProcMobileLoader), each building the card that piece .4 lays out.</summary>
 	public partial class TreatPlanModuleEditPlanPage {
 		private TreatPlanModuleEditPlanPage _EditPlanPage;
 
-		private class nb {
+		private class ProcTabletLoader {
 			internal object[] parentValues;
 			internal TreatPlanModuleEditPlanPage root;
 
@@ -14,7 +14,7 @@ namespace PritaVia.Shared.Pages.Staff {
 			}
 		}
 
-		private sealed class nc : nb {
+		private sealed class ProcMobileLoader : ProcTabletLoader {
 		}
 	}
 }

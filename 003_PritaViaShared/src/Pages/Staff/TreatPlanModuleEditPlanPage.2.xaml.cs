@@ -34,13 +34,13 @@ namespace PritaVia.Shared.Pages.Staff {
 			styleGridFrame.Setters.Add(new Setter() { Property = Frame.CornerRadiusProperty, Value = 5f });
 			resourcesLocal.Add("GridFrame", styleGridFrame);
 			DataTemplate tpProcTablet = new DataTemplate();
-			nb loaderProcTablet = new nb();
+			ProcTabletLoader loaderProcTablet = new ProcTabletLoader();
 			loaderProcTablet.parentValues = new object[] { tpProcTablet, resourcesLocal, resourcesPage, conEditPlan, this };
 			loaderProcTablet.root = this;
 			((IDataTemplate)tpProcTablet).LoadTemplate = loaderProcTablet.LoadDataTemplate;
 			resourcesLocal.Add("tpProcTablet", tpProcTablet);
 			DataTemplate tpProcMobile = new DataTemplate();
-			nc loaderProcMobile = new nc();
+			ProcMobileLoader loaderProcMobile = new ProcMobileLoader();
 			loaderProcMobile.parentValues = new object[] { tpProcMobile, resourcesLocal, resourcesPage, conEditPlan, this };
 			loaderProcMobile.root = this;
 			((IDataTemplate)tpProcMobile).LoadTemplate = loaderProcMobile.LoadDataTemplate;
