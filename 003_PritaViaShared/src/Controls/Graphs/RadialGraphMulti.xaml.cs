@@ -120,33 +120,33 @@ namespace PritaVia.Shared.Controls.Graphs {
 					// Setting HeaderText here raises OnPercentChanged, which queues another
 					// repaint from inside painting.
 					HeaderText=_radialGraphData.Heading;
-					var numRussareNum=new SKPaint {
+					var textPaint=new SKPaint {
 						Color=SKColors.White
 					};
 					// Text size is scaled so the wider of numerator and denominator fills 90% of
 					// the width less 100 pixels; if both strings are empty, maxpaint is zero and
 					// the size is not finite.
-					float maxpaint=Math.Max(numRussareNum.MeasureText(_radialGraphData.DenominatorStr),numRussareNum.MeasureText(_radialGraphData.NumeratorStr));
-					numRussareNum.TextSize=.9f*(info.Width-100)*numRussareNum.TextSize/maxpaint;
+					float maxpaint=Math.Max(textPaint.MeasureText(_radialGraphData.DenominatorStr),textPaint.MeasureText(_radialGraphData.NumeratorStr));
+					textPaint.TextSize=.9f*(info.Width-100)*textPaint.TextSize/maxpaint;
 					SKRect textBounds=new SKRect();
 
-					numRussareNum.MeasureText(_radialGraphData.NumeratorStr,ref textBounds);
+					textPaint.MeasureText(_radialGraphData.NumeratorStr,ref textBounds);
 					float xText=info.Width/2-textBounds.MidX;
 					float yText=info.Height/2-textBounds.MidY;
 					// The numerator sits half a text height above centre and the denominator half
 					// below, with the dividing line drawn at the exact vertical centre.
-					canvas.DrawText(_radialGraphData.NumeratorStr,xText,yText-(numRussareNum.TextSize/2),numRussareNum);
+					canvas.DrawText(_radialGraphData.NumeratorStr,xText,yText-(textPaint.TextSize/2),textPaint);
 
 					textBounds=new SKRect();
-					numRussareNum.MeasureText(_radialGraphData.DenominatorStr,ref textBounds);
+					textPaint.MeasureText(_radialGraphData.DenominatorStr,ref textBounds);
 					xText=info.Width/2-textBounds.MidX;
 					float lineStart=info.Height/2;
-					canvas.DrawText(_radialGraphData.DenominatorStr,xText,yText+numRussareNum.TextSize/2,numRussareNum);
+					canvas.DrawText(_radialGraphData.DenominatorStr,xText,yText+textPaint.TextSize/2,textPaint);
 
 
 					// The line reuses the denominator's x and width, so it spans the denominator
 					// and not the numerator.
-					canvas.DrawLine(new SKPoint(xText,lineStart),new SKPoint(textBounds.Right+xText,lineStart),numRussareNum);
+					canvas.DrawLine(new SKPoint(xText,lineStart),new SKPoint(textBounds.Right+xText,lineStart),textPaint);
 				}
 
 				// The track is 5 pixels narrower than the progress arc so the coloured arc covers
