@@ -77,13 +77,13 @@ namespace PritaVia.Shared.eClipboard.Patient
 
         public async Task RemoveTreatPlan(TreatmentPlanX treatPlan)
         {
-	        ViewManager.TreatmentPlanVC.IsOpen(out var popped, out var thiz);
+	        ViewManager.TreatmentPlanVC.IsOpen(out var popped, out var listVM);
 	        // Off the tablet the plan page sits on the navigation stack, so it is popped before
 	        // the plan is removed.
 	        if (!IsRunningOnTablet) {
 		        await NavigationManager.Inst.PopAsync();
 	        }
-	        await thiz.RemoveTreatmentPlanHelper(treatPlan, IsRunningOnTablet);
+	        await listVM.RemoveTreatmentPlanHelper(treatPlan, IsRunningOnTablet);
         }
 	}
 }
