@@ -93,9 +93,9 @@ namespace PritaVia.Shared.eClipboard
 				confirmText = "Create";
 				loginFunction = (User, Pass, Pin, PinC) =>
 				{
-					var v1 = int.TryParse(Pin, out var i);
-					var v2 = Pin == PinC;
-					if (!v1 || !v2)
+					var isPinOnlyNumbers = int.TryParse(Pin, out var i);
+					var doesPinMatch = Pin == PinC;
+					if (!isPinOnlyNumbers || !doesPinMatch)
 					{
 						// Throwing here is how a mismatched or non-numeric PIN gets reported back
 						// to the popup.
