@@ -50,11 +50,11 @@ namespace PritaVia.Shared.Checkin
             {
                 await Task.Delay(8000);
                 var act = new PushNotificationAction();
-                long t = 2;
-                long t2 = 2;
-                // Keys are ordered treatment plan number, patient number, then a second number;
-                // both treatment plan entries here are 2.
-                act.ListPrimaryKeys = new List<long>() { t, patNum, t2 };
+                long docNum = 2;
+                long treatPlanNum = 2;
+                // Keys are ordered document number, patient number, then treatment plan number;
+                // the document and the treatment plan here are both 2.
+                act.ListPrimaryKeys = new List<long>() { docNum, patNum, treatPlanNum };
                 act.ListTags = new List<string>() { "Treatment Plan 2", "false", DateTime.Today.Ticks.ToString() };
                 await PushProcessor.Inst.HandleTreatmentPlan(act, null);
             });
