@@ -19,10 +19,10 @@ namespace PritaVia.Base
             var newc = (Color)newColor;
             if (oldc != newc)
             {
-                var sif = (ODSvgCachedImage)bindable;
+                var image = (ODSvgCachedImage)bindable;
                 // This replaces the whole list, so any other transformations set on this image are
                 // dropped whenever the color changes.
-                sif.Transformations = new List<ITransformation>
+                image.Transformations = new List<ITransformation>
                 {
                     new TintTransformation((int)(newc.R * 255), (int)(newc.G * 255), (int)(newc.B * 255), (int)(newc.A * 255))
                     {
