@@ -158,7 +158,7 @@ namespace PritaVia.Shared
 				//usually from token expiration or DB redownload
 				await Device.InvokeOnMainThreadAsync(async () =>
 				{
-					ViewModelBase topPage = (NavigationManager.Inst.GetTopPage() as Page)?.BindingContext as ViewModelBase;
+					ViewModelBase topPage = NavigationManager.Inst.GetTopPage()?.BindingContext as ViewModelBase;
 					if (topPage != null)
 						await topPage.ShowLoadingPage("Loading...");
 

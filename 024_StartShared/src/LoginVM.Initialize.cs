@@ -24,7 +24,7 @@ namespace Start.Shared
         case AlvoNorTarget.ODMobile:
           DatabaseAbs.Inst = new TelbeTixDatabase(hqResult.RegKey, hqResult.ClinicNum, hqResult.EConnectorVersion, hqResult.RequestKey);
           await DatabaseAbs.Inst.Initialize();
-          return isOlderFlow ? new PritaVia.Shared.MobileWeb.MWLoginPage() : (Page)new MWLoginPage();
+          return isOlderFlow ? new PritaVia.Shared.MobileWeb.MWLoginPage() : new MWLoginPage();
         case AlvoNorTarget.eClipboardClinical:
           DatabaseAbs.Inst = new eClipboardClinicalDatabase(hqResult.RegKey, hqResult.ClinicNum, hqResult.EConnectorVersion, hqResult.RequestKey);
           await DatabaseAbs.Inst.Initialize();
@@ -32,7 +32,7 @@ namespace Start.Shared
         default:
           DatabaseAbs.Inst = new eClipboardDatabase(hqResult.RegKey, hqResult.ClinicNum, hqResult.EConnectorVersion, hqResult.RequestKey);
           await DatabaseAbs.Inst.Initialize();
-          return isOlderFlow ? new PritaVia.Shared.Checkin.MasterPage() : (Page)new MasterPage();
+          return isOlderFlow ? new PritaVia.Shared.Checkin.MasterPage() : new MasterPage();
       }
     }
 

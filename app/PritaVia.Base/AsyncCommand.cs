@@ -6,7 +6,7 @@ namespace PritaVia.Base {
 	///CanExecute is false for that time (so a double tap runs the command once).</summary>
 	public class AsyncCommand : AsyncCommand<object>, IAsyncCommand {
 		public AsyncCommand(Func<Task> execute,Func<bool> canExecute=null,bool allowReentrance=false)
-			: base(x => execute(),canExecute==null ? (Func<object,bool>)null : x => canExecute(),allowReentrance) {
+			: base(x => execute(),canExecute==null ? null : x => canExecute(),allowReentrance) {
 		}
 
 		public bool CanExecute() {

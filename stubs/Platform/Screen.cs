@@ -137,7 +137,7 @@ namespace Platform {
 						var tapGesture=label.FormattedText?.Spans.SelectMany(x => x.GestureRecognizers.OfType<TapGestureRecognizer>()).FirstOrDefault();
 						View tapped=tapGesture==null ? Around<TapGestureRecognizer>(label) : label;
 						tapGesture??=tapped?.GestureRecognizers.OfType<TapGestureRecognizer>().First();
-						Add(text,tapGesture==null ? (Action)null : () => tapGesture.SendTapped(tapped));
+						Add(text,tapGesture==null ? null : () => tapGesture.SendTapped(tapped));
 					}
 					//A blank label alone in a view that takes taps (an empty time slot of the appointments): by that view, which a tap or drop reaches.
 					else if(!inRow && label.Parent is View blank && blank.GestureRecognizers.OfType<TapGestureRecognizer>().Any() && Texts(blank).All(string.IsNullOrWhiteSpace)) {
@@ -166,7 +166,7 @@ namespace Platform {
 					IList<string> names=picker.ItemsSource?.Cast<object>().Select(x => picker.ItemDisplayBinding==null ? x?.ToString() : Display(picker,x)).ToList()??picker.Items;
 					//A disabled picker does not open: it takes no typing.
 					Add($"[picker{(picker.IsEnabled ? "" : " disabled")}] {picker.Title}: {(picker.SelectedIndex>=0 && picker.SelectedIndex<names.Count ? names[picker.SelectedIndex] : "")} ({string.Join(" | ",names)})",
-						null,picker.IsEnabled ? text => picker.SelectedIndex=names.IndexOf(text) : (Action<string>)null);
+						null,picker.IsEnabled ? text => picker.SelectedIndex=names.IndexOf(text) : null);
 					return;
 				case DatePicker datePicker:
 					Add($"[date] {datePicker.Date:d}",null,text => datePicker.Date=DateTime.Parse(text));
@@ -211,7 +211,7 @@ namespace Platform {
 						var view=template?.CreateContent() as View??new Label { Text=item?.ToString() };
 						view.BindingContext=item;
 						view.Parent=itemsView;
-						Row(view,itemsView is SelectableItemsView selectable && selectable.SelectionMode!=SelectionMode.None ? () => selectable.SelectedItem=item : (Action)null);
+						Row(view,itemsView is SelectableItemsView selectable && selectable.SelectionMode!=SelectionMode.None ? () => selectable.SelectedItem=item : null);
 					}
 					return;
 				case SwipeView swipeView:

@@ -63,16 +63,16 @@ namespace PritaVia.Shared.Controls
                 // range from earliest start to latest end.
                 var lastEndTime = StartTime;
                 var listTimeSlotsCur = new List<TimeSlotBindable>();
-                listTimeSlotsCur.AddRange(CreateEmptyTimeSlots(lastEndTime, (DateTime) timeSlotApptColumn.StartTime, OpCur.OperatoryNum));
+                listTimeSlotsCur.AddRange(CreateEmptyTimeSlots(lastEndTime, timeSlotApptColumn.StartTime, OpCur.OperatoryNum));
                 listTimeSlotsCur.Add(timeSlotApptColumn);
                 // Keeps the furthest end seen so far, so a gap is only filled from where the
                 // previous appointment actually finished.
-                lastEndTime = lastEndTime > timeSlotApptColumn.EndTime ? (DateTime) lastEndTime : timeSlotApptColumn.EndTime;
+                lastEndTime = lastEndTime > timeSlotApptColumn.EndTime ? lastEndTime : timeSlotApptColumn.EndTime;
                 listApptsLaterThanSelectedApptTimeSlot.ForEach(x =>
                 {
                     listTimeSlotsCur.AddRange(CreateEmptyTimeSlots(lastEndTime, x.StartTime, OpCur.OperatoryNum));
                     listTimeSlotsCur.Add(x);
-                    lastEndTime = lastEndTime > x.EndTime ? (DateTime) lastEndTime : x.EndTime;
+                    lastEndTime = lastEndTime > x.EndTime ? lastEndTime : x.EndTime;
                     
                     // Appointments placed after the column's first one are recorded so the outer
                     // loop does not start a second column with them.

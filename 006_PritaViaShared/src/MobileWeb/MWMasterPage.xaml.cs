@@ -16,7 +16,7 @@ namespace PritaVia.Shared.MobileWeb
             SetTabPages(
                 Tuple.Create((Page)new AppointmentsPage(), 
                     TabPageTitles.Appointments, "ic_action_appointment.png"),
-                Tuple.Create(ViewManager.PatientSearchVC.GetPrimaryPage((Func<PatientX, Task>)null, false), 
+                Tuple.Create(ViewManager.PatientSearchVC.GetPrimaryPage(null, false), 
                     TabPageTitles.Patients, "ic_action_patients.png"),
                 Tuple.Create( SmsManager.Inst.GetConversationListPage(),
                     TabPageTitles.Messages, "ic_action_messages.png"),

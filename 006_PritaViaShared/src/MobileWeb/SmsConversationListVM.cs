@@ -10,7 +10,7 @@ namespace PritaVia.Shared.MobileWeb
     {
         public string SearchText
         {
-            get { return GetBindableProperty(() => SearchText, (string)null); }
+            get { return GetBindableProperty(() => SearchText, null); }
             set { SetBindableProperty(() => SearchText, value); }
         }
 

@@ -15,7 +15,7 @@ namespace PritaVia.Shared.Pages.Common {
 		public Xamarin.Forms.ImageSource PatientImage {
 			// The cast gives the null default a type, so the helper's value type is inferred as
 			// ImageSource.
-			get => GetBindableProperty(() => PatientImage, (Xamarin.Forms.ImageSource)null);
+			get => GetBindableProperty(() => PatientImage, null);
 			set => SetBindableProperty(() => PatientImage, value);
 		}
 	}

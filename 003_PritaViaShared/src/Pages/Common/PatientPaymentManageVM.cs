@@ -25,7 +25,7 @@ namespace PritaVia.Shared.Pages.Common
         #region VisibleViews
         public List<XChargeCreditCardX> ListCreditCardOptions
         {
-            get => GetBindableProperty(() => ListCreditCardOptions, null as List<XChargeCreditCardX>);
+            get => GetBindableProperty(() => ListCreditCardOptions, null);
             set => SetBindableProperty(() => ListCreditCardOptions, value);
         }
 
@@ -37,7 +37,7 @@ namespace PritaVia.Shared.Pages.Common
 
         public XChargeCreditCardX SelectedCard
         {
-            get => GetBindableProperty(() => SelectedCard, null as XChargeCreditCardX);
+            get => GetBindableProperty(() => SelectedCard, null);
             set => SetBindableProperty(() => SelectedCard, value);
         }
 

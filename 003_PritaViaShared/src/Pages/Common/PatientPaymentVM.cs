@@ -66,14 +66,14 @@ namespace PritaVia.Shared.Pages.Common {
 		[ODBindableProperty(new string[] { nameof(ListAccountGridRows), nameof(StatementBalance), nameof(PaymentAmtSinceLastStatement), nameof(IsPaymentsAllowed) })]
 		public List<StatementX> ListStatements => AccountData.ListStatementXs;
 		public List<GridRow> ListAccountGridRows {
-			get => GetBindableProperty(() => ListAccountGridRows, (List<GridRow>)null);
+			get => GetBindableProperty(() => ListAccountGridRows, null);
 			set => SetBindableProperty(() => ListAccountGridRows, value);
 		}
 		public GridRow SelectedItem {
-			get => GetBindableProperty(() => SelectedItem, (GridRow)null);
+			get => GetBindableProperty(() => SelectedItem, null);
 			// The setter always stores null and ignores the value, so a tapped row never stays
 			// selected.
-			set => SetBindableProperty(() => SelectedItem, (GridRow)null);
+			set => SetBindableProperty(() => SelectedItem, null);
 		}
 		public List<XChargeCreditCardX> ListCreditCardXs => AccountData.ListCreditCardXs;
 		public PatientPaymentVM(long patNum) {

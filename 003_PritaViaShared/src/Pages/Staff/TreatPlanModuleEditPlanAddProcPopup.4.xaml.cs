@@ -104,8 +104,8 @@ namespace PritaVia.Shared.Pages.Staff
             buttonInclude.WidthRequest=200;
             buttonInclude.HeightRequest=50;
             buttonInclude.Margin=new Thickness(5);
-            buttonInclude.IconUnchecked=(ImageSource)((IMarkupExtension)new SvgResourceExtension { Source="PritaVia.Base.Resources.square_uncheck_regular.svg" }).ProvideValue(null);
-            buttonInclude.IconChecked=(ImageSource)((IMarkupExtension)new SvgResourceExtension { Source="PritaVia.Base.Resources.square_check_regular.svg" }).ProvideValue(null);
+            buttonInclude.IconUnchecked=(ImageSource)new SvgResourceExtension { Source="PritaVia.Base.Resources.square_uncheck_regular.svg" }.ProvideValue(null);
+            buttonInclude.IconChecked=(ImageSource)new SvgResourceExtension { Source="PritaVia.Base.Resources.square_check_regular.svg" }.ProvideValue(null);
             buttonInclude.IsCheckedColor=(Color)GetStaticResource("colorSecondary");
             // The toggle's checked state mirrors the item's AddToPlan, which decides whether the
             // procedure is added to the plan.

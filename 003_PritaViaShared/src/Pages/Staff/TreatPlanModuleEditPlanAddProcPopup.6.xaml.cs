@@ -87,8 +87,8 @@ namespace PritaVia.Shared.Pages.Staff
                 WidthRequest=200,
                 HeightRequest=50,
                 Margin=new Thickness(5),
-                IconUnchecked=(ImageSource)((IMarkupExtension)new SvgResourceExtension(){ Source="PritaVia.Base.Resources.square_uncheck_regular.svg" }).ProvideValue(null),
-                IconChecked=(ImageSource)((IMarkupExtension)new SvgResourceExtension(){ Source="PritaVia.Base.Resources.square_check_regular.svg" }).ProvideValue(null),
+                IconUnchecked=(ImageSource)new SvgResourceExtension(){ Source="PritaVia.Base.Resources.square_uncheck_regular.svg" }.ProvideValue(null),
+                IconChecked=(ImageSource)new SvgResourceExtension(){ Source="PritaVia.Base.Resources.square_check_regular.svg" }.ProvideValue(null),
                 IsCheckedColor=(Color)FindTemplateResource("colorSecondary")
             };
             buttonInclude.SetValue(ODButton.TextProperty,"Include");

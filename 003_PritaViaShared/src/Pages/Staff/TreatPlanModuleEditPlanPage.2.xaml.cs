@@ -71,9 +71,9 @@ namespace PritaVia.Shared.Pages.Staff {
 
 			stfAddFAB.FrameBackgroundColor = (Color)FindResource("colorAccent");
 			stfAddFAB.IconColor = (Color)FindResource("colorAccent_icon");
-			stfAddFAB.ButtonImageSource = (ImageSource)((IMarkupExtension)new PritaVia.Base.SvgResourceExtension() {
+			stfAddFAB.ButtonImageSource = (ImageSource)new PritaVia.Base.SvgResourceExtension() {
 				Source = "PritaVia.Base.Resources.plus_solid.svg",
-			}).ProvideValue(null);
+			}.ProvideValue(null);
 
 			#endregion
 

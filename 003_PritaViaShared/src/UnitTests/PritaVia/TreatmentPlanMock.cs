@@ -284,14 +284,14 @@ namespace UnitTests.PritaVia {
 					patsub += (decimal)((proc.ProcFee) - ((proc.ProcFee) * 0.9));
 					_listRows.Add(new TpRowX() { Description=proc.Description , Code=proc.ProcCode , Fee=(decimal)(proc.ProcFee) , PriIns=(decimal)(proc.ProcFee*0.9) , Pat=((decimal)((proc.ProcFee)-((proc.ProcFee)*0.9))) , Surf=proc.Surf , Tth=proc.ToothNum , Priority=priority.ItemName , RowType=TpRowTypeX.Detail , ColorText = Color.FromArgb(priority.ItemColor) });
 				}
-				_listRows.Add(new TpRowX() { Description="Sub Total" , Code="" , Fee=(decimal)feesub , PriIns=(decimal)prisub , Pat=(decimal)patsub , Surf="" , Tth="" , Priority=priority.ItemName , RowType = TpRowTypeX.SubTotal  });
+				_listRows.Add(new TpRowX() { Description="Sub Total" , Code="" , Fee=feesub , PriIns=prisub , Pat=patsub , Surf="" , Tth="" , Priority=priority.ItemName , RowType = TpRowTypeX.SubTotal  });
 			}
 			// The totals sum only Detail rows, so subtotals are not counted twice. With the seed
 			// data the fees add up to 530.96 across the Next and Recommend groups.
 			decimal priTotal = _listRows.Where(x => x.RowType==TpRowTypeX.Detail).Sum(x => x.PriIns);
 			decimal patTotal = _listRows.Where(x => x.RowType == TpRowTypeX.Detail).Sum(x => x.Pat);
 			decimal feeTotal = _listRows.Where(x => x.RowType == TpRowTypeX.Detail).Sum(x => x.Fee);
-			_listRows.Add(new TpRowX() { Description="Total" , Code="" , Fee=(decimal)feeTotal , PriIns=(decimal)priTotal , Pat=(decimal)patTotal , Surf="" , Tth="" , RowType = TpRowTypeX.Total });
+			_listRows.Add(new TpRowX() { Description="Total" , Code="" , Fee=feeTotal , PriIns=priTotal , Pat=patTotal , Surf="" , Tth="" , RowType = TpRowTypeX.Total });
 			return _listRows;
 		}
 

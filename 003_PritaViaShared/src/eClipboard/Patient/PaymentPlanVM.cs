@@ -15,7 +15,7 @@ namespace PritaVia.Shared.eClipboard.Patient
     {
 		[ODBindableProperty(new []{ nameof(SelectedItemPP) })]
 		public PaymentPlanX SelectedItem {
-			get => GetBindableProperty( () => SelectedItem, (PaymentPlanX)null );
+			get => GetBindableProperty( () => SelectedItem, null );
 			set => SetBindableProperty( () => SelectedItem, value );
 		}
 
@@ -24,7 +24,7 @@ namespace PritaVia.Shared.eClipboard.Patient
 		/// one value; SelectedItem's attribute lists this name for binding.
 		/// </summary>
 		public PaymentPlanX SelectedItemPP {
-			get => GetBindableProperty( () => SelectedItem, (PaymentPlanX)null );
+			get => GetBindableProperty( () => SelectedItem, null );
 			set => SetBindableProperty( () => SelectedItem, value );
 		}
 

@@ -243,7 +243,7 @@ namespace PritaVia.Shared.eClipboard.Patient
 
         private ImageSource GetSvgImageSource(string resourcePath)
         {
-            return (ImageSource)((IMarkupExtension)new SvgResourceExtension { Source=resourcePath }).ProvideValue(null);
+            return (ImageSource)new SvgResourceExtension { Source=resourcePath }.ProvideValue(null);
         }
     }
 }

@@ -14,7 +14,7 @@ namespace PritaVia.Shared.eClipboard.Staff
         /// </summary>
         public SheetX SelectedItem
         {
-            get => GetBindableProperty(() => SelectedItem, (SheetX)null);
+            get => GetBindableProperty(() => SelectedItem, null);
             set => SetBindableProperty(() => SelectedItem, value);
         }
         #endregion

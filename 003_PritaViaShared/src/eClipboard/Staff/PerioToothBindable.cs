@@ -54,7 +54,7 @@ namespace PritaVia.Shared.eClipboard.Staff {
         public List<PerioMeasureX> ListMeasurementsForTooth { get => GetBindableProperty(() => ListMeasurementsForTooth, new List<RenneRen.PerioMeasureX>()); set => SetBindableProperty(() => ListMeasurementsForTooth, value); }
         public PerioSequenceType SequenceCur { get => GetBindableProperty(() => SequenceCur, PerioSequenceType.Probing); set => SetBindableProperty(() => SequenceCur, value); }
         public PerioSurf SurfaceCur { get => GetBindableProperty(() => SurfaceCur, PerioSurf.DistalFacial); set => SetBindableProperty(() => SurfaceCur, value); }
-        public PerioExamX ExamCur { get => GetBindableProperty(() => ExamCur, (PerioExamX)null); set => SetBindableProperty(() => ExamCur, value); }
+        public PerioExamX ExamCur { get => GetBindableProperty(() => ExamCur, null); set => SetBindableProperty(() => ExamCur, value); }
         public PerioToothBindable(int toothNum, bool isImplant, PerioExamX exam, List<PerioMeasureX> listMeasurementsCur, IAsyncCommand<PerioToothBindable> onToothSelected, Action<bool, bool> onSurfaceSideChanged) {
             ToothNum = toothNum;
             IsImplant = isImplant;

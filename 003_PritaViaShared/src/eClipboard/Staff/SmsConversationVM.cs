@@ -25,7 +25,7 @@ namespace PritaVia.Shared.eClipboard.Staff
 		public int ItemsInPage => ListMessages.Count();
 		public ConversationItem SelectedItem
 		{
-			get { return GetBindableProperty(() => SelectedItem, (ConversationItem)null); }
+			get { return GetBindableProperty(() => SelectedItem, null); }
 			set
 			{
 				SetBindableProperty(() => SelectedItem, value);
@@ -41,7 +41,7 @@ namespace PritaVia.Shared.eClipboard.Staff
 
 		public string ComposeText
 		{
-			get { return GetBindableProperty(() => ComposeText, (string)null); }
+			get { return GetBindableProperty(() => ComposeText, null); }
 			set { SetBindableProperty(() => ComposeText, value); }
 		}
 

@@ -94,7 +94,7 @@ namespace PritaVia.Shared.eClipboard.Staff
 		{
 			// Fakes the server-assigned key with a random non-negative int, so demo keys can
 			// repeat.
-			smsToSend.SmsOutgoingNum = (long)new Random().Next();
+			smsToSend.SmsOutgoingNum = new Random().Next();
 			return smsToSend;
 		}
 		#endregion

@@ -30,12 +30,12 @@ namespace PritaVia.Shared.eClipboard.Staff
 
             ListAvailablePriority = new List<DefX>();
 
-            ListAvailablePriority.Add(new DefX { DefNum = 1, ItemName= "Next", ItemOrder= 0, ItemColor= (int)-6356992 });
-            ListAvailablePriority.Add(new DefX { DefNum = 2, ItemName = "Reccomend", ItemOrder = 1, ItemColor = (int)-7237231 });
-            ListAvailablePriority.Add(new DefX { DefNum = 3, ItemName = "Wait", ItemOrder = 2, ItemColor = (int)-16777216 });
+            ListAvailablePriority.Add(new DefX { DefNum = 1, ItemName= "Next", ItemOrder= 0, ItemColor= -6356992 });
+            ListAvailablePriority.Add(new DefX { DefNum = 2, ItemName = "Reccomend", ItemOrder = 1, ItemColor = -7237231 });
+            ListAvailablePriority.Add(new DefX { DefNum = 3, ItemName = "Wait", ItemOrder = 2, ItemColor = -16777216 });
             // DefNum 0 is the priority given to newly attached procedures, so it must stay in this
             // list for row grouping.
-            ListAvailablePriority.Add(new DefX { DefNum = 0, ItemName = "None", ItemOrder = 3, ItemColor = (int)-16777216 });
+            ListAvailablePriority.Add(new DefX { DefNum = 0, ItemName = "None", ItemOrder = 3, ItemColor = -16777216 });
 
             ListTreatPlans = new List<TreatmentPlanX>();
 

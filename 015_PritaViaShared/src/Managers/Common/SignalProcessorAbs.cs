@@ -148,7 +148,7 @@ namespace PritaVia.Shared.Managers.Common
 			{
 				await Device.InvokeOnMainThreadAsync(async () =>
 				{
-					ViewModelBase vm=(NavigationManager.Inst.GetTopPage() as Page)?.BindingContext as ViewModelBase;
+					ViewModelBase vm=NavigationManager.Inst.GetTopPage()?.BindingContext as ViewModelBase;
 					if(vm!=null)
 					{
 						await vm.ShowLoadingPage("Loading...");

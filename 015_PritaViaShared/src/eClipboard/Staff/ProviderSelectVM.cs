@@ -16,7 +16,7 @@ namespace PritaVia.Shared.eClipboard.Staff
         /// </summary>
         public string SearchText
         {
-            get => GetBindableProperty(() => SearchText, (string)null);
+            get => GetBindableProperty(() => SearchText, null);
             set => SetBindableProperty(() => SearchText, value);
         }
 
@@ -43,7 +43,7 @@ namespace PritaVia.Shared.eClipboard.Staff
         /// </summary>
         public ProviderX SelectedProvider
         {
-            get => GetBindableProperty(() => SelectedProvider, (ProviderX)null);
+            get => GetBindableProperty(() => SelectedProvider, null);
             set => SetBindableProperty(() => SelectedProvider, value);
         }
 

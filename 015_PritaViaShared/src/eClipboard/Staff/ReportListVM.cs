@@ -18,7 +18,7 @@ namespace PritaVia.Shared.eClipboard.Staff
         /// </summary>
         public List<ReportRequestX> ListProdIncItems
         {
-            get => GetBindableProperty(() => ListProdIncItems, (List<ReportRequestX>)null);
+            get => GetBindableProperty(() => ListProdIncItems, null);
             set => SetBindableProperty(() => ListProdIncItems, value);
         }
 
@@ -27,7 +27,7 @@ namespace PritaVia.Shared.eClipboard.Staff
         /// </summary>
         public List<ReportRequestX> ListDailyItems
         {
-            get => GetBindableProperty(() => ListDailyItems, (List<ReportRequestX>)null);
+            get => GetBindableProperty(() => ListDailyItems, null);
             set => SetBindableProperty(() => ListDailyItems, value);
         }
 
@@ -36,7 +36,7 @@ namespace PritaVia.Shared.eClipboard.Staff
         /// </summary>
         public List<ReportRequestX> ListMonthlyItems
         {
-            get => GetBindableProperty(() => ListMonthlyItems, (List<ReportRequestX>)null);
+            get => GetBindableProperty(() => ListMonthlyItems, null);
             set => SetBindableProperty(() => ListMonthlyItems, value);
         }
 
@@ -45,7 +45,7 @@ namespace PritaVia.Shared.eClipboard.Staff
         /// </summary>
         public List<ReportRequestX> ListOtherItems
         {
-            get => GetBindableProperty(() => ListOtherItems, (List<ReportRequestX>)null);
+            get => GetBindableProperty(() => ListOtherItems, null);
             set => SetBindableProperty(() => ListOtherItems, value);
         }
 
@@ -54,7 +54,7 @@ namespace PritaVia.Shared.eClipboard.Staff
         /// </summary>
         public List<ReportRequestX> ListPublicHealthItems
         {
-            get => GetBindableProperty(() => ListPublicHealthItems, (List<ReportRequestX>)null);
+            get => GetBindableProperty(() => ListPublicHealthItems, null);
             set => SetBindableProperty(() => ListPublicHealthItems, value);
         }
 

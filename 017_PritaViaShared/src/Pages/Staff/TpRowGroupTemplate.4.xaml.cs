@@ -54,11 +54,11 @@ namespace PritaVia.Shared.Pages.Staff{
 				column6.SetValue (ColumnDefinition.WidthProperty, (GridLength)new GridLengthTypeConverter ().ConvertFromInvariantString ("1*"));
 				grid.ColumnDefinitions.Add (column6);
 				Frame descriptionFrame = new Frame ();
-				descriptionFrame.SetValue (Grid.RowProperty, (int)0);
-				descriptionFrame.SetValue (Grid.ColumnProperty, (int)0);
+				descriptionFrame.SetValue (Grid.RowProperty, 0);
+				descriptionFrame.SetValue (Grid.ColumnProperty, 0);
 				// The description spans columns 0 to 4, which leaves column 5 for the procedure
 				// code on the same row.
-				descriptionFrame.SetValue (Grid.ColumnSpanProperty, (int)5);
+				descriptionFrame.SetValue (Grid.ColumnSpanProperty, 5);
 				descriptionFrame.SetValue (Frame.CornerRadiusProperty, 0f);
 				descriptionFrame.SetValue (Xamarin.Forms.Layout.PaddingProperty, new Thickness (0,0,0,0));
 				descriptionFrame.SetValue (Frame.HasShadowProperty, false);
@@ -71,8 +71,8 @@ namespace PritaVia.Shared.Pages.Staff{
 				descriptionFrame.SetValue (ContentView.ContentProperty, descriptionLabel);
 				grid.Children.Add (descriptionFrame);
 				Frame codeFrame = new Frame ();
-				codeFrame.SetValue (Grid.RowProperty, (int)0);
-				codeFrame.SetValue (Grid.ColumnProperty, (int)5);
+				codeFrame.SetValue (Grid.RowProperty, 0);
+				codeFrame.SetValue (Grid.ColumnProperty, 5);
 				codeFrame.SetValue (Frame.CornerRadiusProperty, 0f);
 				codeFrame.SetValue (Xamarin.Forms.Layout.PaddingProperty, new Thickness (0,0,0,0));
 				codeFrame.SetValue (Frame.HasShadowProperty, false);
@@ -84,12 +84,12 @@ namespace PritaVia.Shared.Pages.Staff{
 				codeFrame.SetValue (ContentView.ContentProperty, codeLabel);
 				grid.Children.Add (codeFrame);
 				Frame feeFrame = new Frame ();
-				feeFrame.SetValue (Grid.RowProperty, (int)1);
-				feeFrame.SetValue (Grid.ColumnProperty, (int)0);
+				feeFrame.SetValue (Grid.RowProperty, 1);
+				feeFrame.SetValue (Grid.ColumnProperty, 0);
 				// The three amount blocks each span two columns, 0-1, 2-3 and 4-5, so fee,
 				// insurance and patient share get equal widths and together match the width of the
 				// top row.
-				feeFrame.SetValue (Grid.ColumnSpanProperty, (int)2);
+				feeFrame.SetValue (Grid.ColumnSpanProperty, 2);
 				feeFrame.SetValue (Frame.CornerRadiusProperty, 0f);
 				feeFrame.SetValue (Xamarin.Forms.Layout.PaddingProperty, new Thickness (0,0,0,0));
 				feeFrame.SetValue (Frame.HasShadowProperty, false);
@@ -111,9 +111,9 @@ namespace PritaVia.Shared.Pages.Staff{
 				feeFrame.SetValue (ContentView.ContentProperty, feeStack);
 				grid.Children.Add (feeFrame);
 				Frame insFrame = new Frame ();
-				insFrame.SetValue (Grid.RowProperty, (int)1);
-				insFrame.SetValue (Grid.ColumnProperty, (int)2);
-				insFrame.SetValue (Grid.ColumnSpanProperty, (int)2);
+				insFrame.SetValue (Grid.RowProperty, 1);
+				insFrame.SetValue (Grid.ColumnProperty, 2);
+				insFrame.SetValue (Grid.ColumnSpanProperty, 2);
 				insFrame.SetValue (Frame.CornerRadiusProperty, 0f);
 				insFrame.SetValue (Xamarin.Forms.Layout.PaddingProperty, new Thickness (0,0,0,0));
 				insFrame.SetValue (Frame.HasShadowProperty, false);
@@ -133,9 +133,9 @@ namespace PritaVia.Shared.Pages.Staff{
 				insFrame.SetValue (ContentView.ContentProperty, insStack);
 				grid.Children.Add (insFrame);
 				Frame patFrame = new Frame ();
-				patFrame.SetValue (Grid.RowProperty, (int)1);
-				patFrame.SetValue (Grid.ColumnProperty, (int)4);
-				patFrame.SetValue (Grid.ColumnSpanProperty, (int)2);
+				patFrame.SetValue (Grid.RowProperty, 1);
+				patFrame.SetValue (Grid.ColumnProperty, 4);
+				patFrame.SetValue (Grid.ColumnSpanProperty, 2);
 				patFrame.SetValue (Frame.CornerRadiusProperty, 0f);
 				patFrame.SetValue (Xamarin.Forms.Layout.PaddingProperty, new Thickness (0,0,0,0));
 				patFrame.SetValue (Frame.HasShadowProperty, false);
@@ -158,8 +158,8 @@ namespace PritaVia.Shared.Pages.Staff{
 				colorBar.SetValue (BoxView.CornerRadiusProperty, (CornerRadius)new CornerRadiusTypeConverter ().ConvertFromInvariantString ("3"));
 				// With no row set, the bar starts in row 0 and spans both rows, so it runs the
 				// full height of the card.
-				colorBar.SetValue (Grid.RowSpanProperty, (int)2);
-				colorBar.SetValue (Grid.ColumnProperty, (int)6);
+				colorBar.SetValue (Grid.RowSpanProperty, 2);
+				colorBar.SetValue (Grid.ColumnProperty, 6);
 				colorBar.SetValue (View.HorizontalOptionsProperty, LayoutOptions.Center);
 				// The bar is 5 units wide and centred, so on a 20-unit last column it leaves equal
 				// space on both sides instead of filling the column.
@@ -187,7 +187,7 @@ namespace PritaVia.Shared.Pages.Staff{
 				// it finds the list that hosts this card rather than anything inside the card. If
 				// no element with that name is in reach, the bar gets no source and keeps its
 				// default background.
-				colorBinding.Source = ((IMarkupExtension)new ReferenceExtension { Name = "_tpRows" }).ProvideValue (serviceProvider);
+				colorBinding.Source = new ReferenceExtension { Name = "_tpRows" }.ProvideValue (serviceProvider);
 				// The binding is applied only after its Source is set, so it is resolved against
 				// the list's TpRowsColor and not against the card's own binding context.
 				colorBar.SetBinding (VisualElement.BackgroundColorProperty, colorBinding);

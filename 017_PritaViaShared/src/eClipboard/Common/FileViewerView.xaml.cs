@@ -91,9 +91,9 @@ namespace PritaVia.Shared.eClipboard.Common
 			try{
 				//get the pixel width, height of the skiaCanvasView
 				//width of parent / width of element
-				double widthRatio = (double)skiaCanvasView.CanvasSize.Width / (double)_skBitmap.Width;
+				double widthRatio = (double)skiaCanvasView.CanvasSize.Width / _skBitmap.Width;
 				//height of parent / height of element
-				double heightRatio = (double)skiaCanvasView.CanvasSize.Height / (double)_skBitmap.Height;
+				double heightRatio = (double)skiaCanvasView.CanvasSize.Height / _skBitmap.Height;
 				//determine size of element inside parent
 				double ratio = widthRatio < heightRatio ? widthRatio : heightRatio;
 				//only shrink the image, never grow it larger than the skiaCanvasView size
