@@ -262,7 +262,7 @@ namespace PritaVia.Shared.eClipboard.Staff {
         }
         public static bool TryGetDirectionAndBleeding(string input, out PerioDirection direction, out BleedingFlags flag) {
             direction = PerioDirection.None;
-            flag = (BleedingFlags)0;
+            flag = BleedingFlags.None;
             if (String.IsNullOrEmpty(input)) return false;
             var split = input.Split(new char[] { '|' });
             if (split.Length != 2) return false;
