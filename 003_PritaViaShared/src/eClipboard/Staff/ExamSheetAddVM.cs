@@ -1,6 +1,5 @@
 using PritaVia.Base;
 using RenneRen;
-using Rg.Plugins.Popup.Pages;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
