@@ -24,8 +24,7 @@ namespace PritaVia.Base
 
             // The resource is looked up in the assembly containing this class. Source must be the
             // full embedded resource name there.
-            ImageSource imageSource = ImageSource.FromResource(Source, typeof(ImageResourceExtension).GetTypeInfo().Assembly);
-            return imageSource;
+            return ImageSource.FromResource(Source, typeof(ImageResourceExtension).GetTypeInfo().Assembly);
         }
     }
 }

@@ -31,8 +31,7 @@ namespace PritaVia.Base
 
             // The resource is looked up in this class's assembly. Width and height of 0 leave
             // sizing to the view, the aspect ratio is kept and no text replacement is applied.
-            var imageSource = SvgImageSource.FromResource(Source, typeof(SvgResourceExtension).GetTypeInfo().Assembly, 0, 0, true, null);
-            return imageSource;
+            return SvgImageSource.FromResource(Source, typeof(SvgResourceExtension).GetTypeInfo().Assembly, 0, 0, true, null);
         }
     }
 }

@@ -158,8 +158,7 @@ namespace PritaVia.Shared
       /// </summary>
       public async Task<RenneRen.ValidationResultX> IsDeviceValid(string deviceName, string uniqueIdCur, string uniqueIdOld, long clinicNum, bool isBYOD) {
                  
-         var vr = await MobileAppDeviceXsDto.IsDeviceAllowed_21_2_1(deviceName, uniqueIdCur, uniqueIdOld, clinicNum, isBYOD);
-         return vr;
+         return await MobileAppDeviceXsDto.IsDeviceAllowed_21_2_1(deviceName, uniqueIdCur, uniqueIdOld, clinicNum, isBYOD);
       }
       public async Task RegisterDeviceForPush() {
          await Injection.Resolve<PritaVia.Base.IPushNotifications>().RegisterDeviceForPush();

@@ -451,8 +451,7 @@ namespace RenneRen {
 			}
 			// Placeholders and anything funcToBindable returned as null are dropped here, which
 			// removes the padding added above.
-			List<T> listNonNullBindables=listBindables.Where(x => x!=null).ToList();
-			return listNonNullBindables;
+			return listBindables.Where(x => x!=null).ToList();
 		}
 
 		///<summary>Merges the values within a transient dictionary of server-driven values into the ReportParams already existing within this class.

@@ -44,8 +44,7 @@ namespace RenneRen
                 {
                     gz.CopyTo(outputStream);
                 }
-                string unzipped = Encoding.UTF8.GetString(outputStream.ToArray(), 0, (int)outputStream.Length);
-                return unzipped;
+                return Encoding.UTF8.GetString(outputStream.ToArray(), 0, (int)outputStream.Length);
             }
         }
 
@@ -93,8 +92,7 @@ namespace RenneRen
                     await gz.CopyToAsync(msOutput);
                 }
 
-                string finalString = Encoding.UTF8.GetString(msOutput.ToArray(), 0, (int)msOutput.Length);
-                return finalString;
+                return Encoding.UTF8.GetString(msOutput.ToArray(), 0, (int)msOutput.Length);
             }
         }
     }

@@ -126,8 +126,7 @@ namespace PritaVia.Shared.eClipboard.Patient
 
 		public async Task<AccountPaymentDataX> GetPatientPaymentAccountData(long patNum, long clinicNum)
 		{
-			AccountPaymentDataX ret = await AccountPaymentDataXsDto.GetAccountPaymentData_20_1_1(patNum, clinicNum);
-			return ret;
+			return await AccountPaymentDataXsDto.GetAccountPaymentData_20_1_1(patNum, clinicNum);
 		}
 
 		public async Task DeleteCreditCard(long patNum, long creditCardNum)
@@ -141,8 +140,7 @@ namespace PritaVia.Shared.eClipboard.Patient
 		/// </summary>
 		public async Task<string> GetHpfUrlForPayment(long patNum, string payNote, double amount, bool saveCard)
 		{
-			string url = await PaymentXsDto.GetHpfUrlForPayment_21_4_1(patNum, payNote, amount, saveCard);
-			return url;
+			return await PaymentXsDto.GetHpfUrlForPayment_21_4_1(patNum, payNote, amount, saveCard);
 		}
 
 		/// <summary>
@@ -150,8 +148,7 @@ namespace PritaVia.Shared.eClipboard.Patient
 		/// </summary>
 		public async Task<string> GetHpfUrlForCreditCardAlias(long patNum)
 		{
-			string url = await PaymentXsDto.GetHpfUrlForCreditCardAlias_20_1_1(patNum);
-			return url;
+			return await PaymentXsDto.GetHpfUrlForCreditCardAlias_20_1_1(patNum);
 		}
 		#endregion PAYMENT
 

@@ -621,8 +621,7 @@ namespace PritaVia.Shared.eClipboard.Patient
                     // The options come from FieldValue, the field's definition, not OutputValue,
                     // so they stay fixed whatever is selected. The text after the first ';' is
                     // split on '|'.
-                    var tempList = SheetField.FieldValue.Split(';')[1].Split('|').ToList();
-                    return tempList;
+                    return SheetField.FieldValue.Split(';')[1].Split('|').ToList();
                 }
             }
 

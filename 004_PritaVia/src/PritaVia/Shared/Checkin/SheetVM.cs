@@ -513,8 +513,7 @@ namespace PritaVia.Shared.Checkin
                 {
                     // Options are separated by '|', with any leading or trailing ';' removed
                     // first. For example ";A|B|C;" gives A, B and C.
-                    var parsedOptions = SheetField.FieldValue.Trim(';').Split('|').ToList();
-                    return parsedOptions;
+                    return SheetField.FieldValue.Trim(';').Split('|').ToList();
                 }
             }
 
