@@ -1,9 +1,9 @@
 using Xamarin.Forms;
 
 namespace PritaVia.Shared.Pages.Staff {
-	///<summary>The layout of the payment plan schedule, which no copy holds (the constructor calls InitializeComponent, piece .2 builds the
-	///rows): the plan's totals from PaymentPlanModuleScheduleVM, the Show Historic toggle, the notes and summary buttons, then one row per
-	///charge under the column headers.</summary>
+	///<summary>The layout of the payment plan schedule, which no copy holds (the constructor calls InitializeComponent, the piece
+	///PaymentPlanModuleSchedulePage.ChargeRowTemplate.cs builds the rows): the plan's totals from PaymentPlanModuleScheduleVM, the Show
+	///Historic toggle, the notes and summary buttons, then one row per charge under the column headers.</summary>
 	public partial class PaymentPlanModuleSchedulePage {
 		private void InitializeComponent() {
 			Title="Payment Schedule";
