@@ -1,7 +1,7 @@
 namespace PritaVia.Shared.Pages.Staff {
-	///<summary>What the edit page's layout in code (piece .2) names and no part holds: the page under the name that its layout registers
+	///<summary>What the edit page's layout in code (TreatPlanModuleEditPlanPage.Layout.cs) names and no part holds: the page under the name that its layout registers
 	///(the cards' bindings reach the page's commands through it), and the loaders of the procedure card templates, for a tablet (ProcTabletLoader) and a
-	///phone (ProcMobileLoader), each building the card that piece .4 lays out.</summary>
+	///phone (ProcMobileLoader), each building the card that TreatPlanModuleEditPlanPage.ProcCard.cs lays out.</summary>
 	public partial class TreatPlanModuleEditPlanPage {
 		private TreatPlanModuleEditPlanPage _EditPlanPage;
 
