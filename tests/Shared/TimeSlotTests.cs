@@ -5,7 +5,7 @@ using PritaVia.Shared.Controls;
 using Xamarin.Forms;
 using Xunit;
 
-namespace Tests.P018 {
+namespace Tests.Shared {
 	///<summary>The schedule's rules from part 018's time slot controls, which the appointments pages lay their columns out by.</summary>
 	public class TimeSlotTests {
 		[Fact]

@@ -7,7 +7,7 @@ using Xamarin.Forms;
 using Xunit;
 using static PritaVia.Shared.eClipboard.Patient.SheetVM;
 
-namespace Tests.P018 {
+namespace Tests.Shared {
 	public class RadioGroupSheetTests {
 		[Fact]
 		public void RadioGroup_OneAnswerAtATime_TappingItAgainClearsIt_AndAnEmptyGroupIsRefused() {

@@ -4,7 +4,7 @@ using Xamarin.Forms;
 using Xunit;
 using static PritaVia.Shared.eClipboard.Patient.SheetVM;
 
-namespace Tests.P017 {
+namespace Tests.Shared {
 	public class SheetFieldTests {
 		[Fact]
 		public void SheetFields_WriteWhatIsEnteredIntoTheSheet_InEachFieldKindsForm() {
