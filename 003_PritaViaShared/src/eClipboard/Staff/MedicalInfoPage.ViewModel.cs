@@ -100,12 +100,10 @@ namespace PritaVia.Shared.eClipboard.Staff
 				return;
 			}
 			await ShowLoadingPage("Loading...");
-			bool isSaved = false;
-			await ConnectionManager.Inst.RunWebMethod(
+			bool isSaved = await ConnectionManager.Inst.RunWebMethod(
 				async () =>
 				{
 					MedicalInfoModuleData = await Injection.Resolve<IMedicalInfo>().SaveMedicalInfoModuleData(MedicalInfoModuleData);
-					isSaved = true;
 				},
 				async (WebException webEx) => { await DisplayAlert("Error", "A connection error occurred while saving the patient's medical info. Make sure your device is connected to the Internet.", "OK"); },
 				async (XamException xamEx) => { await DisplayAlert("Error", xamEx.Message, "OK"); },
@@ -145,12 +143,10 @@ namespace PritaVia.Shared.eClipboard.Staff
 			if (await DisplayYesNo("Changes were made.", "Changes to the patient's medical charting have been detected. Save changes?"))
 			{
 				await ShowLoadingPage("Loading...");
-				bool isSaved = false;
-				await ConnectionManager.Inst.RunWebMethod(
+				bool isSaved = await ConnectionManager.Inst.RunWebMethod(
 					async () =>
 					{
 						await Injection.Resolve<IMedicalInfo>().SaveMedicalInfoModuleData(MedicalInfoModuleData);
-						isSaved = true;
 					},
 					async (WebException webEx) => { await DisplayAlert("Error", "A connection error occurred while saving the patient's medical info. Make sure your device is connected to the Internet.", "OK"); },
 					async (XamException xamEx) => { await DisplayAlert("Error", xamEx.Message, "OK"); },
