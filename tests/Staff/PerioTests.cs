@@ -97,5 +97,18 @@ namespace Tests.Staff {
 			Platform.MainLoop.Run(vm.NewExamCommand.ExecuteAsync());
 			Assert.Equal(new long[] { 1 },vm.ListPerioExams.Select(x => x.PerioExamNum));
 		}
+
+		[Fact]
+		public void PerioExam_VoiceEntryThatStops_HidesTheRecordingSign() {
+			StaffApp.Start(container => container.Register<IPerio>(new PerioSaved()));
+			Platform.MainLoop.Run(ViewManager.ShowPerioList(PatientInfoDemo.GetDemoPats().First()));
+			var screen=new Platform.Screen();
+			screen.TapWhenShown("Patient was exceptionally receptive.");
+			PerioExamEditPage page=Assert.IsType<PerioExamEditPage>(NavigationManager.Inst.GetTopPage());
+			//The stand-in device has no speech recognizer: voice entry stops at once with its error.
+			screen.TapWhenShown("[toolbar] STT");
+			Assert.Contains("Speech to text encountered an error",screen.Render());
+			Assert.Equal(0,page.FindByName<Frame>("_recordingFrame").Opacity);
+		}
 	}
 }

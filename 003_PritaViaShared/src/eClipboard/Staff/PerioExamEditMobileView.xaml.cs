@@ -28,10 +28,10 @@ namespace PritaVia.Shared.eClipboard.Staff {
             _animationToRepeat.Commit (_recordingFrame, "_recordingFrame", 16, 2000, null, (d, f) => _recordingFrame.Opacity = 1, () => true);
         }
         public void StopRecordingAnimation () {
-            // Opacity is set to 0 before aborting, so the indicator ends hidden and not at the 1
+            // Opacity is set to 0 after aborting, so the indicator ends hidden and not at the 1
             // the finished callback leaves.
-            _recordingFrame.Opacity = 0;
             _recordingFrame?.AbortAnimation ("_recordingFrame");
+            _recordingFrame.Opacity = 0;
         }
         public System.Action<object> ScrollToTooth => new System.Action<object> (targetItem => {
             if (targetItem == null)

@@ -49,10 +49,10 @@ namespace PritaVia.Shared.eClipboard.Staff {
 			_animationToRepeat.Commit(_recordingFrame, nameof(_recordingFrame),16,2000,null,(d,f)=>_recordingFrame.Opacity=1,()=>true);
 		}
 		public void StopRecordingAnimation(){
-			// Opacity is set to 0 before the abort, so the frame ends up hidden whatever point the
-			// cycle had reached.
-			_recordingFrame.Opacity=0;
+			// Opacity is set to 0 after the abort, whose finished callback sets it to 1, so the frame
+			// ends up hidden whatever point the cycle had reached.
 			_recordingFrame?.AbortAnimation(nameof(_recordingFrame));
+			_recordingFrame.Opacity=0;
 		}
 		#endregion
 

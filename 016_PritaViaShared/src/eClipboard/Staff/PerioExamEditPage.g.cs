@@ -56,8 +56,8 @@ namespace PritaVia.Shared.eClipboard.Staff {
 
         public void StopRecordingAnimation()
         {
-            _recordingFrame.Opacity = 0;
             _recordingFrame?.AbortAnimation(nameof(_recordingFrame));
+            _recordingFrame.Opacity = 0;
         }
 
         public Action<object> ScrollToTooth

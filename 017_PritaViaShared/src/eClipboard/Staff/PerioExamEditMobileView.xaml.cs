@@ -52,8 +52,8 @@ namespace PritaVia.Shared.eClipboard.Staff
         {
             // Opacity is cleared here so the indicator stays hidden after the abort, which would
             // otherwise leave it at 1 through the finished callback.
-            _recordingFrame.Opacity = 0;
             _recordingFrame?.AbortAnimation("_recordingFrame");
+            _recordingFrame.Opacity = 0;
         }
 
         /// <summary>

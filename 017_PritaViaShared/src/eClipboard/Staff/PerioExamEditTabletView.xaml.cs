@@ -36,15 +36,15 @@ namespace PritaVia.Shared.eClipboard.Staff
             }, finished: (d, f) =>
             {
                 // After an abort this resets opacity to 1, which is why StopRecordingAnimation
-                // sets 0 around the abort.
+                // sets 0 after the abort.
                 _recordingFrame.Opacity = 1;
             });
         }
 
         public void StopRecordingAnimation()
         {
-            _recordingFrame.Opacity = 0;
             _recordingFrame?.AbortAnimation(nameof(_recordingFrame));
+            _recordingFrame.Opacity = 0;
         }
 
         public Action<object> ScrollToTooth

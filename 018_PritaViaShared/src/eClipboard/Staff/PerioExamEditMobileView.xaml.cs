@@ -47,8 +47,8 @@ namespace PritaVia.Shared.eClipboard.Staff
 
         public void StopRecordingAnimation() {
             // Hide the banner so it stays out of view while voice entry is off.
-            _recordingFrame.Opacity = 0;
             _recordingFrame?.AbortAnimation(nameof(_recordingFrame));
+            _recordingFrame.Opacity = 0;
         }
 
         private BindableProperty PeekSizeProperty = BindableProperty.Create(nameof(PeekSize), typeof(int), typeof(PerioExamEditMobileView), 60, BindingMode.OneWay);

@@ -31,8 +31,8 @@ namespace PritaVia.Shared.eClipboard.Staff
 
         public void StopRecordingAnimation()
         {
-            this._recordingFrame.Opacity = 0.0;
             this._recordingFrame?.AbortAnimation(nameof(_recordingFrame));
+            this._recordingFrame.Opacity = 0.0;
         }
         public Action<object> ScrollToTooth
         {
