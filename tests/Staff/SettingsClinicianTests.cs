@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using System.Xml;
 using PritaVia.Base;
 using PritaVia.Shared;
 using PritaVia.Shared.eClipboard.Common;
@@ -8,6 +11,37 @@ using Xunit;
 namespace Tests.Staff {
 	///<summary>The clinician's sign-in on the clinical app (demo office) and the clinician home it opens.</summary>
 	public class SettingsClinicianTests {
+		///<summary>The office's web service as the test sets it: each request is answered with the user given, and its method is kept.</summary>
+		private class OfficeUser : IWebServiceMain {
+			public UserOdX User;
+			public List<string> ListMethods=new List<string>();
+			public Task<XmlNode> ProcessXamarinRequest(string dtoString,string serviceURL) {
+				ListMethods.Add(XamConvert.DeserializeObject<XamarinDtoInfo>(XamConvert.DeserializeObject<XamarinRequest>(dtoString).XamarinDtoInfoJson).MethodName);
+				XmlDocument doc=new XmlDocument();
+				doc.LoadXml("<Result><result/></Result>");
+				doc.DocumentElement.FirstChild.InnerText=XamConvert.SerializeObject(User);
+				return Task.FromResult<XmlNode>(doc.DocumentElement);
+			}
+		}
+
+		[Fact]
+		public void ClinicianSignIn_ARestrictedUserWithoutTheDevicesClinic_IsRefused_AndNotSignedIn() {
+			OfficeUser office=new OfficeUser { User=new UserOdX { UserNum=1,UserName="Admin",ClinicIsRestricted=true,ListAvailableClinics=new List<long>() } };
+			ODMobileApp.Start(container => {
+				new InjectionWeb().Register(false,container);
+				container.Register<IWebServiceMain>(office);
+			});
+			PersistentProperties.AppCur=AlvoNorTarget.eClipboardClinical;
+			//A device that no clinician is signed in on (the preferences outlive a test); the user may use none of the clinics.
+			PritaVia.Shared.eClipboard.Common.PreferenceXamCache.Inst.CurUserNum=0;
+			IUserOD userOD=Injection.Resolve<IUserOD>();
+			Task<bool> task=userOD.Login("Admin","admin1",true);
+			Platform.MainLoop.Run(task);
+			Assert.True(task.IsFaulted);
+			Assert.False(userOD.IsClinicalUserLoggedIn(false));
+			Assert.DoesNotContain("SetUserLoggedIn_22_3_1",office.ListMethods);
+		}
+
 		[Fact]
 		public void ClinicianHome_AClinicianSignedInWithAPin_SeesTheirProviderDashboard() {
 			ODMobileApp.Start(container => new InjectionWeb().Register(true,container));

@@ -36,18 +36,20 @@ namespace PritaVia.Shared.eClipboard.Common {
 			if(user==null) {
 				throw new Exception("Invalid user or password.");//Invalid username or password.
 			}
-			SetLoggedIn(user);
-			await MobileAppDeviceXsDto.SetUserLoggedIn_22_3_1(PreferenceXamCache.Inst.DeviceID,user.UserNum);
-			
 			if(PersistentProperties.AppCur==AlvoNorTarget.eClipboardClinical && isInitialLogin) {
 				// A restricted user must have the device's current clinic in their list. Otherwise
-				// the login is rejected after the session state has already been set.
+				// the login is rejected before the session state is set.
 				if(user.ClinicIsRestricted && !user.ListAvailableClinics.Contains(PreferenceXamCache.Inst.ClinicNum)) {
 					//Force user to choose another clinic
 					var vm=NavigationManager.Inst.GetTopViewModel();
 					throw new Exception("This user does not have permission to access this clinic ("+Injection.ResolveCache<ClinicCache>().GetOneByPK(PreferenceXamCache.Inst.ClinicNum).Abbr+
 						"). If this problem persists, logout and try again.");
 				}
+			}
+			SetLoggedIn(user);
+			await MobileAppDeviceXsDto.SetUserLoggedIn_22_3_1(PreferenceXamCache.Inst.DeviceID,user.UserNum);
+			
+			if(PersistentProperties.AppCur==AlvoNorTarget.eClipboardClinical && isInitialLogin) {
 				//Setup cache manager, signal processors, etc.
 				await ODMCacheManager.Inst.Init();
 				if(user.ClinicIsRestricted) {
