@@ -43,6 +43,18 @@ namespace Tests.Staff {
 		}
 
 		[Fact]
+		public void ProviderDashboard_AskedAfterTheClinicianLoggedOut_IsFetchedFromTheOffice() {
+			ODMobileApp.Start(container => new InjectionWeb().Register(false,container));
+			using var office=new Platform.OfficeServer($"http://localhost:{TestPlatform.FreePort()}/WebServiceMain");
+			PersistentProperties.WebServiceMainURL=office.URL;
+			PersistentProperties.AppCur=AlvoNorTarget.eClipboardClinical;
+			IUserOD userOD=Injection.Resolve<IUserOD>();
+			Assert.True(ODMobileApp.Run(userOD.Login("Admin","admin1")));
+			Assert.True(ODMobileApp.Run(userOD.Logout()));
+			Assert.NotNull(ODMobileApp.Run(userOD.GetInstProviderDashboardData()));
+		}
+
+		[Fact]
 		public void ClinicianHome_AClinicianSignedInWithAPin_SeesTheirProviderDashboard() {
 			ODMobileApp.Start(container => new InjectionWeb().Register(true,container));
 			PersistentProperties.AppCur=AlvoNorTarget.eClipboardClinical;

@@ -160,11 +160,14 @@ namespace PritaVia.Shared.eClipboard.Common {
 
 		public async Task<ProviderDashboardDataX> GetInstProviderDashboardData(bool forceRefresh = false) {
 			// Refetches when forced, when nothing is held, or when the held data is over an hour
-			// old. If Inst is null and nothing is forced, the assignment below dereferences a null
-			// Inst.
+			// old. If no user is held, the data fetched is returned without being kept.
 			if(forceRefresh || Inst?.ProviderDashboardData==null || (DateTime.Now -Inst?.ProviderDashboardData.DateTimeLastUpdated)?.TotalHours>1) {//>1 hour
 				//Not accurate as a cache manager.
-				Inst.ProviderDashboardData=await ProviderDashboardDataXsDto.GetProviderDashboard_22_4_1(Inst?.ProvNum??0,DateTime.Now,PreferenceXamCache.Inst.ClinicNum);
+				var data=await ProviderDashboardDataXsDto.GetProviderDashboard_22_4_1(Inst?.ProvNum??0,DateTime.Now,PreferenceXamCache.Inst.ClinicNum);
+				if(Inst==null) {
+					return data;
+				}
+				Inst.ProviderDashboardData=data;
 			}
 			return Inst.ProviderDashboardData;
 		}
