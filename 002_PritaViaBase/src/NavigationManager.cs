@@ -582,8 +582,8 @@ namespace PritaVia.Base
 
 		/// <summary>
 		/// Tasks are started while each lock is held and awaited only after all locks are released.
-		/// In non-tabbed mode the root page is signalled only when at least one page has been
-		/// pushed on top of it.
+		/// In non-tabbed mode the root page is signalled whether or not pages have been pushed on
+		/// top of it.
 		/// </summary>
 		public async Task BroadcastSignals(System.Action<ViewModelBase> actionOnVm = null)
 		{
@@ -610,10 +610,10 @@ namespace PritaVia.Base
 				}
 				else
 				{
+					listTasks.Add(BroadcastToPage(_navigationPageCur?.RootPage, actionOnVm));
+
 					if (!_listNavPageStackMD.IsNullOrEmpty())
 					{
-						listTasks.Add(BroadcastToPage(_navigationPageCur.RootPage, actionOnVm));
-
 						foreach (Tuple<Xamarin.Forms.Page, SemaphoreSlim> pageTuple in _listNavPageStackMD)
 						{
 							listTasks.Add(BroadcastToPage(pageTuple.Item1, actionOnVm));

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Threading.Tasks;
 using PritaVia.Base;
 using Rg.Plugins.Popup.Services;
@@ -36,6 +37,17 @@ namespace Tests.Base {
 			Platform.MainLoop.Run(taskPush);
 			Assert.True(taskPush.IsCompletedSuccessfully);
 			Assert.Same(vmRoot,Injection.ResolveVM<LoadingVM>());
+		}
+
+		[Fact]
+		public void BroadcastSignals_WithOnlyTheRootPageShown_ReachTheRootPagesViewModel() {
+			Start();
+			LoadingVM vmRoot=new LoadingVM();
+			NavigationManager.Inst.SetRootNavgation(new ContentPage { BindingContext=vmRoot });
+			NavigationManager.Inst.MainPage=NavigationManager.Inst.GetNavigationPage();
+			List<ViewModelBase> listVMs=new List<ViewModelBase>();
+			Platform.MainLoop.Run(NavigationManager.Inst.BroadcastSignals(vm => listVMs.Add(vm)));
+			Assert.Contains(vmRoot,listVMs);
 		}
 
 		[Fact]
