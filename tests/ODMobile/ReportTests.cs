@@ -66,5 +66,13 @@ namespace Tests.ODMobile {
 			Assert.Equal("D01",((ReportParam<string>)vm.Report.ReportParams.DictParams[ReportParamType.ProcCode]).Value);
 			Assert.Equal(new long[] { 1,3 },((SelectableReportParam)vm.Report.ReportParams.DictParams[ReportParamType.ListClinicNums]).ListSelectedOptions.Select(x => x.Key));
 		}
+
+		[Fact]
+		public void RadialGraph_ATapBeforeItsDataIsBound_KeepsTheFirstRingSelected() {
+			ODMobileApp.Start();
+			var graph=new PritaVia.Shared.Controls.Graphs.RadialGraphMulti();
+			graph.IterateSelected_Command.Execute(null);
+			Assert.Equal(1,graph.ListDataObjectsIndex);
+		}
 	}
 }

@@ -217,8 +217,8 @@ namespace PritaVia.Shared.Controls.Graphs {
 		private void IterateSelected_() {
 			// Selection is 1-based and wraps: with 3 items, 1 goes to 2, 2 to 3, 3 to 1. The
 			// post-increment result is overwritten by the assignment, so only the modulo
-			// expression matters. An empty list makes the modulo divide by zero.
-			ListDataObjectsIndex=(ListDataObjectsIndex++ % ListDataObjects.Count) +1;
+			// expression matters. An empty list keeps 1.
+			ListDataObjectsIndex=(ListDataObjectsIndex++ % Math.Max(ListDataObjects.Count,1)) +1;
 		}
 
 	}
