@@ -2,12 +2,14 @@ using System.Linq;
 using System.Threading.Tasks;
 using PritaVia.Base;
 using PritaVia.Shared;
+using PritaVia.Shared.eClipboard.Patient;
 using PritaVia.Shared.eClipboard.Staff;
 using PritaVia.Shared.Pages.Staff;
 using Rg.Plugins.Popup.Services;
 using RenneRen;
 using Xamarin.Forms;
 using Xunit;
+using ViewManager = PritaVia.Shared.eClipboard.ViewManager;
 
 namespace Tests.ODMobile {
 	public class TreatPlanModuleTests {
@@ -40,6 +42,21 @@ namespace Tests.ODMobile {
 			TreatmentPlanModuleDataX dataSaved=ODMobileApp.Run(treatmentPlan.GetModuleData(15,planInactive));
 			Assert.Equal("D2703",Assert.Single(dataSaved.ListActiveProcForTP).ProcCode);
 			Assert.Equal(1,Assert.Single(dataSaved.ListActiveTreatPlanAttaches).Priority);
+		}
+
+		[Fact]
+		public void PlanList_OnATablet_ShowsTheFirstPlanBesideTheList() {
+			ODMobileApp.Start(container => new InjectionWeb().Register(true,container));
+			Device.SetIdiom(TargetIdiom.Tablet);
+			PreferenceXamCache.Inst.CurPatNum=15;
+			//As the patient's Treatment Plans action opens the module's plan list.
+			TreatmentPlanModuleDataX moduleData=ODMobileApp.Run(Injection.Resolve<ITreatmentPlan>().GetModuleData(15,null));
+			ViewManager.TreatmentPlanClinicalVC.CreateVM2Override=() => new TreatPlanModuleSummaryVM();
+			Page page=ViewManager.TreatmentPlanClinicalVC.GetPrimaryPage(out TreatmentPlanListVM vm);
+			TreatmentPlanListVM.PassModuleDataToViewModel(vm,15,moduleData);
+			Platform.MainLoop.Run(NavigationManager.Inst.PushAsync(page,false));
+			Assert.True(ViewManager.TreatmentPlanClinicalVC.GetSecondaryContext(out Page _,out TreatPlanModuleSummaryVM vmSummary));
+			Assert.Equal(vm.ListItems[0].TreatPlanNum,vmSummary.SelectedItem?.TreatPlanNum);
 		}
 	}
 }

@@ -219,10 +219,10 @@ namespace PritaVia.Shared.eClipboard.Patient {
 			moduleData.ListTreatPlans.ForEach((x) => {
 				vm.AddItem(x, false);
 			});
-			// This runs after the items are added, so it fires on a tablet or desktop only when
-			// the module has no plans at all.
-			if(Device.Idiom.In(TargetIdiom.Tablet, TargetIdiom.Desktop) && (vm.ListItems == null || vm.ListItems.Count == 0)) {
-				vm.OnItemSelected.Invoke(moduleData?.TreatPlanXSelected);
+			// This runs after the items are added, so on a tablet or desktop it shows the selected
+			// plan, or else the first, beside the list once the module has plans.
+			if(Device.Idiom.In(TargetIdiom.Tablet, TargetIdiom.Desktop) && (vm.ListItems != null && vm.ListItems.Count > 0)) {
+				vm.OnItemSelected.Invoke(moduleData?.TreatPlanXSelected ?? vm.ListItems.ElementAt(0));
 			}
 		}
 
