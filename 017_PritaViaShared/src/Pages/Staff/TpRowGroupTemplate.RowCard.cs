@@ -87,8 +87,8 @@ namespace PritaVia.Shared.Pages.Staff
 			});
 
 			// The two rows split the height 3:2, so on a 100-unit card the title row gets 60 and
-			// the amount row gets 40. The columns split 4:4:4:4:1, so on a 170-wide grid the first
-			// four columns are 40 wide each and the last is 10.
+			// the amount row gets 40. The columns split 4:4:4:4:4:1, so on a 210-wide grid the first
+			// five columns are 40 wide each and the side bar's is 10.
 			rResult = new Frame()
 			{
 				Margin = 1,
@@ -108,6 +108,7 @@ namespace PritaVia.Shared.Pages.Staff
 
 					ColumnDefinitions = 
 					{
+						new ColumnDefinition{ Width = new GridLength(4, GridUnitType.Star) },
 						new ColumnDefinition{ Width = new GridLength(4, GridUnitType.Star) },
 						new ColumnDefinition{ Width = new GridLength(4, GridUnitType.Star) },
 						new ColumnDefinition{ Width = new GridLength(4, GridUnitType.Star) },
