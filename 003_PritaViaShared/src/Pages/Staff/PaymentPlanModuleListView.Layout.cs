@@ -43,11 +43,12 @@ namespace PritaVia.Shared.Pages.Staff {
 				Children={ labelShowClosed,switchShowClosed,buttonNewPaymentPlan }
 			};
 			ListView=new ODListView {
-				SelectionMode=SelectionMode.Single
+				SelectionMode=ListViewSelectionMode.Single,
+				ItemTemplate=CreatePaymentPlanTemplate()
 			};
-			ListView.SetBinding(ItemsView.ItemsSourceProperty,new Binding(nameof(PaymentPlanModuleListVM.ListItems)));
-			ListView.SetBinding(SelectableItemsView.SelectedItemProperty,new Binding(nameof(PaymentPlanModuleListVM.SelectedItem),BindingMode.TwoWay));
-			ListView.SetBinding(SelectableItemsView.SelectionChangedCommandProperty,new Binding(nameof(PaymentPlanModuleListVM.SignPaymentPlan_Command)));
+			ListView.SetBinding(ODListView.ItemsSourceProperty,new Binding(nameof(PaymentPlanModuleListVM.ListItems)));
+			ListView.SetBinding(ODListView.SelectedItemProperty,new Binding(nameof(PaymentPlanModuleListVM.SelectedItem),BindingMode.TwoWay));
+			ListView.SetBinding(ODListView.ItemSelectedCommandProperty,new Binding(nameof(PaymentPlanModuleListVM.SignPaymentPlan_Command)));
 			Grid grid=new Grid {
 				RowDefinitions={
 					new RowDefinition { Height=GridLength.Auto },
