@@ -15,6 +15,7 @@ namespace RenneRen {
 
 	public enum PermissionsX {
 		AppointmentModule,
+		ChartModule,
 	}
 
 	///<summary>Whether the user holds a permission.</summary>

@@ -603,6 +603,13 @@ namespace Tests.Start {
 			Assert.True(((StackLayout)((StackLayout)cell.Content).Children[1]).Children[0].IsVisible);
 		}
 
+		[Fact]
+		public void ClinicalAtTheOffice_AUserNotAuthorizedForTheChart_SeesMedicalInfoReadOnly() {
+			_office.IsUserChartAuthorized=false;
+			ClinicianPicksPatLeeAtTheOffice();
+			Assert.True(TapShowsToast("[button] Medical","warning: Not authorized for Chart Module. Medical info is read-only."));
+		}
+
 		[Theory]
 		[InlineData("eClipboardClinical","[CachedImage] picture 2x2")]
 		[InlineData("ODMobile","[image] picture 2x2")]

@@ -66,7 +66,7 @@ namespace PritaVia.Shared.eClipboard.Staff
 			// directly.
 			MedicalInfoModuleData = Injection.Resolve<IMedicalInfo>().GetModuleDataInst();
 			PermissionX permissionMain;
-			MedicalInfoModuleData.DictMedicalChartPermissions.TryGetValue(PermissionsX.AppointmentModule, out permissionMain);
+			MedicalInfoModuleData.DictMedicalChartPermissions.TryGetValue(PermissionsX.ChartModule, out permissionMain);
 			// Editing is allowed only when the permission is authorized. Otherwise the page opens
 			// read-only.
 			MedicalInfoIsReadOnly = !permissionMain.IsAuthorized;
