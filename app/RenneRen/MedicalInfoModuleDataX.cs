@@ -14,7 +14,6 @@ namespace RenneRen {
 	}
 
 	public enum PermissionsX {
-		AppointmentModule,
 		ChartModule,
 	}
 

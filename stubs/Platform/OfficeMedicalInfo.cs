@@ -8,7 +8,7 @@ namespace Platform {
 	public partial class OfficeServer {
 		///<summary>Each patient's medical info as the office last saved it.</summary>
 		public readonly Dictionary<long,MedicalInfoModuleDataX> DictMedicalInfos=new Dictionary<long,MedicalInfoModuleDataX>();
-		///<summary>The office's user holds the chart module's permission (as well as the appointment module's): else medical info is read-only.</summary>
+		///<summary>The office's user holds the chart module's permission: else medical info is read-only.</summary>
 		public bool IsUserChartAuthorized=true;
 
 		///<summary>The office charts a problem, a medication and an allergy (active ones) for the patient.</summary>
@@ -33,7 +33,7 @@ namespace Platform {
 					info=info??new MedicalInfoModuleDataX { PatientNote=new PatientNoteX { PatNum=Param<long>(0) } };
 					result=new MedicalInfoModuleDataX { ListDiseaseXs=info.ListDiseaseXs,ListMedicationPatXs=info.ListMedicationPatXs.FindAll(x => x.IsActive || Param<bool>(2)),
 						ListAllergyXs=info.ListAllergyXs.FindAll(x => x.IsActive || Param<bool>(3)),PatientNote=info.PatientNote,PatientNoteOld=info.PatientNote,
-						DictMedicalChartPermissions={ [PermissionsX.AppointmentModule]=new PermissionX { IsAuthorized=true },[PermissionsX.ChartModule]=new PermissionX { IsAuthorized=IsUserChartAuthorized } } };
+						DictMedicalChartPermissions={ [PermissionsX.ChartModule]=new PermissionX { IsAuthorized=IsUserChartAuthorized } } };
 					return true;
 				case "SaveMedicalInfoModuleData_22_4_1"://moduleData: kept as saved, and answered as the office now has it
 					info=Param<MedicalInfoModuleDataX>(0);
