@@ -10,7 +10,7 @@ using static PritaVia.Base.ODEnum;
 namespace PritaVia.Shared.Controls
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class BlockoutTimeSlotItem : PritaVia.Base.ContentViewBase
+    public partial class BlockoutTimeSlotItem : StackLayout
     {
         /// <summary>
         /// Bound from Operatory's HourHeight in the blockout data template, so blocked-out time
