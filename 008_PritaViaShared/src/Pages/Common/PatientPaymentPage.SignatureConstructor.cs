@@ -27,6 +27,8 @@ namespace PritaVia.Shared.Pages.Common
 
         private void PatientPaymentPage_Appearing(object sender, System.EventArgs e)
         {
+            MessagingCenter.Unsubscribe<PatientPaymentPageVM, string>(this, PatientPaymentPageVM.PICK_SIGNATURE);
+            MessagingCenter.Unsubscribe<PatientPaymentPageVM, string>(this, PatientPaymentPageVM.CLEAR_SIGNATURE);
             MessagingCenter.Subscribe<PatientPaymentPageVM, string>(this, PatientPaymentPageVM.PICK_SIGNATURE, async (sender, arg) =>
             {
                 var signRoute = "SignaturePage";
