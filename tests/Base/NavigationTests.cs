@@ -21,12 +21,18 @@ namespace Tests.Base {
 			Injection.Init(new Registration(),false);
 		}
 
-		[Fact]
-		public void PushAndPop_TrackTheViewModelShown_AndABlockingPushWaitsForThePop() {
+		///<summary>Starts navigation on a root page; returns the root page's view model.</summary>
+		private static LoadingVM StartOnRootPage() {
 			Start();
 			LoadingVM vmRoot=new LoadingVM();
 			NavigationManager.Inst.SetRootNavgation(new ContentPage { BindingContext=vmRoot });
 			NavigationManager.Inst.MainPage=NavigationManager.Inst.GetNavigationPage();
+			return vmRoot;
+		}
+
+		[Fact]
+		public void PushAndPop_TrackTheViewModelShown_AndABlockingPushWaitsForThePop() {
+			LoadingVM vmRoot=StartOnRootPage();
 			Assert.Same(vmRoot,Injection.ResolveVM<LoadingVM>());
 			LoadingVM vmPushed=new LoadingVM();
 			Task taskPush=NavigationManager.Inst.PushAsync(new ContentPage { BindingContext=vmPushed },isBlocking:true);
@@ -41,10 +47,7 @@ namespace Tests.Base {
 
 		[Fact]
 		public void BroadcastSignals_WithOnlyTheRootPageShown_ReachTheRootPagesViewModel() {
-			Start();
-			LoadingVM vmRoot=new LoadingVM();
-			NavigationManager.Inst.SetRootNavgation(new ContentPage { BindingContext=vmRoot });
-			NavigationManager.Inst.MainPage=NavigationManager.Inst.GetNavigationPage();
+			LoadingVM vmRoot=StartOnRootPage();
 			List<ViewModelBase> listVMs=new List<ViewModelBase>();
 			Platform.MainLoop.Run(NavigationManager.Inst.BroadcastSignals(vm => listVMs.Add(vm)));
 			Assert.Contains(vmRoot,listVMs);
