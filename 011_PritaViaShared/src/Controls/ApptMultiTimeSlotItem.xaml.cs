@@ -10,7 +10,7 @@ using static PritaVia.Base.ODEnum;
 namespace PritaVia.Shared.Controls
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class ApptMultiTimeSlotItem : PritaVia.Base.ContentViewBase
+    public partial class ApptMultiTimeSlotItem : StackLayout
     {
         /// <summary>
         /// Bound from the owning Operatory's HourHeight in its data template, so this default of 70

@@ -10,7 +10,7 @@ using static PritaVia.Base.ODEnum;
 namespace PritaVia.Shared.Controls
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class MultiTimeSlotItem : PritaVia.Base.ContentViewBase
+    public partial class MultiTimeSlotItem : StackLayout
     {
         /// <summary>
         /// Bound from Operatory's HourHeight in the multi-slot template, keeping overlapping groups
